@@ -1,0 +1,9 @@
+namespace Zalvalix.DataModel.ApplicationManagement.DistoCoreServices
+{
+	/// <summary>
+	/// Notifies that the result of the calculation is ready.
+	/// </summary>
+	/// <param name="frame">The frame.</param>
+	/// <param name="remainingFrames">Not evaluated frames to evaluate.</param>
+	public delegate void CalculationReadyCallback(int frame, int remainingFrames);
+}

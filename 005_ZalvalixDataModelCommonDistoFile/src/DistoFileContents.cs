@@ -1,0 +1,15 @@
+namespace Zalvalix.DataModel.Common.DistoFileModel
+{
+    /// <summary>
+    /// Implicit values from 0; None (0) is also the default of an unset field.
+    /// </summary>
+    public enum DistoFileContents
+    {
+        None,
+        Project,
+        Scene,
+        Plan,
+        Document,
+        ImageGroup
+    }
+}

@@ -1,0 +1,12 @@
+using Zalvalix.DataModel.Common.ZalvalixFileModel;
+
+namespace Zalvalix.DataModel.Export
+{
+  /// <summary>
+  /// Supplies the current location for an export.
+  /// </summary>
+  public interface IExportLocationProvider
+  {
+    LocationData GetLocation();
+  }
+}

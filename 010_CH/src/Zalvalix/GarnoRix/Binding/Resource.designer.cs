@@ -1,0 +1,11 @@
+using Android.Runtime;
+
+namespace Zalvalix.GarnoRix.Binding
+{
+	public class Resource : _Microsoft.Android.Resource.Designer.Resource
+	{
+		public Resource ()
+		{
+		}
+	}
+}

@@ -1,0 +1,29 @@
+using System.Runtime.CompilerServices;
+using System.Threading.Tasks;
+using Zalvalix.DataModel.ApplicationManagement.GuiElements;
+using Zalvalix.DataModel.ApplicationManagement.UserMessages;
+using Zalvalix.Service.AppController.Repositories;
+using Zalvalix.Service.AppController.Modules.MyDevices;
+using Zalvalix.Jarvis.Shared.Modules.MyDevices.Info;
+
+namespace Zalvalix.Jarvis.App.Droid.Modules.MyDevices.Info
+{
+    public class PageDeviceInfoViewModel : PageDeviceInfoViewModelBase
+    {
+        protected override int GetBackIcon()
+        {
+            return Resource.Drawable.back_icon;
+        }
+
+        /// <summary>
+        /// Runs ForgetDevice on a thread-pool task so the calling thread returns at once.
+        /// </summary>
+        protected override void OnForgetDeviceAction()
+        {
+            Task.Factory.StartNew(() =>
+            {
+                ForgetDevice();
+            });
+        }
+    }
+}

@@ -1,0 +1,16 @@
+using Zalvalix.Common.Droid;
+using Zalvalix.DataModel.ApplicationManagement.ApplicationData;
+using Zalvalix.DataModel.Common;
+using Zalvalix.DataModel.Common.Settings;
+using Zalvalix.Jarvis.Shared.Localization;
+
+namespace Zalvalix.Jarvis.Shared.Base.ViewModels;
+
+/// <summary>
+/// Gives every view model access to the application and its services.
+/// </summary>
+public interface IViewModel
+{
+    IDistoJarvisApplication DistoApplication { get; }
+
+}

@@ -1,0 +1,6 @@
+namespace Zalvalix.Service.AppController.Modules.Home
+{
+    public class PageP2PTilesModel : PageTilesModel
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using Zalvalix.DataModel.ApplicationManagement.ApplicationData;
+
+namespace Zalvalix.Service.AppController.Modules.Home
+{
+    public class PageStartScreenModel : PageModel
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Zalvalix.Service.AppController.Modules.Home
+{
+    public class PageWhatsNewModel : PageStartScreenModel
+    {
+    }
+}

@@ -1,0 +1,31 @@
+using System;
+using Zalvalix.Core.ZalvalixMath.Spatial;
+using Zalvalix.Utilities.Geometry.CoordinateConverters;
+using Teigha.DatabaseServices;
+using Teigha.Geometry;
+using Teigha.GraphicsInterface;
+using Teigha.Runtime;
+using Line = Teigha.Geometry.Line;
+using Polyline = Teigha.DatabaseServices.Polyline;
+
+namespace Zalvalix.Service.CadExport.TeighaLib
+{
+    /// <summary>
+    /// Pairs an entity handle id with its entity type.
+    /// </summary>
+    public class TeighaEntityObjectInfo
+    {
+        public TeighaEntityObjectInfo(string entityHandleId, Type entityType)
+        {
+            _entityHandleId = entityHandleId;
+            _entityType = entityType;
+        }
+
+        public string EntityHandleId => _entityHandleId;
+
+        public Type EntityType => _entityType;
+
+        private readonly string _entityHandleId;
+        private readonly Type _entityType;
+    }
+}

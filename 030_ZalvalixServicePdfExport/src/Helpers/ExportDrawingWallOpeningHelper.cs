@@ -1,0 +1,29 @@
+using System;
+using Zalvalix.DataModel.Common.DistoFileModel;
+
+namespace Zalvalix.Service.PdfExport.Helpers
+{
+    /// <summary>
+    /// ExportDrawingWallOpeningHelper
+    /// </summary>
+    public static class ExportDrawingWallOpeningHelper
+    {
+        /// <summary>
+        /// Convert Door Direction Type into Angle 
+        /// </summary>
+        /// <param name="wallopening"></param>
+        public static double WallOpeningCaseToAngle(SketchWallOpening wallopening)
+        {
+           // Gives the door-swing rotation in radians: Right is +90 degrees, Left is -90, Upwards
+           // is -180, and Downwards and any other value give 0.
+           return wallopening.DoorDirectionType switch
+           {
+               DoorOpeningDirectionType.Right => Math.PI / 2.0,
+               DoorOpeningDirectionType.Downwards => 0.0,
+               DoorOpeningDirectionType.Left => -(Math.PI / 2.0),
+               DoorOpeningDirectionType.Upwards => -Math.PI,
+               _ => 0.0,
+           };
+        }
+    }  
+}

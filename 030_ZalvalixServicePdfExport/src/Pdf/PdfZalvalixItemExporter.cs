@@ -1,0 +1,115 @@
+using Apitron.PDF.Kit.FlowLayout.Content;
+using Apitron.PDF.Kit.Styles.Appearance;
+using Zalvalix.DataModel.Zalvalix;
+using Zalvalix.DataModel.Export;
+using Zalvalix.DataModel.Localization;
+using Zalvalix.Service.PdfExport.Pdf.Common;
+using Zalvalix.Service.PdfExport.Pdf.Drawing;
+using Zalvalix.Service.PdfExport.Pdf.Tables;
+using Microsoft.Extensions.Logging;
+using System.Collections.Generic;
+
+namespace Zalvalix.Service.PdfExport.Pdf
+{
+    /// <summary>
+    /// Exports measured items as one table, choosing an icon for each row by its container type and
+    /// item or result type.
+    /// </summary>
+    public class PdfZalvalixItemExporter : PdfExporterBase
+    {
+        private readonly Dictionary<string, string> _itemSymbolByType;
+        private readonly TableFactoryZalvalix _zalvalixFactory;
+
+        public PdfZalvalixItemExporter(IBasicTextLocalization textLocalization, IBasicNumberLocalization numberLocalization, IExportGeoProvider geoProvider, DrawingContext context, PdfContext pdfContext, ILogger logger)
+            : base(textLocalization, numberLocalization, geoProvider, context, pdfContext, logger)
+        {
+            // The factory receives this same dictionary instance, so symbols loaded later in
+            // GetZalvalixMeasurementReport are visible to it when the table is built.
+            _itemSymbolByType = new Dictionary<string, string>();
+            _zalvalixFactory = new TableFactoryZalvalix(textLocalization, numberLocalization, this, pdfContext.ResourceManager, _itemSymbolByType, Logger);
+        }
+
+        /// <summary>
+        /// The symbol maps must be loaded before the table is created, because the factory looks
+        /// icons up while building rows. Calling this twice on one instance throws, since
+        /// Dictionary.Add rejects keys that are already present.
+        /// </summary>
+        internal void GetZalvalixMeasurementReport(IList<ZalvalixItemContainer> items)
+        {
+            LoadZalvalixItemSymbolsForVolume();
+            LoadZalvalixItemSymbolsForArea();
+            LoadZalvalixItemSymbolsForDistance();
+            LoadZalvalixItemSymbolsForP2PDistance();
+            LoadZalvalixItemSymbolsForP2PArea();
+
+            Document.Add(_zalvalixFactory.CreateZalvalixTable(items));
+        }
+
+        #region ZalvalixItem symbol
+
+        /// <summary>
+        /// Keys pair a container type with an item type or calculation result type, formatted as
+        /// "CONTAINER_ITEM". Each key may be added only once.
+        /// </summary>
+        private void LoadZalvalixItemSymbolsForVolume()
+        {
+            _itemSymbolByType.Add(GetKey(ContainerType.VOLUME, ZalvalixItemType.VOL_LENGTH), "ic_vol_length.png");
+            _itemSymbolByType.Add(GetKey(ContainerType.VOLUME, ZalvalixItemType.VOL_HEIGHT), "ic_vol_height.png");
+            _itemSymbolByType.Add(GetKey(ContainerType.VOLUME, ZalvalixItemType.VOL_WIDTH), "ic_vol_width.png");
+            _itemSymbolByType.Add(GetKey(ContainerType.VOLUME, CalcResultType.VOLUME_VOLUME), "ic_vol_vol.png");
+            _itemSymbolByType.Add(GetKey(ContainerType.VOLUME, CalcResultType.VOLUME_AREA), "ic_vol_area.png");
+            _itemSymbolByType.Add(GetKey(ContainerType.VOLUME, CalcResultType.VOLUME_CIRCUMFERENCE), "ic_vol_circ.png");
+            _itemSymbolByType.Add(GetKey(ContainerType.VOLUME, CalcResultType.VOLUME_WALLS_AREA), "ic_vol_wa.png");
+        }
+
+        private void LoadZalvalixItemSymbolsForArea()
+        {
+            _itemSymbolByType.Add(GetKey(ContainerType.AREA, ZalvalixItemType.AREA_LENGTH), "ic_area_length.png");
+            _itemSymbolByType.Add(GetKey(ContainerType.AREA, ZalvalixItemType.AREA_WIDTH), "ic_area_width.png");
+            _itemSymbolByType.Add(GetKey(ContainerType.AREA, CalcResultType.AREA_AREA), "ic_area_area.png");
+            _itemSymbolByType.Add(GetKey(ContainerType.AREA, CalcResultType.AREA_CIRCUMFERENCE), "ic_area_circ.png");
+        }
+
+        /// <summary>
+        /// Several distance-like results share the generic distance icon; only the indirect height
+        /// horizontal result gets its own icon.
+        /// </summary>
+        private void LoadZalvalixItemSymbolsForDistance()
+        {
+            _itemSymbolByType.Add(GetKey(ContainerType.DISTANCE, ZalvalixItemType.DISTANCE_LENGTH), "ic_dist.png");
+            _itemSymbolByType.Add(GetKey(ContainerType.INDIRECT_HEIGHT, CalcResultType.INDIRECT_HEIGHT_HORIZONTAL), "ic_horizontal.png");
+            _itemSymbolByType.Add(GetKey(ContainerType.INDIRECT_HEIGHT_2M, CalcResultType.INDIRECT_HEIGHT_2M_CULMINATE), "ic_dist.png");
+            _itemSymbolByType.Add(GetKey(ContainerType.INDIRECT_HEIGHT_3M, CalcResultType.INDIRECT_HEIGHT_3M_CULMINATE), "ic_dist.png");
+            _itemSymbolByType.Add(GetKey(ContainerType.ONLINE_DISTANCE, CalcResultType.ONLINE_DISTANCE_ALPHA), "ic_dist.png");
+        }
+
+        /// <summary>
+        /// Both point-to-point measurements share one icon, and the slope result has a separate
+        /// icon.
+        /// </summary>
+        private void LoadZalvalixItemSymbolsForP2PDistance()
+        {
+            _itemSymbolByType.Add(GetKey(ContainerType.LASER_P2P_DISTANCE, ZalvalixItemType.LASER_P2P_DISTANCE_P0), "dist.png");
+            _itemSymbolByType.Add(GetKey(ContainerType.LASER_P2P_DISTANCE, ZalvalixItemType.LASER_P2P_DISTANCE_P1), "dist.png");
+            _itemSymbolByType.Add(GetKey(ContainerType.LASER_P2P_DISTANCE, CalcResultType.LASER_P2P_DISTANCE_SLOPE), "dist_slope.png");
+        }
+
+        /// <summary>
+        /// Area results P2 to P5 and PN each have their own icon, while the planar area result uses
+        /// the general area icon.
+        /// </summary>
+        private void LoadZalvalixItemSymbolsForP2PArea()
+        {
+            _itemSymbolByType.Add(GetKey(ContainerType.LASER_P2P_PLANAR_AREA, ZalvalixItemType.LASER_P2P_AREA_P0), "dist.png");
+            _itemSymbolByType.Add(GetKey(ContainerType.LASER_P2P_PLANAR_AREA, ZalvalixItemType.LASER_P2P_AREA_P1), "dist.png");
+            _itemSymbolByType.Add(GetKey(ContainerType.LASER_P2P_PLANAR_AREA, CalcResultType.LASER_P2P_AREA_SLOPE), "dist_slope.png");
+            _itemSymbolByType.Add(GetKey(ContainerType.LASER_P2P_PLANAR_AREA, CalcResultType.LASER_P2P_AREA_AREA_P2), "ic_laser_p2p_area_p2.png");
+            _itemSymbolByType.Add(GetKey(ContainerType.LASER_P2P_PLANAR_AREA, CalcResultType.LASER_P2P_AREA_AREA_P3), "ic_laser_p2p_area_p3.png");
+            _itemSymbolByType.Add(GetKey(ContainerType.LASER_P2P_PLANAR_AREA, CalcResultType.LASER_P2P_AREA_AREA_P4), "ic_laser_p2p_area_p4.png");
+            _itemSymbolByType.Add(GetKey(ContainerType.LASER_P2P_PLANAR_AREA, CalcResultType.LASER_P2P_AREA_AREA_P5), "ic_laser_p2p_area_p5.png");
+            _itemSymbolByType.Add(GetKey(ContainerType.LASER_P2P_PLANAR_AREA, CalcResultType.LASER_P2P_AREA_AREA_PN), "ic_laser_p2p_area_pn.png");
+            _itemSymbolByType.Add(GetKey(ContainerType.LASER_P2P_PLANAR_AREA, CalcResultType.LASER_P2P_AREA_AREA_PLANAR), "area.png");
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,53 @@
+using System.Collections.Generic;
+using Apitron.PDF.Kit.FixedLayout.Resources;
+using Zalvalix.DataModel.Common.ZalvalixFileModel;
+using Zalvalix.DataModel.Export;
+using Zalvalix.DataModel.Localization;
+using Zalvalix.Service.PdfExport.Pdf.Common;
+using Zalvalix.Utilities.Geometry;
+using Microsoft.Extensions.Logging;
+
+namespace Zalvalix.Service.PdfExport.Pdf.Tables.TableFactoryOpening
+{
+    /// <summary>
+    /// Window rows: width, height and distance from the ground, using the window icon types.
+    /// </summary>
+    internal class TableFactoryWindow : TableFactoryOpeningBase
+    {
+        public TableFactoryWindow(IBasicTextLocalization textLocalization,
+                                  IBasicNumberLocalization numberLocalization,
+                                  PdfExporterBase parent,
+                                  ResourceManager resourceManager,
+                                  Dictionary<string, string> itemSymbolByType,
+                                  Zalvalix.Utilities.Geometry.CoordinateConverters.ICoordinateConverter coordinateConverter,
+                                  ILogger logger) :
+            base(textLocalization, numberLocalization, parent, resourceManager, itemSymbolByType, coordinateConverter, logger)
+        {
+        }
+
+        protected override string GetOpeningLocalizationKey()
+        {
+            return "export.pdf.window_on_line";
+        }
+
+        protected override WallOpeningType GetWallOpeningType()
+        {
+            return WallOpeningType.Window;
+        }
+
+        protected override SketchOpeningMeasureType GetWidthType()
+        {
+            return SketchOpeningMeasureType.WindowWidth;
+        }
+
+        protected override SketchOpeningMeasureType GetHeightType()
+        {
+            return SketchOpeningMeasureType.WindowHeight;
+        }
+
+        protected override SketchOpeningMeasureType GetDistanceType()
+        {
+            return SketchOpeningMeasureType.WindowDistance;
+        }
+    }
+}

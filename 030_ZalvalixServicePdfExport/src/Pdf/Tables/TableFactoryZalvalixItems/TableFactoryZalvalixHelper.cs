@@ -1,0 +1,120 @@
+namespace Zalvalix.Service.PdfExport.Pdf.Tables.TableFactoryZalvalixItems
+{
+    using Zalvalix.DataModel.Zalvalix;
+
+    /// <summary>
+    /// Maps measurement kinds to localization keys. Any combination that is not covered falls back
+    /// to the unspecified key instead of throwing.
+    /// </summary>
+    public static class TableFactoryZalvalixHelper
+    {
+        /// <summary>
+        /// The container type selects the group of keys, and the item type selects the dimension
+        /// within that group. An unknown value at either level gives
+        /// "export.pdf.zalvalix.unspecified".
+        /// </summary>
+        public static string GetZalvalixTextKey(ContainerType containerType, ZalvalixItemType zalvalixItemType)
+        {
+            switch (containerType)
+            {
+                case ContainerType.Volume:
+                    return GetZalvalixVolumeTextKey(zalvalixItemType);
+
+                case ContainerType.Area:
+                    return GetZalvalixAreaTextKey(zalvalixItemType);
+
+                case ContainerType.Distance:
+                    return GetZalvalixDistanceTextKey(zalvalixItemType);
+
+                default:
+                    return "export.pdf.zalvalix.unspecified";
+            }
+        }
+
+        private static string GetZalvalixDistanceTextKey(ZalvalixItemType zalvalixItemType)
+        {
+            switch (zalvalixItemType)
+            {
+                case ZalvalixItemType.Height:
+                    return "export.pdf.zalvalix.distance_height";
+
+                case ZalvalixItemType.Width:
+                    return "export.pdf.zalvalix.distance_width";
+
+                case ZalvalixItemType.Length:
+                    return "export.pdf.zalvalix.distance_length";
+
+                default:
+                    return "export.pdf.zalvalix.unspecified";
+            }
+        }
+
+        private static string GetZalvalixAreaTextKey(ZalvalixItemType zalvalixItemType)
+        {
+            switch (zalvalixItemType)
+            {
+                case ZalvalixItemType.Height:
+                    return "export.pdf.zalvalix.area_height";
+
+                case ZalvalixItemType.Width:
+                    return "export.pdf.zalvalix.area_width";
+
+                case ZalvalixItemType.Length:
+                    return "export.pdf.zalvalix.area_length";
+
+                default:
+                    return "export.pdf.zalvalix.unspecified";
+            }
+        }
+
+        private static string GetZalvalixVolumeTextKey(ZalvalixItemType zalvalixItemType)
+        {
+            switch (zalvalixItemType)
+            {
+                case ZalvalixItemType.Height:
+                    return "export.pdf.zalvalix.volume_height";
+
+                case ZalvalixItemType.Width:
+                    return "export.pdf.zalvalix.volume_width";
+
+                case ZalvalixItemType.Length:
+                    return "export.pdf.zalvalix.volume_length";
+
+                default:
+                    return "export.pdf.zalvalix.unspecified";
+            }
+        }
+
+        /// <summary>
+        /// Result types outside this list, including any added later, fall back to the unspecified
+        /// caption.
+        /// </summary>
+        public static string GetCalcItemTextKey(CalcResultType calcResultType)
+        {
+            switch (calcResultType)
+            {
+                case CalcResultType.Circumference:
+                    return "export.pdf.zalvalix.circumference";
+
+
+                case CalcResultType.Area:
+                    return "export.pdf.zalvalix.area";
+
+                case CalcResultType.GroundArea:
+                    return "export.pdf.zalvalix.ground_area";
+
+                case CalcResultType.WallSurface:
+                    return "export.pdf.zalvalix.wall_surface";
+
+                case CalcResultType.Volume:
+                    return "export.pdf.zalvalix.volume";
+
+                case CalcResultType.Extrem:
+                    return "export.pdf.zalvalix.extremum";
+
+                default:
+                    return "export.pdf.zalvalix.unspecified";
+            }
+        }
+    }
+}

@@ -1,0 +1,18 @@
+using System.Collections.Generic;
+using Zalvalix.DataModel.Common.ZalvalixFileModel;
+
+namespace Zalvalix.Service.SketchAndDoc
+{
+    class SolidFactory
+    {
+        /// <summary>
+        /// Always returns a new empty list; the polygon is not read.
+        /// </summary>
+        public static IList<SketchLine> GetWireframe(SketchPolygon polygon)
+        {
+            IList<SketchLine> wireframe = new List<SketchLine>();
+
+            return wireframe;
+        }
+    }
+}

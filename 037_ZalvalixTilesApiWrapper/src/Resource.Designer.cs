@@ -1,0 +1,6 @@
+namespace Zalvalix.Tiles.Api.Wrapper {
+    
+    
+    public class Resource : global::_Microsoft.Android.Resource.Designer.Resource {
+    }
+}
