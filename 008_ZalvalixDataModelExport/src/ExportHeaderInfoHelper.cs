@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
-using Zalvalix.DataModel.Common.ZalvalixFileModel;
-using Zalvalix.DataModel.Zalvalix;
+using Zalvalix.DataModel.Common.DistoFileModel;
+using Zalvalix.DataModel.Disto;
 
 namespace Zalvalix.DataModel.Export
 {
@@ -29,7 +29,7 @@ namespace Zalvalix.DataModel.Export
     /// <summary>
     /// Header for a project item; FileData is null when metaData is null.
     /// </summary>
-    public static ExportHeaderInfo GetExportHeaderInfo(IExportSettings settings, ZalvalixFile projectFile, IExportBitmapUtility bitmapUtility, MetaDataCollection metaData, List<string> tags)
+    public static ExportHeaderInfo GetExportHeaderInfo(IExportSettings settings, DistoFile projectFile, IExportBitmapUtility bitmapUtility, MetaDataCollection metaData, List<string> tags)
     {
       return new ExportHeaderInfo
       {
@@ -42,7 +42,7 @@ namespace Zalvalix.DataModel.Export
     /// Same as the overload without location, but a non-empty locationData replaces any location
     /// read from the metadata.
     /// </summary>
-    public static ExportHeaderInfo GetExportHeaderInfo(IExportSettings settings, ZalvalixFile projectFile, IExportBitmapUtility bitmapUtility, MetaDataCollection metaData, List<string> tags, LocationData locationData)
+    public static ExportHeaderInfo GetExportHeaderInfo(IExportSettings settings, DistoFile projectFile, IExportBitmapUtility bitmapUtility, MetaDataCollection metaData, List<string> tags, LocationData locationData)
     {
       return new ExportHeaderInfo
       {
@@ -51,7 +51,7 @@ namespace Zalvalix.DataModel.Export
       };
     }
 
-    private static FileDetail GetProjectData(ZalvalixFile projectFile, MetaDataCollection metaData, List<string> tags, LocationData locationData)
+    private static FileDetail GetProjectData(DistoFile projectFile, MetaDataCollection metaData, List<string> tags, LocationData locationData)
     {
       FileDetail result = GetProjectData(projectFile, metaData, tags);
 
@@ -69,7 +69,7 @@ namespace Zalvalix.DataModel.Export
       return result;
     }
 
-    private static FileDetail GetProjectData(ZalvalixFile projectFile, MetaDataCollection fileData, List<string> tags)
+    private static FileDetail GetProjectData(DistoFile projectFile, MetaDataCollection fileData, List<string> tags)
     {
       // Without metadata there is no file detail at all; callers get null rather than an empty
       // object.
@@ -86,7 +86,7 @@ namespace Zalvalix.DataModel.Export
 
         // Client and project fields are filled only for project files; other content leaves them
         // null.
-        if (projectFile != null && projectFile.Content == ZalvalixFileContents.Project)
+        if (projectFile != null && projectFile.Content == DistoFileContents.Project)
         {
           result.ProjectName = projectFile.Name;
           result.ClientCompanyName = projectFile.ClientCompanyName;

@@ -1,5 +1,5 @@
-using Zalvalix.DataModel.Zalvalix;
-using Zalvalix.DataModel.Common.ZalvalixFileModel;
+using Zalvalix.DataModel.Disto;
+using Zalvalix.DataModel.Common.DistoFileModel;
 
 namespace Zalvalix.DataModel.Export
 {
@@ -8,9 +8,9 @@ namespace Zalvalix.DataModel.Export
   /// </summary>
   public interface IExportFileService
   {
-    ZalvalixFile GetDocumentScene(ZalvalixFile zalvalixFile, string sceneIdCmiFileName);
-    byte[] GetScenePreviewOrThumbnail(ZalvalixFile sceneZalvalixFile, Scene scene);
-    Scene DeployStereoDataForImaging(ZalvalixFile zalvalixFile, IdType sceneId);
-    ZalvalixFile GetProject(ZalvalixFile zalvalixFile);
+    DistoFile GetDocumentScene(DistoFile zalvalixFile, string sceneIdCmiFileName);
+    byte[] GetScenePreviewOrThumbnail(DistoFile sceneZalvalixFile, Scene scene);
+    Scene DeployStereoDataForImaging(DistoFile zalvalixFile, IdType sceneId);
+    DistoFile GetProject(DistoFile zalvalixFile);
   }
 }

@@ -1,5 +1,5 @@
-using Zalvalix.DataModel.Common.ZalvalixFileModel;
-using Zalvalix.DataModel.Zalvalix;
+using Zalvalix.DataModel.Common.DistoFileModel;
+using Zalvalix.DataModel.Disto;
 
 namespace Zalvalix.DataModel.Export
 {

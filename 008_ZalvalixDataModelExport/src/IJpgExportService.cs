@@ -1,6 +1,6 @@
 using System.IO;
-using Zalvalix.DataModel.Common.ZalvalixFileModel;
-using Zalvalix.DataModel.Zalvalix;
+using Zalvalix.DataModel.Common.DistoFileModel;
+using Zalvalix.DataModel.Disto;
 using Zalvalix.DataModel.Export.SceneExport;
 
 namespace Zalvalix.DataModel.Export
@@ -14,13 +14,13 @@ namespace Zalvalix.DataModel.Export
     /// Writes a base64 image to the output stream along with the given location.
     /// </summary>
     void ExportJpgImageToFile(string base64Data, Stream output, LocationData location);
-    void ExportSketchPlan(ZalvalixFile documentFile, Stream output);
-    void ExportSketchPlan(ZalvalixFile documentFile, Stream output, ExportConfig exportConfig);
-    void ExportSketchOnPhoto(ZalvalixFile documentFile, JpgImage image, Stream output);
-    void ExportSketchOnPhoto(ZalvalixFile documentFile, JpgImage image, Stream output, ExportConfig exportConfig);
-    void ExportImportPlan(ZalvalixFile documentFile, JpgImage image, Stream output);
-    void ExportImportPlan(ZalvalixFile documentFile, JpgImage image, Stream output, ExportConfig exportConfig);
-    void ExportScene(ZalvalixFile documentFile, JpgImage image, Stream output, ExportConfig exportConfig);
-    void ExportScene(ZalvalixFile documentFile, JpgImage image, Stream output);
+    void ExportSketchPlan(DistoFile documentFile, Stream output);
+    void ExportSketchPlan(DistoFile documentFile, Stream output, ExportConfig exportConfig);
+    void ExportSketchOnPhoto(DistoFile documentFile, JpgImage image, Stream output);
+    void ExportSketchOnPhoto(DistoFile documentFile, JpgImage image, Stream output, ExportConfig exportConfig);
+    void ExportImportPlan(DistoFile documentFile, JpgImage image, Stream output);
+    void ExportImportPlan(DistoFile documentFile, JpgImage image, Stream output, ExportConfig exportConfig);
+    void ExportScene(DistoFile documentFile, JpgImage image, Stream output, ExportConfig exportConfig);
+    void ExportScene(DistoFile documentFile, JpgImage image, Stream output);
   }
 }

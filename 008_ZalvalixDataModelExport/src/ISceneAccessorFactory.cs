@@ -1,4 +1,4 @@
-using Zalvalix.DataModel.Common.ZalvalixFileModel;
+using Zalvalix.DataModel.Common.DistoFileModel;
 
 namespace Zalvalix.DataModel.Export
 {

@@ -1,5 +1,5 @@
 using System;
-using Zalvalix.DataModel.Common.ZalvalixFileModel;
+using Zalvalix.DataModel.Common.DistoFileModel;
 using Zalvalix.DataModel.Localization;
 using Zalvalix.Utilities.Geometry;
 using Zalvalix.Utilities.Geometry.CoordinateConverters;

@@ -1,4 +1,4 @@
-using Zalvalix.DataModel.Zalvalix;
+using Zalvalix.DataModel.Disto;
 
 namespace Zalvalix.DataModel.Export
 {

@@ -1,4 +1,4 @@
-using Zalvalix.DataModel.Common.ZalvalixFileModel;
+using Zalvalix.DataModel.Common.DistoFileModel;
 using Zalvalix.DataModel.Export;
 using Zalvalix.DataModel.Localization;
 using Zalvalix.Service.CadExport.DwgExport;
@@ -53,7 +53,7 @@ namespace Zalvalix.Service.CadExport
         /// The 2D DXF and DWG paths take the same inputs and differ only in which output method the
         /// 2D exporter runs.
         /// </summary>
-        public void ExportSketchTo2DDxf(ZalvalixFile zalvalixFile, string path)
+        public void ExportSketchTo2DDxf(DistoFile zalvalixFile, string path)
         {
             var document = zalvalixFile.Document;
 
@@ -62,7 +62,7 @@ namespace Zalvalix.Service.CadExport
             exportSketch.ExportSketchTo2DDxf(GetExportHeaderInfo(zalvalixFile, _logger), document, path);
         }
 
-        public void ExportSketchTo2DDwg(ZalvalixFile zalvalixFile, string path)
+        public void ExportSketchTo2DDwg(DistoFile zalvalixFile, string path)
         {
             var document = zalvalixFile.Document;
 
@@ -75,7 +75,7 @@ namespace Zalvalix.Service.CadExport
         /// The 3D and raw exports build their exporter without the calculator factory, which only
         /// the 2D exporter takes.
         /// </summary>
-        public void ExportSketchTo3DDxf(ZalvalixFile zalvalixFile, Sketch3D sketch3D, string path)
+        public void ExportSketchTo3DDxf(DistoFile zalvalixFile, Sketch3D sketch3D, string path)
         {
             var document = zalvalixFile.Document;
             var headerInfo = GetExportHeaderInfo(zalvalixFile, _logger);
@@ -85,7 +85,7 @@ namespace Zalvalix.Service.CadExport
             export3D.ExportSketchTo3DDxf(headerInfo, document, sketch3D, path);
         }
 
-        public void ExportSketchTo3DDwg(ZalvalixFile zalvalixFile, Sketch3D sketch3D, string path)
+        public void ExportSketchTo3DDwg(DistoFile zalvalixFile, Sketch3D sketch3D, string path)
         {
             var headerInfo = GetExportHeaderInfo(zalvalixFile, _logger);
             var document = zalvalixFile.Document;
@@ -95,7 +95,7 @@ namespace Zalvalix.Service.CadExport
             export3D.ExportSketchTo3DDwg(headerInfo, document, sketch3D, path);
         }
 
-        public void ExportSketchToRawDxf(ZalvalixFile zalvalixFile, string path)
+        public void ExportSketchToRawDxf(DistoFile zalvalixFile, string path)
         {
             var headerInfo = GetExportHeaderInfo(zalvalixFile, _logger);
             var document = zalvalixFile.Document;
@@ -105,7 +105,7 @@ namespace Zalvalix.Service.CadExport
             export3D.ExportSketchToRawDxf(headerInfo, document, path);
         }
 
-        public void ExportSketchToRawDwg(ZalvalixFile zalvalixFile, string path)
+        public void ExportSketchToRawDwg(DistoFile zalvalixFile, string path)
         {
             var headerInfo = GetExportHeaderInfo(zalvalixFile, _logger);
             var document = zalvalixFile.Document;
@@ -119,7 +119,7 @@ namespace Zalvalix.Service.CadExport
         /// Only the first scene of the file is exported; First() throws if the file holds no
         /// scenes.
         /// </summary>
-        public void ExportSceneTo3DDxf(ZalvalixFile zalvalixFile, int frameIndex, StereoViewPoint viewPoint, string path)
+        public void ExportSceneTo3DDxf(DistoFile zalvalixFile, int frameIndex, StereoViewPoint viewPoint, string path)
         {
             var scene = zalvalixFile.Scenes.First();
 
@@ -127,7 +127,7 @@ namespace Zalvalix.Service.CadExport
             sceneDwgExport.ExportSceneTo3DDxf(path, frameIndex, viewPoint);
         }
 
-        public void ExportSceneTo3DDwg(ZalvalixFile zalvalixFile, int frameIndex, StereoViewPoint viewPoint, string path)
+        public void ExportSceneTo3DDwg(DistoFile zalvalixFile, int frameIndex, StereoViewPoint viewPoint, string path)
         {
             var scene = zalvalixFile.Scenes.First();
 
@@ -139,7 +139,7 @@ namespace Zalvalix.Service.CadExport
         /// Builds the drawing header from metadata, project and merged tags, falling back to the
         /// location provider when the metadata holds no location.
         /// </summary>
-        private ExportHeaderInfo GetExportHeaderInfo(ZalvalixFile zalvalixFile, Microsoft.Extensions.Logging.ILogger logger)
+        private ExportHeaderInfo GetExportHeaderInfo(DistoFile zalvalixFile, Microsoft.Extensions.Logging.ILogger logger)
         {
             var metaData = zalvalixFile.ContentMetaData;
             var projectFile = _fileService.GetProject(zalvalixFile);
@@ -161,7 +161,7 @@ namespace Zalvalix.Service.CadExport
         /// Merges the file's own tags with the project's; with no project or no project tags the
         /// file's tags come back unchanged, duplicates included.
         /// </summary>
-        internal static XmlSerializableList<string> GetTags(ZalvalixFile zalvalixFile, ZalvalixFile projectFile)
+        internal static XmlSerializableList<string> GetTags(DistoFile zalvalixFile, DistoFile projectFile)
         {
             var tags = new XmlSerializableList<string>(
                 zalvalixFile.ContentTags.ToList());

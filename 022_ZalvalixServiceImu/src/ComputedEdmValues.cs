@@ -1,4 +1,4 @@
-using Zalvalix.Core.ZalvalixMath;
+using Zalvalix.Core.DistoMath;
 
 namespace Zalvalix.Service.Imu
 {

@@ -3,7 +3,7 @@
 using System;
 using System.Collections.Generic;
 
-using Zalvalix.DataModel.ApplicationManagement.ZalvalixCoreServices;
+using Zalvalix.DataModel.ApplicationManagement.DistoCoreServices;
 using Zalvalix.DataModel.ApplicationManagement.Module.SketchAndDoc;
 
 
@@ -50,7 +50,7 @@ namespace Zalvalix.Service.Imu
         /// <summary>
         /// Add single distance measurement.
         /// </summary>
-        void AddMeasurement(ZalvalixCoreEdmMeasurement measurement);
+        void AddMeasurement(DistoCoreEdmMeasurement measurement);
 
         void Continue();
 

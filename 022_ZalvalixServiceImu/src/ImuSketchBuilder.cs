@@ -1,6 +1,6 @@
-using Zalvalix.Core.ZalvalixMath;
-using Zalvalix.DataModel.ApplicationManagement.ZalvalixCoreServices;
-using Zalvalix.DataModel.Common.ZalvalixFileModel;
+using Zalvalix.Core.DistoMath;
+using Zalvalix.DataModel.ApplicationManagement.DistoCoreServices;
+using Zalvalix.DataModel.Common.DistoFileModel;
 using Zalvalix.Utilities.Geometry;
 using Zalvalix.Utilities.Geometry.CoordinateConverters;
 using Zalvatia.Framework.Logging;
@@ -73,7 +73,7 @@ namespace Zalvalix.Service.Imu
             _signResults = null;
         }
 
-        public void AddMeasurement(ZalvalixCoreEdmMeasurement measurement)
+        public void AddMeasurement(DistoCoreEdmMeasurement measurement)
         {
             if (measurement == null)
             {

@@ -1,6 +1,6 @@
 using System;
-using Zalvalix.Core.ZalvalixMath;
-using Zalvalix.DataModel.ApplicationManagement.ZalvalixCoreServices;
+using Zalvalix.Core.DistoMath;
+using Zalvalix.DataModel.ApplicationManagement.DistoCoreServices;
 using Zalvalix.Utilities.Geometry;
 
 namespace Zalvalix.Service.Imu
@@ -13,7 +13,7 @@ namespace Zalvalix.Service.Imu
         /// </summary>
         protected readonly double HeightMeasurementThreshold = UnitConverter.GradToRad(75);
 
-        private readonly ZalvalixCoreEdmMeasurement _measurement;
+        private readonly DistoCoreEdmMeasurement _measurement;
         private readonly ComputedEdmValues _computedEdmValues;
         private readonly ImuSketchMeasurement _prevousLine;
         private readonly double _yawOffset;
@@ -25,7 +25,7 @@ namespace Zalvalix.Service.Imu
         private int _lineSign;
         private bool _canBeDeleted;
 
-        public ImuSketchMeasurement(ZalvalixCoreEdmMeasurement measurement, ImuSketchMeasurement prevousLine, double yawOffset)
+        public ImuSketchMeasurement(DistoCoreEdmMeasurement measurement, ImuSketchMeasurement prevousLine, double yawOffset)
         {
             _measurement = measurement;
             _prevousLine = prevousLine;
@@ -51,7 +51,7 @@ namespace Zalvalix.Service.Imu
             _canBeDeleted = true;
         }
 
-        public ZalvalixCoreEdmMeasurement Measurement
+        public DistoCoreEdmMeasurement Measurement
         {
             get { return _measurement; }
         }

@@ -2,8 +2,8 @@ using System;
 using System.Diagnostics.Contracts;
 using System.Threading;
 using System.Threading.Tasks;
-using Zalvalix.Core.ZalvalixMath;
-using Zalvalix.DataModel.ApplicationManagement.ZalvalixCoreServices;
+using Zalvalix.Core.DistoMath;
+using Zalvalix.DataModel.ApplicationManagement.DistoCoreServices;
 
 namespace Zalvalix.Service.Imu
 {

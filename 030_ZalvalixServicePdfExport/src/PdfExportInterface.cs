@@ -158,7 +158,7 @@ namespace Zalvalix.Service.PdfExport
         }
         private void AddDistoTable(IList<DistoItemContainer> items, PdfContext pdfContext, Pdf.Drawing.DrawingContext drawingContext)
         {
-            var pdfItemExporter = new PdfDistoItemExporter(_textLocalization, _numberLocalization, _geoProvider, drawingContext, pdfContext, _logger);
+            var pdfItemExporter = new PdfZalvalixItemExporter(_textLocalization, _numberLocalization, _geoProvider, drawingContext, pdfContext, _logger);
             pdfItemExporter.GetDistoMeasurementReport(items);
         }
         /// <param name="distoFile">Contains the scene to be exported</param>

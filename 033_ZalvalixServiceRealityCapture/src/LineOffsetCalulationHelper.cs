@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Zalvalix.Core.ZalvalixMath;
+using Zalvalix.Core.DistoMath;
 using Zalvalix.Service.RealityCapture.Drawing;
 using Zalvalix.Utilities.Geometry;
 

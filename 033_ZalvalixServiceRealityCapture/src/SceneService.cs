@@ -2,13 +2,13 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Zalvalix.DataModel.ApplicationManagement.ApplicationData;
-using Zalvalix.DataModel.ApplicationManagement.ZalvalixCoreServices;
+using Zalvalix.DataModel.ApplicationManagement.DistoCoreServices;
 using Zalvalix.DataModel.ApplicationManagement.Module.RealityCapture;
-using Zalvalix.DataModel.Common.ZalvalixFileModel;
-using Zalvalix.DataModel.Common.ZalvalixFileModel.ComputationResults;
+using Zalvalix.DataModel.Common.DistoFileModel;
+using Zalvalix.DataModel.Common.DistoFileModel.ComputationResults;
 using Zalvalix.DataModel.Common.Settings;
 using Zalvalix.DataModel.Localization;
-using Zalvalix.Service.ZalvalixFileManagement;
+using Zalvalix.Service.DistoFileManagement;
 using Zalvatia.Framework.Logging;
 
 namespace Zalvalix.Service.RealityCapture
@@ -20,7 +20,7 @@ namespace Zalvalix.Service.RealityCapture
     public class SceneService : ISceneService
     {
         private readonly DataContext _dataContext;
-        private readonly ZalvalixFileService _fileService;
+        private readonly DistoFileService _fileService;
         private readonly INumberLocalization _numberLocalization;
         private readonly ITextLocalization _textLocalization;
         private readonly ISettingsService _settingsService;
@@ -29,7 +29,7 @@ namespace Zalvalix.Service.RealityCapture
         private static readonly ILogger Logger = LogManager.GetLogger(typeof(SceneService));
         private static readonly object ComputationLock = new object();
 
-        public SceneService(DataContext dataContext, IStereoService steroService, ZalvalixFileService fileService, INumberLocalization localization, ITextLocalization textLocalization, ISettingsService settingsService, DeviceInfo deviceInfo)
+        public SceneService(DataContext dataContext, IStereoService steroService, DistoFileService fileService, INumberLocalization localization, ITextLocalization textLocalization, ISettingsService settingsService, DeviceInfo deviceInfo)
         {
             _dataContext = dataContext;
             _stereoService = steroService;
@@ -417,7 +417,7 @@ namespace Zalvalix.Service.RealityCapture
             {
                 try
                 {
-                    ZalvalixFile file = _fileService.LoadZalvalixFile(_dataContext.ActiveScene.LocalFilePath);
+                    DistoFile file = _fileService.LoadZalvalixFile(_dataContext.ActiveScene.LocalFilePath);
                     _dataContext.ActivateFile(file);
 
                     // First throws when the file has no scene with the active id; the catch logs
@@ -436,7 +436,7 @@ namespace Zalvalix.Service.RealityCapture
             return false;
         }
 
-        public void ActivateScene(ZalvalixFile file, IdType sceneId)
+        public void ActivateScene(DistoFile file, IdType sceneId)
         {
             // Reloads from disk by path, so the passed file instance serves only to provide that
             // path.
@@ -459,7 +459,7 @@ namespace Zalvalix.Service.RealityCapture
         /// Throws for a null project or a file that is not a stereo project, after the dataset is
         /// already invalidated.
         /// </summary>
-        public void SetupNewProjectScene(ZalvalixFile project)
+        public void SetupNewProjectScene(DistoFile project)
         {
             _stereoService.InvalidateDataset();
 
@@ -471,7 +471,7 @@ namespace Zalvalix.Service.RealityCapture
             _dataContext.File.LocalPath = _fileService.GetNewFilePath(project.LocalPath, _dataContext.File.Name);
         }
 
-        public void SetupNewLantatecScene(ZalvalixFile project, int lantatecSceneCounter)
+        public void SetupNewLantatecScene(DistoFile project, int lantatecSceneCounter)
         {
             _stereoService.InvalidateDataset();
 
@@ -484,14 +484,14 @@ namespace Zalvalix.Service.RealityCapture
             _dataContext.File.LocalPath = _fileService.GetNewFilePath(project.LocalPath, _dataContext.File.Name);
         }
 
-        private void CheckValidityOfProject(ZalvalixFile project)
+        private void CheckValidityOfProject(DistoFile project)
         {
             if (project == null)
             {
                 throw new ArgumentNullException($"Can not setup new scene, project can not be null.");
             }
 
-            if (project.Content != ZalvalixFileContents.StereoProject)
+            if (project.Content != DistoFileContents.StereoProject)
             {
                 Logger.Error($"SetupNewScene can't create document because file is not a project: {project.LocalPath}");
                 throw new ArgumentException("Can not setup new scene, zalvalix file is not a project");
@@ -500,9 +500,9 @@ namespace Zalvalix.Service.RealityCapture
 
         private void ActivateNewScene()
         {
-            var zalvalixFile = new ZalvalixFile()
+            var zalvalixFile = new DistoFile()
             {
-                Content = ZalvalixFileContents.StereoScene
+                Content = DistoFileContents.StereoScene
             };
             _dataContext.ActivateFile(zalvalixFile);
         }
@@ -512,7 +512,7 @@ namespace Zalvalix.Service.RealityCapture
         {
             // Adds a scene only when the current file is a stereo document with a loaded document;
             // otherwise it does nothing.
-            if (_dataContext.File.Content == ZalvalixFileContents.StereoDocument && _dataContext.ActiveDocument?.Document != null)
+            if (_dataContext.File.Content == DistoFileContents.StereoDocument && _dataContext.ActiveDocument?.Document != null)
             {
                 SetupNewScene(_deviceInfo.SerialNumber);
             }

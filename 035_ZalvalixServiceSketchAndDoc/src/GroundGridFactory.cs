@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
-using Zalvalix.Core.ZalvalixMath;
-using Zalvalix.Core.ZalvalixMath.Spatial;
-using Zalvalix.DataModel.Common.ZalvalixFileModel;
+using Zalvalix.Core.DistoMath;
+using Zalvalix.Core.DistoMath.Spatial;
+using Zalvalix.DataModel.Common.DistoFileModel;
 using Zalvalix.Utilities.Geometry;
 
 namespace Zalvalix.Service.SketchAndDoc

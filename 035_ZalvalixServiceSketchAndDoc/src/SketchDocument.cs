@@ -1,6 +1,6 @@
-using Zalvalix.Core.ZalvalixMath;
-using Zalvalix.Core.ZalvalixMath.Spatial;
-using Zalvalix.DataModel.Common.ZalvalixFileModel;
+using Zalvalix.Core.DistoMath;
+using Zalvalix.Core.DistoMath.Spatial;
+using Zalvalix.DataModel.Common.DistoFileModel;
 using Zalvalix.Utilities.Geometry;
 
 namespace Zalvalix.Service.SketchAndDoc

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Zalvalix.DataModel.Common.ZalvalixFileModel;
+using Zalvalix.DataModel.Common.DistoFileModel;
 
 namespace Zalvalix.Service.SketchAndDoc
 {

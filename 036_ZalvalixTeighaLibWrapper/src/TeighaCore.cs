@@ -1,5 +1,5 @@
 using Zalvalix.DataModel.Localization;
-using Zalvalix.Core.ZalvalixMath;
+using Zalvalix.Core.DistoMath;
 using Zalvalix.Service.CadExport.TeighaLib;
 
 namespace Zalvalix.TeighaLib.Wrapper;

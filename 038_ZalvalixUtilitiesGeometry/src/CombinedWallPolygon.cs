@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using Zalvalix.DataModel.Common.ZalvalixFileModel;
+using Zalvalix.DataModel.Common.DistoFileModel;
 using Zalvalix.Service.SketchAndDoc;
 using Zalvalix.Utilities.Geometry.References;
 

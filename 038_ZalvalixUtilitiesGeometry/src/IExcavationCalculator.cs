@@ -1,5 +1,5 @@
-using Zalvalix.Core.ZalvalixMath;
-using Zalvalix.DataModel.Common.ZalvalixFileModel;
+using Zalvalix.Core.DistoMath;
+using Zalvalix.DataModel.Common.DistoFileModel;
 
 namespace Zalvalix.Utilities.Geometry
 {

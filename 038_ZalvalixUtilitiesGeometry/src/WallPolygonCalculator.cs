@@ -1,6 +1,6 @@
 using System.Collections.Generic;
-using Zalvalix.Core.ZalvalixMath;
-using Zalvalix.DataModel.Common.ZalvalixFileModel;
+using Zalvalix.Core.DistoMath;
+using Zalvalix.DataModel.Common.DistoFileModel;
 using Zalvalix.Utilities.Geometry.CoordinateConverters;
 using Zalvalix.Utilities.Geometry.Extensions;
 using Zalvalix.Utilities.Geometry.References;

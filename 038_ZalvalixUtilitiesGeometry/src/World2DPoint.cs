@@ -1,4 +1,4 @@
-using Zalvalix.Core.ZalvalixMath;
+using Zalvalix.Core.DistoMath;
 using Newtonsoft.Json;
 
 namespace Zalvalix.Utilities.Geometry

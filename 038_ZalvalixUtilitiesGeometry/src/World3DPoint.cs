@@ -1,6 +1,6 @@
 using System;
 using System.IO;
-using Zalvalix.Core.ZalvalixMath;
+using Zalvalix.Core.DistoMath;
 using Newtonsoft.Json;
 
 namespace Zalvalix.Utilities.Geometry

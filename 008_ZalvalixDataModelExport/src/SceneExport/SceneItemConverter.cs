@@ -1,8 +1,8 @@
 using System.Collections.Generic;
 using System.Linq;
-using Zalvalix.Core.ZalvalixMath;
-using Zalvalix.DataModel.Common.ZalvalixFileModel;
-using Zalvalix.DataModel.Common.ZalvalixFileModel.ComputationResults;
+using Zalvalix.Core.DistoMath;
+using Zalvalix.DataModel.Common.DistoFileModel;
+using Zalvalix.DataModel.Common.DistoFileModel.ComputationResults;
 
 namespace Zalvalix.DataModel.Export.SceneExport
 {

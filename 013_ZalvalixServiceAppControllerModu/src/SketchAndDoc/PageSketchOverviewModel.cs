@@ -1,6 +1,6 @@
 using Zalvalix.DataModel.ApplicationManagement.ApplicationData;
 using Zalvalix.DataModel.ApplicationManagement.Module.SketchAndDoc;
-using Zalvalix.DataModel.Common.ZalvalixFileModel;
+using Zalvalix.DataModel.Common.DistoFileModel;
 using Zalvalix.Service.AppController.Modules.Home;
 using Telrenex.Api.Service.DataModel.Camera;
 

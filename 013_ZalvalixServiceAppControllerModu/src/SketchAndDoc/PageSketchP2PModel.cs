@@ -4,10 +4,10 @@ using System.Threading;
 using Zalvalix.DataModel.ApplicationManagement.ApplicationData;
 using Zalvalix.DataModel.ApplicationManagement.Module.SketchAndDoc;
 using Zalvalix.DataModel.ApplicationManagement.Progress;
-using Zalvalix.DataModel.Common.ZalvalixFileModel;
+using Zalvalix.DataModel.Common.DistoFileModel;
 using Zalvalix.DataModel.Common.Settings;
-using Zalvalix.DataModel.ZalvalixApi;
-using Zalvalix.DataModel.ZalvalixApi.Devices;
+using Zalvalix.DataModel.GarnoRix;
+using Zalvalix.DataModel.GarnoRix.Devices;
 using Zalvalix.Service.AppController.Modules.Home;
 using Zalvalix.Service.AppController.Modules.JarvisSketch;
 using Zalvalix.Service.AppController.Modules.MyDevices;
@@ -17,7 +17,7 @@ using Zalvalix.Service.P2P.Utils;
 using Zalvalix.Service.SketchAndDoc.Drawing;
 using Zalvatia.Framework.Common.Wrappers;
 using Telrenex.Api.Service.DataModel.Camera;
-using Zalvalix.DataModel.ApplicationManagement.ZalvalixCoreServices;
+using Zalvalix.DataModel.ApplicationManagement.DistoCoreServices;
 using System.Linq;
 using Zalvalix.Service.P2P.Utils.Exceptions;
 using Zalvalix.DataModel.Common.Devices;
@@ -36,7 +36,7 @@ namespace Zalvalix.Service.AppController.Modules.SketchAndDoc
         protected readonly DataContext InternalDataContext;
         protected readonly ICmiPersistence CmiPersistence;
         protected readonly ProgressContainerModel ProgressModel;
-        private readonly IZalvalixSensor _zalvalixSensor;
+        private readonly IDistoSensor _zalvalixSensor;
         private readonly ViewArea _viewArea;
         private readonly IList<double> _takenMeasurements;
         private readonly MapHandler _mapHandler;
@@ -67,7 +67,7 @@ namespace Zalvalix.Service.AppController.Modules.SketchAndDoc
         public event EventHandler<P2PSnappingEventArgs> PointToSnapFound;
         public event EventHandler P2PMeasurementReceived;
         public event EventHandler SketchLoaded;
-        public PageSketchP2PModel(ProgressContainerModel progressModel, IP2PController p2pController, IZalvalixSensor zalvalixSensor, ViewArea viewArea, ISketchService sketchService, ISettingsService settingsService, DataContext dataContext, IBitmapUtility bitmapUtility)
+        public PageSketchP2PModel(ProgressContainerModel progressModel, IP2PController p2pController, IDistoSensor zalvalixSensor, ViewArea viewArea, ISketchService sketchService, ISettingsService settingsService, DataContext dataContext, IBitmapUtility bitmapUtility)
         {
             Internalp2PController = p2pController;
             _zalvalixSensor = zalvalixSensor;
@@ -92,7 +92,7 @@ namespace Zalvalix.Service.AppController.Modules.SketchAndDoc
         /// With the shorter one these stay null, so the device paths are skipped and members such
         /// as IsInProject or StartNewP2PSketch will throw.
         /// </summary>
-        public PageSketchP2PModel(ProgressContainerModel progressModel, IP2PController p2pController, IZalvalixSensor zalvalixSensor, ViewArea viewArea, ISketchService sketchService, ISettingsService settingsService, IDevicesService devicesService, DataContext dataContext, ICmiPersistence cmiPersistence, IList<double> takenMeasurements, IBitmapUtility bitmapUtility) : this(progressModel, p2pController, zalvalixSensor, viewArea, sketchService, settingsService, dataContext, bitmapUtility)
+        public PageSketchP2PModel(ProgressContainerModel progressModel, IP2PController p2pController, IDistoSensor zalvalixSensor, ViewArea viewArea, ISketchService sketchService, ISettingsService settingsService, IDevicesService devicesService, DataContext dataContext, ICmiPersistence cmiPersistence, IList<double> takenMeasurements, IBitmapUtility bitmapUtility) : this(progressModel, p2pController, zalvalixSensor, viewArea, sketchService, settingsService, dataContext, bitmapUtility)
         {
             _devicesService = devicesService;
             CmiPersistence = cmiPersistence;
@@ -115,14 +115,14 @@ namespace Zalvalix.Service.AppController.Modules.SketchAndDoc
         public MapHandler MapHandler => _mapHandler;
         public bool IsStoringPreview { get; private set; }
         public IDevicesService DevicesService => _devicesService;
-        public ZalvalixFile ZalvalixFile => InternalDataContext.File;
-        public ZalvalixFile CurrentProjectFile => CmiPersistence.GetProject(ZalvalixFile);
-        public bool IsInProject => CmiPersistence.IsInProject(ZalvalixFile);
+        public DistoFile DistoFile => InternalDataContext.File;
+        public DistoFile CurrentProjectFile => CmiPersistence.GetProject(DistoFile);
+        public bool IsInProject => CmiPersistence.IsInProject(DistoFile);
         public IP2PController P2PController => Internalp2PController;
         public ISketchService SketchService => InternalSketchService;
         public DrawingSketchLayer SketchLayer => _sketchLayer;
         public ViewArea ViewArea => _viewArea;
-        public IZalvalixSensor ZalvalixSensor => _zalvalixSensor;
+        public IDistoSensor ZalvalixSensor => _zalvalixSensor;
 
         public bool IsControllerClosedFromOnDeactivate { get => _isControllerClosedFromOnDeactivate; set => _isControllerClosedFromOnDeactivate = value; }
         public bool IsSwitchingToPointfinder => _isSwitchingToPointfinder;
@@ -713,8 +713,8 @@ namespace Zalvalix.Service.AppController.Modules.SketchAndDoc
         {
             switch (e.Status)
             {
-                case ZalvalixLevelStatus.LevelingComplete:
-                case ZalvalixLevelStatus.LevelingCompletePaused:
+                case DistoLevelStatus.LevelingComplete:
+                case DistoLevelStatus.LevelingCompletePaused:
                     NotifyLocalizedUserInfo("sketch.p2p.ZALVALIX_is_leveled");
                     break;
                 default:

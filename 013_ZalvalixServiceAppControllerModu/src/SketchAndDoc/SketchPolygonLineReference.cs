@@ -1,4 +1,4 @@
-using Zalvalix.Service.AppController.Modules.Zalvalix;
+using Zalvalix.Service.AppController.Modules.Disto;
 
 namespace Zalvalix.Service.AppController.Modules.SketchAndDoc
 {

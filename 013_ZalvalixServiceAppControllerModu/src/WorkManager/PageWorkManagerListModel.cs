@@ -4,12 +4,12 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Zalvalix.DataModel.ApplicationManagement.ApplicationData;
-using Zalvalix.DataModel.ApplicationManagement.ZalvalixCoreServices;
+using Zalvalix.DataModel.ApplicationManagement.DistoCoreServices;
 using Zalvalix.DataModel.ApplicationManagement.Export;
 using Zalvalix.DataModel.ApplicationManagement.Licensing;
 using Zalvalix.DataModel.ApplicationManagement.Module.WorkManager;
 using Zalvalix.DataModel.ApplicationManagement.Progress;
-using Zalvalix.DataModel.Common.ZalvalixFileModel;
+using Zalvalix.DataModel.Common.DistoFileModel;
 using Zalvalix.DataModel.Common.Settings;
 using Zalvalix.DataModel.Export;
 using Zalvalix.Service.AppController.Modules.Export;
@@ -296,15 +296,15 @@ namespace Zalvalix.Service.AppController.Modules.WorkManager {
 
         #region WorkManager functionality
 
-        public WorkManagerProjectListItem GetProjectItem(ZalvalixFile file) {
+        public WorkManagerProjectListItem GetProjectItem(DistoFile file) {
             return _wmContext.GetProjectItem(file);
         }
 
-        public void MoveScene(ZalvalixFile source, ZalvalixFile destination) {
+        public void MoveScene(DistoFile source, DistoFile destination) {
             WorkManagerContext.MoveScene(source, destination);
         }
 
-        public void MoveDocument(ZalvalixFile source, ZalvalixFile destination) {
+        public void MoveDocument(DistoFile source, DistoFile destination) {
             WorkManagerContext.MoveDocument(source, destination);
         }
 
@@ -348,11 +348,11 @@ namespace Zalvalix.Service.AppController.Modules.WorkManager {
             }
         }
 
-        protected void CheckAndAddProjectToWorkManagerList(ZalvalixFile file) {
+        protected void CheckAndAddProjectToWorkManagerList(DistoFile file) {
             // Only project files with a loaded Project are added. Projects are kept unique by
             // IsSameProject, and listeners are notified only when something was actually added.
             if (file?.Project != null &&
-                file.Content == ZalvalixFileContents.Project) {
+                file.Content == DistoFileContents.Project) {
                 
                 //don't add if we are moving the item into itself
                 if (IsInSingleSelectionMode && CurrentDirectory != null &&
@@ -392,7 +392,7 @@ namespace Zalvalix.Service.AppController.Modules.WorkManager {
             Export(selectedItems, ExportType.PdfBasic);
         }
 
-        protected void CheckAndAddSceneToWorkManagerList(ZalvalixFile file) {
+        protected void CheckAndAddSceneToWorkManagerList(DistoFile file) {
             // A null file makes the lifted comparison false. Only the first scene of the file is
             // considered, and a scene id already listed as a Scene is not added again.
             if (file?.Scenes.Count > 0) {
@@ -407,7 +407,7 @@ namespace Zalvalix.Service.AppController.Modules.WorkManager {
             }
         }
 
-        protected void CheckAndAddDocumentToWorkManagerList(ZalvalixFile file) {
+        protected void CheckAndAddDocumentToWorkManagerList(DistoFile file) {
             if (file?.Documents.Count > 0) {
                 WorkManagerListType type;
                 var document = file.Documents.First();
@@ -417,7 +417,7 @@ namespace Zalvalix.Service.AppController.Modules.WorkManager {
                 if (document.Type == SketchType.SketchOnPhoto) {
                     type = WorkManagerListType.SketchOnPhoto;
                 }
-                else if (file.Content == ZalvalixFileContents.PlanAndSketchOnPhoto) {
+                else if (file.Content == DistoFileContents.PlanAndSketchOnPhoto) {
                     type = WorkManagerListType.Sketch;
                 }
                 else {
@@ -431,7 +431,7 @@ namespace Zalvalix.Service.AppController.Modules.WorkManager {
             }
         }
 
-        protected void CheckAndAddPlanOnPhotoToWorkManagerList(ZalvalixFile file) {
+        protected void CheckAndAddPlanOnPhotoToWorkManagerList(DistoFile file) {
             if (file?.Documents.Count > 0) {
                 var document = file.Documents.First();
 
@@ -443,7 +443,7 @@ namespace Zalvalix.Service.AppController.Modules.WorkManager {
             }
         }
 
-        protected void CheckAndAddPlanToWorkManagerList(ZalvalixFile file) {
+        protected void CheckAndAddPlanToWorkManagerList(DistoFile file) {
             if (file?.Documents.Count > 0) {
                 var document = file.Documents.First();
 
@@ -462,7 +462,7 @@ namespace Zalvalix.Service.AppController.Modules.WorkManager {
             WorkManagerContext.DeleteProjectFile(projectItem.File);
         }
 
-        public void SaveZalvalixFile(ZalvalixFile file) {
+        public void SaveZalvalixFile(DistoFile file) {
             WorkManagerContext.SaveZalvalixFile(file);
         }
 
@@ -518,7 +518,7 @@ namespace Zalvalix.Service.AppController.Modules.WorkManager {
             WaitForModelEvent.WaitOne();
         }
 
-        public bool IsUserInfoAvailable(ZalvalixFile file) {
+        public bool IsUserInfoAvailable(DistoFile file) {
             return WorkManagerContext.IsUserInfoAvailable(file);
         }
 
@@ -561,7 +561,7 @@ namespace Zalvalix.Service.AppController.Modules.WorkManager {
         /// Only project and project directory items can match. Paths are compared with exact string
         /// equality.
         /// </summary>
-        public bool IsSameProject(WorkManagerListItem item, ZalvalixFile otherFile) {
+        public bool IsSameProject(WorkManagerListItem item, DistoFile otherFile) {
             if (item.ListType != WorkManagerListType.Project && item.ListType != WorkManagerListType.ProjectDirectory) {
                 return false;
             }
@@ -608,7 +608,7 @@ namespace Zalvalix.Service.AppController.Modules.WorkManager {
         /// <summary>
         /// The copy must happen before the save, or the copied user data is not persisted.
         /// </summary>
-        public void CopyUserDataToFile(ZalvalixFile file) {
+        public void CopyUserDataToFile(DistoFile file) {
             WorkManagerContext.CopyUserDataToFile(file);
             WorkManagerContext.SaveZalvalixFile(file);
         }
@@ -655,7 +655,7 @@ namespace Zalvalix.Service.AppController.Modules.WorkManager {
             return itemstoSort;
         }
 
-        public WorkManagerListItem CreateNewWorkManagerListItem(ZalvalixFile file, WorkManagerListType type) {
+        public WorkManagerListItem CreateNewWorkManagerListItem(DistoFile file, WorkManagerListType type) {
             switch (type) {
                 case WorkManagerListType.SketchOnPhoto:
                 case WorkManagerListType.Plan:
@@ -737,12 +737,12 @@ namespace Zalvalix.Service.AppController.Modules.WorkManager {
             return index;
         }
 
-        public void ActivateFile(Document document, ZalvalixFile file, EFileItemType type) {
+        public void ActivateFile(Document document, DistoFile file, EFileItemType type) {
             _dataContext.ActivateFile(file,type);
             _dataContext.ActiveDocument.Update(document, false);
         }
 
-        public ZalvalixFile LoadZalvalixFile(WorkManagerListItem projectItem, WorkManagerListItem currentProjectItem) {
+        public DistoFile LoadZalvalixFile(WorkManagerListItem projectItem, WorkManagerListItem currentProjectItem) {
             // Returns null unless projectItem is a Project and CurrentDirectoryItem is not.
             // CurrentDirectoryItem must be set before this is called.
             if (projectItem.ListType != WorkManagerListType.Project || CurrentDirectoryItem.ListType == WorkManagerListType.Project) {
@@ -752,7 +752,7 @@ namespace Zalvalix.Service.AppController.Modules.WorkManager {
             return WorkManagerContext.LoadZalvalixFile(projectItem, currentProjectItem);
         }
 
-        public void ActivateFile(Scene scene, ZalvalixFile file, EFileItemType type) {
+        public void ActivateFile(Scene scene, DistoFile file, EFileItemType type) {
             _dataContext.ActivateFile(file,type);
             _dataContext.ActiveScene.Update(scene, false);
         }
@@ -774,8 +774,8 @@ namespace Zalvalix.Service.AppController.Modules.WorkManager {
                 var alreadyInDirectory = 0;
                 var target = moveIntoProjectItem.File;
 
-                var scenesToMove = new List<ZalvalixFile>();
-                var documentsToMove = new List<ZalvalixFile>();
+                var scenesToMove = new List<DistoFile>();
+                var documentsToMove = new List<DistoFile>();
 
                 for (var i = 0; i < toMove.Count; i++) {
                     var item = toMove[i];
@@ -831,8 +831,8 @@ namespace Zalvalix.Service.AppController.Modules.WorkManager {
         public string GetDirectoryPath(WorkManagerListItem directoryItem) {
             // For anything that is not a project or sketch file, an error is logged and the item's
             // own path is returned instead of a directory.
-            if (directoryItem.File.Content != ZalvalixFileContents.Project &&
-                directoryItem.File.Content != ZalvalixFileContents.Sketch) {
+            if (directoryItem.File.Content != DistoFileContents.Project &&
+                directoryItem.File.Content != DistoFileContents.Sketch) {
                 Logger.Error($"The item {directoryItem.LocalPath} is not a project/document file");
                 return directoryItem.LocalPath;
             }
@@ -840,25 +840,25 @@ namespace Zalvalix.Service.AppController.Modules.WorkManager {
             return _systemIo.GetDirectory(directoryItem.LocalPath);
         }
 
-        public bool ShowProjectTagEntries(ZalvalixFile file) {
+        public bool ShowProjectTagEntries(DistoFile file) {
             // Project files and files that belong to a project show project tags.
-            if (file.Content == ZalvalixFileContents.Project || WorkManagerContext.BelongsToProject(file)) {
+            if (file.Content == DistoFileContents.Project || WorkManagerContext.BelongsToProject(file)) {
                 return true;
             }
 
             return false;
         }
 
-        public bool ShowItemTagEntry(ZalvalixFile file) {
+        public bool ShowItemTagEntry(DistoFile file) {
             // Every file except a project file has its own item tags.
-            if (file.Content != ZalvalixFileContents.Project) {
+            if (file.Content != DistoFileContents.Project) {
                 return true;
             }
 
             return false;
         }
 
-        public List<WorkManagerListItem> GetRelatedSceneProjects(List<ZalvalixFile> scenes) {
+        public List<WorkManagerListItem> GetRelatedSceneProjects(List<DistoFile> scenes) {
             var listItems = new List<WorkManagerListItem>();
             // Keeps only files referenced by a project, one per directory (the first one found),
             // in their original order. Example: a/s1, a/s2, b/s3 gives a/s1 and b/s3. Files whose
@@ -880,7 +880,7 @@ namespace Zalvalix.Service.AppController.Modules.WorkManager {
             return listItems;
         }
 
-        public List<WorkManagerListItem> GetRelatedDocumentProjects(List<ZalvalixFile> documents) {
+        public List<WorkManagerListItem> GetRelatedDocumentProjects(List<DistoFile> documents) {
             var listItems = new List<WorkManagerListItem>();
             // Applies the same rule as the scene variant: one document per directory, and only
             // files referenced by a project.
@@ -908,10 +908,10 @@ namespace Zalvalix.Service.AppController.Modules.WorkManager {
                 var path = listItem.LocalPath;
                 var otherPath = otherItem.LocalPath;
 
-                if (listItem.FileContent == ZalvalixFileContents.Sketch) {
+                if (listItem.FileContent == DistoFileContents.Sketch) {
                     path = _systemIo.GetDirectory(path);
                 }
-                if (otherItem.FileContent == ZalvalixFileContents.Sketch) {
+                if (otherItem.FileContent == DistoFileContents.Sketch) {
                     otherPath = _systemIo.GetDirectory(otherPath);
                 }
 
@@ -938,8 +938,8 @@ namespace Zalvalix.Service.AppController.Modules.WorkManager {
         /// from every place of the document.
         /// </summary>
         public void RemoveSceneReferenceFromDocument(List<WorkManagerListItem> items) {
-            var documentList = new List<ZalvalixFile>();
-            var documentGroup = new Dictionary<IdType, List<ZalvalixFile>>();
+            var documentList = new List<DistoFile>();
+            var documentGroup = new Dictionary<IdType, List<DistoFile>>();
             
             foreach (var item in items) {
                 var documentFile = WorkManagerContext.GetDocumentFile(item.File);
@@ -948,7 +948,7 @@ namespace Zalvalix.Service.AppController.Modules.WorkManager {
                 if (documentGroup.ContainsKey(documentFile.ContentId)) {
                     documentGroup[documentFile.ContentId].Add(item.File);
                 } else {
-                    documentGroup.Add(documentFile.ContentId, new List<ZalvalixFile>() { item.File });
+                    documentGroup.Add(documentFile.ContentId, new List<DistoFile>() { item.File });
                 }
             }
 

@@ -1,5 +1,5 @@
 using System;
-using Zalvalix.Core.ZalvalixMath.Spatial;
+using Zalvalix.Core.DistoMath.Spatial;
 using Zalvalix.Utilities.Geometry.CoordinateConverters;
 using Teigha.DatabaseServices;
 using Teigha.Geometry;

@@ -7,9 +7,9 @@ using Apitron.PDF.Kit.FlowLayout.Content;
 using Apitron.PDF.Kit.Styles;
 using Apitron.PDF.Kit.Styles.Appearance;
 using Apitron.PDF.Kit.Styles.Text;
-using Zalvalix.Core.ZalvalixMath;
-using Zalvalix.DataModel.Common.ZalvalixFileModel;
-using Zalvalix.DataModel.Zalvalix;
+using Zalvalix.Core.DistoMath;
+using Zalvalix.DataModel.Common.DistoFileModel;
+using Zalvalix.DataModel.Disto;
 using Zalvalix.DataModel.Export;
 using Zalvalix.DataModel.Export.SceneExport;
 using Zalvalix.DataModel.Localization;
@@ -212,7 +212,7 @@ namespace Zalvalix.Service.PdfExport.Pdf
             return string.Format("{0}_{1}", type, measurementType);
         }
 
-        internal protected string GetKey(ContainerType containerType, ZalvalixItemType itemType)
+        internal protected string GetKey(ContainerType containerType, DistoItemType itemType)
         {
             return string.Format("{0}_{1}", containerType, itemType);
         }

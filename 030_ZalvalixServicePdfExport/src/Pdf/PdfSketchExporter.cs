@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using Apitron.PDF.Kit.FixedLayout.Resources.XObjects;
 using Apitron.PDF.Kit.FlowLayout.Content;
-using Zalvalix.DataModel.Common.ZalvalixFileModel;
+using Zalvalix.DataModel.Common.DistoFileModel;
 using Zalvalix.DataModel.Export;
 using Zalvalix.DataModel.Export.SceneExport;
 using Zalvalix.DataModel.Localization;

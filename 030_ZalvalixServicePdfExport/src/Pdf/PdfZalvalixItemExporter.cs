@@ -1,6 +1,6 @@
 using Apitron.PDF.Kit.FlowLayout.Content;
 using Apitron.PDF.Kit.Styles.Appearance;
-using Zalvalix.DataModel.Zalvalix;
+using Zalvalix.DataModel.Disto;
 using Zalvalix.DataModel.Export;
 using Zalvalix.DataModel.Localization;
 using Zalvalix.Service.PdfExport.Pdf.Common;
@@ -18,7 +18,7 @@ namespace Zalvalix.Service.PdfExport.Pdf
     public class PdfZalvalixItemExporter : PdfExporterBase
     {
         private readonly Dictionary<string, string> _itemSymbolByType;
-        private readonly TableFactoryZalvalix _zalvalixFactory;
+        private readonly TableFactoryDisto _zalvalixFactory;
 
         public PdfZalvalixItemExporter(IBasicTextLocalization textLocalization, IBasicNumberLocalization numberLocalization, IExportGeoProvider geoProvider, DrawingContext context, PdfContext pdfContext, ILogger logger)
             : base(textLocalization, numberLocalization, geoProvider, context, pdfContext, logger)
@@ -26,7 +26,7 @@ namespace Zalvalix.Service.PdfExport.Pdf
             // The factory receives this same dictionary instance, so symbols loaded later in
             // GetZalvalixMeasurementReport are visible to it when the table is built.
             _itemSymbolByType = new Dictionary<string, string>();
-            _zalvalixFactory = new TableFactoryZalvalix(textLocalization, numberLocalization, this, pdfContext.ResourceManager, _itemSymbolByType, Logger);
+            _zalvalixFactory = new TableFactoryDisto(textLocalization, numberLocalization, this, pdfContext.ResourceManager, _itemSymbolByType, Logger);
         }
 
         /// <summary>
@@ -34,7 +34,7 @@ namespace Zalvalix.Service.PdfExport.Pdf
         /// icons up while building rows. Calling this twice on one instance throws, since
         /// Dictionary.Add rejects keys that are already present.
         /// </summary>
-        internal void GetZalvalixMeasurementReport(IList<ZalvalixItemContainer> items)
+        internal void GetZalvalixMeasurementReport(IList<DistoItemContainer> items)
         {
             LoadZalvalixItemSymbolsForVolume();
             LoadZalvalixItemSymbolsForArea();
@@ -53,9 +53,9 @@ namespace Zalvalix.Service.PdfExport.Pdf
         /// </summary>
         private void LoadZalvalixItemSymbolsForVolume()
         {
-            _itemSymbolByType.Add(GetKey(ContainerType.VOLUME, ZalvalixItemType.VOL_LENGTH), "ic_vol_length.png");
-            _itemSymbolByType.Add(GetKey(ContainerType.VOLUME, ZalvalixItemType.VOL_HEIGHT), "ic_vol_height.png");
-            _itemSymbolByType.Add(GetKey(ContainerType.VOLUME, ZalvalixItemType.VOL_WIDTH), "ic_vol_width.png");
+            _itemSymbolByType.Add(GetKey(ContainerType.VOLUME, DistoItemType.VOL_LENGTH), "ic_vol_length.png");
+            _itemSymbolByType.Add(GetKey(ContainerType.VOLUME, DistoItemType.VOL_HEIGHT), "ic_vol_height.png");
+            _itemSymbolByType.Add(GetKey(ContainerType.VOLUME, DistoItemType.VOL_WIDTH), "ic_vol_width.png");
             _itemSymbolByType.Add(GetKey(ContainerType.VOLUME, CalcResultType.VOLUME_VOLUME), "ic_vol_vol.png");
             _itemSymbolByType.Add(GetKey(ContainerType.VOLUME, CalcResultType.VOLUME_AREA), "ic_vol_area.png");
             _itemSymbolByType.Add(GetKey(ContainerType.VOLUME, CalcResultType.VOLUME_CIRCUMFERENCE), "ic_vol_circ.png");
@@ -64,8 +64,8 @@ namespace Zalvalix.Service.PdfExport.Pdf
 
         private void LoadZalvalixItemSymbolsForArea()
         {
-            _itemSymbolByType.Add(GetKey(ContainerType.AREA, ZalvalixItemType.AREA_LENGTH), "ic_area_length.png");
-            _itemSymbolByType.Add(GetKey(ContainerType.AREA, ZalvalixItemType.AREA_WIDTH), "ic_area_width.png");
+            _itemSymbolByType.Add(GetKey(ContainerType.AREA, DistoItemType.AREA_LENGTH), "ic_area_length.png");
+            _itemSymbolByType.Add(GetKey(ContainerType.AREA, DistoItemType.AREA_WIDTH), "ic_area_width.png");
             _itemSymbolByType.Add(GetKey(ContainerType.AREA, CalcResultType.AREA_AREA), "ic_area_area.png");
             _itemSymbolByType.Add(GetKey(ContainerType.AREA, CalcResultType.AREA_CIRCUMFERENCE), "ic_area_circ.png");
         }
@@ -76,7 +76,7 @@ namespace Zalvalix.Service.PdfExport.Pdf
         /// </summary>
         private void LoadZalvalixItemSymbolsForDistance()
         {
-            _itemSymbolByType.Add(GetKey(ContainerType.DISTANCE, ZalvalixItemType.DISTANCE_LENGTH), "ic_dist.png");
+            _itemSymbolByType.Add(GetKey(ContainerType.DISTANCE, DistoItemType.DISTANCE_LENGTH), "ic_dist.png");
             _itemSymbolByType.Add(GetKey(ContainerType.INDIRECT_HEIGHT, CalcResultType.INDIRECT_HEIGHT_HORIZONTAL), "ic_horizontal.png");
             _itemSymbolByType.Add(GetKey(ContainerType.INDIRECT_HEIGHT_2M, CalcResultType.INDIRECT_HEIGHT_2M_CULMINATE), "ic_dist.png");
             _itemSymbolByType.Add(GetKey(ContainerType.INDIRECT_HEIGHT_3M, CalcResultType.INDIRECT_HEIGHT_3M_CULMINATE), "ic_dist.png");
@@ -89,8 +89,8 @@ namespace Zalvalix.Service.PdfExport.Pdf
         /// </summary>
         private void LoadZalvalixItemSymbolsForP2PDistance()
         {
-            _itemSymbolByType.Add(GetKey(ContainerType.LASER_P2P_DISTANCE, ZalvalixItemType.LASER_P2P_DISTANCE_P0), "dist.png");
-            _itemSymbolByType.Add(GetKey(ContainerType.LASER_P2P_DISTANCE, ZalvalixItemType.LASER_P2P_DISTANCE_P1), "dist.png");
+            _itemSymbolByType.Add(GetKey(ContainerType.LASER_P2P_DISTANCE, DistoItemType.LASER_P2P_DISTANCE_P0), "dist.png");
+            _itemSymbolByType.Add(GetKey(ContainerType.LASER_P2P_DISTANCE, DistoItemType.LASER_P2P_DISTANCE_P1), "dist.png");
             _itemSymbolByType.Add(GetKey(ContainerType.LASER_P2P_DISTANCE, CalcResultType.LASER_P2P_DISTANCE_SLOPE), "dist_slope.png");
         }
 
@@ -100,8 +100,8 @@ namespace Zalvalix.Service.PdfExport.Pdf
         /// </summary>
         private void LoadZalvalixItemSymbolsForP2PArea()
         {
-            _itemSymbolByType.Add(GetKey(ContainerType.LASER_P2P_PLANAR_AREA, ZalvalixItemType.LASER_P2P_AREA_P0), "dist.png");
-            _itemSymbolByType.Add(GetKey(ContainerType.LASER_P2P_PLANAR_AREA, ZalvalixItemType.LASER_P2P_AREA_P1), "dist.png");
+            _itemSymbolByType.Add(GetKey(ContainerType.LASER_P2P_PLANAR_AREA, DistoItemType.LASER_P2P_AREA_P0), "dist.png");
+            _itemSymbolByType.Add(GetKey(ContainerType.LASER_P2P_PLANAR_AREA, DistoItemType.LASER_P2P_AREA_P1), "dist.png");
             _itemSymbolByType.Add(GetKey(ContainerType.LASER_P2P_PLANAR_AREA, CalcResultType.LASER_P2P_AREA_SLOPE), "dist_slope.png");
             _itemSymbolByType.Add(GetKey(ContainerType.LASER_P2P_PLANAR_AREA, CalcResultType.LASER_P2P_AREA_AREA_P2), "ic_laser_p2p_area_p2.png");
             _itemSymbolByType.Add(GetKey(ContainerType.LASER_P2P_PLANAR_AREA, CalcResultType.LASER_P2P_AREA_AREA_P3), "ic_laser_p2p_area_p3.png");

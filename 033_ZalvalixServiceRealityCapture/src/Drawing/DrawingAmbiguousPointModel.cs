@@ -1,4 +1,4 @@
-using Zalvalix.DataModel.Common.ZalvalixFileModel;
+using Zalvalix.DataModel.Common.DistoFileModel;
 using Telrenex.Api.Service;
 
 namespace Zalvalix.Service.RealityCapture.Drawing

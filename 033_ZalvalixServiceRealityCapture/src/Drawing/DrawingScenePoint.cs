@@ -1,4 +1,4 @@
-using Zalvalix.DataModel.Common.ZalvalixFileModel;
+using Zalvalix.DataModel.Common.DistoFileModel;
 using Zalvalix.DataModel.ApplicationManagement.Module.RealityCapture;
 using Zalvalix.Utilities.Geometry;
 using Telrenex.Api.Service;

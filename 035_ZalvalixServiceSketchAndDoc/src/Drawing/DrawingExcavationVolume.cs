@@ -1,4 +1,4 @@
-using Zalvalix.Core.ZalvalixMath;
+using Zalvalix.Core.DistoMath;
 using Telrenex.Api.Service;
 
 namespace Zalvalix.Service.SketchAndDoc.Drawing

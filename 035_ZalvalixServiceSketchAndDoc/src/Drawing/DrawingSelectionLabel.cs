@@ -1,4 +1,4 @@
-using Zalvalix.Core.ZalvalixMath;
+using Zalvalix.Core.DistoMath;
 using Zalvalix.Utilities.Geometry;
 using Telrenex.Api.Service;
 

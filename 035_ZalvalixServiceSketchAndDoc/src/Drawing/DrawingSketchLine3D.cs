@@ -1,4 +1,4 @@
-using Zalvalix.DataModel.Common.ZalvalixFileModel;
+using Zalvalix.DataModel.Common.DistoFileModel;
 using Zalvalix.Service.SketchAndDoc.Helpers;
 using Telrenex.Api.Service;
 

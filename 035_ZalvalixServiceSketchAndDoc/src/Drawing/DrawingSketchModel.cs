@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Zalvalix.DataModel.Common.ZalvalixFileModel;
+using Zalvalix.DataModel.Common.DistoFileModel;
 using Zalvalix.Utilities.Geometry;
 
 namespace Zalvalix.Service.SketchAndDoc.Drawing

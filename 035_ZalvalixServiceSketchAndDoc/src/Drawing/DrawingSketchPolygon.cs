@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Zalvalix.Core.ZalvalixMath;
-using Zalvalix.DataModel.Common.ZalvalixFileModel;
+using Zalvalix.Core.DistoMath;
+using Zalvalix.DataModel.Common.DistoFileModel;
 using Zalvalix.Utilities.Geometry;
 using Zalvalix.Utilities.Geometry.CoordinateConverters;
 using Zalvalix.Service.SketchAndDoc.Helper;

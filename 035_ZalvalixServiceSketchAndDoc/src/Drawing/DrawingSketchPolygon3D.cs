@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using Zalvalix.DataModel.Common.ZalvalixFileModel;
+using Zalvalix.DataModel.Common.DistoFileModel;
 using Zalvalix.Service.SketchAndDoc.Helper;
 using Zalvalix.Utilities.Geometry;
 using Telrenex.Api.Service;

@@ -1,6 +1,6 @@
-using Zalvalix.Core.ZalvalixMath;
+using Zalvalix.Core.DistoMath;
 using Zalvalix.DataModel.ApplicationManagement.Module.SketchAndDoc;
-using Zalvalix.DataModel.Common.ZalvalixFileModel;
+using Zalvalix.DataModel.Common.DistoFileModel;
 using Zalvalix.Service.SketchAndDoc.Drawing;
 using Zalvalix.Utilities.Geometry;
 using Zalvalix.Utilities.Geometry.CoordinateConverters;

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Zalvalix.DataModel.Common.ZalvalixFileModel;
+using Zalvalix.DataModel.Common.DistoFileModel;
 using Zalvalix.Utilities.Geometry;
 using Zalvalix.Utilities.Geometry.CoordinateConverters;
 using Zalvalix.Service.SketchAndDoc.Drawing;

@@ -1,9 +1,9 @@
-using Zalvalix.Core.ZalvalixMath;
+using Zalvalix.Core.DistoMath;
 using Zalvalix.Service.SketchAndDoc.Drawing;
 using Zalvalix.Utilities.Geometry;
 using System;
 using System.Collections.Generic;
-using Point2D = Zalvalix.Core.ZalvalixMath.Point2D;
+using Point2D = Zalvalix.Core.DistoMath.Point2D;
 
 namespace Zalvalix.Service.SketchAndDoc.Helper
 {

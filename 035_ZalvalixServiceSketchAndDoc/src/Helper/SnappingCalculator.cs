@@ -1,5 +1,5 @@
-using Zalvalix.Core.ZalvalixMath;
-using Zalvalix.DataModel.Common.ZalvalixFileSerialization;
+using Zalvalix.Core.DistoMath;
+using Zalvalix.DataModel.Common.DistoFileSerialization;
 using Zalvalix.Utilities.Geometry;
 using Zalvatia.Framework.Logging;
 using MathNet.Numerics.LinearAlgebra;

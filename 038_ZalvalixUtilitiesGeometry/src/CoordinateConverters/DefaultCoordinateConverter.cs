@@ -1,5 +1,5 @@
 using System;
-using Zalvalix.DataModel.Common.ZalvalixFileModel;
+using Zalvalix.DataModel.Common.DistoFileModel;
 
 namespace Zalvalix.Utilities.Geometry.CoordinateConverters
 {

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
-using Zalvalix.Core.ZalvalixMath;
-using Zalvalix.DataModel.Common.ZalvalixFileModel;
+using Zalvalix.Core.DistoMath;
+using Zalvalix.DataModel.Common.DistoFileModel;
 
 namespace Zalvalix.Utilities.Geometry.References
 {

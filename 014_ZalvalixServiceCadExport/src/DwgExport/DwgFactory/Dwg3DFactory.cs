@@ -1,13 +1,13 @@
 using System.Collections.Generic;
 using System.Linq;
-using Zalvalix.DataModel.Common.ZalvalixFileModel;
+using Zalvalix.DataModel.Common.DistoFileModel;
 using Zalvalix.DataModel.Export;
 using Zalvalix.DataModel.Localization;
 using Zalvalix.Service.CadExport.DwgExport.Common;
 using Zalvalix.Service.CadExport.Exceptions;
 using Zalvalix.Service.CadExport.Helpers;
 using Zalvalix.Service.CadExport.TeighaLib;
-using Zalvalix.Core.ZalvalixMath;
+using Zalvalix.Core.DistoMath;
 using Zalvalix.Utilities.Geometry;
 
 namespace Zalvalix.Service.CadExport.DwgExport.DwgFactory

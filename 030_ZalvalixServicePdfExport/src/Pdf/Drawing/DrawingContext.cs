@@ -1,7 +1,7 @@
-using Zalvalix.DataModel.Common.ZalvalixFileModel;
+using Zalvalix.DataModel.Common.DistoFileModel;
 using Zalvalix.DataModel.Export;
 using Zalvalix.Service.PdfExport.Pdf.Common;
-using Zalvalix.Core.ZalvalixMath.Spatial;
+using Zalvalix.Core.DistoMath.Spatial;
 
 namespace Zalvalix.Service.PdfExport.Pdf.Drawing
 {

@@ -4,7 +4,7 @@ using Apitron.PDF.Kit.FixedLayout;
 using Apitron.PDF.Kit.FixedLayout.Content;
 using Apitron.PDF.Kit.FixedLayout.Resources;
 using Apitron.PDF.Kit.FixedLayout.Resources.XObjects;
-using Zalvalix.DataModel.Common.ZalvalixFileModel;
+using Zalvalix.DataModel.Common.DistoFileModel;
 using Zalvalix.DataModel.Export;
 using Zalvalix.DataModel.Export.SceneExport;
 using Zalvalix.DataModel.Localization;
@@ -12,9 +12,9 @@ using Zalvalix.Service.PdfExport.Helpers;
 using Zalvalix.Utilities.Geometry;
 using Zalvalix.Utilities.Geometry.CoordinateConverters;
 using Microsoft.Extensions.Logging;
-using Point2D = Zalvalix.Core.ZalvalixMath.Point2D;
-using Box2D = Zalvalix.Core.ZalvalixMath.Spatial.Box2D;
-using Zalvalix.Core.ZalvalixMath;
+using Point2D = Zalvalix.Core.DistoMath.Point2D;
+using Box2D = Zalvalix.Core.DistoMath.Spatial.Box2D;
+using Zalvalix.Core.DistoMath;
 
 namespace Zalvalix.Service.PdfExport.Pdf.Drawing
 {

@@ -17,16 +17,16 @@ namespace Zalvalix.Service.PdfExport.Pdf.Tables
 	/// </summary>
 	internal class TableFactoryDisto : TableFactoryBase
 	{
-		private readonly PdfDistoItemExporter _parent;
+		private readonly PdfZalvalixItemExporter _parent;
 
 		public TableFactoryDisto(IBasicTextLocalization textLocalization, IBasicNumberLocalization numberLocalization, 
-			PdfDistoItemExporter parent, ResourceManager resourceManager, Dictionary<string, string> itemSymbolByType, ILogger logger)
+			PdfZalvalixItemExporter parent, ResourceManager resourceManager, Dictionary<string, string> itemSymbolByType, ILogger logger)
 			: base(textLocalization, numberLocalization, resourceManager, itemSymbolByType, logger)
 		{
 			_parent = parent;
 		}
 
-		public PdfDistoItemExporter Parent => _parent;
+		public PdfZalvalixItemExporter Parent => _parent;
 
 		/// <summary>
 		/// Creates and gets the table for laser disto.

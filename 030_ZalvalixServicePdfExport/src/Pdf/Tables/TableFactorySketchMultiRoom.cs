@@ -3,7 +3,7 @@ using Apitron.PDF.Kit.FixedLayout.Resources;
 using Apitron.PDF.Kit.FlowLayout;
 using Apitron.PDF.Kit.FlowLayout.Content;
 using Apitron.PDF.Kit.Styles;
-using Zalvalix.DataModel.Common.ZalvalixFileModel;
+using Zalvalix.DataModel.Common.DistoFileModel;
 using Zalvalix.DataModel.Export;
 using Zalvalix.DataModel.Localization;
 using Zalvalix.Service.PdfExport.Helpers;

@@ -72,7 +72,7 @@ namespace Zalvalix.Jarvis.App.Droid.Controls
         /// </summary>
         private void LoadAsset(string url, CustomSource customSource)
         {
-            var app = (ZalvalixApplication) Android.App.Application.Context;
+            var app = (DistoApplication) Android.App.Application.Context;
             using (var ms = new MemoryStream())
             {
                 using (var a = app.ActiveActivity.Assets.Open(url))

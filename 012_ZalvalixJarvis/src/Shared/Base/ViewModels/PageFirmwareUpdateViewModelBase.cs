@@ -1,6 +1,6 @@
 using Zalvalix.DataModel.ApplicationManagement.ApplicationData;
 using Zalvalix.DataModel.Common;
-using Zalvalix.DataModel.ZalvalixApi;
+using Zalvalix.DataModel.GarnoRix;
 using Zalvalix.DataModel.Localization;
 using Zalvalix.Jarvis.App.Droid.Base.ViewModels;
 using Zalvalix.Jarvis.Shared.Controls.Dialogs;

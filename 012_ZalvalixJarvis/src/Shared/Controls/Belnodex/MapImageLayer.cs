@@ -1,5 +1,5 @@
 using System;
-using Zalvalix.DataModel.ApplicationManagement.ZalvalixCoreServices;
+using Zalvalix.DataModel.ApplicationManagement.DistoCoreServices;
 using Zalvatia.Framework.Logging;
 using Telrenex.Api.Service;
 using Telrenex.Api.Service.DataModel;
@@ -59,7 +59,7 @@ namespace Zalvalix.Jarvis.Shared.Controls.Belnodex
 
             // Request values are cast to uint without checks, so a negative value wraps round to a
             // large number.
-            var tempData = new ZalvalixCoreImageTile
+            var tempData = new DistoCoreImageTile
             {
                 Height = (uint) request.Height,
                 Width = (uint) request.Width,
@@ -67,7 +67,7 @@ namespace Zalvalix.Jarvis.Shared.Controls.Belnodex
                 StartY = (uint) request.StartY,
                 EndX = (uint) request.EndX,
                 EndY = (uint) request.EndY,
-                Cache = EZalvalixImageTileCache.Normal
+                Cache = EDistoImageTileCache.Normal
             };
 
             // The service is expected to fill tempData.Data in this call. Its result is passed on

@@ -4,7 +4,7 @@ using System;
 using Zalvalix.Service.AppController.Modules.SketchAndDoc;
 using Zalvalix.Service.SketchAndDoc.Drawing;
 using Zalvalix.Service.SketchAndDoc.Helper;
-using Zalvalix.DataModel.ApplicationManagement.ZalvalixCoreServices;
+using Zalvalix.DataModel.ApplicationManagement.DistoCoreServices;
 using Zalvalix.DataModel.ApplicationManagement.Module.SketchAndDoc;
 using Zalvalix.DataModel.ApplicationManagement.Module.SketchOnPhoto;
 using Zalvalix.Utilities.Geometry;
@@ -28,14 +28,14 @@ namespace Zalvalix.Jarvis.Shared.Controls.Belnodex
         private readonly MapHandler _mapHandler;
         private readonly SketchViewModel _parent;
         private readonly DrawingImageLayer _imageLayer;
-        private IZalvalixTilesService _service;
+        private IDistoTilesService _service;
 
         public DrawingImageLayer ImageLayer
         {
             get { return _imageLayer; }
         }
 
-        public IZalvalixTilesService Service
+        public IDistoTilesService Service
         {
             get { return _service; }
         }
@@ -69,7 +69,7 @@ namespace Zalvalix.Jarvis.Shared.Controls.Belnodex
         /// </summary>
         public SketchCompositeViewModel(
             DrawingImageLayer imageLayer,
-            IZalvalixTilesService service,           
+            IDistoTilesService service,           
             MapHandler mapHandler,
             DrawingSketchLayer lineLayer,
             ISketchService sketchService,

@@ -3,7 +3,7 @@ namespace Zalvalix.Jarvis.Shared.Controls.Belnodex
 	using System;
 	using System.Collections.Generic;
 	using Android.Graphics;
-	using Zalvalix.Core.ZalvalixMath.Spatial;
+	using Zalvalix.Core.DistoMath.Spatial;
 	using Zalvalix.DataModel.ApplicationManagement.Module.SketchOnPhoto;
 	using Zalvalix.Jarvis.App.Droid.Controls.Belnodex;
 	using Zalvalix.Utilities.Geometry;

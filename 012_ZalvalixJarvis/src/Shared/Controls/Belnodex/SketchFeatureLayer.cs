@@ -1,6 +1,6 @@
 using Android.App;
 using Android.Content.Res;
-using Zalvalix.DataModel.Common.ZalvalixFileModel;
+using Zalvalix.DataModel.Common.DistoFileModel;
 using Zalvalix.DataModel.Export;
 using Zalvalix.DataModel.Localization;
 using Zalvalix.Jarvis.Shared.Base.CppWrapper;
@@ -146,7 +146,7 @@ namespace Zalvalix.Jarvis.Shared.Controls.Belnodex
         /// </summary>
         protected void AddVolume(DrawingExcavationVolume volume)
         {
-            Zalvalix.Core.ZalvalixMath.Point2D polygonCenter = Zalvalix.Core.ZalvalixMath.CPolygon2D.GetCentroid(volume.Vertices);
+            Zalvalix.Core.DistoMath.Point2D polygonCenter = Zalvalix.Core.DistoMath.CPolygon2D.GetCentroid(volume.Vertices);
             var labelPosition = new World2DPoint(polygonCenter.X, polygonCenter.Y);
 
             if (!labelPosition.IsValid)

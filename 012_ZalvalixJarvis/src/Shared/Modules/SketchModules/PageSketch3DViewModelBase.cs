@@ -15,7 +15,7 @@ using Zalvalix.Service.AppController.Validators;
 using Telrenex.Api.Service.DataModel.Camera;
 using System;
 using System.Collections.Generic;
-using Zalvalix.DataModel.Common.ZalvalixFileModel;
+using Zalvalix.DataModel.Common.DistoFileModel;
 using Zalvalix.Service.AppController.Modules.MyDevices;
 
 namespace Zalvalix.Jarvis.Shared.Modules.SketchModules

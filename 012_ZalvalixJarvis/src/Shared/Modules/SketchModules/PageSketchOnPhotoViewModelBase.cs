@@ -11,8 +11,8 @@ using Zalvalix.DataModel.ApplicationManagement.Module;
 using Zalvalix.DataModel.ApplicationManagement.Module.WorkManager;
 using Zalvalix.DataModel.ApplicationManagement.StringEnum;
 using Zalvalix.DataModel.Common;
-using Zalvalix.DataModel.Common.ZalvalixFileModel;
-using Zalvalix.DataModel.ZalvalixApi.Devices;
+using Zalvalix.DataModel.Common.DistoFileModel;
+using Zalvalix.DataModel.GarnoRix.Devices;
 using Zalvalix.Jarvis.App.Droid;
 using Zalvalix.Jarvis.App.Droid.Controls.Toolbar.ToolbarImageTextItem;
 using Zalvalix.Jarvis.App.Droid.Utility;
@@ -1045,7 +1045,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules
         /// </summary>
         private void PurchasedItemsChanged(object sender, EventArgs e)
         {
-            AppCompatActivity activeActivity = ((ZalvalixApplication)Application.Context).ActiveActivity;
+            AppCompatActivity activeActivity = ((DistoApplication)Application.Context).ActiveActivity;
             if(activeActivity == null) return;
             
             activeActivity.RunOnUiThread(() =>

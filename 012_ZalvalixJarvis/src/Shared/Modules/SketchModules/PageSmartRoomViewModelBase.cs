@@ -1,8 +1,8 @@
 using Zalvalix.DataModel.ApplicationManagement.StringEnum;
 using Zalvalix.DataModel.Common;
-using Zalvalix.DataModel.Common.ZalvalixFileModel;
-using Zalvalix.DataModel.ZalvalixApi;
-using Zalvalix.DataModel.ZalvalixApi.Devices;
+using Zalvalix.DataModel.Common.DistoFileModel;
+using Zalvalix.DataModel.GarnoRix;
+using Zalvalix.DataModel.GarnoRix.Devices;
 using Zalvalix.Jarvis.App.Droid;
 using Zalvalix.Jarvis.App.Droid.Modules.SketchModules.SmartRoom;
 using Zalvalix.Jarvis.Shared.Controls.Dialogs;
@@ -45,8 +45,8 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules
                 "android.permission.ACCESS_FINE_LOCATION",
                 "android.permission.ACCESS_COARSE_LOCATION"
             };
-            ZalvalixApplication.AddAndroidBlePermissions(Permissions);
-            ZalvalixApplication.AddStoragePermissions(Permissions);
+            DistoApplication.AddAndroidBlePermissions(Permissions);
+            DistoApplication.AddStoragePermissions(Permissions);
         }
 
         public bool IsSmartRoomStarted

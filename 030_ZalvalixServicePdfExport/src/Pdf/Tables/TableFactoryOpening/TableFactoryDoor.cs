@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-using Zalvalix.DataModel.Common.ZalvalixFileModel;
+using Zalvalix.DataModel.Common.DistoFileModel;
 using Zalvalix.DataModel.Localization;
 using Zalvalix.Service.PdfExport.Pdf.Common;
 using Apitron.PDF.Kit.FixedLayout.Resources;

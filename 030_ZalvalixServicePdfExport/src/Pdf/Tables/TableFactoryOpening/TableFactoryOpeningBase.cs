@@ -8,7 +8,7 @@ namespace Zalvalix.Service.PdfExport.Pdf.Tables.TableFactoryOpening
     using Apitron.PDF.Kit.FlowLayout.Content.Layers;
     using Apitron.PDF.Kit.Styles.Appearance;
 
-    using Zalvalix.DataModel.Common.ZalvalixFileModel;
+    using Zalvalix.DataModel.Common.DistoFileModel;
     using Zalvalix.DataModel.Export;
     using Zalvalix.DataModel.Localization;
     using Zalvalix.Service.PdfExport.Helpers;

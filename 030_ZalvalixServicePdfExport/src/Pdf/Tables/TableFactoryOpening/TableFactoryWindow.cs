@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using Apitron.PDF.Kit.FixedLayout.Resources;
-using Zalvalix.DataModel.Common.ZalvalixFileModel;
+using Zalvalix.DataModel.Common.DistoFileModel;
 using Zalvalix.DataModel.Export;
 using Zalvalix.DataModel.Localization;
 using Zalvalix.Service.PdfExport.Pdf.Common;

@@ -1,6 +1,6 @@
 namespace Zalvalix.Service.PdfExport.Pdf.Tables.TableFactoryZalvalixItems
 {
-    using Zalvalix.DataModel.Zalvalix;
+    using Zalvalix.DataModel.Disto;
 
     /// <summary>
     /// Maps measurement kinds to localization keys. Any combination that is not covered falls back
@@ -13,7 +13,7 @@ namespace Zalvalix.Service.PdfExport.Pdf.Tables.TableFactoryZalvalixItems
         /// within that group. An unknown value at either level gives
         /// "export.pdf.zalvalix.unspecified".
         /// </summary>
-        public static string GetZalvalixTextKey(ContainerType containerType, ZalvalixItemType zalvalixItemType)
+        public static string GetZalvalixTextKey(ContainerType containerType, DistoItemType zalvalixItemType)
         {
             switch (containerType)
             {
@@ -31,17 +31,17 @@ namespace Zalvalix.Service.PdfExport.Pdf.Tables.TableFactoryZalvalixItems
             }
         }
 
-        private static string GetZalvalixDistanceTextKey(ZalvalixItemType zalvalixItemType)
+        private static string GetZalvalixDistanceTextKey(DistoItemType zalvalixItemType)
         {
             switch (zalvalixItemType)
             {
-                case ZalvalixItemType.Height:
+                case DistoItemType.Height:
                     return "export.pdf.zalvalix.distance_height";
 
-                case ZalvalixItemType.Width:
+                case DistoItemType.Width:
                     return "export.pdf.zalvalix.distance_width";
 
-                case ZalvalixItemType.Length:
+                case DistoItemType.Length:
                     return "export.pdf.zalvalix.distance_length";
 
                 default:
@@ -49,17 +49,17 @@ namespace Zalvalix.Service.PdfExport.Pdf.Tables.TableFactoryZalvalixItems
             }
         }
 
-        private static string GetZalvalixAreaTextKey(ZalvalixItemType zalvalixItemType)
+        private static string GetZalvalixAreaTextKey(DistoItemType zalvalixItemType)
         {
             switch (zalvalixItemType)
             {
-                case ZalvalixItemType.Height:
+                case DistoItemType.Height:
                     return "export.pdf.zalvalix.area_height";
 
-                case ZalvalixItemType.Width:
+                case DistoItemType.Width:
                     return "export.pdf.zalvalix.area_width";
 
-                case ZalvalixItemType.Length:
+                case DistoItemType.Length:
                     return "export.pdf.zalvalix.area_length";
 
                 default:
@@ -67,17 +67,17 @@ namespace Zalvalix.Service.PdfExport.Pdf.Tables.TableFactoryZalvalixItems
             }
         }
 
-        private static string GetZalvalixVolumeTextKey(ZalvalixItemType zalvalixItemType)
+        private static string GetZalvalixVolumeTextKey(DistoItemType zalvalixItemType)
         {
             switch (zalvalixItemType)
             {
-                case ZalvalixItemType.Height:
+                case DistoItemType.Height:
                     return "export.pdf.zalvalix.volume_height";
 
-                case ZalvalixItemType.Width:
+                case DistoItemType.Width:
                     return "export.pdf.zalvalix.volume_width";
 
-                case ZalvalixItemType.Length:
+                case DistoItemType.Length:
                     return "export.pdf.zalvalix.volume_length";
 
                 default:

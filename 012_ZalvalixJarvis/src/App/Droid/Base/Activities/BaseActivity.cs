@@ -28,7 +28,7 @@ namespace Zalvalix.Jarvis.App.Droid.Base.Activities
 
         #region Properties
 
-        protected ZalvalixApplication AppContext => (ZalvalixApplication)Application;
+        protected DistoApplication AppContext => (DistoApplication)Application;
 
         #endregion
 

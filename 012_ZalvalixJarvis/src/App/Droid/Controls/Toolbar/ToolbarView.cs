@@ -167,7 +167,7 @@ namespace Zalvalix.Jarvis.App.Droid.Controls.Toolbar
 
 		private void DisplaySubItems(View sender, IList<IToolbarItemViewModelBase> items)
 		{
-			var application = (ZalvalixApplication)Application.Context;
+			var application = (DistoApplication)Application.Context;
 			// The tag check stops a second popup from opening while one with the same tag is
 			// already shown.
 			if (application != null && !application.IsDialogVisible("Fragment_show_sub_menu"))

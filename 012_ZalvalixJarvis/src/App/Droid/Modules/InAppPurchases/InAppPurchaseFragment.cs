@@ -91,7 +91,7 @@ namespace Zalvalix.Jarvis.App.Droid.Modules.InAppPurchases
 
         private void UpdateViews()
         {
-            IInAppBillingService appBillingService = ((ZalvalixApplication)((ModuleActivity)Activity).Application).InAppBillingService;
+            IInAppBillingService appBillingService = ((DistoApplication)((ModuleActivity)Activity).Application).InAppBillingService;
             // The callback may arrive off the UI thread, so every view change below goes through
             // RunOnUiThread.
             appBillingService.CheckForInternetConnection((isServerAvailable) =>

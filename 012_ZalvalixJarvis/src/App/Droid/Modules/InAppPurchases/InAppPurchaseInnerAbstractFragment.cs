@@ -43,7 +43,7 @@ namespace Zalvalix.Jarvis.App.Droid.Modules.InAppPurchases
         protected void PurchasePackage(string storeId, bool isUnlimited)
         {
             Log.Info("MakePurchase: storeId - ", storeId);
-            ZalvalixApplication application = (ZalvalixApplication)Activity.Application;
+            DistoApplication application = (DistoApplication)Activity.Application;
 
             IInAppBillingService appBillingService = application.InAppBillingService;
             // Raw Play data is saved before verification so a failed verification can be retried
@@ -58,7 +58,7 @@ namespace Zalvalix.Jarvis.App.Droid.Modules.InAppPurchases
             });
         }
 
-        protected void VerifyData(VerifyData data, ZalvalixApplication application, IInAppBillingService appBillingService)
+        protected void VerifyData(VerifyData data, DistoApplication application, IInAppBillingService appBillingService)
         {
             // Cleared first so a reload triggered from the dialog or from
             // UpdateInfoInStorageAndLoadData is not rejected by the LoadData guard.
@@ -79,7 +79,7 @@ namespace Zalvalix.Jarvis.App.Droid.Modules.InAppPurchases
             }
         }
 
-        protected void SomethingWentWrongMsg(ZalvalixApplication apllication, AppBillingError error = null)
+        protected void SomethingWentWrongMsg(DistoApplication apllication, AppBillingError error = null)
         {
             _isInCall = false;
             if (error != null)
@@ -119,7 +119,7 @@ namespace Zalvalix.Jarvis.App.Droid.Modules.InAppPurchases
             InAppPurchaseHelper.Instance().AddPurchasedItems(data.FunctionalityId);
         }
 
-        private void RetryAgainRequest(ZalvalixApplication application, IInAppBillingService appBillingService)
+        private void RetryAgainRequest(DistoApplication application, IInAppBillingService appBillingService)
         {
             IList<string> verifyData = application?.GetGooglePlayVerifyDataFromSharedPref();
             Task.Factory.StartNew(() =>
@@ -139,7 +139,7 @@ namespace Zalvalix.Jarvis.App.Droid.Modules.InAppPurchases
             });
         }
 
-        private void UpdateInfoInStorageAndLoadData(ZalvalixApplication application, VerifyData data)
+        private void UpdateInfoInStorageAndLoadData(DistoApplication application, VerifyData data)
         {
             // Saved data is removed only after the purchase is stored locally, so a failure before
             // this point leaves it for a later retry.

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Zalvalix.DataModel.Common.ZalvalixFileModel;
+using Zalvalix.DataModel.Common.DistoFileModel;
 using Zalvalix.Jarvis.Shared.Controls.CustomViews;
 using Zalvalix.Jarvis.Shared.Controls.Dialogs.Onboarding;
 using Zalvalix.Jarvis.Shared.Controls.Onboarding;

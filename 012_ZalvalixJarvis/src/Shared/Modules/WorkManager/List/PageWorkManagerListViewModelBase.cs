@@ -10,7 +10,7 @@ using Zalvalix.DataModel.ApplicationManagement.InAppPurchase;
 using Zalvalix.DataModel.ApplicationManagement.Module.WorkManager;
 using Zalvalix.DataModel.ApplicationManagement.StringEnum;
 using Zalvalix.DataModel.Common;
-using Zalvalix.DataModel.Common.ZalvalixFileModel;
+using Zalvalix.DataModel.Common.DistoFileModel;
 using Zalvalix.DataModel.Localization;
 using Zalvalix.Jarvis.App.Droid;
 using Zalvalix.Jarvis.App.Droid.Base.ViewModels;
@@ -76,7 +76,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.WorkManager.List
             _fileLoaderResetEvent = new ManualResetEvent(false);
 
             Permissions = new List<string>();
-            ZalvalixApplication.AddStoragePermissions(Permissions);
+            DistoApplication.AddStoragePermissions(Permissions);
         }
 
         public PageWorkManagerListViewModelBase()
@@ -840,7 +840,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.WorkManager.List
         {
             if (InsertItem != null)
             {
-                InsertItem(this, new ZalvalixFileModel.AddItemEventArgs(position));
+                InsertItem(this, new DistoFileModel.AddItemEventArgs(position));
             }
             else
             {
@@ -848,7 +848,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.WorkManager.List
             }
         }
 
-        protected void NotifyItemRemoved(ZalvalixFileModel.IdType id)
+        protected void NotifyItemRemoved(DistoFileModel.IdType id)
         {
             if (ItemRemoved != null)
             {
@@ -1092,7 +1092,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.WorkManager.List
 
                     // The file is reloaded after the move so that the create flows below can open
                     // its first document or scene. First throws if the file contains none.
-                    ZalvalixFile createdFile = Model.LoadZalvalixFile(projectItem, Model.CurrentDirectoryItem);
+                    DistoFile createdFile = Model.LoadZalvalixFile(projectItem, Model.CurrentDirectoryItem);
                     if (goToPage is WorkManagerListType.CreateMeasure or WorkManagerListType.CreateSketch or WorkManagerListType.CreateSketchOnPhoto)
                     {
                         Model.ActivateFile(createdFile.Documents.First(), createdFile, EFileItemType.Sketch);
@@ -1507,7 +1507,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.WorkManager.List
             // A project tile is added only once per project and is inserted at its sorted
             // position. Items listed by the startup action start out selected.
             if (listItem is WorkManagerProjectListItem &&
-                listItem.FileContent == ZalvalixFileContents.Documentation &&
+                listItem.FileContent == DistoFileContents.Documentation &&
                 !Items.Any(tile => tile.Item.IsSameProject(listItem.File)))
             {
                 int position = Model.GetOrderedPositionInList(listItem, Items.ToList());
@@ -1530,7 +1530,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.WorkManager.List
         {
             // A document tile is added only for photo content and only if the same item is not
             // already listed. Tapping it opens the sketch.
-            if (listItem is WorkManagerDocumentListItem && listItem.FileContent == ZalvalixFileContents.Photo &&
+            if (listItem is WorkManagerDocumentListItem && listItem.FileContent == DistoFileContents.Photo &&
                 !Items.Any(tile => tile.Item.IsSameItem(listItem)))
             {
                 int position = Model.GetOrderedPositionInList(listItem, Items.ToList());
@@ -1752,10 +1752,10 @@ namespace Zalvalix.Jarvis.Shared.Modules.WorkManager.List
         {
             // Only sketches and sketches on photo take part in item tags. Each contributes only
             // its first document.
-            List<ZalvalixFile> items1 = items.Where(item => item.ListType == WorkManagerListType.Sketch || item.ListType == WorkManagerListType.SketchOnPhoto).Select(item => item.File).ToList();
+            List<DistoFile> items1 = items.Where(item => item.ListType == WorkManagerListType.Sketch || item.ListType == WorkManagerListType.SketchOnPhoto).Select(item => item.File).ToList();
             List<Document> documents = items1.Select(file => file.Documents.First()).ToList();
             List<Project> projects = items
-                .Where(item => item.ListType == WorkManagerListType.Project || item.File.Content == ZalvalixFileContents.Documentation)
+                .Where(item => item.ListType == WorkManagerListType.Project || item.File.Content == DistoFileContents.Documentation)
                 .Select(item => item.File).ToList()
                 .Select(file => file.Project).ToList();
             List<WorkManagerListItem> projectRelatedItems = Model.GetRelatedDocumentProjects(items1);
@@ -1807,7 +1807,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.WorkManager.List
                         if (addedTag.Context == TagItemContext.Item)
                         {
                             // Added item tags needs to be updated for every tile
-                            foreach (var listItem in items.Where(item => item.FileContent != ZalvalixFileContents.Documentation)) // Exclude user projects
+                            foreach (var listItem in items.Where(item => item.FileContent != DistoFileContents.Documentation)) // Exclude user projects
                             {
                                 UpdateTagsByItemType(listItem, new List<TagItem> {addedTag});
                             }
@@ -1830,7 +1830,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.WorkManager.List
 
                             // Added project tags needs to be updated for every selected user project
                             foreach (WorkManagerListItem listItem in items.Where(
-                                item => item.FileContent == ZalvalixFileContents.Documentation))
+                                item => item.FileContent == DistoFileContents.Documentation))
                             {
                                 listItem.File.LastModifiedBy = Model.CurrentUserName;
                                 UpdateTagsByItemType(listItem, new List<TagItem> {addedTag});
@@ -2005,14 +2005,14 @@ namespace Zalvalix.Jarvis.Shared.Modules.WorkManager.List
                 {
                     switch (item.File.Content)
                     {
-                        case ZalvalixFileContents.Documentation:
+                        case DistoFileContents.Documentation:
                             Model.AddProjectTag(item.File.Project, tag.Tag);
                             break;
-                        case ZalvalixFileContents.Scene:
+                        case DistoFileContents.Scene:
                             Model.AddSceneTag(item.File.Scenes.First(s => s.Id.Equals(item.Id)), tag.Tag);
                             break;
-                        case ZalvalixFileContents.Photo: // fall through
-                        case ZalvalixFileContents.PhotoProtocol:
+                        case DistoFileContents.Photo: // fall through
+                        case DistoFileContents.PhotoProtocol:
                             Model.AddDocumentTag(item.File.Documents.First(d => d.Id.Equals(item.Id)), tag.Tag);
                             break;
                     }
@@ -2021,14 +2021,14 @@ namespace Zalvalix.Jarvis.Shared.Modules.WorkManager.List
                 {
                     switch (item.File.Content)
                     {
-                        case ZalvalixFileContents.Documentation:
+                        case DistoFileContents.Documentation:
                             Model.RemoveProjectTag(item.File.Project, tag.Tag);
                             break;
-                        case ZalvalixFileContents.Scene:
+                        case DistoFileContents.Scene:
                             Model.RemoveSceneTag(item.File.Scenes.First(s => s.Id.Equals(item.Id)), tag.Tag);
                             break;
-                        case ZalvalixFileContents.Photo: // fall through
-                        case ZalvalixFileContents.PhotoProtocol:
+                        case DistoFileContents.Photo: // fall through
+                        case DistoFileContents.PhotoProtocol:
                             Model.RemoveDocumentTag(item.File.Documents.First(d => d.Id.Equals(item.Id)), tag.Tag);
                             break;
                     }

@@ -7,7 +7,7 @@ using Android.Widget;
 
 using AndroidX.RecyclerView.Widget;
 
-using Zalvalix.DataModel.Common.ZalvalixFileModel;
+using Zalvalix.DataModel.Common.DistoFileModel;
 using Zalvalix.Jarvis.App.Droid.Controls.CustomViews;
 using Zalvalix.Jarvis.App.Droid.Controls.Dialogs.Base;
 using Zalvalix.Jarvis.Shared.Controls.Dialogs.Tags;

@@ -65,7 +65,7 @@ namespace Zalvalix.Jarvis.App.Droid.Controls.Toolbar.SketchToolbarItem
 			Visibility = VisibilityHelper.EvaluateVisibility(_viewModel.Visibility);
 			Selected = _viewModel.Selected;
 			_textView.Text = _viewModel.Text;
-			var application = (ZalvalixApplication)Application.Context;
+			var application = (DistoApplication)Application.Context;
 			// The localization source is kept so the same instance that was subscribed to is the
 			// one unsubscribed from.
 			_textlocalization = application.TextLocalization;

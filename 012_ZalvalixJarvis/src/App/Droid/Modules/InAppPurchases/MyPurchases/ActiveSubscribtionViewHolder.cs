@@ -75,7 +75,7 @@ namespace Zalvalix.Jarvis.App.Droid.Modules.InAppPurchases.MyPurchases
               
                 // This package name always shows remove, even for unlimited items; other builds
                 // hide it for unlimited.
-                if (((ZalvalixApplication)Android.App.Application.Context).PackageName == "com.alrinor.jarvis")
+                if (((DistoApplication)Android.App.Application.Context).PackageName == "com.alrinor.jarvis")
                 {
                     _removeBtn.Visibility = ViewStates.Visible;
                 }

@@ -74,7 +74,7 @@ namespace Zalvalix.Jarvis.App.Droid.Modules.InAppPurchases.MyPurchases
             _restoreTitleTv = view.FindViewById<TextView>(Resource.Id.restoreTitleTv);
             _restoreBtn = view.FindViewById<Button>(Resource.Id.restoreBtn);
             _restoreProgresBar = view.FindViewById<ProgressBar>(Resource.Id.restoreProgressBar);
-            var textLoc = ((ZalvalixApplication)view.Context.ApplicationContext).TextLocalization;
+            var textLoc = ((DistoApplication)view.Context.ApplicationContext).TextLocalization;
             _restoreTitleTv.Text = textLoc?.GetLocalizedText("in_app_purchases.restore_subscriptions");
             _restoreBtn.Text = textLoc?.GetLocalizedText("in_app_purchases.restore_btn");
             _restoreBtn.SetOnClickListener(this);
@@ -109,7 +109,7 @@ namespace Zalvalix.Jarvis.App.Droid.Modules.InAppPurchases.MyPurchases
             {
                 _progressLoader.Visibility = ViewStates.Gone;
 
-                ITextLocalization textLocalization = ((ZalvalixApplication)Activity.BaseContext.ApplicationContext).TextLocalization;
+                ITextLocalization textLocalization = ((DistoApplication)Activity.BaseContext.ApplicationContext).TextLocalization;
 
                 List<object> activeSubscribtionsList = new List<object>();
                 List<object> deactiveSubscribtionsList = new List<object>();
@@ -203,7 +203,7 @@ namespace Zalvalix.Jarvis.App.Droid.Modules.InAppPurchases.MyPurchases
                 }
 
                 _isInCall = true;
-                var application = (ZalvalixApplication)Activity.Application;
+                var application = (DistoApplication)Activity.Application;
                 var service = application.InAppBillingService;
                 // This early return leaves _isInCall set, so later loads return at once.
                 if (service is null)
@@ -230,7 +230,7 @@ namespace Zalvalix.Jarvis.App.Droid.Modules.InAppPurchases.MyPurchases
             _restoreProgresBar.Visibility = ViewStates.Visible;
             _restoreBtn.Visibility = ViewStates.Gone;
 
-            var application = (ZalvalixApplication)Activity.Application;
+            var application = (DistoApplication)Activity.Application;
             application.InAppBillingService?.RestoreGooglePurchases((isSuccessfulRestore) =>
             {
                 Activity?.RunOnUiThread(() =>
@@ -266,7 +266,7 @@ namespace Zalvalix.Jarvis.App.Droid.Modules.InAppPurchases.MyPurchases
             });
         }
 
-        private void OnMyPurchasesFail(AppBillingError error, ZalvalixApplication application)
+        private void OnMyPurchasesFail(AppBillingError error, DistoApplication application)
         {
             // Cleared so the next visibility or resume can retry.
             _isInCall = false;

@@ -44,7 +44,7 @@ namespace Zalvalix.Jarvis.App.Droid.Modules.InAppPurchases.Store
         {
             get
             {
-                ZalvalixApplication application = (ZalvalixApplication)(Activity as ModuleActivity)?.Application;
+                DistoApplication application = (DistoApplication)(Activity as ModuleActivity)?.Application;
                 YesNoDialogViewModel yesNoDialogViewModel = null;
                 if (application.DialogViewModels.ContainsKey(Constants.Dialogs.DialogYesNo))
                 {
@@ -89,7 +89,7 @@ namespace Zalvalix.Jarvis.App.Droid.Modules.InAppPurchases.Store
         {
             base.OnViewCreated(view, savedInstanceState);
 
-            ZalvalixApplication application = (ZalvalixApplication)view.Context.ApplicationContext;
+            DistoApplication application = (DistoApplication)view.Context.ApplicationContext;
 
             IList<string> googlePlayStoreData = application?.GetGooglePlayVerifyDataFromSharedPref();
             string storeId = application?.GetStoreIdFromSharedPref();
@@ -103,10 +103,10 @@ namespace Zalvalix.Jarvis.App.Droid.Modules.InAppPurchases.Store
             }
             else if (!Model.IsFromSideMenu)
             {
-                ((ZalvalixApplication)view.Context.ApplicationContext).InAppBillingService.InitalizePurchaseToken(data => UpdateStore(data));
+                ((DistoApplication)view.Context.ApplicationContext).InAppBillingService.InitalizePurchaseToken(data => UpdateStore(data));
             }
 
-            _textLocalization = ((ZalvalixApplication)view.Context.ApplicationContext).TextLocalization;
+            _textLocalization = ((DistoApplication)view.Context.ApplicationContext).TextLocalization;
             _layoutManager = new LinearLayoutManager(view.Context);
             _recyclerView = view.FindViewById<RecyclerView>(Resource.Id.store_rv);
             _recyclerView.SetLayoutManager(_layoutManager);
@@ -213,7 +213,7 @@ namespace Zalvalix.Jarvis.App.Droid.Modules.InAppPurchases.Store
                 }
                 _isInCall = true;
 
-                ZalvalixApplication application = (ZalvalixApplication)(Activity as ModuleActivity).Application;
+                DistoApplication application = (DistoApplication)(Activity as ModuleActivity).Application;
                 IInAppBillingService appBillingService = application.InAppBillingService;
                 IList<string> googlePlayStoreData = application?.GetGooglePlayVerifyDataFromSharedPref();
                 string storeId = application?.GetStoreIdFromSharedPref();
@@ -261,7 +261,7 @@ namespace Zalvalix.Jarvis.App.Droid.Modules.InAppPurchases.Store
             }
         }
 
-        private void OnStorePackagesFail(AppBillingError error = null, ZalvalixApplication application = null)
+        private void OnStorePackagesFail(AppBillingError error = null, DistoApplication application = null)
         {
             // Cleared before the UI call so a retry can start even when the activity is gone.
             _isInCall = false;

@@ -32,7 +32,7 @@ namespace Zalvalix.Jarvis.App.Droid.Modules.MyDevices.Info
 
         void OnInfoBtnClick(object sender, EventArgs e)
         {
-            ZalvalixApplication zalvalixApplication = (ZalvalixApplication)Android.App.Application.Context;
+            DistoApplication zalvalixApplication = (DistoApplication)Android.App.Application.Context;
             // The click is logged only when the foreground activity is a BaseActivity.
             if (zalvalixApplication.ActiveActivity != null && zalvalixApplication.ActiveActivity is BaseActivity)
             {

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using Android.Util;
 using AndroidX.RecyclerView.Widget;
-using Zalvalix.DataModel.ZalvalixApi.Devices;
+using Zalvalix.DataModel.GarnoRix.Devices;
 using Zalvalix.Jarvis.App.Droid.Core.DroidUtils;
 using Android.Graphics;
 using Zalvalix.Service.AppController.Modules.MyDevices;
@@ -11,7 +11,7 @@ namespace Zalvalix.Jarvis.App.Droid.Modules.MyDevices.Overview
 {
 	/// <summary>
 	/// Extend <see cref="AndroidX.RecyclerView.Widget.RecyclerView.Adapter"/> to provide a <see cref="AndroidX.RecyclerView.Widget.RecyclerView"/> 
-	/// that will display a list of <see cref="Zalvalix.DataModel.ZalvalixApi.Devices.DeviceEntry"/> objects.
+	/// that will display a list of <see cref="Zalvalix.DataModel.GarnoRix.Devices.DeviceEntry"/> objects.
 	/// </summary>
 	/// <remarks>
 	/// Adapters provide access to items in a data set and are also responsible for creating a View for each item in the data set. 

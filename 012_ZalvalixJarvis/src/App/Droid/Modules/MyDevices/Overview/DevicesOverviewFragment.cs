@@ -73,7 +73,7 @@ public class DevicesOverviewFragment : PageFragment<PageDevicesOverviewViewModel
     {
         base.OnViewCreated(view, savedInstanceState);
 
-        _wifiService = new Intent(Activity, typeof(DistoWifiConnectivityService));
+        _wifiService = new Intent(Activity, typeof(ZalvalixWifiConnectivityService));
 
         _bottomBarSearchTextDivider = view.FindViewById<View>(Resource.Id.divider);
         _bottomBarSearchText = view.FindViewById<TextView>(Resource.Id.btn_bottom_bar_search);

@@ -30,7 +30,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.WorkManager.List.Projects
         static PageWorkManagerProjectDetailsViewModelBase()
         {
             Permissions = new List<string>();
-            ZalvalixApplication.AddStoragePermissions(Permissions);
+            DistoApplication.AddStoragePermissions(Permissions);
         }
 
         public string NameTitle
