@@ -1,3 +1,4 @@
+using System;
 using Zalvalix.Core.DistoMath;
 using System.Runtime.InteropServices;
 using Zalvatia.Framework.Logging;

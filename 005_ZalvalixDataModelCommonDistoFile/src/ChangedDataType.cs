@@ -89,6 +89,8 @@ namespace Zalvalix.DataModel.Common.DistoFileModel
         /// <summary>
         /// Secure point
         /// </summary>
-        SecurePoint
+        SecurePoint,
+        All,
+        CaptureFinished
     }
 }

@@ -10,6 +10,21 @@ namespace Zalvalix.DataModel.Common.DistoFileModel
         Scene,
         Plan,
         Document,
-        ImageGroup
+        ImageGroup,
+        Mix,
+        TiledPicture,
+        Photo,
+        Sketch,
+        PlanAndSketchOnPhoto,
+        DocumentOnlyManaged,
+        Page,
+        DocumentAndScenes,
+        RealityCapturePreview,
+        SketchNormal,
+        SketchHolding,
+        SketchPdf,
+        SketchImportPlan,
+        DocumentCapture,
+        FlyWithMe
     }
 }

@@ -11,6 +11,12 @@ namespace Zalvalix.DataModel.Common.DistoFileModel
         OutsideLeft,
         OutsideRight,
         InsideLeft,
-        InsideRight
+        InsideRight,
+        RightLeft,
+        RightRight,
+        Clockwise,
+        CounterClockwise,
+        Default,
+        DefaultButAfterManualDoorDirectionReversal
     }
 }

@@ -9,6 +9,7 @@ namespace Zalvalix.DataModel.Common.DistoFileModel
         Top,
         Front,
         LeftSide,
-        RightSide
+        RightSide,
+        Space
     }
 }

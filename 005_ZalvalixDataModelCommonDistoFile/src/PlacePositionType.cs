@@ -15,6 +15,11 @@ namespace Zalvalix.DataModel.Common.DistoFileModel
         /// <summary>
         /// Decription object is outside
         /// </summary>
-        Outside
+        Outside,
+        BackgroundImage,
+        Line,
+        CENTER_LEFT,
+        InnerLeftSideFilled,
+        InnerRightSideFilled
     }
 }

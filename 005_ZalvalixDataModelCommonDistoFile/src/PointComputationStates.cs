@@ -40,6 +40,8 @@ namespace Zalvalix.DataModel.Common.DistoFileModel
         /// <summary>
         /// Point belongs to frame 6
         /// </summary>
-        Frame6
+        Frame6,
+        AreaComputationRequired,
+        AllComputationRequired
     }
 }

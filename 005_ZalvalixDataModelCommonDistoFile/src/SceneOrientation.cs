@@ -20,6 +20,8 @@ namespace Zalvalix.DataModel.Common.DistoFileModel
         /// <summary>
         /// Captured image in a scene in reverse portrait orientation (+180)
         /// </summary>
-        ReversePortrait
+        ReversePortrait,
+        VerticalWallLeft,
+        VerticalWallRight
     }
 }

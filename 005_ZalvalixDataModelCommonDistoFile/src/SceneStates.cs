@@ -12,6 +12,9 @@ namespace Zalvalix.DataModel.Common.DistoFileModel
         ComputedFrame3,
         ComputedFrame4,
         ComputedFrame5,
-        ComputedFrame6
+        ComputedFrame6,
+        Empty,
+        Multishot,
+        ComputationOfAllCaptures
     }
 }

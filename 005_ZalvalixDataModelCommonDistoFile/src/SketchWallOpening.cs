@@ -319,7 +319,7 @@ namespace Zalvalix.DataModel.Common.DistoFileModel
 			int offsetDirection = 1;
 			// A closed polygon drawn counter-clockwise flips the side. InsideLeft and OutsideRight
 			// flip it again; plain wall openings ignore the door direction.
-			if (isPolygonClosed && (polygonDirection == EPolygonDirection.EPolyDirectCCW))
+			if (isPolygonClosed && (polygonDirection == EPolygonDirection.CounterClockwise))
 			{
 				offsetDirection *= -1;
 			}

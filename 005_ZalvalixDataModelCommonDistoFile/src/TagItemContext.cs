@@ -20,6 +20,7 @@ namespace Zalvalix.DataModel.Common.DistoFileModel
         /// <summary>
         /// Set context for document only
         /// </summary>
-        Document
+        Document,
+        Item
     }
 }

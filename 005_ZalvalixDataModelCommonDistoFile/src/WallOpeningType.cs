@@ -12,6 +12,8 @@ namespace Zalvalix.DataModel.Common.DistoFileModel
 
         Window,
 
-        WallOpening
+        WallOpening,
+        DoubleDoor,
+        InsideGround
     }
 }

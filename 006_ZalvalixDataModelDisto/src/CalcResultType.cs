@@ -20,6 +20,10 @@ namespace Zalvalix.DataModel.Disto
         P2PAreaP3 = 11,
         P2PAreaP4 = 12,
         P2PAreaP5 = 13,
-        P2PAreaPn = 14
+        P2PAreaPn = 14,
+        Subtraction = 15,
+        INDIRECT_HEIGHT_2M_CULMINATE = 16,
+        INDIRECT_HEIGHT_3M_CULMINATE = 17,
+        ONLINE_DISTANCE_ALPHA = 18
     }
 }

@@ -8,6 +8,10 @@ namespace Zalvalix.DataModel.Disto
         Unspecified = 0,
         Length = 1,
         Width = 2,
-        Height = 3
+        Height = 3,
+        LASER_P2P_DISTANCE_P0 = 4,
+        LASER_P2P_DISTANCE_P1 = 5,
+        LASER_P2P_AREA_P0 = 6,
+        LASER_P2P_AREA_P1 = 7
     }
 }

@@ -6,6 +6,7 @@ namespace  Zalvalix.DataModel.Export
   public enum AppName
   {
     ZalvalixPlan,
-    BLK3D
+    BLK3D,
+    SketchApp
   }
 }

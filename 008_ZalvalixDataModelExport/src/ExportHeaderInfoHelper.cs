@@ -78,10 +78,10 @@ namespace Zalvalix.DataModel.Export
 
         var result = new FileDetail
         {
-          Name = TryGetValue(fileData, MetaDataConstants.CmiObjectNameKey),
+          Name = TryGetValue(fileData, MetaDataCollection.NameKey),
           Tags = tags,
-          Location = TryGetLocation(TryGetValue(fileData, Constants.LocationKey)),
-          CreatedOn = GetDateTime(TryGetValue(fileData, Constants.DateTimeKey)),
+          Location = TryGetLocation(TryGetValue(fileData, MetaDataCollection.LocationKey)),
+          CreatedOn = GetDateTime(TryGetValue(fileData, MetaDataCollection.TimeStampKey)),
         };
 
         // Client and project fields are filled only for project files; other content leaves them

@@ -11,6 +11,11 @@ namespace Zalvalix.DataModel.Export
     PreparingScenes,
     PreparingFoto,
     FinalizingPdf,
-    Finished
+    Finished,
+    PreviewStored,
+    ExportingElements,
+    PdfBasic,
+    ExportBinaryData,
+    ConversionInProcess
   }
 }

@@ -62,13 +62,13 @@ namespace Zalvalix.DataModel.Export
       bool isSketchScaled, bool ignoreCalculatedMeasurements, double measurement, bool isMeasured)
     {
       // Both texts are built before the checks, so NaN inputs must be accepted by GetText.
-      var measurementText = numberLocalization.GetText(measurement, MeasureType.Metrical);
-      var calculatedText = numberLocalization.GetText(projectedLength, MeasureType.Metrical);
+      var measurementText = numberLocalization.GetText(measurement, MeasureType.Length);
+      var calculatedText = numberLocalization.GetText(projectedLength, MeasureType.Length);
 
       // An unscaled sketch has no meaningful lengths, so only the empty value is printed.
       if (!isSketchScaled)
       {
-        return numberLocalization.GetText(Double.NaN, MeasureType.Metrical); 
+        return numberLocalization.GetText(Double.NaN, MeasureType.Length); 
       }
 
       if (isMeasured)
@@ -98,7 +98,7 @@ namespace Zalvalix.DataModel.Export
         return $"({calculatedText})";
       }
 
-      return numberLocalization.GetText(Double.NaN, MeasureType.Metrical);
+      return numberLocalization.GetText(Double.NaN, MeasureType.Length);
     }
 
     private static bool CalulcationMatchesMeasurement(double projectedLength, double measurement)

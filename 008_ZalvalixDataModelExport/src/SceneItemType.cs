@@ -7,6 +7,8 @@ namespace Zalvalix.DataModel.Export
     {
         Unspecified,
         Stereo,
-        SceneArea
+        SceneArea,
+        SceneLine,
+        ModelLine
     }
 }

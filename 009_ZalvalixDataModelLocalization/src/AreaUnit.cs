@@ -10,6 +10,8 @@ namespace Zalvalix.DataModel.Localization
 		SquareMeter,
 		SquareYard,
 		SquareFoot,
-		SquareInch
+		SquareInch,
+		InchSquaredPart,
+		FtSquaredPart
 	}
 }

@@ -17,6 +17,19 @@ namespace Zalvalix.DataModel.Localization
 		FractionalFeet8,
 		FractionalInch32,
 		FractionalInch16,
-		FractionalInch8
+		FractionalInch8,
+		Centimeter1,
+		FeetAndInches,
+		YardFoot1,
+		YardFeetInches,
+		Yard2,
+		FeetInchesDecimal,
+		InchFraction,
+		US_ft_in_fract,
+		YardInchfraction,
+		FootInchfraction,
+		FootInchDecimalFraction,
+		FootInchCommaFraction,
+		YardInchCommaFraction
 	}
 }

@@ -11,6 +11,8 @@ namespace Zalvalix.DataModel.Localization
 		Slope,
 		Angle,
 		Count,
-		Voltage
+		Voltage,
+		Heading,
+		Meter
 	}
 }

@@ -8,6 +8,7 @@ namespace Zalvalix.DataModel.Localization
 		CubicMeter,
 		CubicYard,
 		CubicFoot,
-		Litre
+		Litre,
+		CubicInch
 	}
 }

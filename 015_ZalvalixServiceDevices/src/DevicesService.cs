@@ -538,13 +538,13 @@ namespace Zalvalix.Service.Devices
         public void OnAreaReceived(AreaEventArgs areaEventArgs)
         {
             Logger.Debug("OnAreaReceived area = " + areaEventArgs.AreaInMeters);
-            AreaAndVolumeReceived?.Invoke(this, new DeviceAreaAndVolumeEventArgs(areaEventArgs.AreaInMeters, DataModel.Localization.MeasureType.TYPE_AREA));
+            AreaAndVolumeReceived?.Invoke(this, new DeviceAreaAndVolumeEventArgs(areaEventArgs.AreaInMeters, DataModel.Localization.MeasureType.Area));
         }
 
         public void OnVolumeReceived(VolumeEventArgs volumeEventArgs)
         {
             Logger.Debug("OnVolumeReceived volume = " + volumeEventArgs.VolumeInMeters);
-            AreaAndVolumeReceived?.Invoke(this, new DeviceAreaAndVolumeEventArgs(volumeEventArgs.VolumeInMeters, DataModel.Localization.MeasureType.TYPE_VOLUME));
+            AreaAndVolumeReceived?.Invoke(this, new DeviceAreaAndVolumeEventArgs(volumeEventArgs.VolumeInMeters, DataModel.Localization.MeasureType.Volume));
         }
 
         public void OnQuaternionReceived(QuaternionEventArgs eventArgs)

@@ -78,7 +78,7 @@ namespace Zalvalix.Service.Disto
             _laserOffset = new LaserOffset();
             _modalMeasurements = new List<DistoItemContainer>();
             _persistence.LoadDataContext();
-            LaserDistanceOffset = ELaserDistanceOffset.FrontTarget;
+            LaserDistanceOffset = ELaserDistanceOffset.DeviceFront;
             _modalSelectedContainer = null;
             _imuTracker = new ImuTracker(sensor);
         }
@@ -165,14 +165,14 @@ namespace Zalvalix.Service.Disto
                         _isBaseFrontEnabled = false;
                         _isBaseCornerEnabled = false;
                         _isBaseDst360Enabled = true;
-                        LaserDistanceOffset = ELaserDistanceOffset.Dst360;
+                        LaserDistanceOffset = ELaserDistanceOffset.Fta;
                         break;
                     default:
                         _isBaseBackEnabled = true;
                         _isBaseFrontEnabled = true;
                         _isBaseCornerEnabled = true;
                         _isBaseDst360Enabled = false;
-                        LaserDistanceOffset = ELaserDistanceOffset.FrontTarget;
+                        LaserDistanceOffset = ELaserDistanceOffset.DeviceFront;
                         break;
                 }
             }

@@ -345,7 +345,7 @@ namespace Zalvalix.Service.DistoStereo
 			}
 			else
 			{
-				NotifyPoseCheckComplete(frame, PoseCheckResult.PoseOk);
+				NotifyPoseCheckComplete(frame, PoseCheckResult.Successful);
 			}
 		}
 
@@ -521,7 +521,7 @@ namespace Zalvalix.Service.DistoStereo
 				TryUpdateThumbnail();
 				if(!DatasetReady)
 					throw new SceneNotReadyException();
-				_dataContext.ActiveScene.Scene.SceneState = SceneStates.SingleImageCaptured;
+				_dataContext.ActiveScene.Scene.SceneState = SceneStates.Captured;
 				_dataContext.ActiveScene.CompleteCapture();
 			}
 		}

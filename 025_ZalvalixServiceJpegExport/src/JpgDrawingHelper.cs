@@ -117,7 +117,7 @@ namespace Zalvalix.Service.JpegExport
             string circumferenceText = string.Empty;
             if (!double.IsNaN(circumference) && exportConfig.ShowCircumferenceLabels)
             {
-                circumferenceText = numberLocalization.GetText(circumference, MeasureType.Distance);
+                circumferenceText = numberLocalization.GetText(circumference, MeasureType.Length);
             }
 
             string areaText = string.Empty;

@@ -48,18 +48,18 @@ namespace Zalvalix.Service.Localization
         private static readonly Dictionary<LengthUnit, UnitDescriptor> LengthUnits = new Dictionary<LengthUnit, UnitDescriptor>
             {
                 {LengthUnit.Meter, new UnitDescriptor {Unit = "m", Decimals = 3, SelectionText = "0.001 m", LocalizationFunction = NoConversion, DelocalizationFunction = NoConversion, FormattingFunction = DefaultFormatting}},
-                {LengthUnit.MeterIncreased, new UnitDescriptor {Unit = "m", Decimals = 3, IncreasedPrecisonDecimals = 4, SelectionText = "0.0001 m (Laser only)", LocalizationFunction = NoConversion, DelocalizationFunction = NoConversion, FormattingFunction = DefaultFormatting}},
-                {LengthUnit.Centimeters, new UnitDescriptor {Unit = "cm", Decimals = 1, SelectionText = "0.1 cm", LocalizationFunction = UnitConverter.MeterToCm, DelocalizationFunction = UnitConverter.CmToMeter, FormattingFunction = DefaultFormatting}},
-                {LengthUnit.Millimeters, new UnitDescriptor {Unit = "mm", Decimals = 0, SelectionText = "1 mm", LocalizationFunction = UnitConverter.MeterToMm, DelocalizationFunction = UnitConverter.MmToMeter, FormattingFunction = DefaultFormatting}},
-                {LengthUnit.Yards, new UnitDescriptor {Unit = "yd", Decimals = 3, SelectionText = "0.001 yd", LocalizationFunction = UnitConverter.MeterToYd, DelocalizationFunction = UnitConverter.YdToMeter, FormattingFunction = DefaultFormatting}},
-                {LengthUnit.Feet, new UnitDescriptor {Unit = "ft", Decimals = 1, SelectionText = "0.1 ft", LocalizationFunction = UnitConverter.MeterToFt, DelocalizationFunction = UnitConverter.FtToMeter, FormattingFunction = DefaultFormatting}},
-                {LengthUnit.Inches, new UnitDescriptor {Unit = "in", Decimals = 2, SelectionText = "0.01 in", LocalizationFunction = UnitConverter.MeterToIn, DelocalizationFunction = UnitConverter.InToMeter, FormattingFunction = DefaultFormatting}},
-                {LengthUnit.Ft1_32, new UnitDescriptor {Unit = "ft", Decimals = 0, Fractions = 32, SelectionText = "0'00\"1/32", LocalizationFunction = UnitConverter.MeterToFt, DelocalizationFunction = UnitConverter.FtToMeter, FormattingFunction = FormatFeetInchFracInch}},
-                {LengthUnit.Ft1_16, new UnitDescriptor {Unit = "ft", Decimals = 0, Fractions = 16, SelectionText = "0'00\"1/16", LocalizationFunction = UnitConverter.MeterToFt, DelocalizationFunction = UnitConverter.FtToMeter, FormattingFunction = FormatFeetInchFracInch}},
-                {LengthUnit.Ft1_8, new UnitDescriptor {Unit = "ft", Decimals = 0, Fractions = 8, SelectionText = "0'00\"1/8", LocalizationFunction = UnitConverter.MeterToFt, DelocalizationFunction = UnitConverter.FtToMeter, FormattingFunction = FormatFeetInchFracInch}},
-                {LengthUnit.In1_32, new UnitDescriptor {Unit = "in", Decimals = 0, Fractions = 32, SelectionText = "0\"1/32", LocalizationFunction = UnitConverter.MeterToIn, DelocalizationFunction = UnitConverter.InToMeter, FormattingFunction = FormatInchFracInch}},
-                {LengthUnit.In1_16, new UnitDescriptor {Unit = "in", Decimals = 0, Fractions = 16, SelectionText = "0\"1/16", LocalizationFunction = UnitConverter.MeterToIn, DelocalizationFunction = UnitConverter.InToMeter, FormattingFunction = FormatInchFracInch}},
-                {LengthUnit.In1_8, new UnitDescriptor {Unit = "in", Decimals = 0, Fractions = 8, SelectionText = "0\"1/8", LocalizationFunction = UnitConverter.MeterToIn, DelocalizationFunction = UnitConverter.InToMeter, FormattingFunction = FormatInchFracInch}},
+                {LengthUnit.MeterIncreasedPrecision, new UnitDescriptor {Unit = "m", Decimals = 3, IncreasedPrecisonDecimals = 4, SelectionText = "0.0001 m (Laser only)", LocalizationFunction = NoConversion, DelocalizationFunction = NoConversion, FormattingFunction = DefaultFormatting}},
+                {LengthUnit.Centimeter, new UnitDescriptor {Unit = "cm", Decimals = 1, SelectionText = "0.1 cm", LocalizationFunction = UnitConverter.MeterToCm, DelocalizationFunction = UnitConverter.CmToMeter, FormattingFunction = DefaultFormatting}},
+                {LengthUnit.Millimeter, new UnitDescriptor {Unit = "mm", Decimals = 0, SelectionText = "1 mm", LocalizationFunction = UnitConverter.MeterToMm, DelocalizationFunction = UnitConverter.MmToMeter, FormattingFunction = DefaultFormatting}},
+                {LengthUnit.Yard, new UnitDescriptor {Unit = "yd", Decimals = 3, SelectionText = "0.001 yd", LocalizationFunction = UnitConverter.MeterToYd, DelocalizationFunction = UnitConverter.YdToMeter, FormattingFunction = DefaultFormatting}},
+                {LengthUnit.Foot, new UnitDescriptor {Unit = "ft", Decimals = 1, SelectionText = "0.1 ft", LocalizationFunction = UnitConverter.MeterToFt, DelocalizationFunction = UnitConverter.FtToMeter, FormattingFunction = DefaultFormatting}},
+                {LengthUnit.Inch, new UnitDescriptor {Unit = "in", Decimals = 2, SelectionText = "0.01 in", LocalizationFunction = UnitConverter.MeterToIn, DelocalizationFunction = UnitConverter.InToMeter, FormattingFunction = DefaultFormatting}},
+                {LengthUnit.FractionalFeet32, new UnitDescriptor {Unit = "ft", Decimals = 0, Fractions = 32, SelectionText = "0'00\"1/32", LocalizationFunction = UnitConverter.MeterToFt, DelocalizationFunction = UnitConverter.FtToMeter, FormattingFunction = FormatFeetInchFracInch}},
+                {LengthUnit.FractionalFeet16, new UnitDescriptor {Unit = "ft", Decimals = 0, Fractions = 16, SelectionText = "0'00\"1/16", LocalizationFunction = UnitConverter.MeterToFt, DelocalizationFunction = UnitConverter.FtToMeter, FormattingFunction = FormatFeetInchFracInch}},
+                {LengthUnit.FractionalFeet8, new UnitDescriptor {Unit = "ft", Decimals = 0, Fractions = 8, SelectionText = "0'00\"1/8", LocalizationFunction = UnitConverter.MeterToFt, DelocalizationFunction = UnitConverter.FtToMeter, FormattingFunction = FormatFeetInchFracInch}},
+                {LengthUnit.FractionalInch32, new UnitDescriptor {Unit = "in", Decimals = 0, Fractions = 32, SelectionText = "0\"1/32", LocalizationFunction = UnitConverter.MeterToIn, DelocalizationFunction = UnitConverter.InToMeter, FormattingFunction = FormatInchFracInch}},
+                {LengthUnit.FractionalInch16, new UnitDescriptor {Unit = "in", Decimals = 0, Fractions = 16, SelectionText = "0\"1/16", LocalizationFunction = UnitConverter.MeterToIn, DelocalizationFunction = UnitConverter.InToMeter, FormattingFunction = FormatInchFracInch}},
+                {LengthUnit.FractionalInch8, new UnitDescriptor {Unit = "in", Decimals = 0, Fractions = 8, SelectionText = "0\"1/8", LocalizationFunction = UnitConverter.MeterToIn, DelocalizationFunction = UnitConverter.InToMeter, FormattingFunction = FormatInchFracInch}},
             };
 
         /// <summary>
@@ -68,12 +68,12 @@ namespace Zalvalix.Service.Localization
         /// </summary>
         private static readonly Dictionary<AreaUnit, UnitDescriptor> AreaUnits = new Dictionary<AreaUnit, UnitDescriptor>
             {
-                {AreaUnit.SquareMeters, new UnitDescriptor {Unit = "m²", Decimals = 3, SelectionText = "0.001 m²", LocalizationFunction = NoConversion, DelocalizationFunction = NoConversion, FormattingFunction = DefaultFormatting}},
-                {AreaUnit.SquareCentimeters, new UnitDescriptor {Unit = "cm²", Decimals = 1, SelectionText = "0.1 cm²", LocalizationFunction = UnitConverter.SqMeterToSqCm, DelocalizationFunction = NotImplementedFunction, FormattingFunction = DefaultFormatting}},
-                {AreaUnit.SquareMillimeters, new UnitDescriptor {Unit = "mm²", Decimals = 0, SelectionText = "1 mm²", LocalizationFunction = UnitConverter.SqMeterToSqMm, DelocalizationFunction = NotImplementedFunction, FormattingFunction = DefaultFormatting}},
-                {AreaUnit.SquareYards, new UnitDescriptor {Unit = "yd²", Decimals = 3, SelectionText = "0.001 yd²", LocalizationFunction = UnitConverter.SqMeterToSqYd, DelocalizationFunction = NotImplementedFunction, FormattingFunction = DefaultFormatting}},
-                {AreaUnit.SquareFeet, new UnitDescriptor {Unit = "ft²", Decimals = 2, SelectionText = "0.01 ft²", LocalizationFunction = UnitConverter.SqMeterToSqFt, DelocalizationFunction = NotImplementedFunction, FormattingFunction = DefaultFormatting}},
-                {AreaUnit.SquareInches, new UnitDescriptor {Unit = "in²", Decimals = 2, SelectionText = "0.01 in²", LocalizationFunction = UnitConverter.SqMeterToSqInch, DelocalizationFunction = NotImplementedFunction, FormattingFunction = DefaultFormatting}},
+                {AreaUnit.SquareMeter, new UnitDescriptor {Unit = "m²", Decimals = 3, SelectionText = "0.001 m²", LocalizationFunction = NoConversion, DelocalizationFunction = NoConversion, FormattingFunction = DefaultFormatting}},
+                {AreaUnit.SquareCentimeter, new UnitDescriptor {Unit = "cm²", Decimals = 1, SelectionText = "0.1 cm²", LocalizationFunction = UnitConverter.SqMeterToSqCm, DelocalizationFunction = NotImplementedFunction, FormattingFunction = DefaultFormatting}},
+                {AreaUnit.SquareMillimeter, new UnitDescriptor {Unit = "mm²", Decimals = 0, SelectionText = "1 mm²", LocalizationFunction = UnitConverter.SqMeterToSqMm, DelocalizationFunction = NotImplementedFunction, FormattingFunction = DefaultFormatting}},
+                {AreaUnit.SquareYard, new UnitDescriptor {Unit = "yd²", Decimals = 3, SelectionText = "0.001 yd²", LocalizationFunction = UnitConverter.SqMeterToSqYd, DelocalizationFunction = NotImplementedFunction, FormattingFunction = DefaultFormatting}},
+                {AreaUnit.SquareFoot, new UnitDescriptor {Unit = "ft²", Decimals = 2, SelectionText = "0.01 ft²", LocalizationFunction = UnitConverter.SqMeterToSqFt, DelocalizationFunction = NotImplementedFunction, FormattingFunction = DefaultFormatting}},
+                {AreaUnit.SquareInch, new UnitDescriptor {Unit = "in²", Decimals = 2, SelectionText = "0.01 in²", LocalizationFunction = UnitConverter.SqMeterToSqInch, DelocalizationFunction = NotImplementedFunction, FormattingFunction = DefaultFormatting}},
             };
 
         /// <summary>
@@ -83,9 +83,9 @@ namespace Zalvalix.Service.Localization
         private static readonly Dictionary<VolumeUnit, UnitDescriptor> VolumeUnits = new Dictionary<VolumeUnit, UnitDescriptor>
             {
                 {VolumeUnit.CubicMeter, new UnitDescriptor {Unit = "m³", Decimals = 3, SelectionText = "0.001 m³", LocalizationFunction = NoConversion, DelocalizationFunction = NoConversion, FormattingFunction = DefaultFormatting}},
-                {VolumeUnit.CubicYards, new UnitDescriptor {Unit = "yd³", Decimals = 3, SelectionText = "0.001 yd³", LocalizationFunction = UnitConverter.CuMeterToCuYd, DelocalizationFunction = NotImplementedFunction, FormattingFunction = DefaultFormatting}},
-                {VolumeUnit.CubicFeet, new UnitDescriptor {Unit = "ft³", Decimals = 2, SelectionText = "0.01 ft³", LocalizationFunction = UnitConverter.CuMeterToCuFt, DelocalizationFunction = NotImplementedFunction, FormattingFunction = DefaultFormatting}},
-                {VolumeUnit.Liter, new UnitDescriptor {Unit = "l", Decimals = 0, SelectionText = "1 l", LocalizationFunction = UnitConverter.CuMeterToLiter, DelocalizationFunction = NotImplementedFunction, FormattingFunction = DefaultFormatting}},
+                {VolumeUnit.CubicYard, new UnitDescriptor {Unit = "yd³", Decimals = 3, SelectionText = "0.001 yd³", LocalizationFunction = UnitConverter.CuMeterToCuYd, DelocalizationFunction = NotImplementedFunction, FormattingFunction = DefaultFormatting}},
+                {VolumeUnit.CubicFoot, new UnitDescriptor {Unit = "ft³", Decimals = 2, SelectionText = "0.01 ft³", LocalizationFunction = UnitConverter.CuMeterToCuFt, DelocalizationFunction = NotImplementedFunction, FormattingFunction = DefaultFormatting}},
+                {VolumeUnit.Litre, new UnitDescriptor {Unit = "l", Decimals = 0, SelectionText = "1 l", LocalizationFunction = UnitConverter.CuMeterToLiter, DelocalizationFunction = NotImplementedFunction, FormattingFunction = DefaultFormatting}},
             };
 
         /// <summary>
@@ -94,12 +94,12 @@ namespace Zalvalix.Service.Localization
         /// </summary>
         private static readonly Dictionary<AngleUnit, UnitDescriptor> AngleUnits = new Dictionary<AngleUnit, UnitDescriptor>
             {
-                {AngleUnit.Radians, new UnitDescriptor {Unit = "rad", Decimals = 3, SelectionText = "0.001 rad", LocalizationFunction = NoConversion, DelocalizationFunction = NoConversion, FormattingFunction = DefaultFormatting}},
-                {AngleUnit.Degrees, new UnitDescriptor {Unit = "°", Decimals = 2, SelectionText = "0.01 °", LocalizationFunction = UnitConverter.RadToGrad, DelocalizationFunction = UnitConverter.GradToRad, FormattingFunction = DefaultFormatting}},
-                {AngleUnit.Gon, new UnitDescriptor {Unit = "g", Decimals = 2, SelectionText = "0.01 g", LocalizationFunction = UnitConverter.RadToGon, DelocalizationFunction = UnitConverter.GonToRad, FormattingFunction = DefaultFormatting}},
-                {AngleUnit.Percent, new UnitDescriptor {Unit = "%", Decimals = 2, SelectionText = "0.01 %", LocalizationFunction = UnitConverter.RadToSlopePercent, DelocalizationFunction = NotImplementedFunction, FormattingFunction = DefaultFormatting}},
-                {AngleUnit.N_1Ratio, new UnitDescriptor {Unit = "", Decimals = 1, SelectionText = "0.1", LocalizationFunction = UnitConverter.RadToSlope1ToN, DelocalizationFunction = NotImplementedFunction, FormattingFunction = DefaultFormatting}},
-                {AngleUnit.InFt, new UnitDescriptor {Unit = "in/ft", Decimals = 2, SelectionText = "0.01 in/ft", LocalizationFunction = UnitConverter.RadToSlopeInToFt, DelocalizationFunction = NotImplementedFunction, FormattingFunction = DefaultFormatting}},
+                {AngleUnit.Radian, new UnitDescriptor {Unit = "rad", Decimals = 3, SelectionText = "0.001 rad", LocalizationFunction = NoConversion, DelocalizationFunction = NoConversion, FormattingFunction = DefaultFormatting}},
+                {AngleUnit.Degree, new UnitDescriptor {Unit = "°", Decimals = 2, SelectionText = "0.01 °", LocalizationFunction = UnitConverter.RadToGrad, DelocalizationFunction = UnitConverter.GradToRad, FormattingFunction = DefaultFormatting}},
+                {AngleUnit.Gradian, new UnitDescriptor {Unit = "g", Decimals = 2, SelectionText = "0.01 g", LocalizationFunction = UnitConverter.RadToGon, DelocalizationFunction = UnitConverter.GonToRad, FormattingFunction = DefaultFormatting}},
+                {AngleUnit.SlopePercent, new UnitDescriptor {Unit = "%", Decimals = 2, SelectionText = "0.01 %", LocalizationFunction = UnitConverter.RadToSlopePercent, DelocalizationFunction = NotImplementedFunction, FormattingFunction = DefaultFormatting}},
+                {AngleUnit.OneOverN, new UnitDescriptor {Unit = "", Decimals = 1, SelectionText = "0.1", LocalizationFunction = UnitConverter.RadToSlope1ToN, DelocalizationFunction = NotImplementedFunction, FormattingFunction = DefaultFormatting}},
+                {AngleUnit.InchPerFoot, new UnitDescriptor {Unit = "in/ft", Decimals = 2, SelectionText = "0.01 in/ft", LocalizationFunction = UnitConverter.RadToSlopeInToFt, DelocalizationFunction = NotImplementedFunction, FormattingFunction = DefaultFormatting}},
             };
 
         /// <summary>
@@ -386,9 +386,9 @@ namespace Zalvalix.Service.Localization
         /// <returns>True if fractional foot, otherwise false.</returns>
         public bool IsFractionalFeet()
         {
-            return SelectedLengthUnit == LengthUnit.Ft1_32
-                || SelectedLengthUnit == LengthUnit.Ft1_16
-                || SelectedLengthUnit == LengthUnit.Ft1_8;
+            return SelectedLengthUnit == LengthUnit.FractionalFeet32
+                || SelectedLengthUnit == LengthUnit.FractionalFeet16
+                || SelectedLengthUnit == LengthUnit.FractionalFeet8;
         }
 
         /// <summary>
@@ -397,9 +397,9 @@ namespace Zalvalix.Service.Localization
         /// <returns>True if fractional inch, otherwise false.</returns>
         public bool IsFractionalInch()
         {
-            return SelectedLengthUnit == LengthUnit.In1_32
-                || SelectedLengthUnit == LengthUnit.In1_16
-                || SelectedLengthUnit == LengthUnit.In1_8;
+            return SelectedLengthUnit == LengthUnit.FractionalInch32
+                || SelectedLengthUnit == LengthUnit.FractionalInch16
+                || SelectedLengthUnit == LengthUnit.FractionalInch8;
         }
 
         /// <summary>
@@ -423,11 +423,11 @@ namespace Zalvalix.Service.Localization
                     return AngleUnits[SelectedAngleUnit];
                 // Gradient and Heading return null, so callers pass these values through
                 // unconverted and format them with DefaultFormatting.
-                case MeasureType.Gradient:
+                case MeasureType.Slope:
                     return null;
                 case MeasureType.Heading:
                     return null;
-                case MeasureType.Electricity:
+                case MeasureType.Voltage:
                     return VoltageUnits[SelectedVoltageUnit];
                 default:
                     // Any measure type not listed here is rejected rather than passed through.
@@ -774,9 +774,9 @@ namespace Zalvalix.Service.Localization
                 var list = new Dictionary<LengthUnit, string>
                 {
                     {LengthUnit.Meter, LengthUnits[LengthUnit.Meter].SelectionText},
-                    {LengthUnit.MeterIncreased, LengthUnits[LengthUnit.MeterIncreased].SelectionText},
-                    {LengthUnit.Centimeters, LengthUnits[LengthUnit.Centimeters].SelectionText},
-                    {LengthUnit.Millimeters, LengthUnits[LengthUnit.Millimeters].SelectionText},
+                    {LengthUnit.MeterIncreasedPrecision, LengthUnits[LengthUnit.MeterIncreasedPrecision].SelectionText},
+                    {LengthUnit.Centimeter, LengthUnits[LengthUnit.Centimeter].SelectionText},
+                    {LengthUnit.Millimeter, LengthUnits[LengthUnit.Millimeter].SelectionText},
                 };
 
                 return list;

@@ -411,7 +411,7 @@ namespace Zalvalix.Service.P2P
             else if (sketchType == SketchType.Measure3DFace)
             {
                 // 3D-face sketches always start on the left face.
-                CoordinateConverter = new Measure3DFaceCoordinateConverter(Face.Left);
+                CoordinateConverter = new Measure3DFaceCoordinateConverter(Face.LeftSide);
             }
             else
             {
@@ -945,8 +945,8 @@ namespace Zalvalix.Service.P2P
             
             // On success, the converter moves to the new location, which is recorded in both
             // sketches, and the line function is armed again. On failure, relocation starts again
-            // without leveling and listeners get AccuracyLevel.Failed.
-            if(e.Result.StationingResult == StationingResult.Ok)
+            // without leveling and listeners get AccuracyLevel.Bad.
+            if(e.Result.StationingResult == StationingResult.OneSolution)
             {
                 var sensorLocation = e.Result.Location;
 
@@ -956,12 +956,12 @@ namespace Zalvalix.Service.P2P
                 UpdateActiveSketchSensorLocations();
 
                 HandleLineButton();
-                NotifyRelocationFinished(e.Result.AccuracyAdapted ? AccuracyLevel.Max : AccuracyLevel.Normal);
+                NotifyRelocationFinished(e.Result.AccuracyAdapted ? AccuracyLevel.Low : AccuracyLevel.High);
             }
             else
             {
                 StartRelocation(false);
-                NotifyRelocationFinished(AccuracyLevel.Failed);
+                NotifyRelocationFinished(AccuracyLevel.Bad);
             }
         }
 

@@ -28,7 +28,7 @@ namespace Zalvalix.Service.P2P
         /// Throws if called before UpdateDrawingModel has supplied a model, so the model must be
         /// set before any tap arrives.
         /// </summary>
-        private DrawingSketchLayer DrawingSketchLayer => _drawingModel.GetLayer(DrawingLayerEnum.Dynamic);
+        private DrawingSketchLayer DrawingSketchLayer => _drawingModel.GetLayer((int) DrawingLayerEnum.Dynamic);
 
         public void UpdateDrawingModel(DrawingSketchModel model)
         {

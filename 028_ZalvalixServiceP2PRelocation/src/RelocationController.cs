@@ -186,11 +186,11 @@ namespace Zalvalix.Service.P2P.Relocation
                 {
                     validateStationingResult = this._freeStation.ValidateStationing((
                         from point in this._measuredSecurePoints
-                        select point.ToPoint3D()
-                        ).ToArray<Point3D>(), this._measuredPoints.ToArray(), tolerance, ref validatedInitialSensorLocation, ref measurementIndicesToRemove);
+                        select PointHelper.ToPoint3D(point)
+                        ).ToArray<Point3D>(), this._measuredPoints.ToArray(), tolerance, out validatedInitialSensorLocation, out measurementIndicesToRemove);
                     // Uses the non-short-circuit &, so both sides are evaluated. The loop exits
                     // only on Success with a location.
-                    if ((validateStationingResult == StationingResult.Success) & (validatedInitialSensorLocation != null))
+                    if ((validateStationingResult == StationingResult.OneSolution) & (validatedInitialSensorLocation != null))
                     {
                         break;
                     }
@@ -207,7 +207,7 @@ namespace Zalvalix.Service.P2P.Relocation
                     }
                 }
 
-                if (validateStationingResult == StationingResult.Success)
+                if (validateStationingResult == StationingResult.OneSolution)
                 {
                     return new RelocationResult(validateStationingResult, validatedInitialSensorLocation, tolerance, true, this._accuracyAdpted);
                 }
@@ -248,10 +248,10 @@ namespace Zalvalix.Service.P2P.Relocation
             {
                 freeStationResult = this._freeStation.CalcFreeStation((
                     from point in this._measuredSecurePoints
-                    select point.ToPoint3D()
-                    ).ToArray<Point3D>(), this._measuredPoints.ToArray(), accuracy, ref sensorLocation, ref dirResiduals, ref distResiduals, ref heightResiduals);
+                    select PointHelper.ToPoint3D(point)
+                    ).ToArray<Point3D>(), this._measuredPoints.ToArray(), accuracy, out sensorLocation, out dirResiduals, out distResiduals, out heightResiduals);
 
-                if (freeStationResult != StationingResult.Success || sensorLocation == null)
+                if (freeStationResult != StationingResult.OneSolution || sensorLocation == null)
                 {
                     retryCounter++;
                     try
@@ -382,7 +382,7 @@ namespace Zalvalix.Service.P2P.Relocation
             Vector diff = new Vector((IPoint3D)lastSensorLocation.Location, (IPoint3D)newSensorLocation.Location);
             // The horizontal distance only uses the X and Y components. The height difference is
             // reported separately, positive when the new location is higher.
-            deltaP = Math.Sqrt(diff.V1 * diff.V1 + diff.V2 * diff.V2);
+            deltaP = Math.Sqrt(diff.X * diff.X + diff.Y * diff.Y);
             deltaH = newSensorLocation.Location.Z - lastSensorLocation.Location.Z;
         }
 

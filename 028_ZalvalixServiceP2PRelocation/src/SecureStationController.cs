@@ -151,7 +151,7 @@ namespace Zalvalix.Service.P2P.Relocation
             }
             // Each point is stamped with the converter's current sensor location, and
             // SecureStationPossible counts points by that location.
-            this._securePoints.Add(point3D.ToSketchPoint(false, DateTime.Now, this._polarToCartesianConverter.SensorLocation));
+            this._securePoints.Add(PointHelper.ToSketchPoint(point3D, false, DateTime.Now, this._polarToCartesianConverter.SensorLocation));
             this.NotifyDataChanged();
         }
 

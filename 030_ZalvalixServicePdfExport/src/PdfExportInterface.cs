@@ -664,7 +664,7 @@ namespace Zalvalix.Service.PdfExport
             }
             var sceneImage = _factory
                 .CreateImageAccessor(scene)
-                .GetImage(0, StereoViewPoint.Default);
+                .GetImage(0, StereoViewPoint.Left);
             TimeLogger.End(logTag, _logger);
             return sceneImage;
         }
@@ -727,7 +727,7 @@ namespace Zalvalix.Service.PdfExport
         {
             // Reports the current 1-based scene number against the total set in
             // InitializeSceneNotification.
-            ProgressChanged?.Invoke(this, new ExportProgressArgs(ExportProgressSteps.StartSceneExport, _currentSceneNumber, _totalNumberOfScenes));
+            ProgressChanged?.Invoke(this, new ExportProgressArgs(ExportProgressSteps.PreparingScenes, _currentSceneNumber, _totalNumberOfScenes));
         }
         private void InitializeSceneNotification(int totalScenes)
         {

@@ -79,7 +79,7 @@ namespace Zalvalix.Service.Persistence
         {
             if (_dataContext.File != null)
             {
-                if (dataChangeEventArgs.DataType == ChangedDataType.SketchModel)
+                if (dataChangeEventArgs.DataType == ChangedDataType.Sketch)
                 {
                     /* Save automatically when the 3D sketch has changed: */
                     // SketchModel - Included in DistoFile.xml
@@ -302,7 +302,7 @@ namespace Zalvalix.Service.Persistence
 
             // Rejects a file whose content type has no matching payload: a project with no
             // Project, a capture with no scenes, or a plan with no documents.
-            if (file.Content == DistoFileContents.Undefined ||
+            if (file.Content == DistoFileContents.None ||
                 (file.Content == DistoFileContents.Project && file.Project == null) ||
                 (file.Content == DistoFileContents.DocumentCapture && !file.Scenes.Any()) ||
                 (file.Content == DistoFileContents.Plan && !file.Documents.Any()))
@@ -348,7 +348,7 @@ namespace Zalvalix.Service.Persistence
                     SaveDistoFile(file);
                 }
             }
-            else if (file.Content != DistoFileContents.Undefined)
+            else if (file.Content != DistoFileContents.None)
             {
                 // GetName strips ".cmi", so "Scan1.cmi" yields "Scan1".
                 var fileName = GetName(cmiFilePath);
@@ -1152,7 +1152,7 @@ namespace Zalvalix.Service.Persistence
                 _systemIo.DeleteDirectory(_systemIo.GetDirectory(file.LocalPath));
                 _systemIo.RefreshFileIndex(file.LocalPath, _systemIo.GetDirectory(file.LocalPath));
             }
-            else if (file.Content != DistoFileContents.Undefined)
+            else if (file.Content != DistoFileContents.None)
             {
                 _systemIo.Delete(file.LocalPath);
                 _systemIo.RefreshFileIndex(file.LocalPath);

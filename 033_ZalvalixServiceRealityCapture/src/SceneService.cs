@@ -134,7 +134,7 @@ namespace Zalvalix.Service.RealityCapture
                 var sceneState = _dataContext.ActiveScene.Scene.SceneState;
                 UpdateLastModify();
 
-                _dataContext.ActiveScene.Update(scene);
+                _dataContext.ActiveScene.Update(scene, true);
                 _dataContext.ActiveScene.Scene.SceneState = sceneState;
 
                 RecalculateScenePoints();
@@ -373,7 +373,7 @@ namespace Zalvalix.Service.RealityCapture
             {
                 // A point is recalculated when it has no result yet or was computed for an earlier
                 // scene state.
-                if (scenePoint == null || scenePoint.ComputationState < sceneState)
+                if (scenePoint == null || (int) scenePoint.ComputationState < (int) sceneState)
                 {
                     setScenePoint(_stereoService.CalculatePoint(picturePoint));
                     return true;
@@ -417,13 +417,13 @@ namespace Zalvalix.Service.RealityCapture
             {
                 try
                 {
-                    DistoFile file = _fileService.LoadZalvalixFile(_dataContext.ActiveScene.LocalFilePath);
-                    _dataContext.ActivateFile(file);
+                    DistoFile file = _fileService.LoadDistoFile(_dataContext.ActiveScene.LocalFilePath);
+                    _dataContext.ActivateFile(file, EFileItemType.Scene);
 
                     // First throws when the file has no scene with the active id; the catch logs
                     // it and the method returns false.
                     Scene scene = file.Scenes.First(s => s.Id.Equals(_dataContext.ActiveScene.Scene.Id));
-                    _dataContext.ActiveScene.Update(scene);
+                    _dataContext.ActiveScene.Update(scene, true);
 
                     return true;
                 }
@@ -440,18 +440,18 @@ namespace Zalvalix.Service.RealityCapture
         {
             // Reloads from disk by path, so the passed file instance serves only to provide that
             // path.
-            file = _fileService.LoadZalvalixFile(file.LocalPath);
-            _dataContext.ActivateFile(file);
+            file = _fileService.LoadDistoFile(file.LocalPath);
+            _dataContext.ActivateFile(file, EFileItemType.Scene);
 
             var scene = _fileService.DeployStereoDataForImaging(file, sceneId);
-            _dataContext.ActiveScene.Update(scene);
+            _dataContext.ActiveScene.Update(scene, true);
         }
 
         public void SetupNewSingleScene()
         {
             _stereoService.InvalidateDataset();
 
-            _dataContext.CreateSingleFile();
+            _dataContext.CreateSingleFile(EFileItemType.Scene);
             SetupNewScene(_deviceInfo.SerialNumber);
         }
 
@@ -491,7 +491,7 @@ namespace Zalvalix.Service.RealityCapture
                 throw new ArgumentNullException($"Can not setup new scene, project can not be null.");
             }
 
-            if (project.Content != DistoFileContents.StereoProject)
+            if (project.Content != DistoFileContents.Project)
             {
                 Logger.Error($"SetupNewScene can't create document because file is not a project: {project.LocalPath}");
                 throw new ArgumentException("Can not setup new scene, zalvalix file is not a project");
@@ -502,9 +502,9 @@ namespace Zalvalix.Service.RealityCapture
         {
             var zalvalixFile = new DistoFile()
             {
-                Content = DistoFileContents.StereoScene
+                Content = DistoFileContents.Scene
             };
-            _dataContext.ActivateFile(zalvalixFile);
+            _dataContext.ActivateFile(zalvalixFile, EFileItemType.Scene);
         }
 
         [Obsolete("Use file service add scene to document")]
@@ -512,7 +512,7 @@ namespace Zalvalix.Service.RealityCapture
         {
             // Adds a scene only when the current file is a stereo document with a loaded document;
             // otherwise it does nothing.
-            if (_dataContext.File.Content == DistoFileContents.StereoDocument && _dataContext.ActiveDocument?.Document != null)
+            if (_dataContext.File.Content == DistoFileContents.Document && _dataContext.ActiveDocument?.Document != null)
             {
                 SetupNewScene(_deviceInfo.SerialNumber);
             }

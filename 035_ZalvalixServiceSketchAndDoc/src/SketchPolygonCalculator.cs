@@ -10,7 +10,7 @@ namespace Zalvalix.Service.SketchAndDoc
 {
     /// <summary>
     /// Turns a sketch polygon into room measurements; every value that cannot be worked out comes
-    /// back as NaN, and direction comes back as eNone.
+    /// back as NaN, and direction comes back as Unknown.
     /// </summary>
     public class SketchPolygonCalculator : IPolygonCalculator
     {
@@ -148,7 +148,7 @@ namespace Zalvalix.Service.SketchAndDoc
         {
             if (!polygon.IsClosed)
             {
-                return EPolygonDirection.eNone;
+                return EPolygonDirection.Unknown;
             }
             return CPolygon2D.GetPointsDirection(this.GetVertices(polygon));
         }

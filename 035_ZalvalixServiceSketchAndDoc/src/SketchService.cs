@@ -99,7 +99,7 @@ namespace Zalvalix.Service.SketchAndDoc
 
         public void SetupNewSingleDocument()
         {
-            _dataContext.CreateSingleFile(EFileItemType.Doc);
+            _dataContext.CreateSingleFile(EFileItemType.SketchAndDocument);
             SetupNewDocument(_deviceInfo.SerialNumber);
         }
 
@@ -126,7 +126,7 @@ namespace Zalvalix.Service.SketchAndDoc
                 Content = DistoFileContents.FlyWithMe
             };
 
-            _dataContext.ActivateFile(flyWithMeProject, EFileItemType.Doc);
+            _dataContext.ActivateFile(flyWithMeProject, EFileItemType.SketchAndDocument);
             SetupNewDocument(_deviceInfo.SerialNumber);
             _dataContext.File.LocalPath = _fileService.GetNewFilePath(project.LocalPath, _dataContext.File.Name);
         }
@@ -447,7 +447,7 @@ namespace Zalvalix.Service.SketchAndDoc
                 file = _fileService.LoadDistoFile(file.LocalPath);
             }
 
-            _dataContext.ActivateFile(file, EFileItemType.Doc);
+            _dataContext.ActivateFile(file, EFileItemType.SketchAndDocument);
             var document = file.Documents.FirstOrDefault(d => d.Id.Equals(documentId));
             _dataContext.ActiveDocument.Update(document, true);
         }
@@ -466,7 +466,7 @@ namespace Zalvalix.Service.SketchAndDoc
             {
                 var file = _fileService.LoadDistoFile(_dataContext.ActiveDocument.LocalFilePath);
 
-                _dataContext.ActivateFile(file, EFileItemType.Doc);
+                _dataContext.ActivateFile(file, EFileItemType.SketchAndDocument);
                 // First throws when the id is absent, and the catch below turns that into a false
                 // result.
                 var document = file.Documents.First(d => d.Id.Equals(_dataContext.ActiveDocument.Document.Id));

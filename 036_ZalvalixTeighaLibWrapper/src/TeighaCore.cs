@@ -200,7 +200,7 @@ public class TeighaCore : ITeighaCore
     /// </summary>
     public void AddText(Point3D position, double orientation, string text, string layer, double textSize)
     {
-       AddText(position, orientation, text, layer, textSize, TeighaPlane.XY, ModelSpaceName);
+       AddText(position, orientation, text, layer, textSize, TeighaPlane.XYplane, ModelSpaceName);
     }
 
     public void AddText(Point3D position, double orientation, string text, string layer, double textSize, TeighaPlane plane)
@@ -233,7 +233,7 @@ public class TeighaCore : ITeighaCore
     /// </summary>
     public void AddBlockRef(Point3D point, double orientation, double scale, string sourceBlock)
     {
-        AddBlockRef(point, orientation, scale, sourceBlock, TeighaPlane.XY, ModelSpaceName);
+        AddBlockRef(point, orientation, scale, sourceBlock, TeighaPlane.XYplane, ModelSpaceName);
     }
 
     public void AddBlockRef(Point3D point, double orientation, double scale, string sourceBlock, TeighaPlane plane)

@@ -69,7 +69,7 @@ namespace Zalvalix.Tiles.Api.Wrapper
         {
             return status switch
             {
-                0 => ErrorSource.NONE_IDENTIFIED,
+                0 => ErrorSource.NoError,
                 < 100000 => ErrorSource.USER_INPUT,
                 < 200000 => ErrorSource.RUNTIME,
                 _ => ErrorSource.INTERNAL

@@ -2,12 +2,12 @@ using Zalvalix.DataModel.Common.DistoFileModel;
 
 namespace Zalvalix.Utilities.Geometry
 {
-    public class ColorConverter
+    public static class ColorConverter
     {
         /// <summary>
         /// Text that is not an integer, or is null, maps to 0.
         /// </summary>
-        public static int TryGetIntColor(string color)
+        public static int TryGetIntColor(this string color)
         {
             if (int.TryParse(color, out int colorInt))
             {

@@ -2,24 +2,24 @@ using Newtonsoft.Json;
 
 namespace Zalvalix.Utilities.Geometry
 {
-    public class FastSerializationHelper
+    public static class FastSerializationHelper
     {
         /// <summary>
         /// Writes a name and value pair; the caller must already have an object open on the writer.
         /// </summary>
-        public static void WritePropertyWithValue<T>(JsonTextWriter writer, string propertyName, T value)
+        public static void WritePropertyWithValue<T>(this JsonTextWriter writer, string propertyName, T value)
         {
             writer.WritePropertyName(propertyName);
             writer.WriteValue(value);
         }
 
-        public static void WritePropertyWithRawValue(JsonTextWriter writer, string propertyName, string rawValue)
+        public static void WritePropertyWithRawValue(this JsonTextWriter writer, string propertyName, string rawValue)
         {
             writer.WritePropertyName(propertyName);
             writer.WriteRawValue(rawValue);
         }
 
-        public static void WriteValueArray<T>(JsonTextWriter writer, string propertyName, T[] values)
+        public static void WriteValueArray<T>(this JsonTextWriter writer, string propertyName, T[] values)
         {
             writer.WritePropertyName(propertyName);
             if (values == null)
@@ -41,7 +41,7 @@ namespace Zalvalix.Utilities.Geometry
         /// <summary>
         /// Each element's ToJson output is inserted unparsed, so it must already be valid JSON.
         /// </summary>
-        public static void WriteRawArray<T>(JsonTextWriter writer, string propertyName, T[] values )where T : IFastJsonObject
+        public static void WriteRawArray<T>(this JsonTextWriter writer, string propertyName, T[] values )where T : IFastJsonObject
         {
             writer.WritePropertyName(propertyName);
             if (values == null)

@@ -85,7 +85,7 @@ namespace Zalvalix.Utilities.Geometry
             // Open polygons have no winding, so they report Undefined.
             if (sketchPoly.IsClosed)
                 return CPolygon2D.GetPointsDirection(ConvertWorldTo2D(sketchPoly.GetVertices(coordinateConverter)));
-            return EPolygonDirection.EPD_Undefined;
+            return EPolygonDirection.Unknown;
 
         }
 

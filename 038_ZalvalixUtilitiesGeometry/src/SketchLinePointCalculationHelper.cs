@@ -45,7 +45,7 @@ namespace Zalvalix.Utilities.Geometry
                 return new[] { vertices.CommonVertice, vertices.ParallelVertice, vertices.OrthogonalVertice, vertices.ForthVertex };
             }
 
-            if (sketchWallOpening.WallOpeningType == WallOpeningType.Opening)
+            if (sketchWallOpening.WallOpeningType == WallOpeningType.WallOpening)
             {
                 return CalculateOpeningVertices(line1Start, line1End, distanceOfOpeningFromStart,
                     distanceOfOpeningFromEnd);
@@ -102,14 +102,14 @@ namespace Zalvalix.Utilities.Geometry
         {
             if (offsetDirection == 1)
             {
-                if (direction == DoorOpeningDirectionType.Top || direction == DoorOpeningDirectionType.Right)
+                if (direction == DoorOpeningDirectionType.OutsideLeft || direction == DoorOpeningDirectionType.InsideRight)
                 {
                     return true;
                 }
             }
             else
             {
-                if (direction == DoorOpeningDirectionType.Left || direction == DoorOpeningDirectionType.Bottom)
+                if (direction == DoorOpeningDirectionType.OutsideRight || direction == DoorOpeningDirectionType.InsideLeft)
                 {
                     return true;
                 }

@@ -23,6 +23,7 @@ namespace Zalvalix.Utilities.Geometry
         Marker = 15,
         Label = 16,
         Stereo = 17,
-        Zalvalix = 18
+        Zalvalix = 18,
+        ElementMiddlePoint = 19
     }
 }

@@ -13,7 +13,7 @@ namespace Zalvalix.Utilities.Geometry
     /// </summary>
     public static class WallPolygonCalculator
     {
-        public static void CalculateWallVertices(DataModel.Common.ZalvalixFileModel.SketchPolygon basePolygon,
+        public static void CalculateWallVertices(SketchPolygon basePolygon,
             out List<WallVertexReference> wallVertices, out List<World2DPoint> wallSnappingVertices)
         {
             // Open polygons get no walls, and both outputs are then null rather than empty.

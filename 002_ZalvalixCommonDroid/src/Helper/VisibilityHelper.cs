@@ -12,7 +12,7 @@ namespace Zalvalix.Common.Droid.Helper
         /// </summary>
         public static ViewStates EvaluateVisibility(VisibilityStates visibilityStates)
         {
-            if (visibilityStates == VisibilityStates.Gone)
+            if (visibilityStates == VisibilityStates.Collapsed)
             {
                 return ViewStates.Gone;
             }
@@ -20,7 +20,7 @@ namespace Zalvalix.Common.Droid.Helper
             {
                 return ViewStates.Visible;
             }
-            if (visibilityStates == VisibilityStates.Invisible)
+            if (visibilityStates == VisibilityStates.Inivisible)
             {
                 return ViewStates.Invisible;
             }

@@ -92,7 +92,7 @@ namespace Zalvalix.DataModel.ApplicationManagement.ApplicationData
             if (DataChanged != null)
             {
                 DataChanged(this,
-                    new DataChangeEventArgs(EFileItemType.Document, dataType));
+                    new DataChangeEventArgs(EFileItemType.SketchAndDocument, dataType));
             }
         }
     }

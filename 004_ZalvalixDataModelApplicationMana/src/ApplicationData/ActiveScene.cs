@@ -75,13 +75,13 @@ namespace Zalvalix.DataModel.ApplicationManagement.ApplicationData
             // setting metadata in a batch.
             if (doNotify)
             {
-                NotifyDataChanged(ChangedDataType.Everything);
+                NotifyDataChanged(ChangedDataType.All);
             }
         }
 
         public void Update()
         {
-            NotifyDataChanged(ChangedDataType.Everything);
+            NotifyDataChanged(ChangedDataType.All);
         }
 
         private void SetupBinding()

@@ -88,7 +88,7 @@ namespace Zalvalix.DataModel.ApplicationManagement.ApplicationData
         {
             // Marks the file as holding documents, even if it was a Mix project file. AddNewScene
             // leaves Content as it is.
-            _file.Content = DistoFileContents.Documents;
+            _file.Content = DistoFileContents.Document;
 
             _activeDocument.Update(new Document(defaultName) { Sketch = new Sketch() }, false);
 
@@ -104,7 +104,7 @@ namespace Zalvalix.DataModel.ApplicationManagement.ApplicationData
         public void CreateSingleFile(EFileItemType type)
         {
             // Any type other than Scene gives a documents file.
-            var file = new DistoFile {Content = type == EFileItemType.Scene ? DistoFileContents.Scenes : DistoFileContents.Documents};
+            var file = new DistoFile {Content = type == EFileItemType.Scene ? DistoFileContents.Scene : DistoFileContents.Document};
             ActivateFile(file, type);
         }
 
@@ -140,7 +140,7 @@ namespace Zalvalix.DataModel.ApplicationManagement.ApplicationData
 
         private void OnDataChanged(object sender, DataChangeEventArgs e)
         {
-            if (e.FileItemType == EFileItemType.Document)
+            if (e.FileItemType == EFileItemType.SketchAndDocument)
             {
                 // Replaces by Id so the list holds one entry per item. If no entry matches, Remove
                 // gets null, removes nothing, and the item is just appended. Either way the item

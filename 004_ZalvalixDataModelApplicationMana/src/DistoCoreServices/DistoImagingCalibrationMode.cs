@@ -18,6 +18,7 @@ namespace Zalvalix.DataModel.ApplicationManagement.DistoCoreServices
 		/// The type 128 JSON file is used when existent and overwrites the internal calibration data.
 		/// Flash access is disabled.
 		/// </summary>
-		Default
+		Default,
+		None
 	}
 }

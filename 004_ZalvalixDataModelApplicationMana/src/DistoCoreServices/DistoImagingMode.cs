@@ -18,6 +18,8 @@ namespace Zalvalix.DataModel.ApplicationManagement.DistoCoreServices
 		/// <summary>
 		/// Imaging calibration mode e.g. for factory calibration.
 		/// </summary>
-		Calibration
+		Calibration,
+		Snapshot,
+		Innatus3
 	}
 }

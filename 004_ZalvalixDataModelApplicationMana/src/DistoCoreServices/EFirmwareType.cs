@@ -48,5 +48,11 @@ namespace Zalvalix.DataModel.ApplicationManagement.DistoCoreServices
 		/// Second cache.
 		/// </summary>
 		Secondary = 1,
+		Camera = 2,
+		FirstAmbiguousPoint = 3,
+		SecondAmbiguousPoint = 4,
+		TemporaryImageData = 5,
+		DistoTileCache = 6,
+		ImageCaptureCache = 7,
 	}
 }

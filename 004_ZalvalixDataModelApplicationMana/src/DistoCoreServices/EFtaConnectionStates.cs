@@ -33,6 +33,11 @@ namespace Zalvalix.DataModel.ApplicationManagement.DistoCoreServices
 		/// <summary>
 		/// Connected and available for firmware update.
 		/// </summary>
-		ConnectedInUpdateMode
+		ConnectedInUpdateMode,
+		Weak,
+		Strong,
+		Paired,
+		DeviceOnAndCommanded,
+		AlreadyCommanded
 	}
 }

@@ -33,6 +33,8 @@ namespace Zalvalix.DataModel.ApplicationManagement.DistoCoreServices
 		/// <summary>
 		/// Distance referenced to the FTA(M) reference line.
 		/// </summary>
-		Fta
+		Fta,
+		RoomMeasurement,
+		SecondSight
 	}
 }

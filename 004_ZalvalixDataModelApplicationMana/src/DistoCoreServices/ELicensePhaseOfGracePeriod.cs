@@ -33,6 +33,7 @@ namespace Zalvalix.DataModel.ApplicationManagement.DistoCoreServices
 		/// <summary>
 		/// Licence has expired, no grace period.
 		/// </summary>
-		Expired
+		Expired,
+		Warning
 	}
 }

@@ -18,6 +18,7 @@ namespace Zalvalix.DataModel.ApplicationManagement.DistoCoreServices
         /// <summary>
         /// Shot while tracking.
         /// </summary>
-        Tracking
+        Tracking,
+        PowerLed
     }
 }

@@ -23,6 +23,9 @@ namespace Zalvalix.DataModel.ApplicationManagement.DistoCoreServices
 		/// <summary>
 		/// Imaging error.
 		/// </summary>
-		ImagingLibError
+		ImagingLibError,
+		USER_INPUT,
+		RUNTIME,
+		INTERNAL
 	}
 }

@@ -42,7 +42,7 @@ namespace Zalvalix.DataModel.ApplicationManagement.Export
             int numberOfPdfs = 1;
             switch (file.Content)
             {
-                case DistoFileContents.Drawing:
+                case DistoFileContents.Plan:
                     numberOfScenes = 1;
                     break;
                 case DistoFileContents.TiledPicture:

@@ -25,5 +25,7 @@ namespace Zalvalix.DataModel.ApplicationManagement.InAppPurchase
 		/// CAD export.
 		/// </summary>
 		CadExport = 5,
+		PdfRasterizing = 6,
+		Professional_Add_On = 7,
 	}
 }

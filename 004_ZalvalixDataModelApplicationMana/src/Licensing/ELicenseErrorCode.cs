@@ -78,6 +78,7 @@ namespace Zalvalix.DataModel.ApplicationManagement.Licensing
         /// <summary>
         /// The production key is missing.
         /// </summary>
-        ProductionKeyMissing = 113
+        ProductionKeyMissing = 113,
+        OfflineWithPendingEvents = 114
     }
 }

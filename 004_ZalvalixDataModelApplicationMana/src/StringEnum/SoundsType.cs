@@ -15,6 +15,17 @@ namespace Zalvalix.DataModel.ApplicationManagement.StringEnum
         MeasureTransfer,
 
         [StringValue("Error.wav")]
-        ErrorMessages
+        ErrorMessages,
+        Success,
+        Remove,
+        Warning,
+        Failure,
+        HitAndHold,
+        LaserTrigger,
+        DISTANCE_REFLECTED,
+        ButtonAbort,
+        ButtonRepeat,
+        ButtonStart,
+        ButtonStop
     }
 }

@@ -8,6 +8,8 @@ namespace Zalvalix.DataModel.Export.SceneExport
         Small,
         Default,
         Large,
-        Largest
+        Largest,
+        XSmall,
+        Medium
     }
 }

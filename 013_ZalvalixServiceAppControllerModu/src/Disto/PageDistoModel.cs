@@ -63,7 +63,7 @@ namespace Zalvalix.Service.AppController.Modules.Disto
             _measurementList = new List<DistoItemContainer>();
             // Goes through the property setter, so the None case already runs here: the laser is
             // turned off if measuring and position tracking is stopped.
-            DistoMeasurementState = DistoMeasurementState.None;
+            DistoMeasurementState = DistoMeasurementState.Inactive;
 
             // backModulePage has not been explicitly set from outside - take home page as default
             _backModulePage = new ModulePage(typeof(ModuleModel), typeof(PageHomeModel));
@@ -122,14 +122,14 @@ namespace Zalvalix.Service.AppController.Modules.Disto
             {
                 switch (value)
                 {
-                    case DistoMeasurementState.None:
-                        if (_service.LaserStatus == DistoCoreLaserStatus.Measurement)
+                    case DistoMeasurementState.Inactive:
+                        if (_service.LaserStatus == DistoCoreLaserStatus.On)
                         {
                             TurnLaserOff();
                         }
                         StopLaserPositionTracking();
                         break;
-                    case DistoMeasurementState.MeasureDist:
+                    case DistoMeasurementState.Measuring:
                         NotifyShowCamera();
                         TurnLaserOn();
                         StartLaserPositionTracking();
@@ -139,7 +139,7 @@ namespace Zalvalix.Service.AppController.Modules.Disto
                         // when done, so Selected is only transient.
                         Measure();
                         break;
-                    case DistoMeasurementState.ReviewDisto:
+                    case DistoMeasurementState.Reviewing:
                         StopLaserPositionTracking();
                         TurnLaserOff();
                         break;
@@ -259,7 +259,7 @@ namespace Zalvalix.Service.AppController.Modules.Disto
                 {
                     // Runs even on failure, which turns the laser back on and restarts position
                     // tracking for the next shot.
-                    DistoMeasurementState = DistoMeasurementState.MeasureDist;
+                    DistoMeasurementState = DistoMeasurementState.Measuring;
                     HideProgressCircle();
                 }
                 
@@ -303,19 +303,19 @@ namespace Zalvalix.Service.AppController.Modules.Disto
         /// </summary>
         public int ItemCount => _measurementList.Count;
 
-        public int VolumeItemCount => _measurementList.Count(item => item.Type == ContainerType.VOLUME);
+        public int VolumeItemCount => _measurementList.Count(item => item.Type == ContainerType.Volume);
 
-        public int AreaItemCount => _measurementList.Count(item => item.Type == ContainerType.AREA);
+        public int AreaItemCount => _measurementList.Count(item => item.Type == ContainerType.Area);
 
-        public int TrackingItemCount => _measurementList.Count(item => item.Type == ContainerType.TRACKING);
+        public int TrackingItemCount => _measurementList.Count(item => item.Type == ContainerType.Tracking);
 
-        public int SmartHorizontalItemCount => _measurementList.Count(item => item.Type == ContainerType.SMART_HORIZONTAL);
+        public int SmartHorizontalItemCount => _measurementList.Count(item => item.Type == ContainerType.SmartHorizontal);
 
-        public int DistanceItemCount => _measurementList.Count(item => item.Type == ContainerType.DISTANCE);
+        public int DistanceItemCount => _measurementList.Count(item => item.Type == ContainerType.Distance);
 
-        public int AdditionItemCount => _measurementList.Count(item => item.Type == ContainerType.CALC_ADD);
+        public int AdditionItemCount => _measurementList.Count(item => item.Type == ContainerType.Addition);
 
-        public int SubtractionItemCount => _measurementList.Count(item => item.Type == ContainerType.CALC_SUBTRACT);
+        public int SubtractionItemCount => _measurementList.Count(item => item.Type == ContainerType.Subtraction);
 
         public DistoItemContainer ModalSelectedContainer => _service.ModalSelectedContainer;
 
@@ -333,22 +333,22 @@ namespace Zalvalix.Service.AppController.Modules.Disto
 
         public void StartAreaMeasurement()
         {
-            _service.CreateActiveBuilder(ContainerType.AREA);
+            _service.CreateActiveBuilder(ContainerType.Area);
         }
 
         public void StartVolumeMeasurement()
         {
-            _service.CreateActiveBuilder(ContainerType.VOLUME);
+            _service.CreateActiveBuilder(ContainerType.Volume);
         }
 
         public void StartDistanceMeasurement()
         {
-            _service.CreateActiveBuilder(ContainerType.DISTANCE);
+            _service.CreateActiveBuilder(ContainerType.Distance);
         }
 
         public void StartSmartHorizontalMeasurement()
         {
-            _service.CreateActiveBuilder(ContainerType.SMART_HORIZONTAL);
+            _service.CreateActiveBuilder(ContainerType.SmartHorizontal);
         }
 
         public void StartCalcAddAction()
@@ -369,7 +369,7 @@ namespace Zalvalix.Service.AppController.Modules.Disto
 
         public void StartTracking()
         {
-            _service.CreateActiveBuilder(ContainerType.TRACKING);
+            _service.CreateActiveBuilder(ContainerType.Tracking);
             _service.StartTracking();
         }
 
@@ -381,7 +381,7 @@ namespace Zalvalix.Service.AppController.Modules.Disto
         public void CancelTracking()
         {
             _service.StopTracking();
-            _service.CreateActiveBuilder(ContainerType.DISTANCE);
+            _service.CreateActiveBuilder(ContainerType.Distance);
         }
 
         public void StartLaserPositionTracking()
@@ -405,7 +405,7 @@ namespace Zalvalix.Service.AppController.Modules.Disto
         /// </summary>
         public void TurnLaserOn()
         {
-            if (LaserStatus == DistoCoreLaserStatus.Measurement)
+            if (LaserStatus == DistoCoreLaserStatus.On)
             {
                 // do not turn on when it's already on
                 return;
@@ -427,7 +427,7 @@ namespace Zalvalix.Service.AppController.Modules.Disto
 
         public void TurnLaserOff()
         {
-            if (LaserStatus == DistoCoreLaserStatus.Standby)
+            if (LaserStatus == DistoCoreLaserStatus.Off)
             {
                 // do not turn off when it's already off
                 return;
@@ -457,7 +457,7 @@ namespace Zalvalix.Service.AppController.Modules.Disto
 
             // Set before the image so the laser is off and tracking stopped when the review image
             // is shown.
-            DistoMeasurementState = DistoMeasurementState.ReviewDisto;
+            DistoMeasurementState = DistoMeasurementState.Reviewing;
 
             CrosshairPositionX = _service.Measurements[parentPosition].Items[itemPosition].CrosshairPositionX;
             CrosshairPositionY = _service.Measurements[parentPosition].Items[itemPosition].CrosshairPositionY;

@@ -371,7 +371,7 @@ namespace Zalvalix.Service.AppController.Modules.Export
                 // The operator is read when the task runs. A new export started before then would
                 // replace _operator and _exportItems underneath this one.
                 TryExport(_operator.ExportAction);
-                NotifyExportProgress(ExportProgressSteps.EndOfExport);
+                NotifyExportProgress(ExportProgressSteps.Finished);
             });
         }
 

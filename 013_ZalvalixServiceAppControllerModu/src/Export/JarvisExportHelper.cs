@@ -38,7 +38,7 @@ namespace Zalvalix.Service.AppController.Modules.Export
         /// </summary>
         public void ProExportToPdf(string firebaseId)
         {
-            _purchaseValidator.AddFunctionalityItemAction(FunctionalityEnum.OnlyPdfExport, () =>
+            _purchaseValidator.AddFunctionalityItemAction(FunctionalityEnum.JpgPdfExport, () =>
             {
                 if (CheckAndNotifyUser(firebaseId)) return;
                 _pageModel.Export(ExportType.Pdf);
@@ -78,7 +78,7 @@ namespace Zalvalix.Service.AppController.Modules.Export
 
         private void CadExportWrapper(string firebaseId, ExportType exportType)
         {
-            _purchaseValidator.AddFunctionalityItemAction(FunctionalityEnum.OnlyCadExport, () =>
+            _purchaseValidator.AddFunctionalityItemAction(FunctionalityEnum.CadExport, () =>
             {
                 if (CheckAndNotifyUser(firebaseId)) return;
                 _pageModel.Export(exportType);

@@ -65,7 +65,7 @@ namespace Zalvalix.Service.AppController.Modules.Home
             }
 
             if (_coreInfo.CalibrationMode != DistoImagingCalibrationMode.None &&
-                _coreInfo.ImagingOperatingMode != DistoImagingMode.SnapShot)
+                _coreInfo.ImagingOperatingMode != DistoImagingMode.Snapshot)
             {
                 NotifyShowCalibrationCheckDialog();
             }
@@ -120,7 +120,7 @@ namespace Zalvalix.Service.AppController.Modules.Home
 
             if (lastPhase != gracePeriod.Phase)
             {
-                if (gracePeriod.Phase == ELicensePhaseOfGracePeriod.Regular)
+                if (gracePeriod.Phase == ELicensePhaseOfGracePeriod.NotExpired)
                 {
                     SetPhaseOfGracePeriod(gracePeriod.Phase);
                 }
@@ -128,7 +128,7 @@ namespace Zalvalix.Service.AppController.Modules.Home
                 if (activateLicenseErrorCode == ELicenseErrorCode.OfflineWithPendingEvents &&
                     (ShouldShowNoInternetDialog || lastNoInternetPhase != gracePeriod.Phase))
                 {
-                    if (gracePeriod.Phase != ELicensePhaseOfGracePeriod.Regular && gracePeriod.Phase != ELicensePhaseOfGracePeriod.Warning)
+                    if (gracePeriod.Phase != ELicensePhaseOfGracePeriod.NotExpired && gracePeriod.Phase != ELicensePhaseOfGracePeriod.Warning)
                     {
                         NotifyShowNoInternetConnectionDialog(() =>
                         {

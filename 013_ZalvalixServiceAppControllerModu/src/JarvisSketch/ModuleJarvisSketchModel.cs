@@ -79,7 +79,7 @@ namespace Zalvalix.Service.AppController.Modules.JarvisSketch
             // A single work manager context lists every type and is shared by the plan, photo and
             // project details pages.
             _workManagerContext = new WorkManagerContext(dataContext, systemIo, cmiPersistence, settingsService, recentsPersistence, distoFileService)
-            { Type = WorkManagerListType.All };
+            { Type = WorkManagerListType.AllList };
             // One view area is shared by the plan and all point-to-point pages.
             _viewArea = new ViewArea();
 

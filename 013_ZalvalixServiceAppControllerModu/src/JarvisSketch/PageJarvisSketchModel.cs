@@ -56,7 +56,7 @@ namespace Zalvalix.Service.AppController.Modules.JarvisSketch
             get
             {
                 // Only SketchService may be null here; a null ActiveSketch would throw.
-                return SketchService?.ActiveSketch.SketchType == SketchType.smartroom;
+                return SketchService?.ActiveSketch.SketchType == SketchType.SmartRoom;
             }
         }
 
@@ -289,7 +289,7 @@ namespace Zalvalix.Service.AppController.Modules.JarvisSketch
         {
             if (SketchService.ActiveSketch.SketchType != SketchType.roomHeight
              && SketchService.ActiveSketch.SketchType != SketchType.wallOpening
-             && SketchService.ActiveSketch.SketchType != SketchType.sketchOnPlan)
+             && SketchService.ActiveSketch.SketchType != SketchType.SketchOnPlan)
             {
                 return true;
             }

@@ -299,8 +299,8 @@ namespace Zalvalix.Service.AppController.Modules.JarvisSketch
 
         public void LoadNewSketchOnPhoto()
         {
-            _dataContext.ActiveDocument.Sketch.SketchType = SketchType.sketchOnPhoto;
-            _sketchService.ActiveSketch.SketchType = SketchType.sketchOnPhoto;
+            _dataContext.ActiveDocument.Sketch.SketchType = SketchType.SketchOnPhoto;
+            _sketchService.ActiveSketch.SketchType = SketchType.SketchOnPhoto;
             UpdateController();
             ClearTiles();
         }
@@ -532,7 +532,7 @@ namespace Zalvalix.Service.AppController.Modules.JarvisSketch
                 _sketchService.ActivateDocument(file, sketchId);
                 _sketchService.ResetSketchModified();
                 // Throws if the file holds no document with this id; caught and logged below.
-                if (file.Documents.First(document => document.Id.Equals(sketchId)).Sketch.SketchType == SketchType.sketchOnPhoto)
+                if (file.Documents.First(document => document.Id.Equals(sketchId)).Sketch.SketchType == SketchType.SketchOnPhoto)
                 {
                     _cmiPersistence.ExtractSketchFoto(file, sketchId);
                     if (ImageReadyAction != null)

@@ -123,11 +123,11 @@ namespace Zalvalix.Service.AppController.Modules.Licensing
                 // code shows Undefined with an Unknown activation type.
                 if (Enum.TryParse(ex.DistoStatus.ToString(), out ELicenseErrorCode errorCode))
                 {
-                    NotifyShowInfoDialog(errorCode, ELicenseActivationType.Local);
+                    NotifyShowInfoDialog(errorCode, ELicenseActivationType.LocalLicenceFile);
                 }
                 else
                 {
-                    NotifyShowInfoDialog(ELicenseErrorCode.Undefined, ELicenseActivationType.Unknown);
+                    NotifyShowInfoDialog(ELicenseErrorCode.Unknown, ELicenseActivationType.Unknown);
                 }
             }
             catch (Exception ex)
@@ -141,9 +141,9 @@ namespace Zalvalix.Service.AppController.Modules.Licensing
         {
             var result = _licensingService.ActivateLicenseFromWeb();
             // A dialog is raised only on failure; success is seen through LicensingChanged.
-            if (result != ELicenseErrorCode.Success)
+            if (result != ELicenseErrorCode.Ok)
             {
-                NotifyShowInfoDialog(result, ELicenseActivationType.Online);
+                NotifyShowInfoDialog(result, ELicenseActivationType.OnlineLicenceFile);
             }
         }
 

@@ -32,7 +32,7 @@ namespace Zalvalix.Service.AppController.Modules.RealityCapture
             // NaN means no zoom has been set yet for that point.
             _firstPointZoom = double.NaN;
             _secondPointZoom = double.NaN;
-            _selectedAmbiguousPointSolution = EAmbiguousPointSolution.None;
+            _selectedAmbiguousPointSolution = EAmbiguousPointSolution.NotSpecified;
             // No handler can be attached inside the constructor, so this call reaches no
             // subscriber.
             NotifyPositionChanged();
@@ -123,12 +123,12 @@ namespace Zalvalix.Service.AppController.Modules.RealityCapture
         /// </summary>
         public void Done()
         {
-            if (_conflicts.Any() && _selectedAmbiguousPointSolution != EAmbiguousPointSolution.None)
+            if (_conflicts.Any() && _selectedAmbiguousPointSolution != EAmbiguousPointSolution.NotSpecified)
             {
                 var current = _conflicts.First();
                 MatchingPoint solvedConflict;
                 // Any value other than First takes the second candidate.
-                if (_selectedAmbiguousPointSolution == EAmbiguousPointSolution.First)
+                if (_selectedAmbiguousPointSolution == EAmbiguousPointSolution.FirstSolution)
                 {
                     solvedConflict = ConvertToMatchingPoint(FirstPoint);
                 }

@@ -182,17 +182,17 @@ namespace Zalvalix.Service.AppController.Modules.RealityCapture
                 _captureResults.Clear();
                 _cameraParameters.Clear();
 
-                if (captureType == CaptureDataTypes.SingleShot ||
+                if (captureType == CaptureDataTypes.SingleScene ||
                     captureType == CaptureDataTypes.SingleSceneMultishot)
                 {
                     _sceneService.SetupNewSingleScene();
                 }
-                else if (captureType == CaptureDataTypes.ProjectShot &&
+                else if (captureType == CaptureDataTypes.Project &&
                     projectFile != null)
                 {
                     _sceneService.SetupNewProjectScene(projectFile);
                 }
-                else if (captureType == CaptureDataTypes.LantatecShot &&
+                else if (captureType == CaptureDataTypes.Lantatec &&
                          projectFile != null)
                 {
                     _sceneService.SetupNewLantatecScene(projectFile, LantatecSceneCounter);
@@ -390,7 +390,7 @@ namespace Zalvalix.Service.AppController.Modules.RealityCapture
                 _sceneService.AddCurrentFileToRecents();
                 TryStorePreview(preview);
                 Logger.Info("--__--Capture Timing New--__-- after store stereo " + DateTime.Now.TimeOfDay.TotalMilliseconds);
-                if (_captureDataType == CaptureDataTypes.LantatecShot)
+                if (_captureDataType == CaptureDataTypes.Lantatec)
                 {
                     IncreaseLantatecSceneCounter(distoFileService);
                 }
@@ -508,7 +508,7 @@ namespace Zalvalix.Service.AppController.Modules.RealityCapture
         {
             try
             {
-                _stereoService.CachePreviewImage(0, StereoViewPoint.LeftEyeCenter, EDistoImageTileCache.ImageCaptureCache);
+                _stereoService.CachePreviewImage(0, StereoViewPoint.Left, EDistoImageTileCache.ImageCaptureCache);
             }
             catch (Exception e)
             {
@@ -665,11 +665,11 @@ namespace Zalvalix.Service.AppController.Modules.RealityCapture
             {
                 if (IsLaserEnabled)
                 {
-                    _stereoService.PrepareShot(EShotPrepareOptions.eEnableLaserSpot);
+                    _stereoService.PrepareShot(EShotPrepareOptions.Measurement);
                 }
                 else
                 {
-                    _stereoService.PrepareShot(EShotPrepareOptions.eDisableLaserSpot);
+                    _stereoService.PrepareShot(EShotPrepareOptions.NoMeasurement);
                 }
             }
             catch (Exception e)

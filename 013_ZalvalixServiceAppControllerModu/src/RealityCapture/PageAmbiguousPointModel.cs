@@ -94,12 +94,12 @@ namespace Zalvalix.Service.AppController.Modules.RealityCapture
 
         public void UseFirstPoint()
         {
-            _controller.SelectedAmbiguousPointSolution = EAmbiguousPointSolution.PointOneSelected;
+            _controller.SelectedAmbiguousPointSolution = EAmbiguousPointSolution.FirstSolution;
         }
 
         public void UseSecondPoint()
         {
-            _controller.SelectedAmbiguousPointSolution = EAmbiguousPointSolution.PointTwoSelected;
+            _controller.SelectedAmbiguousPointSolution = EAmbiguousPointSolution.SecondSolution;
         }
 
         /// <summary>

@@ -97,7 +97,7 @@ namespace Zalvalix.Service.AppController.Modules.RealityCapture
 
         public bool FromDocumentPage
         {
-            get { return _captureController.CaptureDataType == CaptureDataTypes.CaptureExistingProject; }
+            get { return _captureController.CaptureDataType == CaptureDataTypes.Document; }
         }
 
         public bool GridEnabled
@@ -166,7 +166,7 @@ namespace Zalvalix.Service.AppController.Modules.RealityCapture
         /// <summary>
         /// Requires an active document with a sketch.
         /// </summary>
-        public bool IsDocumentImportPlan => _dataContext.ActiveDocument.Sketch.SketchType == SketchType.ImportPlan;
+        public bool IsDocumentImportPlan => _dataContext.ActiveDocument.Sketch.SketchType == SketchType.SketchImportPlan;
 
         private void NotifyFlashModeChanged()
         {
@@ -212,14 +212,14 @@ namespace Zalvalix.Service.AppController.Modules.RealityCapture
                 {
                     _backModulePage = new ModulePage(typeof(ModuleHomeModel), typeof(PageHomeModel));
                 }
-                TryStartCaptureController(CaptureDataTypes.CaptureNewProject, null);
+                TryStartCaptureController(CaptureDataTypes.SingleScene, null);
                 Logger.Info("_--_ Scene New _--_ capture controller started " + DateTime.Now.TimeOfDay.TotalMilliseconds);
             }
             else if (selectSceneActivationArgs != null)
             {
                 _backModulePage = new ModulePage(typeof(ModuleSketchAndDocModel), typeof(PageDocumentModel));
                 _documentSelectSceneActivation = selectSceneActivationArgs;
-                TryStartCaptureController(CaptureDataTypes.CaptureExistingProject, null);
+                TryStartCaptureController(CaptureDataTypes.Document, null);
             }
             else if (activateSceneInProjectArgs != null)
             {
@@ -229,16 +229,16 @@ namespace Zalvalix.Service.AppController.Modules.RealityCapture
                 // onboarding flag have already been set.
                 if (activateSceneInProjectArgs.File != null)
                 {
-                    TryStartCaptureController(CaptureDataTypes.CaptureSceneInProject, activateSceneInProjectArgs.File);
+                    TryStartCaptureController(CaptureDataTypes.Project, activateSceneInProjectArgs.File);
                 }
             }
             else if (activateCaptureArgs != null)
             {
-                TryStartCaptureController(CaptureDataTypes.CaptureLantatecStitching, activateCaptureArgs.Project);
+                TryStartCaptureController(CaptureDataTypes.Lantatec, activateCaptureArgs.Project);
             }
             else if (args.Sender.Page.GetType() != typeof(PageCaptureReviewModel))
             {
-                TryStartCaptureController(CaptureDataTypes.CaptureNewProject, null);
+                TryStartCaptureController(CaptureDataTypes.SingleScene, null);
             }
 
             // Bindings are attached on every activation and detached in OnDeactivate. The pair

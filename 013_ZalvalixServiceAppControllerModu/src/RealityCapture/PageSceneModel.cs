@@ -244,7 +244,7 @@ namespace Zalvalix.Service.AppController.Modules.RealityCapture
 				}
 				
 				_sceneViewArea.Invaliate();
-				_computationState = SceneComputationStates.noData;
+				_computationState = SceneComputationStates.Uncomputed;
 				_preciseViewArea.Invaliate();
 				_senderPage = sceneArgs.Sender;
 
@@ -263,7 +263,7 @@ namespace Zalvalix.Service.AppController.Modules.RealityCapture
 				CancelComputation();
 				_backModulePage = new ModulePage(typeof(ModuleHomeModel), typeof(PageHomeModel)); ;
 				_sceneViewArea.Invaliate();
-				_computationState = SceneComputationStates.noData;
+				_computationState = SceneComputationStates.Uncomputed;
 				_preciseViewArea.Invaliate();
 				_senderPage = args.Sender;
 
@@ -404,7 +404,7 @@ namespace Zalvalix.Service.AppController.Modules.RealityCapture
                 if (_computationCancellationSource.Token.IsCancellationRequested
                     || !_sceneService.DatasetReady)
                 {
-                    HandleComputationCompletion(SceneComputationStates.noData);
+                    HandleComputationCompletion(SceneComputationStates.Uncomputed);
                     return;
                 }
 
@@ -412,14 +412,14 @@ namespace Zalvalix.Service.AppController.Modules.RealityCapture
 				// capture, without ActivateScene.
 				_drawController.HandleStart(); // initialize dataset controller etc.
 
-				SetComputationState(SceneComputationStates.initialComputationInProgress);
+				SetComputationState(SceneComputationStates.ComputingSingleShot);
 
 				_stereoService.SingleShotComputation();
 
 				if (_computationCancellationSource.Token.IsCancellationRequested
                     || !_sceneService.DatasetReady)
 				{
-				    HandleComputationCompletion(SceneComputationStates.noData);
+				    HandleComputationCompletion(SceneComputationStates.Uncomputed);
 				    return;
 				}
 
@@ -429,7 +429,7 @@ namespace Zalvalix.Service.AppController.Modules.RealityCapture
 				if (_computationCancellationSource.Token.IsCancellationRequested
                     || !_sceneService.DatasetReady)
 				{
-                    HandleComputationCompletion(SceneComputationStates.noData);
+                    HandleComputationCompletion(SceneComputationStates.Uncomputed);
                     return;
 				}
 
@@ -438,7 +438,7 @@ namespace Zalvalix.Service.AppController.Modules.RealityCapture
 				if (_computationCancellationSource.Token.IsCancellationRequested
                     || !_sceneService.DatasetReady)
 				{
-                    HandleComputationCompletion(SceneComputationStates.noData);
+                    HandleComputationCompletion(SceneComputationStates.Uncomputed);
                     return;
 				}
 					
@@ -451,7 +451,7 @@ namespace Zalvalix.Service.AppController.Modules.RealityCapture
 				// frame ends in the pending state, so builders see the same state either way.
 				if (_stereoService.Info.FrameCount > 1)
 				{
-					SetComputationState(SceneComputationStates.multishotComputationPending);
+					SetComputationState(SceneComputationStates.SingleShotComputed);
 					// Builders are updated before the long multi-shot call, so drawing can use
 					// single-shot results while it runs.
 					_drawController.UpdateBuilders(_computationState);
@@ -460,7 +460,7 @@ namespace Zalvalix.Service.AppController.Modules.RealityCapture
 				}
 				else
 				{
-                    HandleComputationCompletion(SceneComputationStates.multishotComputationPending);
+                    HandleComputationCompletion(SceneComputationStates.SingleShotComputed);
                     _drawController.UpdateBuilders(_computationState);
                 }
 
@@ -468,7 +468,7 @@ namespace Zalvalix.Service.AppController.Modules.RealityCapture
 			catch (Exception ex)
 			{
                 Logger.Error("Failed to do the initial computation", ex);
-                HandleComputationCompletion(SceneComputationStates.errorDuringFirstComputation);
+                HandleComputationCompletion(SceneComputationStates.SingleShotFailed);
 			}
 		}
 
@@ -506,12 +506,12 @@ namespace Zalvalix.Service.AppController.Modules.RealityCapture
 		{
 			try
 			{
-				SetComputationState(SceneComputationStates.multishotComputationInProgress);
+				SetComputationState(SceneComputationStates.ComputingMultishot);
 				_stereoService.MultiShotComputation();
 				
 				if (_computationCancellationSource.Token.IsCancellationRequested)
 				{
-				    HandleComputationCompletion(SceneComputationStates.noData);
+				    HandleComputationCompletion(SceneComputationStates.Uncomputed);
                     return;
 				}
 
@@ -519,20 +519,20 @@ namespace Zalvalix.Service.AppController.Modules.RealityCapture
 
 				if (_computationCancellationSource.Token.IsCancellationRequested)
 				{
-				    HandleComputationCompletion(SceneComputationStates.noData);
+				    HandleComputationCompletion(SceneComputationStates.Uncomputed);
                     return;
 				}
 
                 UpdateMeasurableArea();
 
-                HandleComputationCompletion(SceneComputationStates.montageComputationComplete);
+                HandleComputationCompletion(SceneComputationStates.MultishotComputed);
 				// Builders are updated after completion, so they see montageComputationComplete.
 				_drawController.UpdateBuilders(_computationState);
 			}
 			catch (Exception ex)
 			{
 				Logger.Error("Multishot computation failed", ex);
-				HandleComputationCompletion(SceneComputationStates.errorDuringMultisshotComputation);
+				HandleComputationCompletion(SceneComputationStates.MultishotFailed);
 			}
 		}
 
@@ -820,8 +820,8 @@ namespace Zalvalix.Service.AppController.Modules.RealityCapture
         /// </summary>
         private void CheckAndCloseDataset()
         {
-            if (ComputationState == SceneComputationStates.initialComputationInProgress
-                || ComputationState == SceneComputationStates.multishotComputationInProgress)
+            if (ComputationState == SceneComputationStates.ComputingSingleShot
+                || ComputationState == SceneComputationStates.ComputingMultishot)
             {
                 _progressModel.ShowProgressCircle();
                 _stereoService.CloseDataset();

@@ -130,7 +130,7 @@ namespace Zalvalix.Service.AppController.Modules.RealityCapture
             get { return _stateManager.CurrentState != AreaBuilderState.Idle && _stateManager.CurrentState != AreaBuilderState.FirstPoint; }
         }
 
-        private SnappingType _currentSnappingType = SnappingType.None;
+        private SnappingType _currentSnappingType = SnappingType.No;
 
         /// <summary>
         /// Starts a new, empty area and waits for the first corner tap.

@@ -158,7 +158,7 @@ namespace Zalvalix.Service.AppController.Modules.RealityCapture
         var vertex = vertices[i];
         if (!vertex.IsMeasureable)
         {
-          if (vertices[i].Calculator.State == EPointCalculation.CalculationAmbiguous)
+          if (vertices[i].Calculator.State == EPointCalculation.AmbiguousSolution)
           {
             ambiguousConflicts.Add(new AmbiguousConflict(i, ConvertToPicturePoint(vertex), vertex.ScenePoint, vertex.AmbiguousSolutions));
           }
@@ -331,7 +331,7 @@ namespace Zalvalix.Service.AppController.Modules.RealityCapture
       {
         try
         {
-          ActiveBuilder.Move(position, SnappingType.None);
+          ActiveBuilder.Move(position, SnappingType.No);
           Update();
         }
         catch (Exception ex)
@@ -449,7 +449,7 @@ namespace Zalvalix.Service.AppController.Modules.RealityCapture
         try
         {
           World2DPoint currentPosition = position;
-          SnappingType snappingTypeToPersist = SnappingType.None;
+          SnappingType snappingTypeToPersist = SnappingType.No;
           // The snapping type is passed on with the position so the point can later be converted
           // back with the same snapping.
           if (ActiveBuilder.RequestsSnappedPoint)
@@ -597,7 +597,7 @@ namespace Zalvalix.Service.AppController.Modules.RealityCapture
       }
       else
       {
-        snappingType = SnappingType.None;
+        snappingType = SnappingType.No;
         return position;
       }
     }
@@ -627,7 +627,7 @@ namespace Zalvalix.Service.AppController.Modules.RealityCapture
 
     private PicturePoint ConvertToPicturePoint(World2DPoint position)
     {
-      return CoordinateConverter.Convert(position, _dataContext.ActiveScene.Frame, _dataContext.ActiveScene.ViewPoint, SnappingType.None);
+      return CoordinateConverter.Convert(position, _dataContext.ActiveScene.Frame, _dataContext.ActiveScene.ViewPoint, SnappingType.No);
     }
 
     private PicturePoint ConvertToPicturePoint(DrawingScenePoint point)
@@ -850,9 +850,9 @@ namespace Zalvalix.Service.AppController.Modules.RealityCapture
       switch (computationState)
       {
         case SceneComputationStates.StepSelect:
-          return PointComputationStates.None;
+          return PointComputationStates.NoComputation;
         case SceneComputationStates.StepIdle:
-          return PointComputationStates.None;
+          return PointComputationStates.NoComputation;
         case SceneComputationStates.StepMeasureArea:
           return PointComputationStates.AreaComputationRequired;
         case SceneComputationStates.StepMeasurePoints:
@@ -860,7 +860,7 @@ namespace Zalvalix.Service.AppController.Modules.RealityCapture
         case SceneComputationStates.StepResolveConflictToolbar:
             return PointComputationStates.AllComputationRequired;
         case SceneComputationStates.StepUndoSplineToolbar:
-            return PointComputationStates.None;
+            return PointComputationStates.NoComputation;
         case SceneComputationStates.StepMeasureAreaToolbar:
             return PointComputationStates.AreaComputationRequired;
         default:

@@ -27,12 +27,12 @@ namespace Zalvalix.Service.AppController.Modules.RealityCapture
         {
             // A point that is already calculated starts as Success, so IsComplete is true without
             // calling Calculate.
-            _state = isCalculated ? EPointCalculation.Success : EPointCalculation.None;
+            _state = isCalculated ? EPointCalculation.Successful : EPointCalculation.Uncalculated;
             _service = service;
         }
 
-        public bool IsComplete => _state == EPointCalculation.Success || _state == EPointCalculation.Error ||
-                                  _state == EPointCalculation.Ambiguous || _state == EPointCalculation.InUnmeasurableArea;
+        public bool IsComplete => _state == EPointCalculation.Successful || _state == EPointCalculation.Failed ||
+                                  _state == EPointCalculation.AmbiguousSolution || _state == EPointCalculation.PointInUnmeasurableArea;
 
         public EPointCalculation State => _state;
 
@@ -40,7 +40,7 @@ namespace Zalvalix.Service.AppController.Modules.RealityCapture
         {
             // Reset before the task starts, so a waiter blocks until this run ends.
             _isComplete.Reset();
-            _state = EPointCalculation.InProgress;
+            _state = EPointCalculation.Computing;
             // The picture point is returned at once. The scene point is written to the point
             // later, on a pool thread.
             var picturePoint = CoordinateConverter.Convert(point);
@@ -50,27 +50,27 @@ namespace Zalvalix.Service.AppController.Modules.RealityCapture
                 try
                 {
                     point.ScenePoint = _service.CalculatePoint(picturePoint);
-                    _state = EPointCalculation.Success;
+                    _state = EPointCalculation.Successful;
                 }
                 catch (AmbiguousSolutionException ambiguousSolutionException)
                 {
                     // Cleared so that a result from an earlier run is not kept.
                     point.ScenePoint = null;
-                    _state = EPointCalculation.Ambiguous;
+                    _state = EPointCalculation.AmbiguousSolution;
                     point.AmbiguousSolutions = ambiguousSolutionException.ImagePoints;
                     Logger.Warn("Ambiguous solution", ambiguousSolutionException);
                 }
                 catch (PointInUnmeasurableAreaException pointInUnmeasurableAreaException)
                 {
                     point.ScenePoint = null;
-                    _state = EPointCalculation.InUnmeasurableArea;
+                    _state = EPointCalculation.PointInUnmeasurableArea;
                     point.PointInUnmeasurableAreaSolution = pointInUnmeasurableAreaException.UnmeasurableAreaPoints;
                     Logger.Warn("Point in unmeasurable area", pointInUnmeasurableAreaException);
                 }
                 catch (Exception exception)
                 {
                     point.ScenePoint = null;
-                    _state = EPointCalculation.Error;
+                    _state = EPointCalculation.Failed;
                     Logger.Error("Failed to calculate point", exception);
                 }
                 finally

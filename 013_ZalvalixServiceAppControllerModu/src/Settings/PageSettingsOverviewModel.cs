@@ -254,13 +254,13 @@ namespace Zalvalix.Service.AppController.Modules.Settings
             {
                 case LengthUnit.Centimeter:
                 case LengthUnit.Centimeter1:
-                    areaUnit = AreaUnit.M2;
+                    areaUnit = AreaUnit.SquareMeter;
                     break;
                 case LengthUnit.Meter:
-                    areaUnit = AreaUnit.Cm2;
+                    areaUnit = AreaUnit.SquareCentimeter;
                     break;
                 case LengthUnit.Millimeter:
-                    areaUnit = AreaUnit.Mm2;
+                    areaUnit = AreaUnit.SquareMillimeter;
                     break;
                 case LengthUnit.FeetAndInches:
                     areaUnit = AreaUnit.InchSquaredPart;
@@ -271,15 +271,15 @@ namespace Zalvalix.Service.AppController.Modules.Settings
                 case LengthUnit.Yard2:
                     areaUnit = AreaUnit.FtSquaredPart;
                     break;
-                case LengthUnit.Feet:
+                case LengthUnit.Foot:
                 case LengthUnit.FeetInchesDecimal:
                 case LengthUnit.Inch:
                 case LengthUnit.InchFraction:
-                    areaUnit = AreaUnit.FtSquared;
+                    areaUnit = AreaUnit.SquareFoot;
                     break;
                 // Length units not listed above fall back to M2.
                 default:
-                    areaUnit = AreaUnit.M2;
+                    areaUnit = AreaUnit.SquareMeter;
                     break;
             }
 
@@ -300,7 +300,7 @@ namespace Zalvalix.Service.AppController.Modules.Settings
             }
             else
             {
-                _settingsService.SetSettingValue("unit.volume", VolumeUnit.CubicFeet.ToString());
+                _settingsService.SetSettingValue("unit.volume", VolumeUnit.CubicFoot.ToString());
             }
 
         }

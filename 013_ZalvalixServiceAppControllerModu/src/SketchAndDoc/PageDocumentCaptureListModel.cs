@@ -97,7 +97,7 @@ namespace Zalvalix.Service.AppController.Modules.SketchAndDoc
 
 			// Files holding more than scenes, or no scene, are ignored, and only the first scene
 			// is compared against the place.
-			if (scenesFile?.Content == DistoFileContents.SceneOnly && scenesFile.Scenes.Count > 0)
+			if (scenesFile?.Content == DistoFileContents.Scene && scenesFile.Scenes.Count > 0)
 			{
 				var scene = scenesFile.Scenes.First();
 

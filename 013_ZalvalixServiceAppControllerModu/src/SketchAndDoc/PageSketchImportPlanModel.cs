@@ -263,7 +263,7 @@ namespace Zalvalix.Service.AppController.Modules.SketchAndDoc
             }
 
             // The image goes to the main tile cache even when the data is empty.
-            _stereoService.LoadImage(imageWidth, imageHeight, imageData, EDistoImageTileCache.Main);
+            _stereoService.LoadImage(imageWidth, imageHeight, imageData, EDistoImageTileCache.Primary);
         }
 
         public void UpdateImageLayer(int width, int height)
@@ -430,7 +430,7 @@ namespace Zalvalix.Service.AppController.Modules.SketchAndDoc
             // Removes the cached image tiles and the image layer, so the new sketch starts with no
             // image.
             HasImageData = false;
-            _stereoService.RemoveImageTiles(EDistoImageTileCache.Main);
+            _stereoService.RemoveImageTiles(EDistoImageTileCache.Primary);
             _sketchImportPlanModel.Layer.Reset();
             IsNewSketch = true;
         }

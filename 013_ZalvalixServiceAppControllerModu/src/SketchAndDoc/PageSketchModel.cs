@@ -779,7 +779,7 @@ namespace Zalvalix.Service.AppController.Modules.SketchAndDoc
     public bool ShowProjectTagEntry()
     {
       // Files with unknown content never show the project tag entry.
-      if (this.DistoFile.Content != DistoFileContents.Unknown)
+      if (this.DistoFile.Content != DistoFileContents.None)
       {
         if (_distoFileService.BelongsToProject(this.DistoFile))
         {

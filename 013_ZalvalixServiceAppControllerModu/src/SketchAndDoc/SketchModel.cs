@@ -34,7 +34,7 @@ namespace Zalvalix.Service.AppController.Modules.SketchAndDoc
 
             // The default line style is registered first, for its side effect, so that it exists
             // before any other style.
-            _styleProvider.GetLineStyleId(new DrawingSketchLineStyle() { IsDefaultStyle = true, LineColor = 0, LineThickness = 0, StartLineStyle = LineEndStyle.LineEndStyleNone, EndLineStyle = LineEndStyle.LineEndStyleNone});
+            _styleProvider.GetLineStyleId(new DrawingSketchLineStyle() { IsDefaultStyle = true, LineColor = 0, LineThickness = 0, StartLineStyle = LineEndStyle.None, EndLineStyle = LineEndStyle.None});
         }
     }
 }

@@ -206,7 +206,7 @@ namespace Zalvalix.Service.AppController.Modules.SketchAndDoc
 
         public WallOpeningBuilderState State => _stateManager.CurrentState;
 
-        public bool IsTypeWallOpening => _drawingSketchWallOpening.WallOpeningType == WallOpeningType.WallOpeningType;
+        public bool IsTypeWallOpening => _drawingSketchWallOpening.WallOpeningType == WallOpeningType.WallOpening;
 
         /// <summary>
         /// Deselects everything and goes idle; the opening itself is not removed from the sketch
@@ -375,34 +375,34 @@ namespace Zalvalix.Service.AppController.Modules.SketchAndDoc
         {
             var directionType = _drawingSketchWallOpening.WallDirectionType;
 
-            if (_drawingSketchWallOpening.WallOpeningType == WallOpeningType.WallBreakthroughType)
+            if (_drawingSketchWallOpening.WallOpeningType == WallOpeningType.WallOpening)
             {
-                if (directionType == DoorOpeningDirectionType.Right)
+                if (directionType == DoorOpeningDirectionType.InsideRight)
                 {
-                    _drawingSketchWallOpening.WallDirectionType = DoorOpeningDirectionType.RightRotated;
+                    _drawingSketchWallOpening.WallDirectionType = DoorOpeningDirectionType.InsideLeft;
                 }
-                else if (directionType == DoorOpeningDirectionType.RightRotated)
+                else if (directionType == DoorOpeningDirectionType.InsideLeft)
                 {
-                    _drawingSketchWallOpening.WallDirectionType = DoorOpeningDirectionType.TopRotated;
+                    _drawingSketchWallOpening.WallDirectionType = DoorOpeningDirectionType.OutsideLeft;
                 }
-                else if (directionType == DoorOpeningDirectionType.TopRotated)
+                else if (directionType == DoorOpeningDirectionType.OutsideLeft)
                 {
-                    _drawingSketchWallOpening.WallDirectionType = DoorOpeningDirectionType.Left;
+                    _drawingSketchWallOpening.WallDirectionType = DoorOpeningDirectionType.OutsideRight;
                 }
                 else
                 {
-                    _drawingSketchWallOpening.WallDirectionType = DoorOpeningDirectionType.Right;
+                    _drawingSketchWallOpening.WallDirectionType = DoorOpeningDirectionType.InsideRight;
                 }
             }
-            else if (_drawingSketchWallOpening.WallOpeningType == WallOpeningType.WindowType)
+            else if (_drawingSketchWallOpening.WallOpeningType == WallOpeningType.Window)
             {
-                if (directionType == DoorOpeningDirectionType.Right || directionType == DoorOpeningDirectionType.RightRotated)
+                if (directionType == DoorOpeningDirectionType.InsideRight || directionType == DoorOpeningDirectionType.InsideLeft)
                 {
-                    _drawingSketchWallOpening.WallDirectionType = DoorOpeningDirectionType.Left;
+                    _drawingSketchWallOpening.WallDirectionType = DoorOpeningDirectionType.OutsideRight;
                 }
                 else
                 {
-                    _drawingSketchWallOpening.WallDirectionType = DoorOpeningDirectionType.Right;
+                    _drawingSketchWallOpening.WallDirectionType = DoorOpeningDirectionType.InsideRight;
                 }
             }
 

@@ -165,7 +165,7 @@ namespace Zalvalix.Service.AppController.Modules.WorkManager {
             get {
                 // Without a licensing service, the feature counts as licensed.
                 if (_licensingService != null) {
-                    return _licensingService.CheckFeature(ELicenseFeature.SketchDocument);
+                    return _licensingService.CheckFeature(ELicenseFeature.SketchAndDocument);
                 }
 
                 return true;
@@ -1023,7 +1023,7 @@ namespace Zalvalix.Service.AppController.Modules.WorkManager {
                 // ExportProgressArgs are ignored.
                 if (args.Step == ExportProgressSteps.PdfBasic) {
                     PauseUpdateZalvalixFileList();
-                } else if (args.Step == ExportProgressSteps.Finalize) {
+                } else if (args.Step == ExportProgressSteps.FinalizingPdf) {
                     ExportManager.ExportFile();
                     ResumeUpdateZalvalixFileList();
                 } else {

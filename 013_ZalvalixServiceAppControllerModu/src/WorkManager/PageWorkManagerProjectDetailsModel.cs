@@ -50,7 +50,7 @@ namespace Zalvalix.Service.AppController.Modules.WorkManager
             get
             {
                 // File information is hidden only when opened from the projects list.
-                if (CallerType == WorkManagerListType.ProjectsList)
+                if (CallerType == WorkManagerListType.ProjectList)
                 {
                     return false;
                 }

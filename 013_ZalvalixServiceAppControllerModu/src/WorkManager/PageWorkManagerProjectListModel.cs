@@ -72,7 +72,7 @@ namespace Zalvalix.Service.AppController.Modules.WorkManager
 
             // Filter type and single-selection mode are reset on every activation, before the args
             // are read.
-            WorkManagerContext.Type = WorkManagerListType.ProjectsList;
+            WorkManagerContext.Type = WorkManagerListType.ProjectList;
             IsInSingleSelectionMode = false;
             if (modelArgs != null)
             {
@@ -85,9 +85,9 @@ namespace Zalvalix.Service.AppController.Modules.WorkManager
                 _previousProject = modelArgs.PreviousProject;
                 _p2pVisible = modelArgs.P2PVisible;
 
-                if (ProtectedCallerType == WorkManagerListType.SceneList
+                if (ProtectedCallerType == WorkManagerListType.ScenesList
                     || ProtectedCallerType == WorkManagerListType.ProjectList
-                    || ProtectedCallerType == WorkManagerListType.DocumentList
+                    || ProtectedCallerType == WorkManagerListType.DocumentsList
                     || ProtectedCallerType == WorkManagerListType.SketchOnPhotoDocumentList
                     || ProtectedCallerType == WorkManagerListType.SearchList
                     || ProtectedCallerType == WorkManagerListType.SketchList
@@ -142,7 +142,7 @@ namespace Zalvalix.Service.AppController.Modules.WorkManager
         private void UpdateProjectsItemList()
         {
             WorkManagerList.Clear();
-            WorkManagerContext.Type = WorkManagerListType.ProjectsList;
+            WorkManagerContext.Type = WorkManagerListType.ProjectList;
 
             // Only the last file in the context's list is considered.
             CheckAndAddProjectToWorkManagerList(this.WorkManagerContext.DistoFileList.LastOrDefault());

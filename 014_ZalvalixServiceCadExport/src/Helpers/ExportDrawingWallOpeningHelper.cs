@@ -20,13 +20,13 @@ namespace Zalvalix.Service.CadExport.Helpers
             // which uses the result as the start of a quarter-circle door arc.
             switch (wallopening.DoorDirectionType)
             {
-                case DoorOpeningDirectionType.InRightInverse:
+                case DoorOpeningDirectionType.InsideRight:
                     return Math.PI / 2;
-                case DoorOpeningDirectionType.InLeftInverse:
+                case DoorOpeningDirectionType.InsideLeft:
                     return 0;
-                case DoorOpeningDirectionType.ExpandInRight:
+                case DoorOpeningDirectionType.OutsideRight:
                     return -Math.PI / 2;
-                case DoorOpeningDirectionType.ExpandInLeft:
+                case DoorOpeningDirectionType.OutsideLeft:
                     return -Math.PI;
                 // Types not listed here, including any non-inverse inward ones, get no extra
                 // rotation.

@@ -1,12 +1,6 @@
 using System;
 using Zalvalix.Core.DistoMath.Spatial;
 using Zalvalix.Utilities.Geometry.CoordinateConverters;
-using Teigha.DatabaseServices;
-using Teigha.Geometry;
-using Teigha.GraphicsInterface;
-using Teigha.Runtime;
-using Line = Teigha.Geometry.Line;
-using Polyline = Teigha.DatabaseServices.Polyline;
 
 namespace Zalvalix.Service.CadExport.TeighaLib
 {

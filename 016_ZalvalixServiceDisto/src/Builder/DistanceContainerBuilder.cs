@@ -25,11 +25,11 @@ namespace Zalvalix.Service.Disto.Builder
         /// </summary>
         protected sealed override void Initialize()
         {
-            Container.Type = ContainerType.DistanceMeasurement;
+            Container.Type = ContainerType.Distance;
             Container.Items.Add(new DistoItem
             {
                 Name = TextLocalization.GetLocalizedText("disto.label.length"),
-                DistoItemType = DistoItemType.Distance
+                DistoItemType = DistoItemType.Length
             });
         }
     }

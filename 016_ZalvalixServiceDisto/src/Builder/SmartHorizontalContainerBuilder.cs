@@ -49,7 +49,7 @@ namespace Zalvalix.Service.Disto.Builder
             Container.Results[0] = new CalcResult
             {
                 Name = TextLocalization.GetLocalizedText("disto.label.vertical_distance"),
-                MeasureType = MeasureType.Distance,
+                MeasureType = MeasureType.Length,
                 Value = verticalDistance,
                 CalcResultType = CalcResultType.VerticalDistance
             };
@@ -57,7 +57,7 @@ namespace Zalvalix.Service.Disto.Builder
             Container.Results[1] = new CalcResult
             {
                 Name = TextLocalization.GetLocalizedText("disto.label.horizontal_distance"),
-                MeasureType = MeasureType.Distance,
+                MeasureType = MeasureType.Length,
                 Value = horizontalDistance,
                 CalcResultType = CalcResultType.HorizontalDistance
             };
@@ -65,7 +65,7 @@ namespace Zalvalix.Service.Disto.Builder
 
         protected sealed override void Initialize()
         {
-            Container.Type = ContainerType.SmartHorizontalMeasurement;
+            Container.Type = ContainerType.SmartHorizontal;
 
             Container.Items.Add(new DistoItem
             {

@@ -23,7 +23,7 @@ namespace Zalvalix.Service.Disto.Builder
             Container.Results[0] = new CalcResult
             {
                 Name = TextLocalization.GetLocalizedText("disto.label.sum"),
-                MeasureType = MeasureType.Distance,
+                MeasureType = MeasureType.Length,
                 Value = result,
                 CalcResultType = CalcResultType.Subtraction
             };
@@ -36,13 +36,13 @@ namespace Zalvalix.Service.Disto.Builder
             Container.Items.Add(new DistoItem
             {
                 Name = TextLocalization.GetLocalizedText("disto.label.length"),
-                DistoItemType = DistoItemType.Distance
+                DistoItemType = DistoItemType.Length
             });
 
             Container.Items.Add(new DistoItem
             {
                 Name = TextLocalization.GetLocalizedText("disto.label.length"),
-                DistoItemType = DistoItemType.Distance
+                DistoItemType = DistoItemType.Length
             });
 
             Container.Results.Add(new CalcResult

@@ -52,13 +52,13 @@ namespace Zalvalix.Service.Disto.Builder
                 // Results are changed in place rather than replaced, so the running extremes
                 // persist across readings.
                 Container.Results[0].Value = item.Distance;
-                Container.Results[0].MeasureType = MeasureType.Distance;
+                Container.Results[0].MeasureType = MeasureType.Length;
             }
 
             if (item.Distance > maxResult.Value || double.IsNaN(maxResult.Value))
             {
                 Container.Results[1].Value = item.Distance;
-                Container.Results[1].MeasureType = MeasureType.Distance;
+                Container.Results[1].MeasureType = MeasureType.Length;
             }
         }
 
@@ -78,13 +78,13 @@ namespace Zalvalix.Service.Disto.Builder
             Container.Results.Add(new CalcResult
             {
                 Name = TextLocalization.GetLocalizedText("disto.label.tracking.minimum"),
-                CalcResultType = CalcResultType.Minimum
+                CalcResultType = CalcResultType.Extremum
             });
 
             Container.Results.Add(new CalcResult
             {
                 Name = TextLocalization.GetLocalizedText("disto.label.tracking.maximum"),
-                CalcResultType = CalcResultType.Minimum
+                CalcResultType = CalcResultType.Extremum
             });
         }
     }

@@ -27,7 +27,7 @@ namespace Zalvalix.Service.Disto.Builder
                 Name = TextLocalization.GetLocalizedText("disto.label.ground_area"),
                 MeasureType = MeasureType.Area,
                 Value = ground,
-                CalcResultType = CalcResultType.Surface
+                CalcResultType = CalcResultType.GroundArea
             };
 
             var groundCircumference = (double)(Math.Abs(2 * Container.Items[0].Distance) + Math.Abs(2 * Container.Items[1].Distance));
@@ -36,7 +36,7 @@ namespace Zalvalix.Service.Disto.Builder
             Container.Results[2] = new CalcResult
             {
                 Name = TextLocalization.GetLocalizedText("disto.label.ground_area_circumference"),
-                MeasureType = MeasureType.Distance,
+                MeasureType = MeasureType.Length,
                 Value = groundCircumference,
                 CalcResultType = CalcResultType.Circumference
             };
@@ -65,7 +65,7 @@ namespace Zalvalix.Service.Disto.Builder
 
         protected sealed override void Initialize()
         {
-            Container.Type = ContainerType.VolumeWall;
+            Container.Type = ContainerType.Volume;
 
             // The items are read by position in CalculateResults: 0 is length, 1 is width and 2 is
             // height. Reordering them changes every result.
@@ -89,7 +89,7 @@ namespace Zalvalix.Service.Disto.Builder
             {
                 Name = TextLocalization.GetLocalizedText("disto.label.ground_area"),
                 MeasureType = MeasureType.Area,
-                CalcResultType = CalcResultType.Surface
+                CalcResultType = CalcResultType.GroundArea
             });
             //Wall
             Container.Results.Add(new CalcResult

@@ -460,7 +460,7 @@ namespace Zalvalix.Service.JpegExport.Jpg
                         DrawDoor(sketchDrawer, vertices, doorDirection, angleOfOpening, line.LineStyle.LineThickness, moveX, moveY, scale, offsetW, offsetH);
                         break;
                     case WallOpeningType.Window:
-                    case WallOpeningType.Opening:
+                    case WallOpeningType.WallOpening:
                         DrawWallOpening(sketchDrawer, vertices, moveX, moveY, scale, offsetW, offsetH, line.LineStyle.LineThickness);
                         break;
                 }
@@ -548,7 +548,7 @@ namespace Zalvalix.Service.JpegExport.Jpg
                 // flag.
                 if (sketchType is SketchType.Polyline || sketchType is SketchType.RayPath)
                 {
-                    percentageText = _numberLocalization.GetText(line.Measurement, MeasureType.Regular);
+                    percentageText = _numberLocalization.GetText(line.Measurement, MeasureType.Length);
                 }
                 else
                 {
@@ -605,7 +605,7 @@ namespace Zalvalix.Service.JpegExport.Jpg
             // at the middle point.
             if (!double.IsNaN(circumference) && _exportConfig.ShowCircumferenceLabels)
             {
-                text = _numberLocalization.GetText(circumference, MeasureType.Regular);
+                text = _numberLocalization.GetText(circumference, MeasureType.Length);
             }
             sketchDrawer.DrawAreaAndCircumference(text, x, y);
         }

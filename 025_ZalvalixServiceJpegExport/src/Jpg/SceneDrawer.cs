@@ -34,7 +34,7 @@ namespace Zalvalix.Service.JpegExport.Jpg
 
         /// <summary>
         /// The base constructor calls the virtual CalculateAndSetTextSize, so the fixed 44 is used
-        /// before this body runs. With PdfFontSizes.Big the text size becomes (int)(44 * 1.25) =
+        /// before this body runs. With PdfFontSizes.Large the text size becomes (int)(44 * 1.25) =
         /// 55.
         /// </summary>
         public SceneDrawer(SKCanvas canvas, IBasicNumberLocalization localization, int imageHeigth, int bottomBarHeigth, PdfFontSizes fontSize)

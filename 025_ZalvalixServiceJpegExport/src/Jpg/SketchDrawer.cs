@@ -100,7 +100,7 @@ namespace Zalvalix.Service.JpegExport.Jpg
             };
 
             var appName = exportValues.AppName;
-            if (appName == AppName.Disto)
+            if (appName == AppName.ZalvalixPlan)
             {
                 if (!string.IsNullOrEmpty(exportValues.JpgExportFooterText))
                 {
@@ -278,7 +278,7 @@ namespace Zalvalix.Service.JpegExport.Jpg
                     return new SKColor(0, 0, 255);
                 case SketchElementColor.Green:
                     return new SKColor(0, 255, 0);
-                case SketchElementColor.Gray:
+                case SketchElementColor.Grey:
                     return new SKColor(126, 119, 119);
                 case SketchElementColor.Orange:
                     return new SKColor(230, 74, 25);
@@ -361,17 +361,17 @@ namespace Zalvalix.Service.JpegExport.Jpg
                         return 0.75;
                     }
 
-                case PdfFontSizes.Normal:
+                case PdfFontSizes.Default:
                     {
                         return 1;
                     }
 
-                case PdfFontSizes.Big:
+                case PdfFontSizes.Large:
                     {
                         return 1.25;
                     }
 
-                case PdfFontSizes.Biggest:
+                case PdfFontSizes.Largest:
                     {
                         return 1.5;
                     }
@@ -622,7 +622,7 @@ namespace Zalvalix.Service.JpegExport.Jpg
             if (place.IsAttachedToLine && polygonAndLine != null)
             {
                 var offsetAbs = shiftSceneRefSize * 1.5;
-                var offset = place.Type == PlacePositionType.Inner ? offsetAbs : -offsetAbs;
+                var offset = place.Type == PlacePositionType.Inside ? offsetAbs : -offsetAbs;
                 var polygon = polygonAndLine.Item1;
                 var line = polygonAndLine.Item2;
                 var point = JpgDrawingHelper.GetLineRelativePoint(line, place.PositionOnLine);

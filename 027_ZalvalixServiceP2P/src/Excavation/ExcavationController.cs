@@ -267,7 +267,7 @@ namespace Zalvalix.Service.P2P.Excavation
                     CurrentP2PBuilder.Values.Select(point3D => new World3DPoint(point3D.X, point3D.Y, point3D.Z)).ToArray(),
                     outlinePoints, slope, direction);
             var polygon = new SketchPolygon {IsExcavationInnerLines = true};
-            var style = new SketchLineStyle {LineColor = ColorConverter.GetColorString(LineColor.Black), LineThickness = 0};
+            var style = new SketchLineStyle {LineColor = ColorConverter.GetColorString(SketchElementColor.Black), LineThickness = 0};
 
              var outerPoints = CurrentP2PBuilder.Values.ToArray();
              for (var i = 0; i < outerPoints.Length; i++)

@@ -18,10 +18,10 @@ namespace Zalvalix.Service.PdfExport.Helpers
            // is -180, and Downwards and any other value give 0.
            return wallopening.DoorDirectionType switch
            {
-               DoorOpeningDirectionType.Right => Math.PI / 2.0,
-               DoorOpeningDirectionType.Downwards => 0.0,
-               DoorOpeningDirectionType.Left => -(Math.PI / 2.0),
-               DoorOpeningDirectionType.Upwards => -Math.PI,
+               DoorOpeningDirectionType.InsideRight => Math.PI / 2.0,
+               DoorOpeningDirectionType.InsideLeft => 0.0,
+               DoorOpeningDirectionType.OutsideRight => -(Math.PI / 2.0),
+               DoorOpeningDirectionType.OutsideLeft => -Math.PI,
                _ => 0.0,
            };
         }

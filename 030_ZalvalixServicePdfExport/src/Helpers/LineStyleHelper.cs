@@ -117,13 +117,13 @@ namespace Zalvalix.Service.PdfExport.Helpers
             // Undefined is drawn in black, and the White code is drawn with the Red value.
             return new Dictionary<SketchElementColor,int>()
             {
-                {SketchElementColor.Undefined, Black},
+                {SketchElementColor.Black, Black},
                 {SketchElementColor.Orange, Orange},
                 {SketchElementColor.Yellow, Yellow},
                 {SketchElementColor.Blue, Blue},
                 {SketchElementColor.Green, Green},
                 {SketchElementColor.Grey, Grey},
-                {SketchElementColor.White, Red}
+                {SketchElementColor.Red, Red}
             };
         }
 

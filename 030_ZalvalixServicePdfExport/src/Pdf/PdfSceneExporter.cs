@@ -372,8 +372,8 @@ namespace Zalvalix.Service.PdfExport.Pdf
             const int maxHeight = 3700;
 
             // images in flip mode have too much height because of the metadata text inside of the picture return 0.12 here instead of 1.5
-            if (image.Height >= maxHeight || orientation == SceneOrientation.LandscapeFlip
-                || orientation == SceneOrientation.PortraitFlip) {
+            if (image.Height >= maxHeight || orientation == SceneOrientation.ReverseLandscape
+                || orientation == SceneOrientation.ReversePortrait) {
                 scalingFactor = PdfResourceHelper.GetImageScalingFactor(image, 0.12);
             } else {
                 scalingFactor = PdfResourceHelper.GetImageScalingFactor(image, 1.5);
@@ -632,7 +632,7 @@ namespace Zalvalix.Service.PdfExport.Pdf
         {
             // A line without a computed length is formatted from NaN, not zero.
             double lineLength = line.ComputationResult?.Length?.Value ?? double.NaN;
-            return $"{GetAreaNameFromIndex(areaIndex)}{GetLineNameFromIndex(lineIndex)} = {NumberLocalization.GetText(lineLength, MeasureType.Distance)}" +
+            return $"{GetAreaNameFromIndex(areaIndex)}{GetLineNameFromIndex(lineIndex)} = {NumberLocalization.GetText(lineLength, MeasureType.Length)}" +
                    DistoMeasurementModelLineText(line);
         }
 
@@ -641,7 +641,7 @@ namespace Zalvalix.Service.PdfExport.Pdf
             double lineLength = line.ComputationResult?.Length?.Value ?? double.NaN;
             // The label combines area and line names, the computed length and, when present, the
             // laser-measured length in parentheses.
-            return $"{GetAreaNameFromIndex(areaIndex)}{GetLineNameFromIndex(lineIndex)} = {NumberLocalization.GetText(lineLength, MeasureType.Distance)}" +
+            return $"{GetAreaNameFromIndex(areaIndex)}{GetLineNameFromIndex(lineIndex)} = {NumberLocalization.GetText(lineLength, MeasureType.Length)}" +
                    DistoMeasurementSceneLineText(line);
         }
 
@@ -656,7 +656,7 @@ namespace Zalvalix.Service.PdfExport.Pdf
             // A measured length that is NaN or zero adds nothing, so lines without a laser reading
             // show only the computed length.
             if (!double.IsNaN(laser) && Math.Abs(laser) > double.Epsilon) {
-                return " (" + NumberLocalization.GetText(laser, MeasureType.Distance) + ")";
+                return " (" + NumberLocalization.GetText(laser, MeasureType.Length) + ")";
             }
 
             return string.Empty;

@@ -232,7 +232,7 @@ namespace Zalvalix.Service.PdfExport.Pdf
 
             // Multi-room and 3D sketches get their own table factories. Every other type,
             // including P2PMeasure, uses TableFactorySketch.
-            if (sketch.SketchType == SketchType.SketchMultiRoom)
+            if (sketch.SketchType == SketchType.MultiRoom)
             {
                 new TableFactorySketchMultiRoom(TextLocalization, NumberLocalization, this,
                     PdfResourceManager, _itemSymbolByType, sketch.GetCoordinateConverter(), CalculatorFactory, Logger)

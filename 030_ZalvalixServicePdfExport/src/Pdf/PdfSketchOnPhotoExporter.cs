@@ -9,6 +9,7 @@ using Apitron.PDF.Kit.FixedLayout.Resources.GraphicsStates;
 using Apitron.PDF.Kit.FixedLayout.Resources.XObjects;
 using Apitron.PDF.Kit.FlowLayout;
 using Apitron.PDF.Kit.FlowLayout.Content;
+using Image = Apitron.PDF.Kit.FixedLayout.Resources.XObjects.Image;
 using Zalvalix.Core.DistoMath;
 using Zalvalix.Core.DistoMath.Spatial;
 using Zalvalix.DataModel.Common.DistoFileModel;

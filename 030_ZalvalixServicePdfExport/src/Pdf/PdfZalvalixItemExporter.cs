@@ -53,21 +53,21 @@ namespace Zalvalix.Service.PdfExport.Pdf
         /// </summary>
         private void LoadZalvalixItemSymbolsForVolume()
         {
-            _itemSymbolByType.Add(GetKey(ContainerType.VOLUME, DistoItemType.VOL_LENGTH), "ic_vol_length.png");
-            _itemSymbolByType.Add(GetKey(ContainerType.VOLUME, DistoItemType.VOL_HEIGHT), "ic_vol_height.png");
-            _itemSymbolByType.Add(GetKey(ContainerType.VOLUME, DistoItemType.VOL_WIDTH), "ic_vol_width.png");
-            _itemSymbolByType.Add(GetKey(ContainerType.VOLUME, CalcResultType.VOLUME_VOLUME), "ic_vol_vol.png");
-            _itemSymbolByType.Add(GetKey(ContainerType.VOLUME, CalcResultType.VOLUME_AREA), "ic_vol_area.png");
-            _itemSymbolByType.Add(GetKey(ContainerType.VOLUME, CalcResultType.VOLUME_CIRCUMFERENCE), "ic_vol_circ.png");
-            _itemSymbolByType.Add(GetKey(ContainerType.VOLUME, CalcResultType.VOLUME_WALLS_AREA), "ic_vol_wa.png");
+            _itemSymbolByType.Add(GetKey(ContainerType.Volume, DistoItemType.Length), "ic_vol_length.png");
+            _itemSymbolByType.Add(GetKey(ContainerType.Volume, DistoItemType.Height), "ic_vol_height.png");
+            _itemSymbolByType.Add(GetKey(ContainerType.Volume, DistoItemType.Width), "ic_vol_width.png");
+            _itemSymbolByType.Add(GetKey(ContainerType.Volume, CalcResultType.Volume), "ic_vol_vol.png");
+            _itemSymbolByType.Add(GetKey(ContainerType.Volume, CalcResultType.GroundArea), "ic_vol_area.png");
+            _itemSymbolByType.Add(GetKey(ContainerType.Volume, CalcResultType.Circumference), "ic_vol_circ.png");
+            _itemSymbolByType.Add(GetKey(ContainerType.Volume, CalcResultType.WallSurface), "ic_vol_wa.png");
         }
 
         private void LoadZalvalixItemSymbolsForArea()
         {
-            _itemSymbolByType.Add(GetKey(ContainerType.AREA, DistoItemType.AREA_LENGTH), "ic_area_length.png");
-            _itemSymbolByType.Add(GetKey(ContainerType.AREA, DistoItemType.AREA_WIDTH), "ic_area_width.png");
-            _itemSymbolByType.Add(GetKey(ContainerType.AREA, CalcResultType.AREA_AREA), "ic_area_area.png");
-            _itemSymbolByType.Add(GetKey(ContainerType.AREA, CalcResultType.AREA_CIRCUMFERENCE), "ic_area_circ.png");
+            _itemSymbolByType.Add(GetKey(ContainerType.Area, DistoItemType.Length), "ic_area_length.png");
+            _itemSymbolByType.Add(GetKey(ContainerType.Area, DistoItemType.Width), "ic_area_width.png");
+            _itemSymbolByType.Add(GetKey(ContainerType.Area, CalcResultType.Area), "ic_area_area.png");
+            _itemSymbolByType.Add(GetKey(ContainerType.Area, CalcResultType.Circumference), "ic_area_circ.png");
         }
 
         /// <summary>
@@ -76,8 +76,8 @@ namespace Zalvalix.Service.PdfExport.Pdf
         /// </summary>
         private void LoadZalvalixItemSymbolsForDistance()
         {
-            _itemSymbolByType.Add(GetKey(ContainerType.DISTANCE, DistoItemType.DISTANCE_LENGTH), "ic_dist.png");
-            _itemSymbolByType.Add(GetKey(ContainerType.INDIRECT_HEIGHT, CalcResultType.INDIRECT_HEIGHT_HORIZONTAL), "ic_horizontal.png");
+            _itemSymbolByType.Add(GetKey(ContainerType.Distance, DistoItemType.Length), "ic_dist.png");
+            _itemSymbolByType.Add(GetKey(ContainerType.INDIRECT_HEIGHT, CalcResultType.HorizontalDistance), "ic_horizontal.png");
             _itemSymbolByType.Add(GetKey(ContainerType.INDIRECT_HEIGHT_2M, CalcResultType.INDIRECT_HEIGHT_2M_CULMINATE), "ic_dist.png");
             _itemSymbolByType.Add(GetKey(ContainerType.INDIRECT_HEIGHT_3M, CalcResultType.INDIRECT_HEIGHT_3M_CULMINATE), "ic_dist.png");
             _itemSymbolByType.Add(GetKey(ContainerType.ONLINE_DISTANCE, CalcResultType.ONLINE_DISTANCE_ALPHA), "ic_dist.png");
@@ -89,9 +89,9 @@ namespace Zalvalix.Service.PdfExport.Pdf
         /// </summary>
         private void LoadZalvalixItemSymbolsForP2PDistance()
         {
-            _itemSymbolByType.Add(GetKey(ContainerType.LASER_P2P_DISTANCE, DistoItemType.LASER_P2P_DISTANCE_P0), "dist.png");
-            _itemSymbolByType.Add(GetKey(ContainerType.LASER_P2P_DISTANCE, DistoItemType.LASER_P2P_DISTANCE_P1), "dist.png");
-            _itemSymbolByType.Add(GetKey(ContainerType.LASER_P2P_DISTANCE, CalcResultType.LASER_P2P_DISTANCE_SLOPE), "dist_slope.png");
+            _itemSymbolByType.Add(GetKey(ContainerType.P2PDistance, DistoItemType.LASER_P2P_DISTANCE_P0), "dist.png");
+            _itemSymbolByType.Add(GetKey(ContainerType.P2PDistance, DistoItemType.LASER_P2P_DISTANCE_P1), "dist.png");
+            _itemSymbolByType.Add(GetKey(ContainerType.P2PDistance, CalcResultType.SlopeDistance), "dist_slope.png");
         }
 
         /// <summary>
@@ -100,15 +100,15 @@ namespace Zalvalix.Service.PdfExport.Pdf
         /// </summary>
         private void LoadZalvalixItemSymbolsForP2PArea()
         {
-            _itemSymbolByType.Add(GetKey(ContainerType.LASER_P2P_PLANAR_AREA, DistoItemType.LASER_P2P_AREA_P0), "dist.png");
-            _itemSymbolByType.Add(GetKey(ContainerType.LASER_P2P_PLANAR_AREA, DistoItemType.LASER_P2P_AREA_P1), "dist.png");
-            _itemSymbolByType.Add(GetKey(ContainerType.LASER_P2P_PLANAR_AREA, CalcResultType.LASER_P2P_AREA_SLOPE), "dist_slope.png");
-            _itemSymbolByType.Add(GetKey(ContainerType.LASER_P2P_PLANAR_AREA, CalcResultType.LASER_P2P_AREA_AREA_P2), "ic_laser_p2p_area_p2.png");
-            _itemSymbolByType.Add(GetKey(ContainerType.LASER_P2P_PLANAR_AREA, CalcResultType.LASER_P2P_AREA_AREA_P3), "ic_laser_p2p_area_p3.png");
-            _itemSymbolByType.Add(GetKey(ContainerType.LASER_P2P_PLANAR_AREA, CalcResultType.LASER_P2P_AREA_AREA_P4), "ic_laser_p2p_area_p4.png");
-            _itemSymbolByType.Add(GetKey(ContainerType.LASER_P2P_PLANAR_AREA, CalcResultType.LASER_P2P_AREA_AREA_P5), "ic_laser_p2p_area_p5.png");
-            _itemSymbolByType.Add(GetKey(ContainerType.LASER_P2P_PLANAR_AREA, CalcResultType.LASER_P2P_AREA_AREA_PN), "ic_laser_p2p_area_pn.png");
-            _itemSymbolByType.Add(GetKey(ContainerType.LASER_P2P_PLANAR_AREA, CalcResultType.LASER_P2P_AREA_AREA_PLANAR), "area.png");
+            _itemSymbolByType.Add(GetKey(ContainerType.P2PArea, DistoItemType.LASER_P2P_AREA_P0), "dist.png");
+            _itemSymbolByType.Add(GetKey(ContainerType.P2PArea, DistoItemType.LASER_P2P_AREA_P1), "dist.png");
+            _itemSymbolByType.Add(GetKey(ContainerType.P2PArea, CalcResultType.SlopeDistance), "dist_slope.png");
+            _itemSymbolByType.Add(GetKey(ContainerType.P2PArea, CalcResultType.P2PAreaP2), "ic_laser_p2p_area_p2.png");
+            _itemSymbolByType.Add(GetKey(ContainerType.P2PArea, CalcResultType.P2PAreaP3), "ic_laser_p2p_area_p3.png");
+            _itemSymbolByType.Add(GetKey(ContainerType.P2PArea, CalcResultType.P2PAreaP4), "ic_laser_p2p_area_p4.png");
+            _itemSymbolByType.Add(GetKey(ContainerType.P2PArea, CalcResultType.P2PAreaP5), "ic_laser_p2p_area_p5.png");
+            _itemSymbolByType.Add(GetKey(ContainerType.P2PArea, CalcResultType.P2PAreaPn), "ic_laser_p2p_area_pn.png");
+            _itemSymbolByType.Add(GetKey(ContainerType.P2PArea, CalcResultType.Area), "area.png");
         }
         #endregion
     }

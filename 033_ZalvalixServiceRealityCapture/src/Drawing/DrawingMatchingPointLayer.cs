@@ -30,7 +30,7 @@ namespace Zalvalix.Service.RealityCapture.Drawing
 
 		public DrawingMatchingPointLayer()
 		{
-			_scenePoint = new DrawingScenePoint("matchingPoint", new World2DPoint(0, 0), SnappingType.None);
+			_scenePoint = new DrawingScenePoint("matchingPoint", new World2DPoint(0, 0), SnappingType.No);
 			_scenePoint.IsVisible = false;
 
 			_epiPolarLine = new DrawingSceneLine(new World2DPoint(),

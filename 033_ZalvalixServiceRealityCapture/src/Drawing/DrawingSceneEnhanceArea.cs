@@ -217,10 +217,10 @@ namespace Zalvalix.Service.RealityCapture.Drawing
 		/// </summary>
 		private void SetPoints(World2DPoint p1, World2DPoint p2, World2DPoint p3, World2DPoint p4)
 		{
-			_dP1 = new DrawingScenePoint(GetId("p1"), p1, SnappingType.None);
-			_dP2 = new DrawingScenePoint(GetId("p2"), p2, SnappingType.None);
-			_dP3 = new DrawingScenePoint(GetId("p3"), p3, SnappingType.None);
-			_dP4 = new DrawingScenePoint(GetId("p4"), p4, SnappingType.None);
+			_dP1 = new DrawingScenePoint(GetId("p1"), p1, SnappingType.No);
+			_dP2 = new DrawingScenePoint(GetId("p2"), p2, SnappingType.No);
+			_dP3 = new DrawingScenePoint(GetId("p3"), p3, SnappingType.No);
+			_dP4 = new DrawingScenePoint(GetId("p4"), p4, SnappingType.No);
 
 			AddPoint(_dP1);
 			AddPoint(_dP2);

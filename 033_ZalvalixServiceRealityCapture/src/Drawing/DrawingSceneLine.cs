@@ -101,9 +101,9 @@ namespace Zalvalix.Service.RealityCapture.Drawing
             // nested.
             NestedElements = new ElementCollection();
             Id = LineWithoutSceneLine;
-            _startPoint = new DrawingScenePoint(GetNextPointId(), new World2DPoint(), SnappingType.None);
+            _startPoint = new DrawingScenePoint(GetNextPointId(), new World2DPoint(), SnappingType.No);
             _startPoint.IsVisible = false;
-            _endPoint = new DrawingScenePoint(GetNextPointId(), new World2DPoint(), SnappingType.None);
+            _endPoint = new DrawingScenePoint(GetNextPointId(), new World2DPoint(), SnappingType.No);
             _endPoint.IsVisible = false;
             _label = new DrawingSceneLineLabel(this, GetLabelId());
             NestedElements.Add(_label);
@@ -114,10 +114,10 @@ namespace Zalvalix.Service.RealityCapture.Drawing
         {
             NestedElements = new ElementCollection();
             Id = id;
-            _startPoint = new DrawingScenePoint(GetNextPointId(), start, SnappingType.None);
+            _startPoint = new DrawingScenePoint(GetNextPointId(), start, SnappingType.No);
             NestedElements.Add(_startPoint);
             _startPoint.IsVisible = false;
-            _endPoint = new DrawingScenePoint(GetNextPointId(), end, SnappingType.None);
+            _endPoint = new DrawingScenePoint(GetNextPointId(), end, SnappingType.No);
             _endPoint.IsVisible = false;
             NestedElements.Add(_endPoint);
             _label = new DrawingSceneLineLabel(this, GetLabelId());

@@ -87,12 +87,12 @@ namespace Zalvalix.Service.RealityCapture.Drawing
       /// Reports false rather than throwing when no calculator is assigned, so it can be checked
       /// before StartCalculation.
       /// </summary>
-      public bool IsMeasureable { get { return _calculator != null && _calculator.State == EPointCalculation.Measurable; } }
+      public bool IsMeasureable { get { return _calculator != null && _calculator.State == EPointCalculation.Successful; } }
 
       /// <summary>
       /// Reads the same calculator State as IsMeasureable, compared against a different value.
       /// </summary>
-      public bool IsPointInUnmeasurableArea { get { return _calculator != null && _calculator.State == EPointCalculation.OutSideUnmeasurableArea; } }
+      public bool IsPointInUnmeasurableArea { get { return _calculator != null && _calculator.State == EPointCalculation.PointInUnmeasurableArea; } }
 
       public int PictureIndex
       {

@@ -94,7 +94,7 @@ namespace Zalvalix.Service.SketchAndDoc.Drawing
         private void SetSign(int sign)
         {
             _sign = sign;
-            if (Direction == EPolygonDirection.Counterclockwise) sign *= -1;
+            if (Direction == EPolygonDirection.CounterClockwise) sign *= -1;
             _type = sign == 1 ? PlacePositionType.InnerLeftSideFilled : PlacePositionType.InnerRightSideFilled;
         }
 
@@ -109,7 +109,7 @@ namespace Zalvalix.Service.SketchAndDoc.Drawing
                 _sign = 1;
             else if (_type == PlacePositionType.InnerRightSideFilled)
                 _sign = -1;
-            if (Direction == EPolygonDirection.Counterclockwise) _sign *= -1;
+            if (Direction == EPolygonDirection.CounterClockwise) _sign *= -1;
         }
 
         public void Detach()

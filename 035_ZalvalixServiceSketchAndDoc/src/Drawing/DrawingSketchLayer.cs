@@ -135,6 +135,33 @@ namespace Zalvalix.Service.SketchAndDoc.Drawing
         }
 
         /// <summary>
+        ///     Adds sketch elements of a sketch without document to layer.
+        /// </summary>
+        /// <param name="showSecurePoints">Show/hide secure points</param>
+        public void Update(Sketch sketch, bool isScaled, bool showSecurePoints)
+        {
+            _boundingBox2DFunction = sketch.GetBoundingBox2D;
+            _isScaled = isScaled;
+            // Set before the Add calls below, which capture this converter.
+            _coordinateConverter = sketch.GetCoordinateConverter();
+
+            DrawingElements.Clear();
+
+            AddPoints(sketch.Points);
+            AddPolygons(sketch.Polygons, isScaled);
+            AddExcavation(sketch.Excavation, isScaled);
+            AddLabels(sketch.Labels);
+            AddMarkers(sketch.Markers);
+
+            if (showSecurePoints)
+            {
+                AddSecurePoints(sketch.SecurePoints);
+            }
+
+            NotifyLayerChanged();
+        }
+
+        /// <summary>
         ///     Clears current element selection.
         /// </summary>
         public void ClearSelection()
@@ -370,12 +397,12 @@ namespace Zalvalix.Service.SketchAndDoc.Drawing
             {
                 if (drawingSketchLine.DrawingSketchLineStyle.StartLineStyle == LineEndStyle.Arrow)
                 {
-                    DrawingElements.Add(new DrawingArrowHead(drawingSketchLine, EArrowHeadPosition.StartPoint));
+                    DrawingElements.Add(new DrawingArrowHead(drawingSketchLine, EArrowHeadPosition.InsideStart));
                 }
 
                 if (drawingSketchLine.DrawingSketchLineStyle.EndLineStyle == LineEndStyle.Arrow)
                 {
-                    DrawingElements.Add(new DrawingArrowHead(drawingSketchLine, EArrowHeadPosition.EndPoint));
+                    DrawingElements.Add(new DrawingArrowHead(drawingSketchLine, EArrowHeadPosition.InsideEnd));
                 }
             }
         }
@@ -400,7 +427,7 @@ namespace Zalvalix.Service.SketchAndDoc.Drawing
                 var documentPlace = places[i];
 
                 DrawingSketchLine drawingCorrespondingLine = null;
-                var polygonDirection = EPolygonDirection.CW;
+                var polygonDirection = EPolygonDirection.Clockwise;
 
                 // Stays -1 when the place is not attached or no matching line is found. The
                 // direction then keeps its default of CW.

@@ -1,5 +1,5 @@
 using Zalvalix.DataModel.Common.DistoFileModel;
-using Zalvalix.Service.SketchAndDoc.Helpers;
+using Zalvalix.Service.SketchAndDoc.Helper;
 using Telrenex.Api.Service;
 
 namespace Zalvalix.Service.SketchAndDoc.Drawing

@@ -58,7 +58,7 @@ namespace Zalvalix.Service.SketchAndDoc.Helper
         /// </summary>
         public static DrawingElementPoints CalculateArrowHead(DrawingSketchLine line, EArrowHeadPosition position, double headLength)
         {
-            if (position == EArrowHeadPosition.Start)
+            if (position == EArrowHeadPosition.InsideStart)
             {
                 return CalculateArrowHead(line.StartPoint, line.EndPoint, headLength, AngleOfArrowHead);
             }
@@ -126,7 +126,7 @@ namespace Zalvalix.Service.SketchAndDoc.Helper
         /// </summary>
         public static void CheckCwAndSwitchAllWallOpenings(SketchPolygon polygon, EPolygonDirection direction)
         {
-            if (direction == EPolygonDirection.Cw)
+            if (direction == EPolygonDirection.Clockwise)
             {
                 SwitchAllWallOpenings(polygon);
             }
@@ -169,7 +169,7 @@ namespace Zalvalix.Service.SketchAndDoc.Helper
                 // check the direction
                 EPolygonDirection polygonDir = SketchExtensions.GetPolygonDirection(newPolygon, coordinateConverter);
                 // switch the orientation if Cw is the orientation
-                if (polygonDir == EPolygonDirection.Cw)
+                if (polygonDir == EPolygonDirection.Clockwise)
                 {
                     return true;
                 }

@@ -114,12 +114,12 @@ namespace Zalvalix.Service.SketchAndDoc.Helper
         /// <returns></returns>
         public static ETextAlignment GetMeasurementLabelAlignment(EPolygonDirection polygonDirection, bool textFlipped)
         {
-            if (polygonDirection == EPolygonDirection.Cw)
+            if (polygonDirection == EPolygonDirection.Clockwise)
             {
                 return textFlipped ? ETextAlignment.TopLeft : ETextAlignment.TopRight;
             }
 
-            if (polygonDirection == EPolygonDirection.Ccw)
+            if (polygonDirection == EPolygonDirection.CounterClockwise)
             {
                 return textFlipped ? ETextAlignment.TopRight : ETextAlignment.TopLeft;
             }

@@ -104,10 +104,10 @@ namespace Zalvalix.Service.SketchAndDoc.Helper
 
         /// <summary>
         /// Moves the vertices around line lineIndex so its projected length equals measurement,
-        /// preferring to move vertices whose neighbouring lines are not measured. Returns which
-        /// strategy ran, 1 to 5.
+        /// preferring to move vertices whose neighbouring lines are not measured (strategies 1 to
+        /// 5). Returns Success, or why the outline could not be kept in shape.
         /// </summary>
-        public static int ScaleClosedPolygon(SketchPolygon polygon, int lineIndex, double measurement, ICoordinateConverter coordinateConverter)
+        public static ESketchTransformResult ScaleClosedPolygon(SketchPolygon polygon, int lineIndex, double measurement, ICoordinateConverter coordinateConverter)
         {
             if (!polygon.IsClosed)
             {
@@ -153,6 +153,7 @@ namespace Zalvalix.Service.SketchAndDoc.Helper
             World2DPoint currentMinus1Minus1End = coordinateConverter.Convert(currentMinus2Line.StartPoint);
 
             int selectedScaling = 0;
+            ESketchTransformResult result = ESketchTransformResult.Success;
             // The end vertex can move freely if the next line is unmeasured, or, when the corner
             // there is right, if the line after it is unmeasured so the whole next wall shifts in
             // parallel.
@@ -242,6 +243,7 @@ namespace Zalvalix.Service.SketchAndDoc.Helper
 
                 if (d < Tolerance)
                 {
+                    result = ESketchTransformResult.SamePointProblem;
                     //The circle centers are the same => move the point along the following line.
                     Vector2D lineVector = new Vector2D(currentPlus1Plus1End.X - currentPlus1End.X, currentPlus1Plus1End.Y - currentPlus1End.Y);
                     double lineVectorLength = lineVector.Length;
@@ -256,6 +258,7 @@ namespace Zalvalix.Service.SketchAndDoc.Helper
                     // so the point falls back onto the line joining the centres.
                     if (Math.Pow(dx, 2) + Math.Pow(dy, 2) < Math.Pow(r, 2))
                     {
+                        result = ESketchTransformResult.ExceedCapacity;
                         double usedOffset;
                         //The circles do not touch. They are placed side by side.
                         if (d <= projectedLengthFollowingLine - projectedLengthPreviousLine)
@@ -303,7 +306,35 @@ namespace Zalvalix.Service.SketchAndDoc.Helper
                 coordinateConverter.ReplacePosition(currentLine.StartPoint, adjacentMove);
                 coordinateConverter.ReplacePosition(currentMinus2Line.EndPoint, adjacentMove);
             }
-            return selectedScaling;
+            if (result == ESketchTransformResult.Success && IsSelfIntersecting(polygon, coordinateConverter))
+            {
+                result = ESketchTransformResult.FormingIntersections;
+            }
+            Logger.Debug("ScaleClosedPolygon: scaling " + selectedScaling + ", result " + result);
+            return result;
+        }
+
+        /// <summary>
+        /// True when two lines of the closed outline that are not neighbours cross or touch.
+        /// </summary>
+        private static bool IsSelfIntersecting(SketchPolygon polygon, ICoordinateConverter coordinateConverter)
+        {
+            int lineCount = polygon.PolyLines.Count;
+            for (int i = 0; i < lineCount; i++)
+            {
+                // j stops before the line that closes onto line i when i is 0.
+                for (int j = i + 2; j < lineCount - (i == 0 ? 1 : 0); j++)
+                {
+                    if (LineCalculationHelper.TryFindIntersectionOnLine(
+                        coordinateConverter.Convert(polygon.PolyLines[i].StartPoint), coordinateConverter.Convert(polygon.PolyLines[i].EndPoint),
+                        coordinateConverter.Convert(polygon.PolyLines[j].StartPoint), coordinateConverter.Convert(polygon.PolyLines[j].EndPoint),
+                        out World2DPoint intersection))
+                    {
+                        return true;
+                    }
+                }
+            }
+            return false;
         }
 
         /// <summary>

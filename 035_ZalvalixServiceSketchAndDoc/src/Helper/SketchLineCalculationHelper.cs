@@ -1,5 +1,4 @@
 using Zalvalix.DataModel.Common.DistoFileModel;
-using Zalvalix.DataModel.Export.VectorGraphic;
 using Zalvalix.Service.SketchAndDoc.Drawing;
 using Zalvalix.Utilities.Geometry;
 using Zalvalix.Utilities.Geometry.CoordinateConverters;

@@ -22,11 +22,11 @@ namespace Zalvalix.Utilities.Geometry.CoordinateConverters
             {
                 case Face.Front:
                     return new World2DPoint(sketchPoint.X, sketchPoint.Z);
-                case Face.Left:
+                case Face.LeftSide:
                     // Left face negates Y so the view is mirrored relative to the right face, as
                     // if looked at from outside.
                     return new World2DPoint(-sketchPoint.Y, sketchPoint.Z);
-                case Face.Right:
+                case Face.RightSide:
                     return new World2DPoint(sketchPoint.Y, sketchPoint.Z);
                 case Face.Top:
                     return new World2DPoint(sketchPoint.X, sketchPoint.Y);
@@ -55,8 +55,8 @@ namespace Zalvalix.Utilities.Geometry.CoordinateConverters
                         return Math.Sqrt(distanceX * distanceX + distanceY * distanceY);
                     }
 
-                case Face.Right:
-                case Face.Left:
+                case Face.RightSide:
+                case Face.LeftSide:
                     {
                         var distanceX = Math.Abs(point2.Y - point1.Y);
                         var distanceY = Math.Abs(point2.Z - point1.Z);
@@ -89,12 +89,12 @@ namespace Zalvalix.Utilities.Geometry.CoordinateConverters
                     originalPoint.X = newPosition.X;
                     originalPoint.Z = newPosition.Y;
                     break;
-                case Face.Left:
+                case Face.LeftSide:
                     // Undoes the negation used when converting from the left face.
                     originalPoint.Y = -newPosition.X;
                     originalPoint.Z = newPosition.Y;
                     break;
-                case Face.Right:
+                case Face.RightSide:
                     originalPoint.Y = newPosition.X;
                     originalPoint.Z = newPosition.Y;
                     break;

@@ -369,7 +369,7 @@ namespace Zalvatia.Framework.Droid.Wrappers
 
 		private static void DrawAppName(Canvas canvas, AppName appName, int bitmapHeight, int infoRectHeight, int textSize, int innerSpace)
 		{
-			if (appName == AppName.DistoPlan)
+			if (appName == AppName.ZalvalixPlan)
 			{
 				DrawDistoPlanName(canvas, bitmapHeight, infoRectHeight, textSize, innerSpace);
 			}

@@ -9,6 +9,7 @@ namespace Zalvalix.DataModel.ApplicationManagement.Module.Disto
         Previewing,
         Measuring,
         Reviewing,
-        Tracking
+        Tracking,
+        Selected
     }
 }

@@ -8,6 +8,7 @@ namespace Zalvalix.DataModel.ApplicationManagement.Module.RealityCapture
         SingleScene,
         Project,
         Document,
-        Lantatec
+        Lantatec,
+        SingleSceneMultishot
     }
 }

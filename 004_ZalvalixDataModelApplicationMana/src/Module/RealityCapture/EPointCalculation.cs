@@ -11,6 +11,8 @@ namespace Zalvalix.DataModel.ApplicationManagement.Module.RealityCapture
         Successful,
         Failed,
         AmbiguousSolution,
-        PointInUnmeasurableArea
+        PointInUnmeasurableArea,
+        Measurable,
+        OutSideUnmeasurableArea
     }
 }

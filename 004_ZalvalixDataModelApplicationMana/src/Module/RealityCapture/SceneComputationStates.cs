@@ -15,6 +15,13 @@ namespace Zalvalix.DataModel.ApplicationManagement.Module.RealityCapture
         SingleShotComputed,
         MultishotComputed,
         SingleShotFailed,
-        MultishotFailed
+        MultishotFailed,
+        StepSelect,
+        StepIdle,
+        StepMeasureArea,
+        StepMeasurePoints,
+        StepResolveConflictToolbar,
+        StepUndoSplineToolbar,
+        StepMeasureAreaToolbar
     }
 }

@@ -262,7 +262,7 @@ namespace Zalvalix.Jarvis.App.Droid
                 DeviceInfoHelper.ApplicationVersionName(),
                 DeviceInfoHelper.ApplicationVersionCode(),
                 DeviceInfoHelper.OSVersion,
-                AppName.DistoPlan,
+                AppName.ZalvalixPlan,
                 OsType.Android);
 
             SharedPrefEditor = SharedPreferences.Edit();
@@ -572,8 +572,8 @@ namespace Zalvalix.Jarvis.App.Droid
                 _settingsService.RegisterSetting("language", "en");
             }
             _settingsService.RegisterSetting("unit.length", Zalvalix.DataModel.Localization.LengthUnit.Meter.ToString());
-            _settingsService.RegisterSetting("unit.area", Zalvalix.DataModel.Localization.AreaUnit.Square_Meter.ToString()); 
-            _settingsService.RegisterSetting("unit.volume", Zalvalix.DataModel.Localization.VolumeUnit.Cubic_Meter.ToString());
+            _settingsService.RegisterSetting("unit.area", Zalvalix.DataModel.Localization.AreaUnit.SquareMeter.ToString()); 
+            _settingsService.RegisterSetting("unit.volume", Zalvalix.DataModel.Localization.VolumeUnit.CubicMeter.ToString());
             _settingsService.RegisterSetting("unit.angle", Zalvalix.DataModel.Localization.AngleUnit.Degree.ToString());
 
             _settingsService.RegisterSetting("user.user_name", string.Empty);

@@ -280,7 +280,7 @@ public class FirebaseUtil
             return "SmartRoom";
         if (sT == SketchType.Excavation)
             return "Excavation";
-        if (sT == SketchType.StockPile)
+        if (sT == SketchType.Stockpile)
             return "Stockpile";
         return string.Empty;
     }

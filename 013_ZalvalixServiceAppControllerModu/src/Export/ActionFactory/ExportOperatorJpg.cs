@@ -47,7 +47,7 @@ namespace Zalvalix.Service.AppController.Modules.Export.ActionFactory
             // the export; Enum.TryParse also accepts a numeric string.
             if (!Enum.TryParse(settingsService.GetSettingValue("reality_capture.font_size"), out PdfFontSizes fontSize))
             {
-                fontSize = PdfFontSizes.Big;
+                fontSize = PdfFontSizes.Large;
             }
             // Scene lines are always drawn and model lines never; only the three label flags
             // follow the user's settings.

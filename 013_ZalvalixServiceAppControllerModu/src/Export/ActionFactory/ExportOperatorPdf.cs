@@ -44,7 +44,7 @@ namespace Zalvalix.Service.AppController.Modules.Export.ActionFactory
             // A missing or unparsable font size setting falls back to Big.
             if (!Enum.TryParse(settingsService.GetSettingValue("reality_capture.font_size"), out PdfFontSizes fontSize))
             {
-                fontSize = PdfFontSizes.Big;
+                fontSize = PdfFontSizes.Large;
             }
             // Scene lines always on and model lines always off; label visibility comes from the
             // user's settings.

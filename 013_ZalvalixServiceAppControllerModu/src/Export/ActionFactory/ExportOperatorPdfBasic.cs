@@ -44,7 +44,7 @@ namespace Zalvalix.Service.AppController.Modules.Export.ActionFactory
             // A missing or unparsable font size setting falls back to Big.
             if (!Enum.TryParse(settingsService.GetSettingValue("reality_capture.font_size"), out PdfFontSizes fontSize))
             {
-                fontSize = PdfFontSizes.Big;
+                fontSize = PdfFontSizes.Large;
             }
             // Built the same way as the full PDF config, so label settings behave identically in
             // both.

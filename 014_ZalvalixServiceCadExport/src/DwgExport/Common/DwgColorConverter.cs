@@ -16,13 +16,13 @@ namespace Zalvalix.Service.CadExport.DwgExport.Common
         {
             return new Dictionary<SketchElementColor, TeighaColor>
             {
-                { SketchElementColor.ByLayer, TeighaColor.ByLayer },
-                { SketchElementColor.Dispose, TeighaColor.Orange },
-                { SketchElementColor.Obstacle, TeighaColor.Yellow },
-                { SketchElementColor.OutPolygon, TeighaColor.Blue },
-                { SketchElementColor.InPolygon, TeighaColor.Green },
-                { SketchElementColor.Maintenance, TeighaColor.Grey },
-                { SketchElementColor.Measurement, TeighaColor.Red }
+                { SketchElementColor.Black, TeighaColor.ByLayer },
+                { SketchElementColor.Orange, TeighaColor.Orange },
+                { SketchElementColor.Yellow, TeighaColor.Yellow },
+                { SketchElementColor.Blue, TeighaColor.Blue },
+                { SketchElementColor.Green, TeighaColor.Green },
+                { SketchElementColor.Grey, TeighaColor.Grey },
+                { SketchElementColor.Red, TeighaColor.Red }
             };
         }
 

@@ -338,13 +338,13 @@ namespace Zalvalix.Service.CadExport.DwgExport.DwgFactory
         {
             // Only the two expanding types give +1; every other type, including those not named
             // here, is drawn on the -1 side.
-            return (type == DoorOpeningDirectionType.ExpandInRight || type == DoorOpeningDirectionType.ExpandInLeft) ? 1 : -1;
+            return (type == DoorOpeningDirectionType.OutsideRight || type == DoorOpeningDirectionType.OutsideLeft) ? 1 : -1;
         }
 
         private double GetDoorOpeningSign(DoorOpeningDirectionType type)
         {
             // Picks which end of the opening the hinge sits on.
-            return (type == DoorOpeningDirectionType.InLeftInverse || type == DoorOpeningDirectionType.ExpandInRight) ? -1 : 1;
+            return (type == DoorOpeningDirectionType.InsideLeft || type == DoorOpeningDirectionType.OutsideRight) ? -1 : 1;
         }
 
         protected override Point3D ConvertPoint(SketchPoint point)

@@ -217,7 +217,7 @@ namespace Zalvalix.Service.CadExport.DwgExport.DwgFactory
             Point3D start = ConvertSketch3DPoint(line.StartPoint);
             Point3D end = ConvertSketch3DPoint(line.EndPoint);
             // Lines always use the default element color, not a color taken from the line.
-            TeighaColor lineColor = DwgColorConverter.ConvertColor(SketchElementColor.Default);
+            TeighaColor lineColor = DwgColorConverter.ConvertColor(SketchElementColor.Black);
             TeighaCore.AddLine(start, end, layerName, lineColor, TeighaLineWeight.ByLayer);
         }
 

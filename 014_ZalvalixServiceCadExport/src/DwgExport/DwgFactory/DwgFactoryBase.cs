@@ -48,11 +48,11 @@ namespace Zalvalix.Service.CadExport.DwgExport.DwgFactory
             try
             {
                 // A room with no selected face is switched to the left face for the bounding-box
-                // and scale setup, then set back to Face.None in finally, even if a step throws.
-                if (sketch.SketchType == SketchType.Room && sketch.SelectedFace == Face.None)
+                // and scale setup, then set back to Face.NotSet in finally, even if a step throws.
+                if (sketch.SketchType == SketchType.Room && sketch.SelectedFace == Face.NotSet)
                 { //open face for room to calculate left midpoint for measuring line settings
                     hiddenHack = true;
-                    sketch.SelectedFace = Face.Left;
+                    sketch.SelectedFace = Face.LeftSide;
                 }
 
                 SketchBoundingBox = sketch.GetBoundingBox2D(false);
@@ -72,7 +72,7 @@ namespace Zalvalix.Service.CadExport.DwgExport.DwgFactory
             {
                 if (hiddenHack)
                 { //roll back open face to default
-                    sketch.SelectedFace = Face.None;
+                    sketch.SelectedFace = Face.NotSet;
                 }
             }
         }

@@ -72,7 +72,7 @@ namespace Zalvalix.Service.CadExport.DwgExport.DwgFactory
             var startPoint = ConvertPoint(line.StartPoint);
             var endPoint = ConvertPoint(line.EndPoint);
             // Colour and line weight are both ByLayer, so the line takes its look from layer "0".
-            var color = DwgColorConverter.ConvertColor(SketchElementColor.ByLayer);
+            var color = DwgColorConverter.ConvertColor(SketchElementColor.Black);
             TeighaCore.AddLine(startPoint, endPoint, layerName, color, TeighaLineWeight.ByLayer);
         }
 

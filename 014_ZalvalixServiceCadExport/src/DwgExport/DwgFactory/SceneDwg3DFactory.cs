@@ -141,8 +141,8 @@ namespace Zalvalix.Service.CadExport.DwgExport.DwgFactory
 		private static bool IsMeasured(LineComputationResult computationResult)
 		{
 			// A null result or a null end is treated as not measured, so such lines are dropped.
-			return computationResult?.StartPoint?.PointSolutionType == PointSolutionType.Measured
-				&& computationResult.EndPoint?.PointSolutionType == PointSolutionType.Measured;
+			return computationResult?.StartPoint?.PointSolutionType == PointSolutionType.Confirmed
+				&& computationResult.EndPoint?.PointSolutionType == PointSolutionType.Confirmed;
 		}
 
 		private static PolyLine CreatePolyLine(LineComputationResult computationResult)

@@ -136,7 +136,7 @@ namespace Zalvalix.Service.PdfExport.Pdf.Drawing
             DrawSketchContent(drawing, sketch, documentPlaces);
             // Excavation labels sit outside the outline, so the collected box is widened by 0.1 m
             // on every side before rescaling, keeping those labels on the page.
-            if (sketch.SketchType == SketchType.EXCAVATION)
+            if (sketch.SketchType == SketchType.Excavation)
             {
                 BoundingBoxOffset(boundingBox, ExcavationLabelsOffset);
             }
@@ -248,7 +248,7 @@ namespace Zalvalix.Service.PdfExport.Pdf.Drawing
 
             // Excavation sketches always get scaled labels and a scale bar, even without a
             // measured line; layout drawings go by measured lines only.
-            var includeScaling = sketch.HasAnyMeasuredLine || sketch.SketchType == SketchType.EXCAVATION;
+            var includeScaling = sketch.HasAnyMeasuredLine || sketch.SketchType == SketchType.Excavation;
             // Wall fills are drawn before lines and points so that the outlines stay visible on
             // top of the grey and red fills.
             if (sketch.SketchType == SketchType.WALL)
@@ -380,7 +380,7 @@ namespace Zalvalix.Service.PdfExport.Pdf.Drawing
         private void DrawAreaAndCircumference(SketchPolygon polygon, FixedContent drawing, bool isSketchScaled)
         {
             // This app gets no area, perimeter or volume labels.
-            if (_values.AppName == AppName.DISTOXSKETCH) { return; }
+            if (_values.AppName == AppName.SketchApp) { return; }
 
             SketchPoint middlePoint = polygon.GetPolygonMiddlePoint();
             Point2D middlePointInDrawingCoordinates = GetDrawingCoordinates(middlePoint);
@@ -395,7 +395,7 @@ namespace Zalvalix.Service.PdfExport.Pdf.Drawing
 
         private void DrawVolume(SketchExcavation excavation, FixedContent drawing)
         {
-            if( _values.AppName == AppName.DISTOXSKETCH) { return; }
+            if( _values.AppName == AppName.SketchApp) { return; }
 
             var excavationVolumeCalculator = _calculatorFactory.CreateExcavationVolumeCalculator();
             // NaN is passed as the third argument of the volume calculation.
@@ -406,7 +406,7 @@ namespace Zalvalix.Service.PdfExport.Pdf.Drawing
                     excavation.BottomZ);
             SketchPoint middlePoint = excavation.Outline.GetPolygonMiddlePoint();
             Point2D middlePointInDrawingCoordinates = GetDrawingCoordinates(middlePoint);
-            string volumeLabel = _numberLocalization.GetText( volume, MeasureType.Metric);
+            string volumeLabel = _numberLocalization.GetText( volume, MeasureType.Length);
             TextObject textObjectWithName = PdfDrawingHelper.GetCenteredTextObject(
                 middlePointInDrawingCoordinates, volumeLabel, TextMeter);
             DrawTextObject(drawing, textObjectWithName);

@@ -106,7 +106,7 @@ namespace Zalvalix.Service.PdfExport.Pdf.Drawing
 
         private double CalcScaleBarLength()
         {
-            var meter = _numberLocalization.GetDelocalizedValue(1, MeasureType.Distance) * _scalingFactor;
+            var meter = _numberLocalization.GetDelocalizedValue(1, MeasureType.Length) * _scalingFactor;
             // The bar may use at most 80% of the drawing width, including the centering shift on
             // both sides.
             var totalScaleBarSize = (_drawingWidthMeter + 2 * _centeringShiftX / PaperUnit) * 0.8;

@@ -114,7 +114,7 @@ namespace Zalvalix.Service.PdfExport.Pdf.Drawing
                         drawing.Content.StrokePath(windowPath);
                         break;
 
-                    case WallOpeningType.GenericOpening:
+                    case WallOpeningType.WallOpening:
 
                         var genericPath = this.WindowPath(startPoint, wallOpeningWidthPdfMeter, lineAngle);
                         this.CheckPaperLimits(genericPath);

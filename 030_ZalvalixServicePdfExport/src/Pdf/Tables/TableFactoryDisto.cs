@@ -41,11 +41,11 @@ namespace Zalvalix.Service.PdfExport.Pdf.Tables
 
 			// Each container type gets its own list, so a type not listed here never appears in
 			// the table. An empty input still yields the title, the grid and its header row.
-			var volumeMeasurements = items.Where(x => x.Type == ContainerType.MeasureVolume).ToList();
-			var areaMeasurements = items.Where(x => x.Type == ContainerType.MeasureArea).ToList();
-			var p2PDistanceMeasurements = items.Where(x => x.Type == ContainerType.P2PMeasureDistance).ToList();
-			var p2PAreaMeasurements = items.Where(x => x.Type == ContainerType.P2PMeasureArea).ToList();
-			var distanceMeasurements = items.Where(x => x.Type == ContainerType.MeasureDistance).ToList();
+			var volumeMeasurements = items.Where(x => x.Type == ContainerType.Volume).ToList();
+			var areaMeasurements = items.Where(x => x.Type == ContainerType.Area).ToList();
+			var p2PDistanceMeasurements = items.Where(x => x.Type == ContainerType.P2PDistance).ToList();
+			var p2PAreaMeasurements = items.Where(x => x.Type == ContainerType.P2PArea).ToList();
+			var distanceMeasurements = items.Where(x => x.Type == ContainerType.Distance).ToList();
 			var calculationMeasurements = items.Where(x => x.Type == ContainerType.CalculateDistance).ToList();
 			var calculationMeasurements2 = items.Where(x => x.Type == ContainerType.CalculateArea).ToList();
 			var calculationMeasurements3 = items.Where(x => x.Type == ContainerType.CalculatePitch).ToList();

@@ -122,7 +122,7 @@ namespace Zalvalix.Service.PdfExport.Pdf.Tables
             AddSeparator(table, "export.pdf.model_lines");
             foreach (var line in lines)
             {
-                AddModelLine(i, line, table, SceneItemType.Line);
+                AddModelLine(i, line, table, SceneItemType.SceneLine);
                 i++;
             }
         }
@@ -133,7 +133,7 @@ namespace Zalvalix.Service.PdfExport.Pdf.Tables
             AddSeparator(table, "export.pdf.distances");
             foreach (var line in lines)
             {
-                AddLine(i, line, table, SceneItemType.Line);
+                AddLine(i, line, table, SceneItemType.SceneLine);
                 i++;
             }
         }
@@ -153,13 +153,13 @@ namespace Zalvalix.Service.PdfExport.Pdf.Tables
             AddSeparator(table, "export.pdf.areas");
             foreach (var area in scene.Areas)
             {
-                AddArea(i, area, table, SceneItemType.Area);
+                AddArea(i, area, table, SceneItemType.SceneArea);
                 var line = 0;
                 // Each side of the area gets a row right under the area row; its name joins the
                 // area name and the side name, with sides indexed from 0 within each area.
                 foreach (var lineResult in area.LinesComputationResult)
                 {
-                    AddAreaLine(i, line, lineResult, table, SceneItemType.Line);
+                    AddAreaLine(i, line, lineResult, table, SceneItemType.SceneLine);
                     line++;
                 }
 

@@ -6,7 +6,6 @@ namespace Zalvalix.Service.PdfExport.Pdf.Tables
 
     using Apitron.PDF.Kit.FixedLayout.Resources;
     using Apitron.PDF.Kit.FlowLayout.Content;
-    using Apitron.PDF.Kit.FlowLayout.Content.Layers;
     using Apitron.PDF.Kit.Styles.Appearance;
 
     using Zalvalix.DataModel.Common.DistoFileModel;

@@ -12,6 +12,7 @@ namespace Zalvalix.DataModel.Common
         /// </summary>
         Inivisible = 4,
 
-        Collapsed = 8
+        Collapsed = 8,
+        All
     }
 }

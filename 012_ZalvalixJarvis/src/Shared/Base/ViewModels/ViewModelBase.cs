@@ -68,7 +68,7 @@ namespace Zalvalix.Jarvis.Shared.Base.ViewModels
         /// </summary>
         protected VisibilityStates BoolToVisibility(bool visible)
         {
-            return visible ? VisibilityStates.Visible : VisibilityStates.Gone;
+            return visible ? VisibilityStates.Visible : VisibilityStates.Collapsed;
         }
         
         private void NotifyVisibilityChanged() => VisibilityChanged?.Invoke(this, EventArgs.Empty);

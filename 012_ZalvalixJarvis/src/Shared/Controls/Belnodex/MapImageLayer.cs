@@ -67,7 +67,7 @@ namespace Zalvalix.Jarvis.Shared.Controls.Belnodex
                 StartY = (uint) request.StartY,
                 EndX = (uint) request.EndX,
                 EndY = (uint) request.EndY,
-                Cache = EDistoImageTileCache.Normal
+                Cache = EDistoImageTileCache.Primary
             };
 
             // The service is expected to fill tempData.Data in this call. Its result is passed on

@@ -279,7 +279,7 @@ namespace Zalvalix.Jarvis.Shared.Controls.Belnodex
             // Opening gets its own vertices and every other type uses window vertices; MovePoints
             // chooses the other way round, so for types besides Window and Opening the two
             // calculations can differ.
-            if (wallOpening.WallOpeningType == WallOpeningType.Opening)
+            if (wallOpening.WallOpeningType == WallOpeningType.WallOpening)
             {
                 vertices = SketchLineCalculationHelper.CalculateOpeningVertices(wallOpening);
             }

@@ -152,7 +152,7 @@ namespace Zalvalix.Jarvis.Shared.Controls.Belnodex
             if (!labelPosition.IsValid)
                 return;
 
-            string formattedArea = NumberLocalization.GetText(volume.ExcavationVolume, DataModel.Localization.MeasureType.VolumeCubic);
+            string formattedArea = NumberLocalization.GetText(volume.ExcavationVolume, DataModel.Localization.MeasureType.Volume);
 
             string text = string.Empty;
             if (_displayText)
@@ -179,7 +179,7 @@ namespace Zalvalix.Jarvis.Shared.Controls.Belnodex
             }
 
             string formattedArea = NumberLocalization.GetText(area.PolygonArea, DataModel.Localization.MeasureType.Area);
-            string formattedCircumference = NumberLocalization.GetText(area.PolygonCircumference, DataModel.Localization.MeasureType.Distance);
+            string formattedCircumference = NumberLocalization.GetText(area.PolygonCircumference, DataModel.Localization.MeasureType.Length);
 
             string text = string.Empty;
             if (_displayText)
@@ -195,7 +195,7 @@ namespace Zalvalix.Jarvis.Shared.Controls.Belnodex
                 }
                 else
                 {
-                    formattedCircumference = NumberLocalization.GetText(area.PolygonCircumferenceForSketchOnPhoto, DataModel.Localization.MeasureType.Distance);
+                    formattedCircumference = NumberLocalization.GetText(area.PolygonCircumferenceForSketchOnPhoto, DataModel.Localization.MeasureType.Length);
                     text = string.Format("{0}", formattedCircumference);
                 }
             }
@@ -261,7 +261,7 @@ namespace Zalvalix.Jarvis.Shared.Controls.Belnodex
                     break;
 
                 case WallOpeningType.Window:
-                case WallOpeningType.Opening:
+                case WallOpeningType.WallOpening:
                     AddWallWindowOpening(wallOpening);
                     break;
             }
@@ -270,7 +270,7 @@ namespace Zalvalix.Jarvis.Shared.Controls.Belnodex
         protected void AddWallWindowOpening(DrawingSketchWallOpening wallOpening)
         {
             World2DPoint[] vertices;
-            if (wallOpening.WallOpeningType == WallOpeningType.Opening)
+            if (wallOpening.WallOpeningType == WallOpeningType.WallOpening)
                 vertices = SketchLineCalculationHelper.CalculateOpeningVertices(wallOpening);
             else
                 vertices = SketchLineCalculationHelper.CalculateWindowVertices(wallOpening);
@@ -334,7 +334,7 @@ namespace Zalvalix.Jarvis.Shared.Controls.Belnodex
         {
             bool isRotated;
             double rotation = DrawingCalculationHelper.GetTextRotation(label.StartPosition, label.EndPosition, out isRotated);
-            string labelText = NumberLocalization.GetText(label.Length, DataModel.Localization.MeasureType.Distance);
+            string labelText = NumberLocalization.GetText(label.Length, DataModel.Localization.MeasureType.Length);
             ETextAlignment alignment = DrawingCalculationHelper.GetTextAlignment(isRotated, label.Sign);
 
             BulkObjectsSender.AddObject(FeatureObjectFactory.BuildTextTexture(alignment, label.Position, rotation, labelText, label.Id, TextZOffset));

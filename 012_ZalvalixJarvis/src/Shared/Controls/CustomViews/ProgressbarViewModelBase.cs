@@ -29,7 +29,7 @@ namespace Zalvalix.Jarvis.Shared.Controls.CustomViews
 
         public ProgressbarViewModelBase(ProgressContainerModel model)
         {
-            Visibility = VisibilityStates.Invisible;
+            Visibility = VisibilityStates.Inivisible;
             _model = model;
             SetupBinding();
         }

@@ -148,7 +148,7 @@ namespace Zalvalix.Jarvis.Shared.Controls.Dialogs
         {
             bool connected = e.IsConnected;
 
-            SoundsUtility?.PlaySound(connected ? StringEnum.SoundsType.Connect : StringEnum.SoundsType.Disconnect);
+            SoundsUtility?.PlaySound(connected ? StringEnum.SoundsType.DeviceConnectionStateChanged : StringEnum.SoundsType.DeviceDisconnectionStateChanged);
 
             if (!connected)
             {

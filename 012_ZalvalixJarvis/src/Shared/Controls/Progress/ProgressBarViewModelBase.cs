@@ -110,7 +110,7 @@ namespace Zalvalix.Jarvis.Shared.Controls.Progress
         {
             // Visibility is always updated, but the other values only while visible, so a hidden
             // bar keeps its last progress and text.
-            Visibility = _model.Visible ? VisibilityStates.Visible : VisibilityStates.Invisible;
+            Visibility = _model.Visible ? VisibilityStates.Visible : VisibilityStates.Inivisible;
 
             if (_model.Visible)
             {

@@ -1,5 +1,5 @@
 using System;
-using Zalvalix.DataModel.Common.ApplicationData.Progress;
+using Zalvalix.DataModel.ApplicationManagement.Progress;
 using Zalvalix.DataModel.Common;
 using Zalvalix.Jarvis.Shared.Base.ViewModels;
 
@@ -81,7 +81,7 @@ namespace Zalvalix.Jarvis.Shared.Controls.Progress
         /// </summary>
         private void UpdateCircle()
         {
-            Visibility = _progressModel.InProgress ? VisibilityStates.Visible : VisibilityStates.Gone;
+            Visibility = _progressModel.InProgress ? VisibilityStates.Visible : VisibilityStates.Collapsed;
 
             // Substitution is read through Length, so a null array throws here. An empty array
             // takes the plain lookup with no substitution.
@@ -96,7 +96,7 @@ namespace Zalvalix.Jarvis.Shared.Controls.Progress
 
             CircleVisibility = _progressModel.ShowCircle
                 ? VisibilityStates.Visible
-                : VisibilityStates.Gone;
+                : VisibilityStates.Collapsed;
             ShowBlur = _progressModel.ShowBlur;
         }
 

@@ -610,7 +610,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules
             bool connected = e.IsConnected;
 
             // The sound plays on both connect and disconnect, before the device is removed.
-            NotifyPlayInAppSound(connected ? SoundsType.Connected : SoundsType.Disconnected);
+            NotifyPlayInAppSound(connected ? SoundsType.DeviceConnectionStateChanged : SoundsType.DeviceDisconnectionStateChanged);
 
             if (!connected)
             {

@@ -327,7 +327,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules
             {
                 if (!double.IsNaN(inputValue) && inputValue > 0)
                 {
-                    value = NumberLocalization.GetDelocalizedValue(inputValue, MeasureType.Dimension);
+                    value = NumberLocalization.GetDelocalizedValue(inputValue, MeasureType.Length);
                     return true;
                 }
             }
@@ -639,7 +639,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules
                         case TagItemContext.Project:
                             Model.AddTagToCurrentProject(tag.Tag);
                             break;
-                        case TagItemContext.Sketch:
+                        case TagItemContext.Document:
                             Model.AddTagToCurrentDocument(tag.Tag);
                             break;
                             
@@ -652,7 +652,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules
                         case TagItemContext.Project:
                             Model.RemoveTagFromCurrentProject(tag.Tag);
                             break;
-                        case TagItemContext.Sketch:
+                        case TagItemContext.Document:
                             Model.RemoveTagFromCurrentDocument(tag.Tag);
                             break;
                             
@@ -1004,7 +1004,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules
                 () => { NumericInputDialogDoneAction(measurement.Text, rangeValidator, type, polygon, polygonLine); },
                 () => { InputDialogCancelAction(type); },
                 () => { TextInputDialogRemoveAction(type); },
-                messageId, MeasureType.Dimension, rangeValidator, "sketch.draw.dialog.add",
+                messageId, MeasureType.Length, rangeValidator, "sketch.draw.dialog.add",
                 "sketch.draw.dialog.cancel", "sketch.draw.dialog.remove", measurement);
 
             NotifyShowEditMeasurementDialog(editMeasurementViewModel);

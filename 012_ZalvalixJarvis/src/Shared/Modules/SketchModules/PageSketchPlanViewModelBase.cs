@@ -79,7 +79,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules
 
         public SketchType SketchType => Model.SketchService.ActiveSketch.SketchType;
 
-        public bool IsExcavation => SketchType == SketchType.EXCAVATION;
+        public bool IsExcavation => SketchType == SketchType.Excavation;
 
         public EMeasurementType ShouldOpenDistoDialog => Model.ShowDialogType;
 
@@ -304,10 +304,10 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules
             // Excavation sketches show none of the drawing buttons.
             if (IsExcavation)
             {
-                BtnAddArea.Visibility = VisibilityStates.Gone;
-                BtnAddLine.Visibility = VisibilityStates.Gone;
-                BtnAddOpening.Visibility = VisibilityStates.Gone;
-                BtnEnterValue.Visibility = VisibilityStates.Gone;
+                BtnAddArea.Visibility = VisibilityStates.Collapsed;
+                BtnAddLine.Visibility = VisibilityStates.Collapsed;
+                BtnAddOpening.Visibility = VisibilityStates.Collapsed;
+                BtnEnterValue.Visibility = VisibilityStates.Collapsed;
                 return;
             }
 
@@ -344,7 +344,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules
                 var builder = DrawController.ActiveBuilder as SketchPolygonLineBuilder;
                 // A point-to-point line keeps its length from its points, so the enter-value
                 // button is hidden for it.
-                BtnEnterValue.Visibility = builder.SelectedLine.IsP2PLine ? VisibilityStates.Gone : BtnEnterValue.Visibility;
+                BtnEnterValue.Visibility = builder.SelectedLine.IsP2PLine ? VisibilityStates.Collapsed : BtnEnterValue.Visibility;
                 return;
             }
 
@@ -417,10 +417,10 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules
 
             if (DrawController.IsPolygonPointBuilderActive)
             {
-                _intersectionsToolbarItem.Visibility = VisibilityStates.Gone;
-                _itemAddPoint.Visibility = VisibilityStates.Gone;
-                _itemRoomHeight.Visibility = VisibilityStates.Gone;
-                _itemRemoveMeasurement.Visibility = VisibilityStates.Gone;
+                _intersectionsToolbarItem.Visibility = VisibilityStates.Collapsed;
+                _itemAddPoint.Visibility = VisibilityStates.Collapsed;
+                _itemRoomHeight.Visibility = VisibilityStates.Collapsed;
+                _itemRemoveMeasurement.Visibility = VisibilityStates.Collapsed;
 
                 Toolbar.SetViewModel(_polygonEditToolbar);
                 return;
@@ -432,8 +432,8 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules
 
                 // Intersect and hidden corner are never offered for excavation sketches. The
                 // parent item shows only when at least one of them is visible.
-                _itemIntersection.Visibility = BoolToVisibility(SketchType != SketchType.EXCAVATION && builder.CheckIntersectionPossible());
-                _itemHiddenCorner.Visibility = BoolToVisibility(SketchType != SketchType.EXCAVATION && builder.CheckHiddenCornerPossible() && DrawController.CanFixHiddenCorner());
+                _itemIntersection.Visibility = BoolToVisibility(SketchType != SketchType.Excavation && builder.CheckIntersectionPossible());
+                _itemHiddenCorner.Visibility = BoolToVisibility(SketchType != SketchType.Excavation && builder.CheckHiddenCornerPossible() && DrawController.CanFixHiddenCorner());
 
                 _intersectionsToolbarItem.Visibility =
                     BoolToVisibility(_itemIntersection.Visibility == VisibilityStates.Visible || _itemHiddenCorner.Visibility == VisibilityStates.Visible);
@@ -441,8 +441,8 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules
                 // Add point is offered only on lines that are not yet measured and not
                 // point-to-point.
                 _itemAddPoint.Visibility = BoolToVisibility(!builder.SelectedLine.IsP2PLine && !builder.SelectedLine.IsMeasured);
-                _itemRoomHeight.Visibility = BoolToVisibility(Model.SketchService.ActiveSketch.SketchType != SketchType.FACADE
-                    && Model.SketchService.ActiveSketch.SketchType != SketchType.EXCAVATION);
+                _itemRoomHeight.Visibility = BoolToVisibility(Model.SketchService.ActiveSketch.SketchType != SketchType.Facade
+                    && Model.SketchService.ActiveSketch.SketchType != SketchType.Excavation);
                 _itemRemoveMeasurement.Visibility = BoolToVisibility(DrawController.IsCurrentLineMeasured && !builder.SelectedLine.IsP2PLine);
 
                 Toolbar.SetViewModel(_polygonEditToolbar);
@@ -498,10 +498,10 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules
             {
                 Toolbar.SetViewModel(_polygonEditToolbar);
 
-                _intersectionsToolbarItem.Visibility = VisibilityStates.Gone;
-                _itemAddPoint.Visibility = VisibilityStates.Gone;
-                _itemRoomHeight.Visibility = VisibilityStates.Gone;
-                _itemRemoveMeasurement.Visibility = VisibilityStates.Gone;
+                _intersectionsToolbarItem.Visibility = VisibilityStates.Collapsed;
+                _itemAddPoint.Visibility = VisibilityStates.Collapsed;
+                _itemRoomHeight.Visibility = VisibilityStates.Collapsed;
+                _itemRemoveMeasurement.Visibility = VisibilityStates.Collapsed;
             }
         }
 
@@ -637,15 +637,15 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules
                 AppContext.TryActivatePage(typeof(PageSmartRoomModel),
                     new ActivateSmartRoomArgs(), true);
             }
-            else if (SketchType == SketchType.P2P || SketchType == SketchType.FACADE)
+            else if (SketchType == SketchType.P2P || SketchType == SketchType.Facade)
             {
                 AppContext.TryActivatePage(typeof(PageJarvisP2PModel),
                     new ActivateNewP2PArgs(), true);
                 // Onboarding is reset for facade sketches and kept for plain point-to-point
                 // sketches.
-                ModuleOnboardingsAlreadyShown = SketchType != SketchType.FACADE && ModuleOnboardingsAlreadyShown;
+                ModuleOnboardingsAlreadyShown = SketchType != SketchType.Facade && ModuleOnboardingsAlreadyShown;
             }
-            else if (SketchType == SketchType.EXCAVATION)
+            else if (SketchType == SketchType.Excavation)
             {
                 AppContext.TryActivatePage(typeof(PageExcavationModel),
                     new ActivateNewP2PArgs(), true);
@@ -657,18 +657,18 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules
         {
             if (lineSelectedMode)
             {
-                BtnAddArea.Visibility = VisibilityStates.Gone;
-                BtnAddLine.Visibility = VisibilityStates.Gone;
+                BtnAddArea.Visibility = VisibilityStates.Collapsed;
+                BtnAddLine.Visibility = VisibilityStates.Collapsed;
                 // Openings cannot be placed on facade sketches. Enter value is hidden when the
                 // polygon has any point-to-point points.
-                var visibility = Model.SketchService.ActiveSketch.SketchType != SketchType.FACADE;
+                var visibility = Model.SketchService.ActiveSketch.SketchType != SketchType.Facade;
                 BtnAddOpening.Visibility = BoolToVisibility(visibility);
                 BtnEnterValue.Visibility = BoolToVisibility(!Model.CurrentPolygonContainsP2PPoints());
             }
             else
             {
-                BtnAddOpening.Visibility = VisibilityStates.Gone;
-                BtnEnterValue.Visibility = VisibilityStates.Gone;
+                BtnAddOpening.Visibility = VisibilityStates.Collapsed;
+                BtnEnterValue.Visibility = VisibilityStates.Collapsed;
                 BtnAddArea.Visibility = VisibilityStates.Visible;
                 BtnAddLine.Visibility = VisibilityStates.Visible;
             }
@@ -676,10 +676,10 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules
 
         private void CollapseFloatingButtons()
         {
-            BtnAddArea.Visibility = VisibilityStates.Gone;
-            BtnAddLine.Visibility = VisibilityStates.Gone;
-            BtnAddOpening.Visibility = VisibilityStates.Gone;
-            BtnEnterValue.Visibility = VisibilityStates.Gone;
+            BtnAddArea.Visibility = VisibilityStates.Collapsed;
+            BtnAddLine.Visibility = VisibilityStates.Collapsed;
+            BtnAddOpening.Visibility = VisibilityStates.Collapsed;
+            BtnEnterValue.Visibility = VisibilityStates.Collapsed;
         }
 
         private void DisplayWallOpeningDialog()
@@ -724,8 +724,8 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules
                     SketchType sketchType = Model.SketchService.ActiveSketch.SketchType;
                     // Point-to-point, facade and excavation sketches count as point-to-point for
                     // import only when they were not reopened.
-                    bool wasHandleAsP2P = (sketchType == SketchType.P2P || sketchType == SketchType.FACADE
-                        || sketchType == SketchType.EXCAVATION) && !Model.SketchService.ActiveSketch.IsReopened;
+                    bool wasHandleAsP2P = (sketchType == SketchType.P2P || sketchType == SketchType.Facade
+                        || sketchType == SketchType.Excavation) && !Model.SketchService.ActiveSketch.IsReopened;
                  
                     var args = new WorkManagerProjectsListArgs(WorkManagerListType.IMPORT_UNSUPPORTED_DOCUMENTS, importItems, wasHandleAsP2P);
                     AppContext.TryActivateModulePage(typeof(ModuleJarvisWorkManagerModel),typeof(PageWorkManagerProjectListModel), args);
@@ -765,7 +765,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules
                 () => NumericInputDialogDoneAction(editViewModel.Text, rangeValidator, type, selectedPolygon, selectedSketchLine),
                 () => InputDialogCancelAction(type),
                 () => TextInputDialogRemoveAction(type),
-                titleId, defaultValue, MeasureType.UNIT, rangeValidator, "sketch.draw.dialog.add",
+                titleId, defaultValue, MeasureType.Length, rangeValidator, "sketch.draw.dialog.add",
                 "sketch.draw.dialog.cancel", "sketch.draw.dialog.remove", editViewModel, Model.DevicesService, shouldUseDisto);
 
             // Clearing ShowDialogType on dismiss stops OnResume from opening this dialog again
@@ -803,7 +803,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules
                 () => NumericInputDialogDoneAction(editViewModel.Text, rangeValidator, type, selectedPolygon, selectedSketchLine),
                 () => InputDialogCancelAction(type),
                 () => TextInputDialogRemoveAction(type),
-                titleId, MeasureType.UNIT, rangeValidator, "sketch.draw.dialog.add",
+                titleId, MeasureType.Length, rangeValidator, "sketch.draw.dialog.add",
                 "sketch.draw.dialog.cancel", "sketch.draw.dialog.remove", editViewModel);
 
             // Unlike the device dialog, dismissing this one leaves Model.ShowDialogType as it is.
@@ -1039,9 +1039,9 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules
             if (Model != null && sketch != null)
             {
                 var sketchType = sketch.SketchType;
-                visibilityP2P = (sketchType == SketchType.P2P || sketchType == SketchType.FACADE || sketchType == SketchType.EXCAVATION)
+                visibilityP2P = (sketchType == SketchType.P2P || sketchType == SketchType.Facade || sketchType == SketchType.Excavation)
                                 && (Model.CanEditP2pSketch || Model.RelocationPossible);
-                visibility3D = sketchType != SketchType.FACADE;
+                visibility3D = sketchType != SketchType.Facade;
 
                 UpdateExportToolBarItems();
             }
@@ -1089,7 +1089,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules
                 {
                     // The parsed number is in the user's display unit. GetDelocalizedValue turns
                     // it into the internal unit before it reaches the draw controller.
-                    value = NumberLocalization.GetDelocalizedValue(parsedValue, MeasureType.UNIT);
+                    value = NumberLocalization.GetDelocalizedValue(parsedValue, MeasureType.Length);
                     return true;
                 }
             }
@@ -1282,16 +1282,16 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules
             // Sketch types with no case here get an empty title, and the mismatch is only logged.
             switch (Model.SketchService.ActiveSketch.SketchType)
             {
-                case SketchType.FACADE:
+                case SketchType.Facade:
                     titleText = "sketch.measure.confirm_cancel.title_facade";
                     break;
                 case SketchType.P2P:
                     titleText = "sketch.measure.confirm_cancel.title_plan";
                     break;
-                case SketchType.EXCAVATION:
+                case SketchType.Excavation:
                     titleText = "sketch.measure.confirm_cancel.title_excavation";
                     break;
-                case SketchType.MEASURE_3D:
+                case SketchType.Measure3D:
                     titleText = "sketch.measure.confirm_cancel.title_measure_3d";
                     break;
                 default:
@@ -1445,8 +1445,8 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules
             InAppPurchaseHelper.Instance().AddAppContext(AppContext);
             // EnabledPurchase is true when the item is not yet purchased, so the menu can mark it
             // as locked.
-            bool enabledProExport = !InAppPurchaseHelper.Instance().IsItemPurchised(FunctionalityEnum.ProExport);
-            bool enabledAdditionalExports = !InAppPurchaseHelper.Instance().IsItemPurchised(FunctionalityEnum.AdditionalExports);
+            bool enabledProExport = !InAppPurchaseHelper.Instance().IsItemPurchised(FunctionalityEnum.JpgPdfExport);
+            bool enabledAdditionalExports = !InAppPurchaseHelper.Instance().IsItemPurchised(FunctionalityEnum.CadExport);
             var configData = AppConfigManager.AppConfig.ConfigData;
 
             var toolbarDivider = new ToolbarDividerViewModel();
@@ -1483,8 +1483,8 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules
 
             // Excavation drops all DXF and DWG items and both dividers. Facade drops 3D exports.
             // Raw exports are only for point-to-point and facade sketches.
-            bool isAustraliaComplianceExport = SketchType == SketchType.EXCAVATION;
-            bool isFacadeExport = SketchType == SketchType.FACADE;
+            bool isAustraliaComplianceExport = SketchType == SketchType.Excavation;
+            bool isFacadeExport = SketchType == SketchType.Facade;
             bool is2DExport = !isAustraliaComplianceExport;
             bool is3DExport = !isAustraliaComplianceExport && !isFacadeExport;
             bool isRowExport = SketchType == SketchType.P2P || isFacadeExport;
@@ -1694,7 +1694,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules
                 _polygonEditToolbar.AddRightItem(new ToolbarImageTextItemViewModel
                         (5, "sketch.draw.button.delete", GetImageId("ic_trash"))
                 {
-                    Visibility = Model.IsSketchTypeExavation ? VisibilityStates.Gone : VisibilityStates.Visible,
+                    Visibility = Model.IsSketchTypeExavation ? VisibilityStates.Collapsed : VisibilityStates.Visible,
                     Action = () => RemoveAction()
                 });
             }
@@ -1781,7 +1781,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules
                     SendFirebaseEventWithLocationInApp("View_P2P");
                     Type p2pModel;
 
-                    if (Model.SketchService.ActiveSketch.SketchType == SketchType.EXCAVATION)
+                    if (Model.SketchService.ActiveSketch.SketchType == SketchType.Excavation)
                     {
                         p2pModel = typeof(PageExcavationModel);
                     }

@@ -77,7 +77,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules
         {
             // The dialog is hidden before the work starts, so it is not left visible while the
             // result is computed.
-            _dialogViewModel.Visibility = VisibilityStates.Hidden;
+            _dialogViewModel.Visibility = VisibilityStates.Collapsed;
             // Done can be slow, so it runs off the calling thread; any exception stays inside
             // FinishSync.
             Task.Factory.StartNew(FinishSync);
@@ -113,7 +113,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules
         private void OnShowDisplayOrientationWarning(object sender, EventArgs e)
         {
             // Hides the measurement dialog so the warning is the only visible dialog.
-            _dialogViewModel.Visibility = VisibilityStates.Hidden;
+            _dialogViewModel.Visibility = VisibilityStates.Collapsed;
 
             MessageDialogViewModel messageDialogViewModel = new MessageDialogViewModel(
                 "sketch.smart_room.orientation_warning_dialog.title",
@@ -197,7 +197,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules
         {
             // The closing-distance dialog replaces the measurement dialog; cancelling it brings
             // the same instance back.
-            _dialogViewModel.Visibility = VisibilityStates.Hidden;
+            _dialogViewModel.Visibility = VisibilityStates.Collapsed;
             YesNoDialogViewModel dialogViewModel = new YesNoDialogViewModel(
                 ActionCancelAfterClosingLineWarning,
                 ActionDoneAfterClosingLineWarning,

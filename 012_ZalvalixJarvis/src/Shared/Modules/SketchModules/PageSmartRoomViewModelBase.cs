@@ -323,7 +323,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules
             }
 
             // The sound plays on both connect and disconnect.
-            NotifyPlayInAppSound(e.IsConnected ? SoundsType.Connected : SoundsType.Disconnected);
+            NotifyPlayInAppSound(e.IsConnected ? SoundsType.DeviceConnectionStateChanged : SoundsType.DeviceDisconnectionStateChanged);
         }
 
         private void OnDeviceError(object sender, WrappedErrorEventArgs e)

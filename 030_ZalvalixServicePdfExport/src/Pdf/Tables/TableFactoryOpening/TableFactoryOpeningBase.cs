@@ -5,7 +5,6 @@ namespace Zalvalix.Service.PdfExport.Pdf.Tables.TableFactoryOpening
 
     using Apitron.PDF.Kit.FixedLayout.Resources;
     using Apitron.PDF.Kit.FlowLayout.Content;
-    using Apitron.PDF.Kit.FlowLayout.Content.Layers;
     using Apitron.PDF.Kit.Styles.Appearance;
 
     using Zalvalix.DataModel.Common.DistoFileModel;
@@ -91,21 +90,21 @@ namespace Zalvalix.Service.PdfExport.Pdf.Tables.TableFactoryOpening
         {
             var iconKey = Parent.GetKey(SketchType.Sketch, GetWidthType());
 
-            AddIndentedLocalizedRow(table, iconKey, "export.pdf.width", wallOpening.Width, MeasureType.NotImportant);
+            AddIndentedLocalizedRow(table, iconKey, "export.pdf.width", wallOpening.Width, MeasureType.Length);
         }
 
         protected void AddOpeningHeigth(Grid table, SketchWallOpening wallOpening)
         {
             var iconKey = Parent.GetKey(SketchType.Sketch, GetHeightType());
 
-            AddIndentedLocalizedRow(table, iconKey, "export.pdf.height", wallOpening.Height, MeasureType.NotImportant);
+            AddIndentedLocalizedRow(table, iconKey, "export.pdf.height", wallOpening.Height, MeasureType.Length);
         }
 
         protected virtual void AddOpeningDistacne(Grid table, SketchWallOpening wallOpening)
         {
             var iconKey = Parent.GetKey(SketchType.Sketch, GetDistanceType());
 
-            AddIndentedLocalizedRow(table, iconKey, "export.pdf.distance", wallOpening.DistanceFromGround, MeasureType.NotImportant);
+            AddIndentedLocalizedRow(table, iconKey, "export.pdf.distance", wallOpening.DistanceFromGround, MeasureType.Length);
         }
 
         /// <summary>

@@ -32,7 +32,7 @@ namespace Zalvalix.Service.PdfExport.Pdf.Tables.TableFactoryOpening
 
         protected override WallOpeningType GetWallOpeningType()
         {
-            return WallOpeningType.WallPassage;
+            return WallOpeningType.WallOpening;
         }
 
         protected override SketchOpeningMeasureType GetWidthType()

@@ -109,7 +109,7 @@ namespace Zalvalix.Service.PdfExport.Pdf.Tables.TableFactoryZalvalixItems
                 case CalcResultType.Volume:
                     return "export.pdf.zalvalix.volume";
 
-                case CalcResultType.Extrem:
+                case CalcResultType.Extremum:
                     return "export.pdf.zalvalix.extremum";
 
                 default:

@@ -275,10 +275,10 @@ namespace Zalvalix.Jarvis.App.Droid.Base.Activities
                 {
                     TextId = textLocalization.GetLocalizedText("menu.p2p"),
                     ImageId = Resource.Drawable.p2p_side_menu_ic,
-                    EnabledPurchase = !inAppPurchaseHelper.IsItemPurchised(FunctionalityEnum.MeasureP2P),
+                    EnabledPurchase = !inAppPurchaseHelper.IsItemPurchised(FunctionalityEnum.P2PMeasure),
                     Action = () =>
                     {
-                        if (!inAppPurchaseHelper.IsItemPurchised(FunctionalityEnum.MeasureP2P))
+                        if (!inAppPurchaseHelper.IsItemPurchised(FunctionalityEnum.P2PMeasure))
                         {
                             ChangeModulePage(typeof(ModuleInAppPurchaseModel), typeof(PageInAppPurchaseModel),
                                 new ActivationArgs());
@@ -302,7 +302,7 @@ namespace Zalvalix.Jarvis.App.Droid.Base.Activities
                     Action = () =>
                     {
                         LogFirebaseEvent("SideMenu_SmartRoom");
-                        ChangeModulePage(typeof(ModuleJarvisSketchModel), typeof(PageSmartRoomModel), SketchType.Sr);
+                        ChangeModulePage(typeof(ModuleJarvisSketchModel), typeof(PageSmartRoomModel), SketchType.SmartRoom);
                     },
                 });
             }
@@ -500,7 +500,7 @@ namespace Zalvalix.Jarvis.App.Droid.Base.Activities
         {
             if (jarvisModule.HasActiveDocument && jarvisModule is ModuleJarvisSketchModel)
             {
-                return (jarvisModule.CurrentSketchType == SketchType.Sr
+                return (jarvisModule.CurrentSketchType == SketchType.SmartRoom
                         && sketchType == SketchType.Plan)
                        || (jarvisModule.CurrentSketchType == SketchType.Sp
                            && sketchType == SketchType.P3d
@@ -852,8 +852,8 @@ namespace Zalvalix.Jarvis.App.Droid.Base.Activities
             if (AppContext.SettingsService.GetSettingBoolValue("settings.play_sounds"))
             {
                 AppContext.SoundsUtility?.PlaySound(isConnected
-                    ? SoundsType.Connect
-                    : SoundsType.Disconnect);
+                    ? SoundsType.DeviceConnectionStateChanged
+                    : SoundsType.DeviceDisconnectionStateChanged);
             }
         }
 

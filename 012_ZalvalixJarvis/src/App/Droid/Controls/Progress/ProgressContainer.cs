@@ -128,7 +128,7 @@ namespace Zalvalix.Jarvis.App.Droid.Controls.Progress
             }
             else
             {
-                Visibility = VisibilityHelper.EvaluateVisibility(VisibilityStates.Hidden);
+                Visibility = VisibilityHelper.EvaluateVisibility(VisibilityStates.Collapsed);
             }
         }
 
@@ -146,7 +146,7 @@ namespace Zalvalix.Jarvis.App.Droid.Controls.Progress
                 }
                 else
                 {
-                    Visibility = VisibilityHelper.EvaluateVisibility(VisibilityStates.Hidden);
+                    Visibility = VisibilityHelper.EvaluateVisibility(VisibilityStates.Collapsed);
                 }
             }
         }

@@ -31,7 +31,7 @@ namespace Zalvalix.Jarvis.Shared.Controls.Dialogs.SmartRoom
 
             // This sets the shared angle unit as a side effect of formatting the row, so it
             // affects every later angle output, not just this row.
-            NumberLocalization.SelectedAngleUnit = DataModel.Localization.AngleUnit.Gon;
+            NumberLocalization.SelectedAngleUnit = DataModel.Localization.AngleUnit.Gradian;
             var distance = NumberLocalization.GetText(_measurement.GetHorizontalLength());
 
             if (_measurement.IsHeight)

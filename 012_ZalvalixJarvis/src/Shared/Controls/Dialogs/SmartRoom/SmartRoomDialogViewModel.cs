@@ -48,10 +48,10 @@ namespace Zalvalix.Jarvis.Shared.Controls.Dialogs.SmartRoom
         {
             get
             {
-                NumberLocalization.SelectedAngleUnit = DataModel.Localization.AngleUnit.Gon;
-                var roll = NumberLocalization.GetText(_model.ImuData.Roll, DataModel.Localization.MeasureType.Degree);
-                var pitch = NumberLocalization.GetText(_model.ImuData.Pitch, DataModel.Localization.MeasureType.Degree);
-                var yaw = NumberLocalization.GetText(_model.ImuData.Yaw, DataModel.Localization.MeasureType.Degree);
+                NumberLocalization.SelectedAngleUnit = DataModel.Localization.AngleUnit.Gradian;
+                var roll = NumberLocalization.GetText(_model.ImuData.Roll, DataModel.Localization.MeasureType.Angle);
+                var pitch = NumberLocalization.GetText(_model.ImuData.Pitch, DataModel.Localization.MeasureType.Angle);
+                var yaw = NumberLocalization.GetText(_model.ImuData.Yaw, DataModel.Localization.MeasureType.Angle);
 
                 return $"R={roll}, P={pitch}, Y={yaw}";
             }

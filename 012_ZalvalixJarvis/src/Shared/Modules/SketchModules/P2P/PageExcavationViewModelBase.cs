@@ -231,7 +231,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules.P2P
                     // CreateSelectElementToolbar undoes all three.
                     Toolbar.SetViewModel(_selectElementToolbar);
                     SketchP2PViewModel.RegisterForElementTapped(OnElementTapped);
-                    _btnAreaViewModel.Visibility = VisibilityStates.Hidden;
+                    _btnAreaViewModel.Visibility = VisibilityStates.Collapsed;
                 }),
                 IsFirstOnboardingDialog = true,
                 IsLastOnboardingDialog = true,
@@ -367,7 +367,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules.P2P
         {
             // The angle unit is forced to degrees before the dialog opens, so the typed value
             // matches SetSlopeDegrees.
-            NumberLocalization.SelectedAngleUnit = AngleUnit.Degrees;
+            NumberLocalization.SelectedAngleUnit = AngleUnit.Degree;
             var ediTextVm = new EditTextViewModelBase
             {
                 NumericKeyPad = true

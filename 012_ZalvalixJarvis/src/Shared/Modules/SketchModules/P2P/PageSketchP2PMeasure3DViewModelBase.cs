@@ -315,9 +315,9 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules.P2P
             // before the purchase state is queried.
             InAppPurchaseHelper.Instance().AddAppContext(AppContext);
             var isExportPurchased =
-                InAppPurchaseHelper.Instance().IsItemPurchised(FunctionalityEnum.Menu_ExportPdfDxf);
+                InAppPurchaseHelper.Instance().IsItemPurchised(FunctionalityEnum.JpgPdfExport);
             var isExportPurchisedAdvanced =
-                InAppPurchaseHelper.Instance().IsItemPurchised(FunctionalityEnum.Menu_Export4ways);
+                InAppPurchaseHelper.Instance().IsItemPurchised(FunctionalityEnum.CadExport);
             var configData = AppConfigManager.AppConfig.ConfigData;
             var dividerPdfDxf = new ToolbarDividerViewModel();
             // EnabledPurchase is the inverse of ownership. The PDF entry depends on

@@ -794,7 +794,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules.P2P
             {
                 GetNextP2POnboardingAction(true);
             }
-            NotifyPlayInAppSound(SoundsType.Measured);
+            NotifyPlayInAppSound(SoundsType.MeasureTransfer);
         }
 
         void OnDistoBack(object sender, EventArgs e)
@@ -1058,7 +1058,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules.P2P
             string no = "sketch.p2p.cancel";
 
             RequestShowYesNoDialog(title, message, yes, no, OpenMyDevices, GoToHome);
-            NotifyPlayInAppSound(SoundsType.Error);
+            NotifyPlayInAppSound(SoundsType.ErrorMessages);
         }
 
         private void ShowDeviceNeedsDst360AdaptorForP2PMessage()
@@ -1083,7 +1083,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules.P2P
             // otherwise it goes home.
             RequestShowYesNoDialog(title, message, yes, no, CheckForDst, noAction);
             NotifyScreenDisabled(false);
-            NotifyPlayInAppSound(SoundsType.Error);
+            NotifyPlayInAppSound(SoundsType.ErrorMessages);
         }
 
         protected void GoToSketch(ActivationArgs args)
@@ -1120,7 +1120,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules.P2P
                 Model.DevicesService.RemoveDevice(e.Device);
                 DeviceDisconnectedEvent?.Invoke(this, EventArgs.Empty);
             }
-            NotifyPlayInAppSound(e.IsConnected ? SoundsType.Connected : SoundsType.Disconnected);
+            NotifyPlayInAppSound(e.IsConnected ? SoundsType.DeviceConnectionStateChanged : SoundsType.DeviceDisconnectionStateChanged);
             DistButtonStateEvent?.Invoke(this, e.IsConnected);
         }
 
@@ -1169,7 +1169,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules.P2P
             {
                 ShowMessageDialog(title, message);
 
-                NotifyPlayInAppSound(SoundsType.Error);
+                NotifyPlayInAppSound(SoundsType.ErrorMessages);
             }
         }
 

@@ -169,7 +169,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.WorkManager.List
             // The name is misleading: this flag is true when DXF is NOT purchased. EnabledPurchase
             // here means "show as locked behind a purchase". JPG and basic PDF are always false,
             // so they are never gated.
-            bool dxfAccess = !InAppPurchaseHelper.Instance().IsItemPurchised(FunctionalityEnum.dxf_export);
+            bool dxfAccess = !InAppPurchaseHelper.Instance().IsItemPurchised(FunctionalityEnum.CadExport);
 
             _jpgItem = new ToolbarImageTextItemViewModel(0, "work_manager.export_to_jpg", GetImageId("ic_export_jpeg"))
             {
@@ -186,7 +186,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.WorkManager.List
             
             _pdfItem = new ToolbarImageTextItemViewModel(2, "export.pdf.pro", GetImageId("ic_export_pdf"))
             {
-                EnabledPurchase = !InAppPurchaseHelper.Instance().IsItemPurchised(FunctionalityEnum.pdf_export),
+                EnabledPurchase = !InAppPurchaseHelper.Instance().IsItemPurchised(FunctionalityEnum.JpgPdfExport),
                 Action = ExportToPdfAction
             };
 
@@ -204,7 +204,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.WorkManager.List
             _rawDxfItem = new ToolbarImageTextItemViewModel(5, "sketch.draw.button.export_to_rawdxf",
                 GetImageId("ic_export_dxf"))
             {
-                EnabledPurchase = !InAppPurchaseHelper.Instance().IsItemPurchised(FunctionalityEnum.dxf_export),
+                EnabledPurchase = !InAppPurchaseHelper.Instance().IsItemPurchised(FunctionalityEnum.CadExport),
                 Action = ExportToRawDxfAction
             };
 
@@ -222,7 +222,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.WorkManager.List
             _rawDwgItem = new ToolbarImageTextItemViewModel(8, "sketch.draw.button.export_to_rawdwg",
                 GetImageId("ic_export_dwg"))
             {
-                EnabledPurchase = !InAppPurchaseHelper.Instance().IsItemPurchised(FunctionalityEnum.dxf_export),
+                EnabledPurchase = !InAppPurchaseHelper.Instance().IsItemPurchised(FunctionalityEnum.CadExport),
                 Action = ExportToRawDwgAction
             };
             
@@ -372,39 +372,39 @@ namespace Zalvalix.Jarvis.Shared.Modules.WorkManager.List
             AvailableExportConfiguration availableExportConfiguration = Model.EvaluateExports(_items);
             _jpgItem.Visibility = availableExportConfiguration.IsJpgEnabled
                 ? VisibilityStates.Visible
-                : VisibilityStates.Gone;
+                : VisibilityStates.Collapsed;
             
             _pdfBasicItem.Visibility = availableExportConfiguration.IsPdfBasicEnabled
                 ? VisibilityStates.Visible
-                : VisibilityStates.Gone;
+                : VisibilityStates.Collapsed;
             
             _pdfItem.Visibility = availableExportConfiguration.IsPdfProEnabled
                 ? VisibilityStates.Visible
-                : VisibilityStates.Gone;
+                : VisibilityStates.Collapsed;
             _dwgItem.Visibility = availableExportConfiguration.IsDwg2DEnabled
                 ? VisibilityStates.Visible
-                : VisibilityStates.Gone;
+                : VisibilityStates.Collapsed;
             _3DdwgItem.Visibility = availableExportConfiguration.IsDwg3DEnabled
                 ? VisibilityStates.Visible
-                : VisibilityStates.Gone;
+                : VisibilityStates.Collapsed;
             _rawDwgItem.Visibility = availableExportConfiguration.IsDwgRawEnabled
                 ? VisibilityStates.Visible
-                : VisibilityStates.Gone;
+                : VisibilityStates.Collapsed;
             _exportSeparatorDwg.Visibility = availableExportConfiguration.IsDwgDividerEnabled
                 ? VisibilityStates.Visible
-                : VisibilityStates.Gone;
+                : VisibilityStates.Collapsed;
             _dxfItem.Visibility = availableExportConfiguration.IsDxf2DEnabled
                 ? VisibilityStates.Visible
-                : VisibilityStates.Gone;
+                : VisibilityStates.Collapsed;
             _3DdxfItem.Visibility = availableExportConfiguration.IsDxf3DEnabled
                 ? VisibilityStates.Visible
-                : VisibilityStates.Gone;
+                : VisibilityStates.Collapsed;
             _rawDxfItem.Visibility = availableExportConfiguration.IsDxfRawEnabled
                 ? VisibilityStates.Visible
-                : VisibilityStates.Gone;
+                : VisibilityStates.Collapsed;
             _exportSeparatorDxf.Visibility = availableExportConfiguration.IsDxfDividerEnabled
                 ? VisibilityStates.Visible
-                : VisibilityStates.Gone;
+                : VisibilityStates.Collapsed;
         }
 
         protected virtual void SetSingleItemSelectedToolbar()
@@ -488,7 +488,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.WorkManager.List
         {
             // The purchase check runs again at tap time even though the menu marks gated items.
             // Without a purchase, the purchase flow is shown and nothing is exported or logged.
-            if (!InAppPurchaseHelper.Instance().IsItemPurchised(FunctionalityEnum.pdf_export))
+            if (!InAppPurchaseHelper.Instance().IsItemPurchised(FunctionalityEnum.JpgPdfExport))
             {
                 AppContext.DoOnNotPurchased();
                 return;
@@ -507,7 +507,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.WorkManager.List
 
         protected void ExportTo2DDxfAction()
         {
-            if (!InAppPurchaseHelper.Instance().IsItemPurchised(FunctionalityEnum.dxf_export))
+            if (!InAppPurchaseHelper.Instance().IsItemPurchised(FunctionalityEnum.CadExport))
             {
                 AppContext.DoOnNotPurchased();
                 return;
@@ -519,7 +519,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.WorkManager.List
 
         protected void ExportTo3DDxfAction()
         {
-            if (!InAppPurchaseHelper.Instance().IsItemPurchised(FunctionalityEnum.dxf_export))
+            if (!InAppPurchaseHelper.Instance().IsItemPurchised(FunctionalityEnum.CadExport))
             {
                 AppContext.DoOnNotPurchased();
                 return;
@@ -531,7 +531,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.WorkManager.List
 
         protected void ExportTo2DDwgAction()
         {
-            if (!InAppPurchaseHelper.Instance().IsItemPurchised(FunctionalityEnum.dxf_export))
+            if (!InAppPurchaseHelper.Instance().IsItemPurchised(FunctionalityEnum.CadExport))
             {
                 AppContext.DoOnNotPurchased();
                 return;
@@ -543,7 +543,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.WorkManager.List
 
         protected void ExportTo3DDwgAction()
         {
-            if (!InAppPurchaseHelper.Instance().IsItemPurchised(FunctionalityEnum.dxf_export))
+            if (!InAppPurchaseHelper.Instance().IsItemPurchised(FunctionalityEnum.CadExport))
             {
                 AppContext.DoOnNotPurchased();
                 return;
@@ -555,7 +555,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.WorkManager.List
 
         protected void ExportToRawDxfAction()
         {
-            if (!InAppPurchaseHelper.Instance().IsItemPurchised(FunctionalityEnum.dxf_export))
+            if (!InAppPurchaseHelper.Instance().IsItemPurchised(FunctionalityEnum.CadExport))
             {
                 AppContext.DoOnNotPurchased();
                 return;
@@ -567,7 +567,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.WorkManager.List
 
         protected void ExportToRawDwgAction()
         {
-            if (!InAppPurchaseHelper.Instance().IsItemPurchised(FunctionalityEnum.dxf_export))
+            if (!InAppPurchaseHelper.Instance().IsItemPurchised(FunctionalityEnum.CadExport))
             {
                 AppContext.DoOnNotPurchased();
                 return;
@@ -689,7 +689,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.WorkManager.List
             {
                 switch (Model.CurrentType)
                 {
-                    case WorkManagerListType.All:
+                    case WorkManagerListType.AllList:
                         return TextLocalization.GetLocalizedText("work_manager.all");
                     case WorkManagerListType.Project:
                         return TextLocalization.GetLocalizedText("work_manager.projects");
@@ -917,7 +917,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.WorkManager.List
                         LockedOrientation = PageOrientation
                     };
                     ShowUpdateUserInfoOnExportDialog?.Invoke(this, dialogModel);
-                    NotifyPlayInAppSound(SoundsType.ERROR_EXPORT_PDF);
+                    NotifyPlayInAppSound(SoundsType.ErrorMessages);
                     break;
                 case ExportInfoDialogType.Export:
                     args.YesAction?.Invoke();
@@ -951,7 +951,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.WorkManager.List
         protected virtual void EnableSelectionMode()
         {
             IsInSelectionMode = true;
-            ChangeButtonVisibility(VisibilityStates.Gone);
+            ChangeButtonVisibility(VisibilityStates.Collapsed);
             
             for (var i = 0; i < Items.Count; i++)
             {
@@ -1095,7 +1095,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.WorkManager.List
                     DistoFile createdFile = Model.LoadZalvalixFile(projectItem, Model.CurrentDirectoryItem);
                     if (goToPage is WorkManagerListType.CreateMeasure or WorkManagerListType.CreateSketch or WorkManagerListType.CreateSketchOnPhoto)
                     {
-                        Model.ActivateFile(createdFile.Documents.First(), createdFile, EFileItemType.Sketch);
+                        Model.ActivateFile(createdFile.Documents.First(), createdFile, EFileItemType.SketchAndDocument);
                     }
                     else if (goToPage == WorkManagerListType.CreateProject)
                     {
@@ -1507,7 +1507,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.WorkManager.List
             // A project tile is added only once per project and is inserted at its sorted
             // position. Items listed by the startup action start out selected.
             if (listItem is WorkManagerProjectListItem &&
-                listItem.FileContent == DistoFileContents.Documentation &&
+                listItem.FileContent == DistoFileContents.Project &&
                 !Items.Any(tile => tile.Item.IsSameProject(listItem.File)))
             {
                 int position = Model.GetOrderedPositionInList(listItem, Items.ToList());
@@ -1755,7 +1755,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.WorkManager.List
             List<DistoFile> items1 = items.Where(item => item.ListType == WorkManagerListType.Sketch || item.ListType == WorkManagerListType.SketchOnPhoto).Select(item => item.File).ToList();
             List<Document> documents = items1.Select(file => file.Documents.First()).ToList();
             List<Project> projects = items
-                .Where(item => item.ListType == WorkManagerListType.Project || item.File.Content == DistoFileContents.Documentation)
+                .Where(item => item.ListType == WorkManagerListType.Project || item.File.Content == DistoFileContents.Project)
                 .Select(item => item.File).ToList()
                 .Select(file => file.Project).ToList();
             List<WorkManagerListItem> projectRelatedItems = Model.GetRelatedDocumentProjects(items1);
@@ -1807,7 +1807,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.WorkManager.List
                         if (addedTag.Context == TagItemContext.Item)
                         {
                             // Added item tags needs to be updated for every tile
-                            foreach (var listItem in items.Where(item => item.FileContent != DistoFileContents.Documentation)) // Exclude user projects
+                            foreach (var listItem in items.Where(item => item.FileContent != DistoFileContents.Project)) // Exclude user projects
                             {
                                 UpdateTagsByItemType(listItem, new List<TagItem> {addedTag});
                             }
@@ -1830,7 +1830,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.WorkManager.List
 
                             // Added project tags needs to be updated for every selected user project
                             foreach (WorkManagerListItem listItem in items.Where(
-                                item => item.FileContent == DistoFileContents.Documentation))
+                                item => item.FileContent == DistoFileContents.Project))
                             {
                                 listItem.File.LastModifiedBy = Model.CurrentUserName;
                                 UpdateTagsByItemType(listItem, new List<TagItem> {addedTag});
@@ -2005,14 +2005,14 @@ namespace Zalvalix.Jarvis.Shared.Modules.WorkManager.List
                 {
                     switch (item.File.Content)
                     {
-                        case DistoFileContents.Documentation:
+                        case DistoFileContents.Project:
                             Model.AddProjectTag(item.File.Project, tag.Tag);
                             break;
                         case DistoFileContents.Scene:
                             Model.AddSceneTag(item.File.Scenes.First(s => s.Id.Equals(item.Id)), tag.Tag);
                             break;
                         case DistoFileContents.Photo: // fall through
-                        case DistoFileContents.PhotoProtocol:
+                        case DistoFileContents.Document:
                             Model.AddDocumentTag(item.File.Documents.First(d => d.Id.Equals(item.Id)), tag.Tag);
                             break;
                     }
@@ -2021,14 +2021,14 @@ namespace Zalvalix.Jarvis.Shared.Modules.WorkManager.List
                 {
                     switch (item.File.Content)
                     {
-                        case DistoFileContents.Documentation:
+                        case DistoFileContents.Project:
                             Model.RemoveProjectTag(item.File.Project, tag.Tag);
                             break;
                         case DistoFileContents.Scene:
                             Model.RemoveSceneTag(item.File.Scenes.First(s => s.Id.Equals(item.Id)), tag.Tag);
                             break;
                         case DistoFileContents.Photo: // fall through
-                        case DistoFileContents.PhotoProtocol:
+                        case DistoFileContents.Document:
                             Model.RemoveDocumentTag(item.File.Documents.First(d => d.Id.Equals(item.Id)), tag.Tag);
                             break;
                     }

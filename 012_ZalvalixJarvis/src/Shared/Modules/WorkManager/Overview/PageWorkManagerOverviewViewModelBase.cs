@@ -213,7 +213,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.WorkManager.Overview
                             // only of them shows as empty.
                             case WorkManagerListType.Unknown:
                                 break;
-                            case WorkManagerListType.All:
+                            case WorkManagerListType.AllList:
                                 break;
                             case WorkManagerListType.Project:
                                 listOfTiles.Add(new WorkManagerListTile(OpenProjectAction, item));
@@ -396,7 +396,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.WorkManager.Overview
         private void ShowAllAction()
         {
             NotifyFolderSelected("Folder_All");
-            Model.SetFilterForList(WorkManagerListType.All);
+            Model.SetFilterForList(WorkManagerListType.AllList);
             AppContext.TryActivatePage(typeof(PageWorkManagerAllListModel), ActivationArgs.Empty);
         }
 

@@ -20,7 +20,7 @@ namespace Zalvalix.Service.AppController.Validators
             // Lengths range from zero up to double.MaxValue. Zero itself is accepted only when
             // allowZero is set.
             return new NumericRangeValidator(0, double.MaxValue, allowZero, true, defaultValue, localization,
-                MeasureType.Distance);
+                MeasureType.Length);
         }
 
         #endregion

@@ -309,7 +309,7 @@ namespace Zalvalix.Jarvis.App.Droid.Controls.CustomViews.HorizontalMeasurementVi
                 return;
             }
 
-            var localizedText = _numberLocalization.GetText(measurement, DataModel.Localization.MeasureType.Default);
+            var localizedText = _numberLocalization.GetText(measurement, DataModel.Localization.MeasureType.Length);
 
             // "value unit" text is split onto two lines. Only the first two tokens are kept.
             var tokens = localizedText.Split(' ');

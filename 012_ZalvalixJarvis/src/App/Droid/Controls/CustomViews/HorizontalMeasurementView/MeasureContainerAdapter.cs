@@ -101,7 +101,7 @@ namespace Zalvalix.Jarvis.App.Droid.Controls.CustomViews.HorizontalMeasurementVi
                 MeasurementValue = measurement;
 
                 // With no localization, localizedText is null and the Split below throws.
-                string localizedText = _numberLocalization?.GetText(measurement, MeasureType.Default);
+                string localizedText = _numberLocalization?.GetText(measurement, MeasureType.Length);
 
                 var tokens = localizedText.Split(' ');
 

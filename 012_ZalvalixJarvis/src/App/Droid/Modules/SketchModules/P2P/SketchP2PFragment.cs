@@ -213,7 +213,7 @@ namespace Zalvalix.Jarvis.App.Droid.Modules.SketchModules.P2P
         private void ShowConnectZalvalixMsg()
         {
             ShowNotSupportedDialog(ViewModel.ConnectZalvalixDialogVM);
-            ViewModel.NotifyPlayInAppSound(SoundsType.ZalvalixError);
+            ViewModel.NotifyPlayInAppSound(SoundsType.ErrorMessages);
         }
 
 

@@ -78,7 +78,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.WorkManager.List.All
                 Model.UpdateProjectDetails(tile);
 
                 // Details pages opened from here go back to the all list.
-                ShowProjectDetailsPage(tile, WorkManagerListType.All);
+                ShowProjectDetailsPage(tile, WorkManagerListType.AllList);
             }
         }
 

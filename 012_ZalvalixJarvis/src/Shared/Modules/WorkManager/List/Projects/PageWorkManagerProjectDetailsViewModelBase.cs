@@ -200,7 +200,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.WorkManager.List.Projects
                 return;
             }
 
-            if (Model.CallerType == WorkManagerListType.All)
+            if (Model.CallerType == WorkManagerListType.AllList)
             {
                 AppContext.TryActivatePage(typeof(PageWorkManagerAllListModel), args, true);
                 return;

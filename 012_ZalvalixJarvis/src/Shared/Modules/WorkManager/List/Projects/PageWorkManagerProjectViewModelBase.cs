@@ -54,10 +54,10 @@ namespace Zalvalix.Jarvis.Shared.Modules.WorkManager.List.Projects
             {
                 switch (Model.CallerType)
                 {
-                    case WorkManagerListType.All:
+                    case WorkManagerListType.AllList:
                         GoToAll();
                         break;
-                    case WorkManagerListType.Projects:
+                    case WorkManagerListType.ProjectList:
                     case WorkManagerListType.Project:
                         GoToProjects();
                         break;
@@ -191,10 +191,10 @@ namespace Zalvalix.Jarvis.Shared.Modules.WorkManager.List.Projects
 
             switch (Model.CallerType)
             {
-                case WorkManagerListType.All:
+                case WorkManagerListType.AllList:
                     backButton.Action = GoToAll;
                     break;
-                case WorkManagerListType.Projects:
+                case WorkManagerListType.ProjectList:
                 case WorkManagerListType.Project:
                     backButton.Action = GoToProjects;
                     break;
@@ -223,10 +223,10 @@ namespace Zalvalix.Jarvis.Shared.Modules.WorkManager.List.Projects
         {
             switch (Model.CallerType)
             {
-                case WorkManagerListType.All:
+                case WorkManagerListType.AllList:
                     GoToAll();
                     break;
-                case WorkManagerListType.Projects:
+                case WorkManagerListType.ProjectList:
                 case WorkManagerListType.Project:
                     GoToProjects();
                     break;
@@ -252,7 +252,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.WorkManager.List.Projects
         {
             // There is no add project button inside a project; only the new sketch button follows
             // the requested state.
-            _btnAddProject.Visibility = VisibilityStates.Gone;
+            _btnAddProject.Visibility = VisibilityStates.Collapsed;
             _btnNewSketch.Visibility = state;
         }
     }

@@ -88,8 +88,8 @@ namespace Zalvalix.Jarvis.Shared.Modules.WorkManager.List.Projects
 
             // Sharing and moving apply to documents, not to project tiles, so both entries are
             // hidden from the selection toolbar on this page.
-            _shareItem.Visibility = VisibilityStates.Gone;
-            _moveToProjectItem.Visibility = VisibilityStates.Gone;
+            _shareItem.Visibility = VisibilityStates.Collapsed;
+            _moveToProjectItem.Visibility = VisibilityStates.Collapsed;
 
             return model;
         }
@@ -109,7 +109,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.WorkManager.List.Projects
                 // shows current values.
                 Model.UpdateProjectDetails(tile);
 
-                ShowProjectDetailsPage(tile, WorkManagerListType.Projects);
+                ShowProjectDetailsPage(tile, WorkManagerListType.ProjectList);
             }
         }
 
@@ -208,7 +208,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.WorkManager.List.Projects
             {
                 default:
                     return;
-                case WorkManagerListType.All:
+                case WorkManagerListType.AllList:
                     AppContext.TryActivatePage(typeof(PageWorkManagerAllListModel), ActivationArgs.Empty, true);
                     break;
                 case WorkManagerListType.Sketches:

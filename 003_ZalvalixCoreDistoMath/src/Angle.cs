@@ -1,6 +1,6 @@
 using System;
 
-namespace Zalvalix.Service.P2P.Utils.Calculations
+namespace Zalvalix.Core.DistoMath
 {
     public class Angle
     {

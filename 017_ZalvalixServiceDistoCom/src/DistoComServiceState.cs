@@ -1,0 +1,10 @@
+namespace Zalvalix.Service.DistoCom
+{
+	public enum DistoComServiceState
+	{
+		Stopped,
+		Disconnected,
+		Unauthorized,
+		Idle,
+	}
+}

@@ -1,0 +1,8 @@
+namespace Zalvalix.Service.InAppBilling.Enums
+{
+    public enum SubscriptionType
+    {
+        lite,
+        unlimited,
+    }
+}

@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace Zalvalix.Service.InAppBilling.Models
+{
+    public class StoreData
+    {
+        public List<StoreItem> StoreList { get; set; }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Zalvatia.Framework.Common.Wrappers
+{
+    public enum ConnectivityState
+    {
+        Disconnected,
+        Connecting,
+        Connected,
+        Disconnecting,
+    }
+}
