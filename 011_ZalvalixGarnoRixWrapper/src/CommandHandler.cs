@@ -1230,7 +1230,7 @@ namespace Zalvalix.GarnoRix.Wrapper
 			float w = quaternion.Quaternion_W;
 			short timestampAndFlags = quaternion.TimestampAndFlags;
 
-			Quaternion quaternionValue = new Quaternion(x, y, z, w);
+			Quaternion quaternionValue = new Quaternion(w, x, y, z);
 			LogQuaternion(quaternionValue);
 			// A quaternion that fails IsValid is normalized before it is raised, so listeners
 			// always get the normalized form. The angles are logged before and after the change.

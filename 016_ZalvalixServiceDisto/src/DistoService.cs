@@ -657,7 +657,7 @@ namespace Zalvalix.Service.Disto
             // The first Euler component is taken as pitch. Taking off PI after normalising makes 0
             // mean vertical. For example, a raw pitch of PI - 0.2 gives a tilt of 0.2, which is
             // more than the limit of about 0.1745.
-            double[] vec = imuQuaternion.ToEuler(Quaternion.RotSequence.YPR); // get roll, pitch
+            double[] vec = imuQuaternion.ToEuler(Quaternion.RotSequence.ZYX); // get roll, pitch
             // Pitch angle
             double pitch = vec[0];
             

@@ -265,7 +265,7 @@ namespace Zalvalix.Service.Imu
                 // Height shots are skipped, so the number logged below counts only non-height
                 // shots; with [line, height, line] and a bad last shot, "2." is logged.
                 if (measurement.IsHeight) continue;
-                double[] angles = measurement.ImuQuaternion.ToEuler(Quaternion.RotSequence.Xyz);
+                double[] angles = measurement.ImuQuaternion.ToEuler(Quaternion.RotSequence.XYZ);
                 double pitch = angles[1];
                 double roll = angles[0];
 
@@ -288,7 +288,7 @@ namespace Zalvalix.Service.Imu
         {
             Logger.Info(String.Format("IMU: {0}", imuQuaternion));
 
-            double[] angles = imuQuaternion.ToEuler(Quaternion.RotSequence.Xyz);
+            double[] angles = imuQuaternion.ToEuler(Quaternion.RotSequence.XYZ);
             Logger.Info(String.Format("Angles: roll={0}, pitch={1}, yaw={2}", angles[0], angles[1], angles[2]));
 
             // Xyz order gives roll, pitch, yaw at indices 0, 1 and 2. The same EulerAngle instance

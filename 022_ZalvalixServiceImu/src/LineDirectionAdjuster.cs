@@ -68,7 +68,7 @@ namespace Zalvalix.Service.Imu
                     // This is the display-side offset of 0.1 along the device's local Z axis,
                     // rotated into room coordinates. Only its X and Y parts are used.
                     displayPosVectors[i] = q.Rotate(new Vector(0, 0, 0.1));
-                    double[] eulerTmp = q.ToEuler(Quaternion.RotSequence.zxy);
+                    double[] eulerTmp = q.ToEuler(Quaternion.RotSequence.ZXY);
                     // Lines tilted more than 30 degrees about the second Euler axis count as
                     // having a display direction that can be tested. The other lines are skipped
                     // in the inside check.

@@ -1,4 +1,5 @@
 using Newtonsoft.Json;
+using Zalvalix.Utilities.Geometry;
 
 namespace Telrenex.Api.Service
 {

@@ -349,7 +349,7 @@ namespace Zalvalix.Service.AppController.Modules.SketchAndDoc
                 // This default applies when the line belongs to no polygon; otherwise the first
                 // polygon containing the line decides. allPolygons must be non-null here, because
                 // it is enumerated without a check.
-                EPolygonDirection newDirection = EPolygonDirection.CounterClockWise;
+                EPolygonDirection newDirection = EPolygonDirection.CounterClockwise;
                 foreach (var polygons in allPolygons)
                 {
                     if (polygons.NestedElements.GetElements<DrawingSketchLine>().Contains(sketchLine))

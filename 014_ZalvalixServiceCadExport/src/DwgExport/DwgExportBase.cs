@@ -1,4 +1,3 @@
-using Zalvalix.DataModel.Export.Constants;
 using Zalvalix.DataModel.Localization;
 using Zalvalix.Service.CadExport.TeighaLib;
 

@@ -187,7 +187,7 @@ namespace Zalvalix.Service.CadExport.Helpers
         {
             // Normal direction leaves the angle unchanged, so the offset goes toward the angle
             // minus 90 degrees.
-            return GetPerpendicularOffsetPoint(middlePoint, offset, outwardsLineAngle, EPolygonDirection.Normal);
+            return GetPerpendicularOffsetPoint(middlePoint, offset, outwardsLineAngle, EPolygonDirection.CounterClockwise);
         }
 
         /// <summary>
@@ -345,7 +345,7 @@ namespace Zalvalix.Service.CadExport.Helpers
         public static double GetCcwLineAngle(double lineAngle, EPolygonDirection direction)
         {
             var pi = Math.PI;
-            var flip = direction.Equals(EPolygonDirection.Flip);
+            var flip = direction.Equals(EPolygonDirection.Clockwise);
             // Flip reverses the line by adding pi before normalizing.
             lineAngle += flip ? pi : 0;
             lineAngle = Angle.NormalRelative(lineAngle);

@@ -278,7 +278,7 @@ namespace Zalvalix.Service.PdfExport.Helpers
         {
             // Passing CCW means no half turn is added, so the given angle is taken as already
             // outward.
-            return GetPerpendicularOffsetPoint(middlePoint, offset, outwardsLineAngle, EPolygonDirection.CCW);
+            return GetPerpendicularOffsetPoint(middlePoint, offset, outwardsLineAngle, EPolygonDirection.CounterClockwise);
         }
 
         public static SketchPoint ShiftSketchPoint(SketchPoint sketchPoint, double offset, double directionAngle)
@@ -493,7 +493,7 @@ namespace Zalvalix.Service.PdfExport.Helpers
         public static double GetCcwLineAngle(double lineAngle, EPolygonDirection direction)
         {
             var pi = Math.PI;
-            var clockwiseTurn = direction.Equals(EPolygonDirection.CW);
+            var clockwiseTurn = direction.Equals(EPolygonDirection.Clockwise);
             // A clockwise polygon has its edges reversed, so a half turn brings each edge into the
             // counter-clockwise convention.
             lineAngle += clockwiseTurn ? pi : 0.0;

@@ -294,7 +294,7 @@ namespace Zalvalix.Service.PdfExport.Pdf
 
         protected void AddLineTextBackGround(Point2D startPoint, Point2D endPoint, string lineText, FixedContent imageContent)
         {
-            AddLineTextBackGround(startPoint, endPoint, lineText, EPolygonDirection.Left, imageContent);
+            AddLineTextBackGround(startPoint, endPoint, lineText, EPolygonDirection.CounterClockwise, imageContent);
         }
         protected void AddLineTextBackGround(Point2D startPoint, Point2D endPoint, string lineText, EPolygonDirection direction, FixedContent imageContent)
         {
@@ -304,7 +304,7 @@ namespace Zalvalix.Service.PdfExport.Pdf
         protected void AddLineTextBackGround(Point2D startPoint, Point2D endPoint, string lineText,
           FixedContent imageContent, List<LabelPolygonContainer> polygons, ExportConfig exportConfig, bool isSceneAreaLabel = false)
         {
-            AddLineTextBackGround(startPoint, endPoint, lineText, EPolygonDirection.Left, imageContent, polygons, exportConfig, isSceneAreaLabel);
+            AddLineTextBackGround(startPoint, endPoint, lineText, EPolygonDirection.CounterClockwise, imageContent, polygons, exportConfig, isSceneAreaLabel);
         }
 
         /// <summary>

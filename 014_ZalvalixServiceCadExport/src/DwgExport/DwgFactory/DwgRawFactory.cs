@@ -3,8 +3,6 @@ using Zalvalix.DataModel.Common.DistoFileModel;
 using Zalvalix.DataModel.Export;
 using Zalvalix.DataModel.Localization;
 using Zalvalix.Service.CadExport.DwgExport.Common;
-using Zalvalix.Service.CadExport.DwgExport.DwgFactory.Common;
-using Zalvalix.Service.CadExport.DwgExport.DwgFactory.Common.Text;
 using Zalvalix.Service.CadExport.TeighaLib;
 using Microsoft.Extensions.Logging;
 
@@ -100,6 +98,19 @@ namespace Zalvalix.Service.CadExport.DwgExport.DwgFactory
             // Text lines step downwards along Z here rather than along Y; this changes the
             // caller's point in place.
             alignmentPoint.Z -= NewLineShift;
+        }
+
+        /// <summary>
+        /// Text and blocks stand in the XZ plane, the plane NewLine steps through.
+        /// </summary>
+        protected override void PrintText(string layerName, Point3D alignmentPoint, double pointedAngle, string filteredText)
+        {
+            TeighaCore.AddText(alignmentPoint, pointedAngle, filteredText, layerName, TextSize, TeighaPlane.XZplane);
+        }
+
+        protected override void AddBlockRef(Point3D position, string blockName)
+        {
+            TeighaCore.AddBlockRef(position, 0, BlockRefScaleFactor, blockName, TeighaPlane.XZplane);
         }
     }
 }
