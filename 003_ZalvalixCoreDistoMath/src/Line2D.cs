@@ -26,11 +26,11 @@ namespace Zalvalix.Core.DistoMath
         private double Dy => _endPoint.Y - _startPoint.Y;
 
         /// <summary>
-        /// Direction angle from start to end point against the X-axis, in (-π, π]
+        /// Direction angle from start to end point against the X-axis, measured clockwise, in (-π, π]
         /// </summary>
         public double GetLineAngle()
         {
-            return Math.Atan2(Dy, Dx);
+            return Math.Atan2(-Dy, Dx);
         }
 
         /// <summary>

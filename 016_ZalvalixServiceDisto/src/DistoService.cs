@@ -448,7 +448,7 @@ namespace Zalvalix.Service.Disto
 
         public void StartTracking()
         {
-            _sensor.StartTracking(OnTrackingMeasurementAvailable, _laserDistanceOffset);
+            _sensor.StartTracking(OnTrackingMeasurementAvailable, _laserDistanceOffset, EEdmPosition.Front);
         }
 
         public void StopTracking()

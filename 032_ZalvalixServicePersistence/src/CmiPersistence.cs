@@ -176,7 +176,7 @@ namespace Zalvalix.Service.Persistence
             _systemIo.Delete(scene.LocalPath);
 
             scene.LocalPath = newPath;
-            _systemIo.RefreshFileIndex(oldPath, newPath);
+            _systemIo.RefreshFileIndex(new[] { oldPath, newPath });
             return scene;
         }
 
@@ -943,7 +943,7 @@ namespace Zalvalix.Service.Persistence
             _systemIo.Delete(file.LocalPath);
             // The index is refreshed while LocalPath still holds the old path; LocalPath is
             // reassigned right after.
-            _systemIo.RefreshFileIndex(file.LocalPath);
+            _systemIo.RefreshFileIndex(new[] { file.LocalPath });
             file.LocalPath = path;
             // The save rewrites the XML at the new path, with Content already set to Document.
             SaveDistoFile(file);
@@ -1029,7 +1029,7 @@ namespace Zalvalix.Service.Persistence
             _systemIo.Delete(source.LocalPath);
             source.LocalPath = destinationPath;
 
-            _systemIo.RefreshFileIndex(oldFilePath, destinationPath);
+            _systemIo.RefreshFileIndex(new[] { oldFilePath, destinationPath });
             // Reloading recomputes the reference flags for the new location and returns null if
             // the moved file fails the checks.
             return LoadDistoFile(source.LocalPath);
@@ -1054,7 +1054,7 @@ namespace Zalvalix.Service.Persistence
             _systemIo.Delete(source.LocalPath);
             source.LocalPath = destinationPath;
 
-            _systemIo.RefreshFileIndex(oldFilePath, _systemIo.CombinePath(projectDirectory, fileName));
+            _systemIo.RefreshFileIndex(new[] { oldFilePath, _systemIo.CombinePath(projectDirectory, fileName) });
             return LoadDistoFile(source.LocalPath);
         }
 
@@ -1085,7 +1085,7 @@ namespace Zalvalix.Service.Persistence
             _systemIo.DeleteDirectory(documentDirectoryPath);
             source.LocalPath = destinationPath;
 
-            _systemIo.RefreshFileIndex(destination.LocalPath);
+            _systemIo.RefreshFileIndex(new[] { destination.LocalPath });
             _systemIo.RefreshFileIndex(oldFileList.ToArray());
             _systemIo.RefreshFileIndex(newFileList.ToArray());
             return LoadDistoFile(source.LocalPath);
@@ -1099,7 +1099,7 @@ namespace Zalvalix.Service.Persistence
             // differ from the one asked for.
             _systemIo.GetNextAvailableCmiFilePath(ref parentDirectory);
             _systemIo.Rename(path, parentDirectory);
-            _systemIo.RefreshFileIndex(path, parentDirectory);
+            _systemIo.RefreshFileIndex(new[] { path, parentDirectory });
 
             // The active document or scene follows the rename so that later saves go to the new
             // path.
@@ -1150,12 +1150,12 @@ namespace Zalvalix.Service.Persistence
             if (file.Content == DistoFileContents.Project || file.Content == DistoFileContents.Document)
             {
                 _systemIo.DeleteDirectory(_systemIo.GetDirectory(file.LocalPath));
-                _systemIo.RefreshFileIndex(file.LocalPath, _systemIo.GetDirectory(file.LocalPath));
+                _systemIo.RefreshFileIndex(new[] { file.LocalPath, _systemIo.GetDirectory(file.LocalPath) });
             }
             else if (file.Content != DistoFileContents.None)
             {
                 _systemIo.Delete(file.LocalPath);
-                _systemIo.RefreshFileIndex(file.LocalPath);
+                _systemIo.RefreshFileIndex(new[] { file.LocalPath });
                 if (file.Content == DistoFileContents.Plan)
                 {
                     //deleting the current active doc file

@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using Zalvalix.DataModel.Localization;
 using Zalvalix.Core.DistoMath;
 using Zalvalix.Service.CadExport.TeighaLib;

@@ -1,3 +1,4 @@
+using System;
 using System.Runtime.InteropServices;
 using Zalvalix.DataModel.Localization;
 using Zalvalix.Service.CadExport.TeighaLib;

@@ -287,7 +287,7 @@ namespace Telrenex.Api.ViewUtilities
             foreach (var executor in CallbackExecutors)
             {
                 string styleAsJson = string.Empty;
-                ExecuteExeptionAware($"Failed to get style for style id: {id}", false, () => executor.GetStyleCallback(id, ref styleAsJson));
+                ExecuteExeptionAware($"Failed to get style for style id: {id}", false, () => executor.GetStyleCallback(id, out styleAsJson));
 
                 if (!string.IsNullOrEmpty(styleAsJson))
                 {
@@ -312,7 +312,7 @@ namespace Telrenex.Api.ViewUtilities
 			{
 				var successful = false;
 				var styleId = 0;
-                ExecuteExeptionAware($"Failed to get style for element id: {id}", false, () => successful = executor.GetStyleIdCallback(compositeid, sdklayerid, featureidentifier, ref styleId));
+                ExecuteExeptionAware($"Failed to get style for element id: {id}", false, () => successful = executor.GetStyleIdCallback(compositeid, sdklayerid, featureidentifier, out styleId));
 
 				if (successful)
 				{

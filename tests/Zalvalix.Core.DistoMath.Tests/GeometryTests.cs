@@ -47,7 +47,7 @@ namespace Zalvalix.Core.DistoMath.Tests
             Assert.Equal(-1, line.GetSign(new Point2D(1, 0)));
             var foot = line.GetPointProjection(new Point2D(0, 2));
             Assert.True(Point2D.AreSamePoints(new Point2D(1, 1), foot));
-            Assert.Equal(Math.PI / 4, line.GetLineAngle(), 9);
+            Assert.Equal(-Math.PI / 4, line.GetLineAngle(), 9);
         }
 
         [Fact]

@@ -287,6 +287,10 @@ namespace Android.Views
 		}
 
 		public const int NoId = -1;
+		static int nextGeneratedId;
+
+		/// <summary>A fresh id for a view made in code (small numbers, never clashing with the app's 0x7f.. ids).</summary>
+		public static int GenerateViewId () => System.Threading.Interlocked.Increment (ref nextGeneratedId);
 		public const int Visible = 0, Invisible = 4, Gone = 8;
 		public const int ScrollbarsInsideOverlay = 0;
 		public const int DragFlagGlobal = 256;

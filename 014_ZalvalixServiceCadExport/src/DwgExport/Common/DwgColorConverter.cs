@@ -26,7 +26,7 @@ namespace Zalvalix.Service.CadExport.DwgExport.Common
             };
         }
 
-        public static TeighaColor ConvertColor(SketchElementColor sketchColor)
+        public static TeighaColor ConvertColor(this SketchElementColor sketchColor)
         {
             // A colour missing from the map throws KeyNotFoundException.
             return GetSketchColors()[sketchColor];

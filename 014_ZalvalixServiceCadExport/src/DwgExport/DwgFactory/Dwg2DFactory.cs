@@ -74,6 +74,25 @@ namespace Zalvalix.Service.CadExport.DwgExport.DwgFactory
         }
 
         /// <summary>
+        /// Draws the outline of the walls around the rooms (their combined wall polygons) as a
+        /// closed loop of lines on the wall layer.
+        /// </summary>
+        private void AddWall(Sketch sketch)
+        {
+            var combinedWallPolygonContainer = new CombinedWallPolygonContainer(sketch.Polygons);
+            foreach (var combinedWallPolygon in combinedWallPolygonContainer.CombinedWallPolygons)
+            {
+                var vertices = combinedWallPolygon.CombinedWallPolygonEdgeVertices;
+                for (var i = 0; i < vertices.Count; i++)
+                {
+                    var start = ConvertPoint(CoordinateConverter.Convert(vertices[i]));
+                    var end = ConvertPoint(CoordinateConverter.Convert(vertices[(i + 1) % vertices.Count]));
+                    TeighaCore.AddLine(start, end, DwgConstants.Wall.LayerName, TeighaColor.ByLayer, TeighaLineWeight.ByLayer);
+                }
+            }
+        }
+
+        /// <summary>
         /// Only the start point is drawn per wall; in a closed polygon the end point is the next
         /// wall's start point. roomHeight is not used here.
         /// </summary>
@@ -202,7 +221,7 @@ namespace Zalvalix.Service.CadExport.DwgExport.DwgFactory
                         throw new InvalidEnumArgumentException($"WallOpeningType {opening.WallOpeningType} does not exist!");
                 }
                 // textRiseLine is in meters and is converted to drawing units only here.
-                AddWallOpeningText(middlePoint, opening, outwardsAngle, ((DimensionContainer)this).Localize(textRiseLine));
+                AddWallOpeningText(middlePoint, opening, outwardsAngle, base.Localize(textRiseLine));
             }
         }
 
@@ -323,7 +342,7 @@ namespace Zalvalix.Service.CadExport.DwgExport.DwgFactory
             var center = ConvertPoint(origin);
             // The radius is given in meters and must be localized to drawing units like the
             // points.
-            var radius = ((DimensionContainer)this).Localize(radiusMeter);
+            var radius = base.Localize(radiusMeter);
             TeighaCore.AddArc(center, radius, startAngle, endAngle, DwgConstants.Opening.LayerName);
         }
 
