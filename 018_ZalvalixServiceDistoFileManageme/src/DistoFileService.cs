@@ -127,7 +127,7 @@ namespace Zalvalix.Service.DistoFileManagement
                     case DistoFileContents.Plan:
                         return _cmiPersistence.MoveDocumentPlan(source, project);
 
-                    case DistoFileContents.Sketch:
+                    case DistoFileContents.Document:
                         return _cmiPersistence.MoveDocumentToProject(source, project);
 
                     case DistoFileContents.Scene:
@@ -211,7 +211,7 @@ namespace Zalvalix.Service.DistoFileManagement
         /// </summary>
         public bool RemoveRecentFromFile(DistoFile itemFile)
         {
-            if (itemFile.Content == DistoFileContents.Plan || itemFile.Content == DistoFileContents.Sketch){
+            if (itemFile.Content == DistoFileContents.Plan || itemFile.Content == DistoFileContents.Document){
                 _recentsPersistence.RemovePlanFromRecents(itemFile.Documents.First());
             }else if (itemFile.Content == DistoFileContents.Scene){
                 _recentsPersistence.RemoveSceneFromRecents(itemFile.Scenes.First());
@@ -228,7 +228,7 @@ namespace Zalvalix.Service.DistoFileManagement
 
         public void AddRecentsFromFile(DistoFile itemFile)
         {
-            if (itemFile.Content == DistoFileContents.Plan || itemFile.Content == DistoFileContents.Sketch){
+            if (itemFile.Content == DistoFileContents.Plan || itemFile.Content == DistoFileContents.Document){
                 _recentsPersistence.AddPlanToRecents(itemFile);
             }else if (itemFile.Content == DistoFileContents.Scene){
                 _recentsPersistence.AddSceneToRecents(itemFile);
@@ -245,7 +245,7 @@ namespace Zalvalix.Service.DistoFileManagement
         public List<Tuple<DocumentPlace, SceneReference>> CheckAndGetNoneExistentScenes(DistoFile documentFile)
         {
             var items = new List<Tuple<DocumentPlace, SceneReference>>();
-            if (documentFile.Content == DistoFileContents.Sketch){
+            if (documentFile.Content == DistoFileContents.Document){
                 foreach (var place in documentFile.Document.Places){
                     foreach (var sceneReference in place.SceneReferences){
                         // Each scene reference is checked against the document's local path, and
@@ -312,10 +312,10 @@ namespace Zalvalix.Service.DistoFileManagement
                 name = newLocalPath;
             }
             //Rename when Document
-            else if (file.Content == DistoFileContents.Sketch){
+            else if (file.Content == DistoFileContents.Document){
                 //name for document (sketch or plan)
                 newLocalPath = _cmiPersistence.GetNameWithValidChars(name);
-                filePath = _cmiPersistence.RenameDirectory(_cmiPersistence.GetPath(file.LocalPath), newLocalPath, DistoFileContents.Sketch);
+                filePath = _cmiPersistence.RenameDirectory(_cmiPersistence.GetPath(file.LocalPath), newLocalPath, DistoFileContents.Document);
                 name = newLocalPath;
             }
             //Rename when scene or plan
@@ -366,7 +366,7 @@ namespace Zalvalix.Service.DistoFileManagement
                     id = scene.Id;
                     type = WorkManagerListType.Scene;
                     break;
-                case DistoFileContents.Sketch:
+                case DistoFileContents.Document:
                 case DistoFileContents.Plan:
                     var document = file.Documents.First();
                     file.Name = name;
@@ -374,9 +374,9 @@ namespace Zalvalix.Service.DistoFileManagement
                     _recentsPersistence.RemoveDocumentFromRecents(document);
                     recentsName = file.Name;
                     id = document.Id;
-                    if (document.Type == SketchType.P2PMeasurement)
+                    if (document.Type == SketchType.P2P)
                         type = WorkManagerListType.P2PMeasurement;
-                    else if (file.Content == DistoFileContents.Sketch || file.Content == DistoFileContents.Plan)
+                    else if (file.Content == DistoFileContents.Document || file.Content == DistoFileContents.Plan)
                         type = WorkManagerListType.Document;
                     else
                         throw new InvalidEnumArgumentException("Wrong content type");

@@ -11,7 +11,6 @@ using Zalvalix.Service.PdfExport.Helpers;
 using Zalvalix.Service.PdfExport.Pdf;
 using Zalvalix.Service.PdfExport.Pdf.Common;
 using Zalvalix.Service.PdfExport.Resources;
-using Zalvalix.Service.PdfExport.Settings;
 using Microsoft.Extensions.Logging;
 
 namespace Zalvalix.Service.PdfExport

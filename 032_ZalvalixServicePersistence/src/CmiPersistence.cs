@@ -304,7 +304,7 @@ namespace Zalvalix.Service.Persistence
             // Project, a capture with no scenes, or a plan with no documents.
             if (file.Content == DistoFileContents.None ||
                 (file.Content == DistoFileContents.Project && file.Project == null) ||
-                (file.Content == DistoFileContents.DocumentCapture && !file.Scenes.Any()) ||
+                (file.Content == DistoFileContents.Scene && !file.Scenes.Any()) ||
                 (file.Content == DistoFileContents.Plan && !file.Documents.Any()))
             {
                 return false;
@@ -1165,7 +1165,7 @@ namespace Zalvalix.Service.Persistence
                         _dataContext.ActiveDocument.LocalFilePath = null;
                     }
                 }
-                else if (file.Content == DistoFileContents.DocumentCapture)
+                else if (file.Content == DistoFileContents.Scene)
                 {
                     //deleting the current active doc file
                     if (_dataContext.ActiveScene.LocalFilePath == file.LocalPath)
@@ -1192,7 +1192,7 @@ namespace Zalvalix.Service.Persistence
             else
             {
                 // Remove possible sketch photo
-                if (document.Sketch != null && document.Sketch.SketchType == SketchType.Plan2DByP2pMeasure3D)
+                if (document.Sketch != null && document.Sketch.SketchType == SketchType.Measure3D)
                 {
                     var directoryName = document.Id.ToString();
                     lock (_fileLock)
@@ -1219,7 +1219,7 @@ namespace Zalvalix.Service.Persistence
             if (file.Documents.Any(i => i.Id.Equals(id)) && file.Content == DistoFileContents.Plan)
                 return true;
 
-            if (file.Scenes.Any(i => i.Id.Equals(id)) && file.Content == DistoFileContents.DocumentCapture)
+            if (file.Scenes.Any(i => i.Id.Equals(id)) && file.Content == DistoFileContents.Scene)
                 return true;
 
             return false;

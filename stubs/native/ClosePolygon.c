@@ -4,7 +4,8 @@
  * The original library is not to be had; this one closes the polygon for real:
  * it finds the smallest angle corrections theta[i] (radians, counter-clockwise about Z)
  * in the least-squares sense, so that the rotated line vectors add up to zero. When the
- * last line is not measured, its length is free as well and comes back as lastLineScale.
+ * last line is not measured, its length is free as well (it comes back as lastLineScale), so the
+ * angles only take what the length cannot close.
  * Cost is reported as Ceres does: half the sum of the squared residuals.
  */
 #include <math.h>
@@ -17,6 +18,9 @@ typedef struct
 } Vector2;
 
 #define MAX_ITERATIONS 100
+/* The length of a computed last line is free: its scale carries only this tiny weight, so the
+ * angles are corrected only as far as the scale cannot close the gap. */
+#define SCALE_WEIGHT 1e-3
 
 /* Sum of the rotated (and for the last line scaled) vectors: the gap that is left open. */
 static void closure_gap(const Vector2 *lines, unsigned int n, const double *theta, double scale,
@@ -76,17 +80,18 @@ void ClosePolygonAnglesOpt(const Vector2 *lines, unsigned int lineCount, int las
         if (!lastLineMeasured)
         {
             double c = cos(thetas[n - 1]), s = sin(thetas[n - 1]);
-            double jx = c * lines[n - 1].X - s * lines[n - 1].Y;
-            double jy = s * lines[n - 1].X + c * lines[n - 1].Y;
+            /* column of the weighted variable SCALE_WEIGHT * scaleVar */
+            double jx = (c * lines[n - 1].X - s * lines[n - 1].Y) / SCALE_WEIGHT;
+            double jy = (s * lines[n - 1].X + c * lines[n - 1].Y) / SCALE_WEIGHT;
             a += jx * jx;
             b += jx * jy;
             d += jy * jy;
-            jxX += jx * scaleVar;
-            jxY += jy * scaleVar;
+            jxX += jx * SCALE_WEIGHT * scaleVar;
+            jxY += jy * SCALE_WEIGHT * scaleVar;
         }
 
         /* a tiny ridge keeps the 2x2 system solvable when all lines are parallel */
-        double ridge = 1e-12 * (a + d) + 1e-30;
+        double ridge = 1e-15 * (a + d) + 1e-30;
         a += ridge;
         d += ridge;
         double det = a * d - b * b;
@@ -101,7 +106,7 @@ void ClosePolygonAnglesOpt(const Vector2 *lines, unsigned int lineCount, int las
             double c = cos(thetas[n - 1]), s = sin(thetas[n - 1]);
             double jx = c * lines[n - 1].X - s * lines[n - 1].Y;
             double jy = s * lines[n - 1].X + c * lines[n - 1].Y;
-            nextScaleVar = jx * lX + jy * lY;
+            nextScaleVar = (jx * lX + jy * lY) / (SCALE_WEIGHT * SCALE_WEIGHT);
         }
         for (unsigned int i = 0; i < n; i++)
         {
@@ -126,7 +131,7 @@ void ClosePolygonAnglesOpt(const Vector2 *lines, unsigned int lineCount, int las
 
 done:
     closure_gap(lines, n, thetas, 1.0 + scaleVar, &gx, &gy);
-    double sum = gx * gx + gy * gy + scaleVar * scaleVar;
+    double sum = gx * gx + gy * gy + SCALE_WEIGHT * SCALE_WEIGHT * scaleVar * scaleVar;
     for (unsigned int i = 0; i < n; i++)
         sum += thetas[i] * thetas[i];
     *lastLineScale = 1.0 + scaleVar;

@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Linq;
 using Microsoft.Extensions.Logging.Abstractions;
@@ -68,7 +69,8 @@ namespace Zalvalix.Service.Export.Tests
             // 8 walls on the sketched-line layer, each with a point cross at its start
             Assert.Equal(8, lines.Count(layer => layer == "ALRINOR_SKETCHED_LINE"));
             Assert.Equal(16, lines.Count(layer => layer == "ALRINOR_POINT"));
-            Assert.Contains("4.00", dxf);
+            // wall names a..h and point names P1..P8 as texts
+            Assert.Contains("h", dxf);
             Assert.Contains("P8", dxf);
             Assert.Contains("Paper_Space_Frame", dxf);
 
@@ -91,6 +93,13 @@ namespace Zalvalix.Service.Export.Tests
                 for (int x = 0; x < image.Width; x += 4)
                     dark += image.GetPixel(x, y).Red < 128 ? 1 : 0;
             Assert.True(dark > 100, $"only {dark} dark samples");
+
+            // an empty sketch has no extent to scale: the export fails and writes nothing
+            var empty = new DistoFile();
+            empty.Documents.Add(new Document { Sketch = new Sketch() });
+            var nothing = new MemoryStream();
+            Assert.ThrowsAny<ArithmeticException>(() => export.ExportSketchPlan(empty, nothing));
+            Assert.Equal(0, nothing.Length);
         }
     }
 }

@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Zalvalix.DataModel.ApplicationManagement.ApplicationData;
-using Zalvalix.DataModel.ApplicationManagement.MessageDialog;
 using Zalvalix.DataModel.Export;
-using Zalvalix.Service.AppController.Modules.Content;
 using Zalvalix.Service.AppController.Modules.Export;
 using Zalvalix.Service.AppController.Modules.Settings;
 using Zalvalix.Service.Disto;

@@ -9,13 +9,11 @@ using Zalvalix.DataModel.ApplicationManagement.Progress;
 using Zalvalix.DataModel.Common.Devices;
 using Zalvalix.DataModel.Common.DistoFileModel;
 using Zalvalix.DataModel.Common.Settings;
-using Zalvalix.DataModel.Disto.Imu;
 using Zalvalix.DataModel.Export;
 using Zalvalix.Service.AppController.Modules.BaseModuleModel;
 using Zalvalix.Service.AppController.Modules.Export;
 using Zalvalix.Service.AppController.Modules.SketchAndDoc;
 using Zalvalix.Service.DistoStereo;
-using Zalvalix.Service.DistoStereo.Views;
 using Zalvalix.Service.Imu;
 using Zalvalix.Service.P2P;
 using Zalvalix.Service.P2P.Utils;
@@ -23,8 +21,6 @@ using Zalvalix.Service.SketchAndDoc;
 using Zalvalix.Utilities.Geometry;
 using Zalvatia.Framework.Common.Wrappers;
 using Telrenex.Api.Service.DataModel.Camera;
-using Point = Zalvalix.Utilities.Geometry.Point;
-using Vector2 = Telrenex.Api.Service.DataModel.Camera.Vector2;
 
 
 namespace Zalvalix.Service.AppController.Modules.JarvisSketch

@@ -1,5 +1,4 @@
 using Zalvalix.DataModel.ApplicationManagement.ApplicationData;
-using Zalvalix.DataModel.ApplicationManagement.Module.SketchAndDoc.SketchFile;
 using Zalvalix.DataModel.GarnoRix.Devices;
 using Zalvalix.DataModel.Common.Devices;
 using Zalvalix.DataModel.Common.Settings;

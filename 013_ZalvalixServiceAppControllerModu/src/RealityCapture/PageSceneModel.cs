@@ -25,7 +25,6 @@ using Zalvalix.DataModel.ApplicationManagement.Progress;
 using Zalvalix.DataModel.Common.DistoFileModel;
 using Zalvalix.DataModel.Common.Settings;
 using Zalvalix.Service.SketchAndDoc.Helper;
-using Color = Telrenex.Api.Service.DataModel.Color;
 
 
 namespace Zalvalix.Service.AppController.Modules.RealityCapture

@@ -10,7 +10,6 @@ using Zalvalix.DataModel.ApplicationManagement.Module.SketchAndDoc;
 using Zalvalix.DataModel.ApplicationManagement.Progress;
 using Zalvalix.DataModel.Common.DistoFileModel;
 using Zalvalix.DataModel.Common.Settings;
-using Zalvalix.Service.AppController.Modules.Smart_Room;
 using Zalvalix.Service.Imu;
 
 namespace Zalvalix.Service.AppController.Modules.SketchAndDoc

@@ -7,14 +7,10 @@ using Zalvalix.DataModel.ApplicationManagement.Module.SketchAndDoc;
 using Zalvalix.DataModel.ApplicationManagement.Progress;
 using Zalvalix.DataModel.Common.Devices;
 using Zalvalix.DataModel.Common.Settings;
-using Zalvalix.DataModel.Disto.Imu;
 using Zalvalix.Service.AppController.Modules.Home;
 using Zalvalix.Service.DistoStereo;
-using Zalvalix.Service.DistoStereo.Views;
 using Zalvalix.Service.Imu;
 using Zalvalix.Service.SketchAndDoc;
-using Zalvatia.Framework.Logging.Contracts;
-using Telrenex.Api.Service.Contracts;
 
 namespace Zalvalix.Service.AppController.Modules.SketchAndDoc
 {

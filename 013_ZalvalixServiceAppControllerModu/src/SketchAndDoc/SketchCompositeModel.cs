@@ -1,6 +1,5 @@
 using Zalvalix.Utilities.Geometry;
 using Telrenex.Api.Service;
-using Telrenex.Api.Service.DataModel.Telrenex;
 
 namespace Zalvalix.Service.AppController.Modules.SketchAndDoc
 {

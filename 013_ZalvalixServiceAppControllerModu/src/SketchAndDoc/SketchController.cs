@@ -1,7 +1,5 @@
 using System;
 using Zalvalix.DataModel.Common.DistoFileModel;
-using Zalvalix.Service.AppController.Modules.Sketch_And_Document;
-using Zalvalix.Service.AppController.Modules.Smart_Room;
 using Zalvalix.Service.SketchAndDoc.Drawing;
 using Zalvalix.DataModel.ApplicationManagement.ApplicationData;
 using Zalvalix.DataModel.ApplicationManagement.Module.SketchAndDoc;

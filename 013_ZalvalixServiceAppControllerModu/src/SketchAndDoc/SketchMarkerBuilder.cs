@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using Zalvalix.DataModel.ApplicationManagement.ApplicationData;
-using Zalvalix.DataModel.Common.DrawingModel;
 using Zalvalix.Service.SketchAndDoc.Drawing;
 using Zalvalix.Utilities.Geometry;
 using Zalvalix.Utilities.Geometry.CoordinateConverters;

@@ -319,7 +319,7 @@ namespace Zalvalix.Service.AppController.Modules.SketchAndDoc
 
             // Recomputed from the current line on every call. Only its direction carries over when
             // both ends sit on neighbours; otherwise its length does too.
-            var delta = new Core.ZalvalixMath.Vector2D(_selectedLine.EndPoint.Position.X - _selectedLine.StartPoint.Position.X, _selectedLine.EndPoint.Position.Y - _selectedLine.StartPoint.Position.Y);
+            var delta = new Core.DistoMath.Vector2D(_selectedLine.EndPoint.Position.X - _selectedLine.StartPoint.Position.X, _selectedLine.EndPoint.Position.Y - _selectedLine.StartPoint.Position.Y);
 
             var p1 = newPosition;
             // p1 and p2 span the dragged line, which is parallel to the selected line and passes
@@ -331,7 +331,7 @@ namespace Zalvalix.Service.AppController.Modules.SketchAndDoc
                 // With no neighbours the line only slides sideways. Its start lands where the
                 // dragged line crosses the perpendicular through the current start. Example: line
                 // (0,0)-(4,0) touched at (2,3) becomes (0,3)-(4,3).
-                var perpDirection = new Core.ZalvalixMath.Vector2D(-delta.Y, delta.X);
+                var perpDirection = new Core.DistoMath.Vector2D(-delta.Y, delta.X);
                 var perpPoint = new World2DPoint(_selectedLine.StartPoint.Position.X + perpDirection.X, _selectedLine.StartPoint.Position.Y + perpDirection.Y);
 
                 var interPoint = IntersectLineHelper.GetIntersectionPoint(p1, p2, _selectedLine.StartPoint.Position, perpPoint);

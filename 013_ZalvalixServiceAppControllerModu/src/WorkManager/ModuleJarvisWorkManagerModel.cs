@@ -3,7 +3,6 @@ using Zalvalix.DataModel.ApplicationManagement.DistoCoreServices;
 using Zalvalix.DataModel.ApplicationManagement.Module.SketchAndDoc;
 using Zalvalix.DataModel.ApplicationManagement.Module.WorkManager;
 using Zalvalix.DataModel.ApplicationManagement.Progress;
-using Zalvalix.DataModel.ApplicationManagement.Projects;
 using Zalvalix.DataModel.Common.Devices;
 using Zalvalix.DataModel.Common.Settings;
 using Zalvalix.DataModel.Localization;

@@ -180,7 +180,7 @@ namespace Zalvalix.Service.AppController.Modules.WorkManager {
                     var gracePeriod = _licensingService.GetGracePeriod();
                     // Every phase except Deactivated counts as being in the grace period. Without
                     // a licensing service the result is false.
-                    isInGracePeriod = gracePeriod.Phase != GracePeriodPhase.Deactivated;
+                    isInGracePeriod = gracePeriod.Phase != ELicensePhaseOfGracePeriod.Expired;
                 }
 
                 return isInGracePeriod;

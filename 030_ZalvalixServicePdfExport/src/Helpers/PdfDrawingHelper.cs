@@ -11,7 +11,6 @@ using Zalvalix.Service.PdfExport.Pdf.Common;
 using Zalvalix.Utilities.Geometry;
 using Zalvalix.Utilities.Geometry.CoordinateConverters;
 using Apitron.PDF.Kit.FixedLayout.Content;
-using Zalvalix.Core.DistoMath.Geometry.Euclid2D;
 using Zalvalix.DataModel.Localization;
 using Path = Apitron.PDF.Kit.FixedLayout.Content.Path;
 

@@ -21,7 +21,6 @@ using Zalvalix.Service.PdfExport.Helpers;
 using Zalvalix.Service.PdfExport.Helpers.LabelCollisionDetection;
 using Zalvalix.Service.PdfExport.Pdf.Common;
 using Zalvalix.Service.PdfExport.Pdf.Drawing;
-using Zalvalix.Service.PdfExport.Pdf.Helpers;
 using Zalvalix.Service.PdfExport.Pdf.Tables;
 using Zalvalix.Utilities.Geometry;
 using Microsoft.Extensions.Logging;

@@ -5,5 +5,9 @@ namespace Zalvatia.Framework.Common.Wrappers
     /// </summary>
     public interface IDeviceTools
     {
+        void OpenPdf(string fullFileName);
+        void OpenDwg(string fullFileName);
+        void OpenJpg(string fullFileName);
+        void StoreLocatLog(string fullFilePath);
     }
 }

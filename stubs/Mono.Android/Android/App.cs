@@ -34,7 +34,7 @@ namespace Android.App
 
 		/// <summary>The application's context (Android.App.Application.Context).</summary>
 		public static new Context Context => (Context) Platform.Application;
-		public static SynchronizationContext SynchronizationContext { get; } = new SynchronizationContext ();
+		public static System.Threading.SynchronizationContext SynchronizationContext { get; } = new SyncContext ();
 
 		public override Context ApplicationContext => this;
 		public override Context BaseContext => this;
@@ -71,7 +71,7 @@ namespace Android.App
 	}
 
 	/// <summary>The UI SynchronizationContext of Android: posts to the main looper.</summary>
-	public sealed class SynchronizationContext : System.Threading.SynchronizationContext
+	sealed class SyncContext : System.Threading.SynchronizationContext
 	{
 		public override void Post (System.Threading.SendOrPostCallback d, object state) => new Handler (Looper.MainLooper).Post (() => d (state));
 		public override void Send (System.Threading.SendOrPostCallback d, object state)
@@ -618,7 +618,7 @@ namespace Android.App
 		protected override void OnCreate (Bundle savedInstanceState)
 		{
 			base.OnCreate (savedInstanceState);
-			var root = new LinearLayout (Context) { Orientation = Orientation.Vertical };
+			var root = new LinearLayout (Context) { Orientation = Android.Widget.Orientation.Vertical };
 			if (title != null || Title != null)
 				root.AddView (new TextView (Context) { Id = Android.Resource.Id.Title, Text = title ?? Title });
 			root.AddView (new TextView (Context) { Id = Android.Resource.Id.Message, Text = message, Visibility = message == null ? ViewStates.Gone : ViewStates.Visible });

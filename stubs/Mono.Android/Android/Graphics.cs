@@ -17,7 +17,7 @@ namespace Android.Graphics
 
 		public Color (int argb) { color = argb; }
 		public Color (long argb) { color = unchecked ((int) argb); }
-		public Color (byte r, byte g, byte b) : this (r, g, b, 255) { }
+		public Color (byte r, byte g, byte b) : this (r, g, b, (byte) 255) { }
 		public Color (byte r, byte g, byte b, byte a) { color = (a << 24) | (r << 16) | (g << 8) | b; }
 		public Color (int r, int g, int b) : this (r, g, b, 255) { }
 		public Color (int r, int g, int b, int a) : this ((byte) r, (byte) g, (byte) b, (byte) a) { }

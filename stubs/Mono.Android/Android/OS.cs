@@ -361,6 +361,8 @@ namespace Android.OS
 		public Java.IO.ISerializable GetSerializable (string key) => Get<Java.IO.ISerializable> (key, null);
 		public string GetCharSequence (string key) => Get<string> (key, null);
 
+		public int DescribeContents () => 0;
+		public void WriteToParcel (Parcel dest, ParcelableWriteFlags flags) { }
 		public override string ToString () => "Bundle[{" + string.Join (", ", map.Select (kv => kv.Key + "=" + kv.Value)) + "}]";
 	}
 

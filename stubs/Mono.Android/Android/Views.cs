@@ -1479,7 +1479,7 @@ namespace Android.Views
 		readonly Context context;
 		readonly Android.Widget.FrameLayout decor, content;
 		internal readonly ViewTreeObserver Observer = new ViewTreeObserver ();
-		internal readonly IBinder Token = new Binder ();
+		internal readonly IBinder Token = new Android.OS.Binder ();
 		bool attached, layoutPosted;
 		View focus;
 

@@ -1,6 +1,7 @@
 using Android.App;
 using Android.OS;
 using Android.Runtime;
+using Zalvalix.GarnoRix.Binding;
 using Android.Views;
 using Android.Widget;
 using Com.Android.Volley.Toolbox;

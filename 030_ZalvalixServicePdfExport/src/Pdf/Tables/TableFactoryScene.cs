@@ -8,9 +8,7 @@ using Zalvalix.DataModel.Disto;
 using Zalvalix.DataModel.Export;
 using Zalvalix.DataModel.Export.SceneExport;
 using Zalvalix.DataModel.Localization;
-using Zalvalix.Service.PdfExport.Controller;
 using Zalvalix.Utilities.Geometry;
-using DistoMath;
 using Microsoft.Extensions.Logging;
 
 namespace Zalvalix.Service.PdfExport.Pdf.Tables

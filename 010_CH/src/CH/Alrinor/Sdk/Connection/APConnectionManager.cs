@@ -41,7 +41,6 @@ namespace CH.Alrinor.Sdk.Connection {
 			get { return _members.ManagedPeerType; }
 		}
 
-		[global::System.Diagnostics.DebuggerBrowsable (global::System.Diagnostics.DebuggerBrowsableState.Never)]
 		[global::System.ComponentModel.EditorBrowsable (global::System.ComponentModel.EditorBrowsableState.Never)]
 		internal APConnectionManager (IntPtr javaReference, JniHandleOwnership transfer) : base (javaReference, transfer) {}
 

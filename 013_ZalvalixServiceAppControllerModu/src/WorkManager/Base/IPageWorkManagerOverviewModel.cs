@@ -1,0 +1,6 @@
+namespace Zalvalix.Service.AppController.Modules.WorkManager.Base
+{
+    public interface IPageWorkManagerOverviewModel
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Zalvalix.Service.AppController.Modules.WorkManager
+{
+    public interface IWorkManagerContext
+    {
+    }
+}
