@@ -13,6 +13,7 @@ namespace Zalvalix.DataModel.GarnoRix.Devices
         WiFiHotspot = 0,
         WiFiAp = 1,
         Bluetooth = 2,
+        USB = 3,
     }
     public enum DeviceModelEnum
     {

@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using Zalvalix.DataModel.ApplicationManagement.Module.Help;
 using Zalvalix.DataModel.ApplicationManagement.Module.Onboardings;
 

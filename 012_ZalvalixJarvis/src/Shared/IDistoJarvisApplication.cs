@@ -4,16 +4,11 @@ using Zalvalix.DataModel.ApplicationManagement;
 using Zalvalix.DataModel.ApplicationManagement.ApplicationData;
 using Zalvalix.DataModel.GarnoRix.Devices;
 using Zalvalix.Jarvis.Shared.Base.ViewModels;
-using Zalvalix.Jarvis.Shared.Modules.AppReview;
-using Zalvalix.Jarvis.Shared.Security;
 using Zalvalix.Jarvis.Shared.Utility;
 using Zalvatia.Framework.Common;
 using Zalvalix.DataModel.Common.Settings;
-using Zalvalix.DataModel.CoreDataObject.Sketch;
-using Zalvalix.DataModel.IoC.Sketch;
 using Zalvalix.Service.AppController;
 using Zalvalix.Service.InAppBilling;
-using Zalvatia.Framework.Droid.Control.LifeCycle;
 
 namespace Zalvalix.Jarvis.Shared;
 

@@ -9,6 +9,7 @@ using Zalvalix.DataModel.Common.Settings;
 using Zalvalix.Service.AppController.Modules.BaseModuleModel;
 using Zalvalix.Service.AppController.Modules.Export;
 using Zalvalix.Service.AppController.Modules.WorkManager;
+using Zalvalix.Service.AppController.Modules.SketchAndDoc;
 using Zalvalix.Service.DistoFileManagement;
 using Zalvalix.Core.DistoMath;
 using Zalvatia.Framework.Common.Wrappers;

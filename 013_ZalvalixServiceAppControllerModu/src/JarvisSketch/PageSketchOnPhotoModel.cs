@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Zalvalix.DataModel.ApplicationManagement.ApplicationData;
+using Zalvalix.DataModel.ApplicationManagement.Module.SketchAndDoc;
 using Zalvalix.DataModel.ApplicationManagement.DistoCoreServices;
 using Zalvalix.DataModel.ApplicationManagement.Module.WorkManager;
 using Zalvalix.DataModel.ApplicationManagement.Progress;

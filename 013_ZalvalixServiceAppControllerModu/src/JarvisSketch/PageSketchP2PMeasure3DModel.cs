@@ -4,6 +4,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Zalvalix.Core.DistoMath;
 using Zalvalix.DataModel.ApplicationManagement.ApplicationData;
+using Zalvalix.DataModel.ApplicationManagement.Module.SketchAndDoc;
 using Zalvalix.DataModel.ApplicationManagement.DistoCoreServices;
 using Zalvalix.DataModel.ApplicationManagement.Progress;
 using Zalvalix.DataModel.Common.Devices;

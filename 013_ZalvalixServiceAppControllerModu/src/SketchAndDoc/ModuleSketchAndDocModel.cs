@@ -17,6 +17,7 @@ using Zalvalix.Service.Persistence;
 using Zalvalix.Service.SketchAndDoc;
 using Zalvatia.Framework.Common.Wrappers;
 using Telrenex.Api.Service.DataModel.Camera;
+using Zalvalix.Service.PdfRasterizing;
 
 namespace Zalvalix.Service.AppController.Modules.SketchAndDoc
 {

@@ -18,6 +18,7 @@ using Zalvalix.Service.P2P;
 using Zalvalix.Service.SketchAndDoc.Drawing;
 using Zalvatia.Framework.Common.Wrappers;
 using Telrenex.Api.Service.DataModel.Camera;
+using Zalvalix.Service.PdfRasterizing;
 
 namespace Zalvalix.Service.AppController.Modules.SketchAndDoc
 {

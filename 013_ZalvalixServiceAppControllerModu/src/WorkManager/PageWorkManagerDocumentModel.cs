@@ -36,7 +36,7 @@ namespace Zalvalix.Service.AppController.Modules.WorkManager
             WaitForModelEvent.Set();
         }
 
-        public override void UpdateDistoFileList()
+        public override void UpdateZalvalixFileList()
         {
             // Without a current directory or its file there is nothing to load, so the list is
             // left unchanged.

@@ -50,7 +50,7 @@ namespace Zalvalix.Service.AppController.Modules.WorkManager {
         private bool _isLantatecCapture;
         private readonly ExportConfigurationEvaluator _exportConfigEvaluator;
 
-        protected abstract void OnZalvalixFileListChanged(object sender, EventArgs e);
+        protected abstract void OnDistoFileListChanged(object sender, EventArgs e);
 
         #region Events
 
@@ -463,7 +463,7 @@ namespace Zalvalix.Service.AppController.Modules.WorkManager {
         }
 
         public void SaveZalvalixFile(DistoFile file) {
-            WorkManagerContext.SaveZalvalixFile(file);
+            WorkManagerContext.SaveDistoFile(file);
         }
 
         public void AddProjectTag(Project project, string tag) {
@@ -570,7 +570,7 @@ namespace Zalvalix.Service.AppController.Modules.WorkManager {
         }
 
         public virtual void UpdateZalvalixFileList() {
-            WorkManagerContext.UpdateAllAvailableZalvalixFileList(PageId);
+            WorkManagerContext.UpdateAllAvailableDistoFileList(PageId);
         }
 
         public void StopUpdateZalvalixFileList() {
@@ -610,7 +610,7 @@ namespace Zalvalix.Service.AppController.Modules.WorkManager {
         /// </summary>
         public void CopyUserDataToFile(DistoFile file) {
             WorkManagerContext.CopyUserDataToFile(file);
-            WorkManagerContext.SaveZalvalixFile(file);
+            WorkManagerContext.SaveDistoFile(file);
         }
 
         /// <summary>
@@ -749,7 +749,7 @@ namespace Zalvalix.Service.AppController.Modules.WorkManager {
                 return null;
             } 
             
-            return WorkManagerContext.LoadZalvalixFile(projectItem, currentProjectItem);
+            return WorkManagerContext.LoadDistoFile(projectItem, currentProjectItem);
         }
 
         public void ActivateFile(Scene scene, DistoFile file, EFileItemType type) {
@@ -927,7 +927,7 @@ namespace Zalvalix.Service.AppController.Modules.WorkManager {
         public void UpdateCurrentProjectLastModified() {
             if (CurrentDirectory != null) {
                 CurrentDirectory.File.UpdateLastModifiedDate();
-                _wmContext.SaveZalvalixFile(CurrentDirectory.File);
+                _wmContext.SaveDistoFile(CurrentDirectory.File);
             }
         }
 
@@ -965,7 +965,7 @@ namespace Zalvalix.Service.AppController.Modules.WorkManager {
                         }
                     }
                 }
-                WorkManagerContext.SaveZalvalixFile(documentToChange);
+                WorkManagerContext.SaveDistoFile(documentToChange);
             }
         }
 
@@ -998,7 +998,7 @@ namespace Zalvalix.Service.AppController.Modules.WorkManager {
         /// </summary>
         private void SetupBinding() {
             _wmContext.NameChanged += OnNameChanged;
-            _wmContext.ZalvalixFileListChanged += OnZalvalixFileListChanged;
+            _wmContext.DistoFileListChanged += OnDistoFileListChanged;
             _wmContext.FileLoaderFinished += OnFileLoaderFinished;
             ExportManager.DisplayExportInfo += OnDisplayExportInfo;
             ExportManager.UserInfoOccured += OnUserInfoOccured;
@@ -1007,7 +1007,7 @@ namespace Zalvalix.Service.AppController.Modules.WorkManager {
 
         private void ReleaseBinding() {
             _wmContext.NameChanged -= OnNameChanged;
-            _wmContext.ZalvalixFileListChanged -= OnZalvalixFileListChanged;
+            _wmContext.DistoFileListChanged -= OnDistoFileListChanged;
             _wmContext.FileLoaderFinished -= OnFileLoaderFinished;
             ExportManager.DisplayExportInfo -= OnDisplayExportInfo;
             ExportManager.UserInfoOccured -= OnUserInfoOccured;

@@ -59,7 +59,7 @@ namespace Zalvalix.Service.AppController.Modules.WorkManager
         /// <summary>
         /// Does nothing until a project with a file is open.
         /// </summary>
-        public override void UpdateDistoFileList()
+        public override void UpdateZalvalixFileList()
         {
             if (CurrentDirectory?.File != null)
             {

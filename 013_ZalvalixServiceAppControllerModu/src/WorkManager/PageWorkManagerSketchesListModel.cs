@@ -39,7 +39,7 @@ namespace Zalvalix.Service.AppController.Modules.WorkManager
 
 
 
-        public override void UpdateDistoFileList()
+        public override void UpdateZalvalixFileList()
         {
             // Asks the context to reload the sketch files for this page; the list itself is
             // rebuilt when the change event arrives.

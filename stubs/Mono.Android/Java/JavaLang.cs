@@ -95,8 +95,8 @@ namespace Java.Lang
 			var reg = type.GetCustomAttribute<RegisterAttribute> (false);
 			string name = type.IsGenericType ? null : (type.FullName + "Invoker");
 			if (reg?.Connector != null && reg.Connector.Length > 0 && !reg.Connector.Contains (":"))
-				name = reg.Connector.Split (',') [0].Trim ();
-			var t = name == null ? null : type.Assembly.GetType (name.Replace ('+', '.'), false) ?? type.Assembly.GetType (name, false);
+				name = reg.Connector.Split (',') [0].Trim ().Replace ('/', '+');
+			var t = name == null ? null : type.Assembly.GetType (name, false) ?? type.Assembly.GetType (name.Replace ('+', '.'), false);
 			if (t == null && type.DeclaringType != null)
 				t = type.Assembly.GetType (type.DeclaringType.FullName + "+" + type.Name + "Invoker", false);
 			return t;

@@ -1,8 +1,5 @@
 using Zalvalix.DataModel.Common.Settings;
-using Zalvalix.Jarvis.Shared.Modules.Measure.Controls;
-using Zalvalix.Jarvis.Shared.Modules.Measure.Enums;
 using Telrenex.Api.Controls;
-using Telrenex.Api.Controls.Text;
 using Telrenex.Api.Service;
 
 namespace Zalvalix.Jarvis.Shared.Controls;

@@ -1,3 +1,4 @@
+using System;
 using Zalvalix.Service.InAppBilling;
 using Zalvatia.Framework.Logging;
 

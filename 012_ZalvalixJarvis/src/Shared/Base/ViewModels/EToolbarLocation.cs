@@ -1,4 +1,3 @@
-using Zalvalix.Jarvis.Shared.Controls.Tiles;
 
 namespace Zalvalix.Jarvis.Shared.Base.ViewModels;
 

@@ -2,7 +2,6 @@ using Zalvalix.Common.Droid;
 using Zalvalix.DataModel.ApplicationManagement.ApplicationData;
 using Zalvalix.DataModel.Common;
 using Zalvalix.DataModel.Common.Settings;
-using Zalvalix.Jarvis.Shared.Localization;
 
 namespace Zalvalix.Jarvis.Shared.Base.ViewModels;
 

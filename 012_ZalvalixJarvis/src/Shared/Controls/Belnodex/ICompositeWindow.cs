@@ -1,5 +1,4 @@
 using Telrenex.Api.Controls;
-using Telrenex.Api.Controls.Container;
 using Telrenex.Api.Service;
 
 namespace Zalvalix.Jarvis.Shared.Controls.Belnodex;

@@ -10,7 +10,6 @@ using Zalvatia.Framework.Logging;
 using Telrenex.Api.Service;
 using Telrenex.Api.Service.DataModel;
 using Telrenex.Api.Service.DataModel.Camera;
-using Telrenex.Api.Service.Layers;
 using Cad3DPolygonArea = Zalvalix.Service.SketchAndDoc.Drawing.DrawingPolygonArea3D;
 namespace Zalvalix.Jarvis.Shared.Controls.Belnodex
 {

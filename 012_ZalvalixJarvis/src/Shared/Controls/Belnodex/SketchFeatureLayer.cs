@@ -3,7 +3,6 @@ using Android.Content.Res;
 using Zalvalix.DataModel.Common.DistoFileModel;
 using Zalvalix.DataModel.Export;
 using Zalvalix.DataModel.Localization;
-using Zalvalix.Jarvis.Shared.Base.CppWrapper;
 using Zalvalix.Service.SketchAndDoc.Drawing;
 using Zalvalix.Service.SketchAndDoc.Helper;
 using Zalvalix.Utilities.Geometry;

@@ -1,13 +1,9 @@
 using Zalvalix.Service.SketchAndDoc.Drawing;
 using Zalvalix.Service.P2P.Utils;
-using Zalvalix.Service.Imu.Data;
-using Zalvalix.DataModel.ApplicationManagement.Module.SketchAndDoc.Jarvis;
 using Telrenex.Api.Service;
 using Telrenex.Api.Service.DataModel;
 using Telrenex.Api.Service.DataModel.Camera;
-using Zalvalix.DataModel.ApplicationManagement.AppController;
 using Zalvalix.DataModel.ApplicationManagement.DistoCoreServices;
-using Zalvalix.DataModel.ApplicationManagement.DistoCoreServices.Imu;
 using Zalvalix.DataModel.ApplicationManagement.Module.SketchAndDoc;
 using Zalvalix.DataModel.Common.Settings;
 using Zalvalix.Service.AppController.Modules.SketchAndDoc;

@@ -5,7 +5,6 @@ using Telrenex.Api.Service.DataModel.Camera;
 using Zalvalix.Service.P2P;
 using Zalvalix.Service.SketchAndDoc;
 using Zalvalix.Service.SketchAndDoc.Drawing;
-using Zalvalix.Service.SketchAndDoc.Drawing.SecurePoints;
 
 namespace Zalvalix.Jarvis.Shared.Controls.Belnodex
 {

@@ -1,6 +1,5 @@
 using Zalvalix.DataModel.Common.Settings;
 using Zalvalix.Jarvis.App.Droid.Controls.Belnodex;
-using Zalvalix.Jarvis.Shared.Interfaces;
 using Zalvalix.Service.P2P;
 using Zalvalix.Service.SketchAndDoc.Drawing;
 using Zalvatia.Framework.Logging;
@@ -11,7 +10,6 @@ using Telrenex.Api.Service.DataModel.Query;
 using System;
 using System.Collections.Generic;
 using Zalvalix.Service.JarvisPersistence;
-using Zalvalix.Service.AppController.AppUi;
 using Zalvalix.Utilities.Geometry;
 using Zalvalix.ZalvalixApi.Wrapper.Data;
 using Zalvalix.Jarvis.Shared.Base.ViewModels;

@@ -1,6 +1,5 @@
 using System;
 using Zalvalix.Core.DistoMath.Spatial;
-using Zalvalix.Jarvis.Shared.Interfaces;
 using Zalvalix.Service.SketchAndDoc;
 using Zalvalix.Service.SketchAndDoc.Drawing;
 using Zalvalix.Utilities.Geometry;

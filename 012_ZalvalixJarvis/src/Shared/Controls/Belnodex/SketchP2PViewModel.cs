@@ -4,7 +4,6 @@ using Zalvalix.Jarvis.Shared.Base.ViewModels;
 using Zalvalix.Service.P2P;
 using Zalvalix.Service.SketchAndDoc.Drawing;
 using Telrenex.Api.Service.DataModel.Camera;
-using Zalvalix.Service.AppController.AppUi.SketchAndDoc;
 
 
 namespace Zalvalix.Jarvis.Shared.Controls.Belnodex;

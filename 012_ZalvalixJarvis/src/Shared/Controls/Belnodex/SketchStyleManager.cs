@@ -3,7 +3,6 @@ using DistoAppKia.Helpers;
 using Zalvatia.Framework.Logging;
 using Telrenex.Api.Service;
 using Telrenex.Api.Service.DataModel;
-using Telrenex.Api.Service.DataModel.Generated;
 using Zalvalix.DataModel.Common.Settings;
 using Zalvalix.Service.SketchAndDoc.Drawing;
 using Zalvalix.Service.SketchAndDoc.Helper;
@@ -286,28 +285,28 @@ namespace Zalvalix.Jarvis.Shared.Controls.Belnodex
 
         /// <summary>
         /// Maps a SketchLineThickness id to a scaled pixel width from 4 to 9 units; an unknown id
-        /// logs a warning and uses the OneM width.
+        /// logs a warning and uses the ThicknessLevel1 width.
         /// </summary>
         private int GetLineThickness(int lineThicknessId)
         {
             switch (lineThicknessId)
             {
-                case (int) SketchLineThickness.OneM:
+                case (int) SketchLineThickness.ThicknessLevel1:
                     return (int) (4f * DisplayScaleFactor);
 
-                case (int) SketchLineThickness.OneL:
+                case (int) SketchLineThickness.ThicknessLevel2:
                     return (int) (5f * DisplayScaleFactor);
 
-                case (int) SketchLineThickness.TwoM:
+                case (int) SketchLineThickness.ThicknessLevel3:
                     return (int) (6f * DisplayScaleFactor);
 
-                case (int) SketchLineThickness.TwoL:
+                case (int) SketchLineThickness.ThicknessLevel4:
                     return (int) (7f * DisplayScaleFactor);
 
-                case (int) SketchLineThickness.FourM:
+                case (int) SketchLineThickness.ThicknessLevel5:
                     return (int) (8f * DisplayScaleFactor);
 
-                case (int) SketchLineThickness.FourL:
+                case (int) SketchLineThickness.ThicknessLevel6:
                     return (int) (9f * DisplayScaleFactor);
 
                 default:

@@ -1,17 +1,13 @@
 using System;
 using DistoAppKia.Helpers;
-using Zalvalix.DataModel.ApplicationManagement.Module.Editor;
 using Zalvalix.DataModel.ApplicationManagement.Module.SketchAndDoc;
 using Zalvalix.DataModel.Common.Settings;
-using Zalvalix.DataModel.GarnoRix.Generated;
-using Zalvalix.Jarvis.Shared.Base.Services.Localization;
 using Zalvalix.Service.AppController.Modules.SketchAndDoc;
 using Zalvalix.Service.SketchAndDoc.Drawing;
 using Zalvalix.Service.SketchAndDoc.Helper;
 using Android.Views;
 using Zalvalix.Jarvis.Shared.Base.ViewModels;
 using Zalvalix.Jarvis.Shared.Controls.Belnodex;
-using Zalvatia.Framework.Common.Extensions;
 using Telrenex.Api.Service.DataModel.Camera;
 
 namespace Zalvalix.Jarvis.Shared.Controls.Belnodex

@@ -1,6 +1,4 @@
 using System;
-using Zalvalix.Jarvis.Shared.Controls.Controls;
-using Zalvalix.Jarvis.Shared.Controls.UiCommons.CustomViews;
 
 namespace Zalvalix.Jarvis.Shared.Controls.CustomViews
 {

@@ -1,3 +1,4 @@
+using System;
 using Zalvalix.DataModel.Common.Devices;
 using Zalvalix.DataModel.Localization;
 using Zalvalix.Service.AppController.Validators;

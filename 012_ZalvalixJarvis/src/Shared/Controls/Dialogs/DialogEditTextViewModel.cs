@@ -1,3 +1,4 @@
+using System;
 using Zalvalix.DataModel.Common.Devices;
 using Zalvalix.Service.AppController.Validators;
 using Zalvalix.Jarvis.Shared.Controls.CustomViews;

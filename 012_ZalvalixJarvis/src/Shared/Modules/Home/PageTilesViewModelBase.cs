@@ -8,24 +8,17 @@ using Zalvalix.DataModel.GarnoRix.Devices;
 using Zalvalix.DataModel.ApplicationManagement;
 using Zalvalix.DataModel.ApplicationManagement.ApplicationData;
 using Zalvalix.DataModel.ApplicationManagement.InAppPurchase;
-using Zalvalix.DataModel.ApplicationManagement.Module.Settings;
 using Zalvalix.DataModel.Localization;
 using Zalvalix.Jarvis.App.Droid;
 using Zalvalix.Jarvis.App.Droid.Base.ViewModels;
 using Zalvalix.Jarvis.App.Droid.Controls.Toolbar;
 using Zalvalix.Jarvis.App.Droid.Controls.Toolbar.TollbarImageItem;
-using Zalvalix.Jarvis.Shared.Base.CommandProcessing;
 using Zalvalix.Jarvis.Shared.Base.ViewModels;
 using Zalvalix.Jarvis.Shared.Modules.InAppPurchases;
-using Zalvalix.Jarvis.Shared.Common;
 using Zalvalix.Service.AppController.Modules.JarvisSketch;
 using Zalvalix.Service.AppController.Modules.Home;
-using Zalvalix.Service.AppController.Modules.Home.Commands;
-using Zalvalix.Service.AppController.Modules.Home.Events;
 using Zalvalix.Service.AppController.Modules.InAppPurchase;
 using Zalvalix.Service.AppController.Modules.SketchAndDoc;
-using Zalvalix.Jarvis.Shared.Modules.Home.Commands;
-using Zalvalix.Jarvis.Shared.Modules.Home.Events;
 using Zalvalix.Service.InAppBilling;
 using Zalvalix.Service.InAppBilling.Models;
 
@@ -381,7 +374,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.Home
     private void OnDeviceConnectionStateChanged(object sender, ConnectionStateChangedEventArgs args)
     {
       // Only transitions into Connected trigger a check. A null device is ignored.
-      if (args.Device?.ConnectionState == EConnectionState.Connected)
+      if (args.Device?.ConnectionState == (int)DeviceConnectionState.Connected)
       {
         CheckForFirmwareUpdates(args.Device);
       }

@@ -6,7 +6,6 @@ using Zalvalix.Jarvis.App.Droid.Controls.Toolbar.ToolbarImageTextItem;
 using Zalvalix.Jarvis.Shared.Controls.Dialogs;
 using Zalvalix.Jarvis.Shared.Controls.Dialogs.Tags;
 using Zalvalix.Jarvis.Shared.Controls.Belnodex;
-using Zalvalix.Jarvis.Shared.Localization;
 using Zalvalix.Service.AppController.Modules.Export;
 using Zalvalix.Service.AppController.Modules.Home;
 using Zalvalix.Service.AppController.Modules.JarvisSketch;

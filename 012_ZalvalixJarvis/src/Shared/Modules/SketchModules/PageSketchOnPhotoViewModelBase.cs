@@ -4,7 +4,6 @@ using System.Globalization;
 using System.IO;
 using System.Threading.Tasks;
 using System.Timers;
-using Zalvalix.Core.Log;
 using Zalvalix.DataModel.ApplicationManagement.ApplicationData;
 using Zalvalix.DataModel.ApplicationManagement.InAppPurchase;
 using Zalvalix.DataModel.ApplicationManagement.Module;

@@ -4,7 +4,6 @@ using System.Globalization;
 using System.Threading.Tasks;
 using Zalvalix.DataModel.ApplicationManagement.ApplicationData;
 using Zalvalix.DataModel.ApplicationManagement.InAppPurchase;
-using Zalvalix.DataModel.ApplicationManagement.Module.Settings;
 using Zalvalix.DataModel.ApplicationManagement.Module.WorkManager;
 using Zalvalix.DataModel.ApplicationManagement.StringEnum;
 using Zalvalix.DataModel.Common;

@@ -2,11 +2,9 @@ using System;
 using System.Threading.Tasks;
 using Zalvalix.DataModel.ApplicationManagement.StringEnum;
 using Zalvalix.DataModel.Common;
-using Zalvalix.Jarvis.App.Droid.Base.EventArguments;
 using Zalvalix.Jarvis.App.Droid.Base.ViewModels;
 using Zalvalix.Jarvis.Shared.Controls.Dialogs;
 using Zalvalix.Jarvis.Shared.Controls.Dialogs.SmartRoom;
-using Zalvalix.Jarvis.Shared.ToolBarItemViewModels;
 using Zalvalix.Service.AppController.Modules.SketchAndDoc;
 using Zalvalix.Service.Imu;
 

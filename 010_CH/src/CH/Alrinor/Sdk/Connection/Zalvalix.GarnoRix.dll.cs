@@ -1714,7 +1714,7 @@ namespace CH.Alrinor.Sdk.Connection {
 			/// The Java object is created with the no-argument constructor of the generated
 			/// implementor class, which forwards every listener call here.
 			/// </summary>
-			public IBleReceivedDataListenerImplementor (object sender) : base (IntPtr.Zero, JniHandleOwnership.DoNotTransfer)
+			public unsafe IBleReceivedDataListenerImplementor (object sender) : base (IntPtr.Zero, JniHandleOwnership.DoNotTransfer)
 			{
 				// This return is taken when Java created the implementor first and the runtime is
 				// only attaching the managed side. In that case sender stays null, so handlers
@@ -1909,7 +1909,7 @@ namespace CH.Alrinor.Sdk.Connection {
 
 			object sender;
 
-			public IConnectionListenerImplementor (object sender) : base (IntPtr.Zero, JniHandleOwnership.DoNotTransfer)
+			public unsafe IConnectionListenerImplementor (object sender) : base (IntPtr.Zero, JniHandleOwnership.DoNotTransfer)
 			{
 				if (((global::Java.Lang.Object) this).Handle != IntPtr.Zero)
 					return;
@@ -2340,7 +2340,7 @@ namespace CH.Alrinor.Sdk.Connection {
 
 			object sender;
 
-			public IScanDevicesListenerImplementor (object sender) : base (IntPtr.Zero, JniHandleOwnership.DoNotTransfer)
+			public unsafe IScanDevicesListenerImplementor (object sender) : base (IntPtr.Zero, JniHandleOwnership.DoNotTransfer)
 			{
 				if (((global::Java.Lang.Object) this).Handle != IntPtr.Zero)
 					return;
@@ -2580,7 +2580,7 @@ namespace CH.Alrinor.Sdk.Connection {
 
 			object sender;
 
-			public IWifiReceivedDataListenerImplementor (object sender) : base (IntPtr.Zero, JniHandleOwnership.DoNotTransfer)
+			public unsafe IWifiReceivedDataListenerImplementor (object sender) : base (IntPtr.Zero, JniHandleOwnership.DoNotTransfer)
 			{
 				if (((global::Java.Lang.Object) this).Handle != IntPtr.Zero)
 					return;

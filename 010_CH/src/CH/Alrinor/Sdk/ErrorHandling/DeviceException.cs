@@ -47,7 +47,7 @@ namespace CH.Alrinor.Sdk.ErrorHandling
 			const string __id = "(Ljava/lang/String;)V";
 
 			// A handle already set means a derived constructor made the Java object.
-			if (((global::Java.Lang.Object) this).Handle != IntPtr.Zero)
+			if (Handle != IntPtr.Zero)
 				return;
 
 			IntPtr native_p0 = JNIEnv.NewString (p0);

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Zalvalix.DataModel.Common.DistoFileModel;
 using Zalvalix.Jarvis.Shared.Controls.CustomViews;
 using Zalvalix.Jarvis.Shared.Controls.Dialogs.Onboarding;
-using Zalvalix.Jarvis.Shared.Controls.Onboarding;
 using Zalvalix.Jarvis.Shared.Controls.Toolbar;
 using Zalvalix.Service.AppController.Modules.JarvisSketch;
 using Zalvalix.Service.AppController.Modules.SketchAndDoc;

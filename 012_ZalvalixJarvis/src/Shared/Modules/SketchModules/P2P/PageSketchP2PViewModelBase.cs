@@ -14,8 +14,6 @@ using Zalvalix.Jarvis.App.Droid.Base.ViewModels;
 using Zalvalix.Jarvis.App.Droid.Controls.Dialogs;
 using Zalvalix.Jarvis.App.Droid.Controls.Toolbar;
 using Zalvalix.Jarvis.App.Droid.Controls.Toolbar.ToolbarImageTextItem;
-using Zalvalix.Jarvis.App.Droid.DeviceSupport;
-using Zalvalix.Jarvis.App.Droid.Dialogs.YesNoDialogFragment;
 using Zalvalix.Jarvis.App.Droid.Utility;
 using Zalvalix.Jarvis.Shared;
 using Zalvalix.Jarvis.Shared.Controls.CustomViews;
@@ -33,11 +31,7 @@ using Zalvalix.Service.P2P;
 using Zalvalix.Service.P2P.Utils.Enums;
 using Android.Bluetooth;
 using Zalvatia.Framework.Common;
-using Zalvatia.Framework.Common.Resources.Images;
-using Zalvatia.Framework.Droid.ValueConverters;
-using Zalvatia.Framework.Localization.Strings;
 using Zalvalix.Jarvis.App.Droid.Utils;
-using Zalvalix.Utilities.Geometry.Basic;
 
 namespace Zalvalix.Jarvis.Shared.Modules.SketchModules.P2P
 {

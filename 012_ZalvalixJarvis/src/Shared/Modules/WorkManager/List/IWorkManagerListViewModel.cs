@@ -2,22 +2,11 @@ using System;
 using System.Collections.Generic;
 using Zalvalix.DataModel.ApplicationManagement.ApplicationData;
 using Zalvalix.DataModel.ApplicationManagement.Module.WorkManager;
-using Zalvalix.DataModel.Common.Sketches;
-using Zalvalix.DataModel.FileManagement;
 using Zalvalix.Jarvis.Shared.Base.ViewModels;
 using Zalvalix.Jarvis.Shared.Controls;
 using Zalvalix.Jarvis.Shared.Controls.CustomViews;
 using Zalvalix.Jarvis.Shared.Controls.Dialogs;
-using Zalvalix.Jarvis.Shared.Controls.Dialogs.Confirmation;
-using Zalvalix.Jarvis.Shared.Controls.Dialogs.Info;
 using Zalvalix.Jarvis.Shared.Controls.Dialogs.Tags;
-using Zalvalix.Jarvis.Shared.Controls.Menu;
-using Zalvalix.Jarvis.Shared.Controls.Tiles;
-using Zalvalix.Jarvis.Shared.FileHandling;
-using Zalvalix.Jarvis.Shared.Localization;
-using Zalvalix.Jarvis.Shared.Modules.Measure.Controls;
-using Zalvalix.Jarvis.Shared.Modules.MultiSelect;
-using Zalvalix.Jarvis.Shared.Modules.WorkManager.ImportExport.Controls;
 
 namespace Zalvalix.Jarvis.Shared.Modules.WorkManager.List;
 

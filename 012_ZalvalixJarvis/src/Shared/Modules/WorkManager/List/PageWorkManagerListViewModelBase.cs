@@ -5,7 +5,6 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Zalvalix.DataModel.ApplicationManagement.ApplicationData;
-using Zalvalix.DataModel.ApplicationManagement.ApplicationData.ActivationArgument;
 using Zalvalix.DataModel.ApplicationManagement.InAppPurchase;
 using Zalvalix.DataModel.ApplicationManagement.Module.WorkManager;
 using Zalvalix.DataModel.ApplicationManagement.StringEnum;

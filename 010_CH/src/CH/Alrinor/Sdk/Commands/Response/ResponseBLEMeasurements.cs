@@ -40,18 +40,5 @@ namespace CH.Alrinor.Sdk.Commands.Response
 		{
 		}
 
-		// Metadata.xml XPath method reference: method[@name='getDistanceValue' and count(parameter)=0]
-		public unsafe global::CH.Alrinor.Sdk.Commands.MeasuredValue DistanceValue {
-			[Register ("getDistanceValue", "()Lch/alrinor/sdk/commands/MeasuredValue;", "")]
-			get {
-				const string __id = "getDistanceValue.()Lch/alrinor/sdk/commands/MeasuredValue;";
-				try {
-					var __rm = _members.InstanceMethods.InvokeVirtualObjectMethod (__id, this, null);
-					return global::Java.Lang.Object.GetObject<global::CH.Alrinor.Sdk.Commands.MeasuredValue> (__rm.Handle, JniHandleOwnership.TransferLocalRef);
-				} finally {
-				}
-			}
-		}
-
 	}
 }

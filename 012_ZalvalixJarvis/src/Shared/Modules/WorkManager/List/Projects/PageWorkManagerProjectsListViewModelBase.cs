@@ -10,7 +10,6 @@ using Zalvalix.Jarvis.App.Droid.Modules.WorkManager.List;
 using Zalvalix.Jarvis.Shared.Controls.Dialogs;
 using Zalvalix.Jarvis.Shared.Controls.CustomViews;
 using Zalvalix.Jarvis.Shared.Controls.Toolbar;
-using Zalvalix.Jarvis.Shared.Events.WorkManager;
 using Zalvalix.Jarvis.Shared.Utility;
 using Zalvalix.Service.AppController.Modules.JarvisSketch;
 using Zalvalix.Service.AppController.Modules.SketchAndDoc;

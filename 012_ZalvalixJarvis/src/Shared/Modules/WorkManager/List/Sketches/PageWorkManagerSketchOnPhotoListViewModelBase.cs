@@ -2,18 +2,12 @@ using System;
 using Zalvalix.DataModel.ApplicationManagement.ApplicationData;
 using Zalvalix.DataModel.ApplicationManagement.Module.WorkManager;
 using Zalvalix.DataModel.Common;
-using Zalvalix.Jarvis.Shared.Base.Adapters;
 using Zalvalix.Jarvis.Shared.Controls.CustomViews;
 using Zalvalix.Jarvis.Shared.Controls.Toolbar;
-using Zalvalix.Jarvis.Shared.Modules.WorkManager.List.Commands;
 using Zalvalix.Jarvis.Shared.Utility;
-using Zalvalix.Service.AppController.Common.BackgroundLoader;
 using Zalvalix.Service.AppController.Modules.JarvisSketch;
 using Zalvalix.Service.AppController.Modules.SketchAndDoc;
 using Zalvalix.Service.AppController.Modules.WorkManager;
-using Zalvalix.Service.AppController.Modules.WorkManager.Commands;
-using Zalvalix.Service.SketchAndDoc.Persistence;
-using Zalvatia.Framework.Common.Extensions;
 
 namespace Zalvalix.Jarvis.Shared.Modules.WorkManager.List.Sketches
 {

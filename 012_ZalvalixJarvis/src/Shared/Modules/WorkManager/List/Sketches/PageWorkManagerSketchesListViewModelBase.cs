@@ -4,22 +4,14 @@ using AndroidX.ViewPager.Widget;
 using Zalvalix.Jarvis.App.Droid.Base.ViewModels;
 using Zalvalix.Jarvis.App.Droid.Controls.Toolbar;
 using Zalvalix.Jarvis.App.Droid.Controls.Toolbar.ToolbarImageTextItem;
-using Zalvalix.Jarvis.Shared.Base.Adapters;
 using Zalvalix.Jarvis.Shared.Controls.CustomViews;
 using Zalvalix.Jarvis.Shared.Controls.Toolbar;
-using Zalvalix.Jarvis.Shared.Modules.WorkManager.List.Commands;
 using Zalvalix.Service.AppController.Modules.WorkManager;
 using Zalvalix.DataModel.ApplicationManagement.ApplicationData;
 using Zalvalix.DataModel.ApplicationManagement.Module.WorkManager;
 using Zalvalix.DataModel.Common;
 using Zalvalix.Jarvis.Shared.Utility;
-using Zalvalix.Service.AppController.Common.BackgroundLoader;
 using Zalvalix.Service.AppController.Modules.JarvisSketch;
-using Zalvalix.Service.AppController.Modules.Tiles;
-using Zalvalix.Service.AppController.Modules.WorkManager.Commands;
-using Zalvalix.Service.SketchAndDoc.Persistence;
-using Zalvatia.Framework.Common.Events;
-using Zalvatia.Framework.Common.Extensions;
 using Microsoft.Extensions.Logging;
 
 namespace Zalvalix.Jarvis.Shared.Modules.WorkManager.List.Sketches

@@ -2,16 +2,16 @@ using System;
 using Android.Runtime;
 using Java.Interop;
 
-namespace CH.Alrinor.Sdk.Misc
+namespace CH.Alrinor.Sdk.Commands
 {
 	/// <summary>
 	/// Binds the SDK's unit conversion constants.
 	/// </summary>
-	// Metadata.xml XPath class reference: path="/api/package[@name='ch.alrinor.sdk.Misc']/class[@name='MeasurementConverter']"
-	[global::Android.Runtime.Register ("ch/alrinor/sdk/Misc/MeasurementConverter", DoNotGenerateAcw=true)]
+	// Metadata.xml XPath class reference: path="/api/package[@name='ch.alrinor.sdk.commands']/class[@name='MeasurementConverter']"
+	[global::Android.Runtime.Register ("ch/alrinor/sdk/commands/MeasurementConverter", DoNotGenerateAcw=true)]
 	public sealed class MeasurementConverter : global::Java.Lang.Object
 	{
-		static readonly JniPeerMembers _members = new XAPeerMembers ("ch/alrinor/sdk/Misc/MeasurementConverter", typeof (MeasurementConverter));
+		static readonly JniPeerMembers _members = new XAPeerMembers ("ch/alrinor/sdk/commands/MeasurementConverter", typeof (MeasurementConverter));
 
 		public override global::Java.Interop.JniPeerMembers JniPeerMembers {
 			get { return _members; }

@@ -1,6 +1,0 @@
-namespace Zalvalix.Service.AppController.Modules.WorkManager.Base
-{
-    public interface IPageWorkManagerProjectDetailsModel
-    {
-    }
-}
