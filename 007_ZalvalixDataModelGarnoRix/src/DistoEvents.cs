@@ -16,7 +16,9 @@ namespace Zalvalix.DataModel.GarnoRix
         LevelPoor,
         LevelVeryPoor,
         LevelWorst,
-        LevelVeryWorst
+        LevelVeryWorst,
+        LevelingComplete,
+        LevelingCompletePaused
     }
 
     public enum DistocomDiscoStatus

@@ -16,7 +16,7 @@ namespace Zalvalix.DataModel.Export
     /// <summary>
     /// Exports several items into one PDF; fileName goes into the header.
     /// </summary>
-    void ExportZalvalixItems(IList<DistoItemContainer> items, Stream output, string fileName);
+    void ExportDistoItems(IList<DistoItemContainer> items, Stream output, string fileName);
     void ExportScene(DistoFile sceneFile, Scene scene, JpgImage picture, Stream output, ExportConfig exportConfig);
     void ExportScene(DistoFile sceneFile, Scene scene, JpgImage picture, Stream output);
     void ExportScene(DistoFile sceneFile, Scene scene, Stream output, ExportConfig exportConfig);

@@ -12,6 +12,7 @@ using Android.Runtime;
 using Android.Telephony;
 using Android.Util;
 using Zalvatia.Framework.Common;
+using Environment = System.Environment;
 
 namespace Zalvatia.Framework.Droid
 {

@@ -8,6 +8,8 @@ using Zalvalix.DataModel.Common.Settings;
 using Zalvalix.Service.AppController.Modules.SketchAndDoc;
 using Zalvalix.Service.P2P;
 using Zalvalix.Service.P2P.Utils;
+using Zalvalix.Service.P2P.Utils.CodeCalculations;
+using Zalvalix.DataModel.GarnoRix.Devices;
 using Zalvatia.Framework.Common.Wrappers;
 using Telrenex.Api.Service.DataModel.Camera;
 using System;
@@ -131,12 +133,12 @@ namespace Zalvalix.Service.AppController.Modules.JarvisSketch
 
         public bool IsS910OnBluetooth()
         {
-            return DevicesService.CurrentDevice.IsS910 && DevicesService.CurrentDevice.ConnectionType == ConnectionType.Bluetooth;
+            return DevicesService.CurrentDevice.IsS910 && DevicesService.CurrentDevice.ConnectionType == (int)DeviceConnectionType.Bluetooth;
         }
 
         protected override bool CheckPolarResult(MeasurePolarResult result)
         {
-            if (result.InclinationState != Calculation.EINCLINATION_STATES.INC_BALANCED)
+            if (result.InclinationState != (int)Calculation.EINCLINATION_STATES.INC_BALANCED)
             {
                 // Blocks the measuring thread until ContinueMeasurement sets the event; the result
                 // then tells whether to keep the measurement.

@@ -507,7 +507,7 @@ namespace Zalvalix.Service.AppController.Modules.JarvisSketch
                     var squareData = _bitmapUtility.CreateSquaredImageForOrganiserPreview(imageBytes, 512);
                     var squareBase64 = Convert.ToBase64String(squareData);
                     // Written with instant overwrite so the thumbnail is stored at once.
-                    _dataContext.ActiveDocument.SetMetataData("Thumbnail", squareBase64, instantOverwrite: true);
+                    _dataContext.ActiveDocument.SetMetataData("Thumbnail", squareBase64, true);
                 }
                 catch (Exception ex)
                 {

@@ -2,6 +2,7 @@ using System;
 using System.Threading.Tasks;
 using System.Linq;
 using Zalvalix.DataModel.ApplicationManagement.ApplicationData;
+using Zalvalix.DataModel.ApplicationManagement.DistoCoreServices;
 using Zalvalix.DataModel.ApplicationManagement.Module.RealityCapture;
 using Zalvalix.DataModel.ApplicationManagement.Module.SketchAndDoc;
 using Zalvalix.DataModel.ApplicationManagement.Progress;
@@ -214,8 +215,8 @@ namespace Zalvalix.Service.AppController.Modules.RealityCapture
         {
             try
             {
-                Service.CachePreviewImage(imageIndex, StereoViewPoint.Left);
-                _imageLayer.Update(_service.DatasetReady, Service.Info.ImageWidth, Service.Info.ImageHeight);
+                Service.CachePreviewImage(imageIndex, StereoViewPoint.Left, EDistoImageTileCache.Primary);
+                _imageLayer.Update(_service.DatasetReady, Service.Info.ImageWidth, Service.Info.ImageHeight, (int)EDistoImageTileCache.Primary);
             }
             catch (Exception e)
             {
@@ -345,7 +346,7 @@ namespace Zalvalix.Service.AppController.Modules.RealityCapture
                 if (thumbnail.Any())
                 {
                     var savedThumbnail = Convert.ToBase64String(thumbnail);
-                    _dataContext.ActiveScene.SetMetataDataItem("Thumbnail", savedThumbnail);
+                    _dataContext.ActiveScene.SetMetataDataItem("Thumbnail", savedThumbnail, false);
                 }
 
                 _distoFileService.SaveAsRecent(_dataContext.File);

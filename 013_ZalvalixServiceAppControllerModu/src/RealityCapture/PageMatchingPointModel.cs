@@ -163,7 +163,8 @@ namespace Zalvalix.Service.AppController.Modules.RealityCapture
             _drawingModel.FixedPointImage.Update(
                 _service.DatasetReady,
                 Service.Info.ImageWidth,
-                Service.Info.ImageHeight);
+                Service.Info.ImageHeight,
+                (int)EDistoImageTileCache.Primary);
         }
 
         /// <summary>
@@ -173,7 +174,7 @@ namespace Zalvalix.Service.AppController.Modules.RealityCapture
         private PicturePoint GetMatchingPoint()
         {
             return CoordinateConverter.Convert(_drawingModel.MatchingDrawingLayer.MatchingPosition,
-                _controller.FrameIndex, _controller.MatchedViewPoint);
+                _controller.FrameIndex, _controller.MatchedViewPoint, SnappingType.No);
         }
 
         private void UpdateMatchingPointImage()

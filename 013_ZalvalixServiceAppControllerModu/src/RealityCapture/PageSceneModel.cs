@@ -332,7 +332,7 @@ namespace Zalvalix.Service.AppController.Modules.RealityCapture
         {
             try
             {
-                _stereoService.CachePreviewImage(0);
+                _stereoService.CachePreviewImage(0, StereoViewPoint.Left, EDistoImageTileCache.Primary);
             }
             catch (Exception ex)
             {

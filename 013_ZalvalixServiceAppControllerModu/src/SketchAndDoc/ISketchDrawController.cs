@@ -56,6 +56,8 @@ namespace Zalvalix.Service.AppController.Modules.SketchAndDoc
 
         bool IsSketchLabelSelected { get; }
 
+        bool IsP2pLineSelected { get; }
+
         bool IsDoneSelectable { get; }
 
         bool IsFinished { get; }

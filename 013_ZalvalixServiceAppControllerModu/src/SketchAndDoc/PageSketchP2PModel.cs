@@ -703,7 +703,7 @@ namespace Zalvalix.Service.AppController.Modules.SketchAndDoc
                     // Assumes ActiveDocument is set whenever the file has a local path.
                     if(InternalDataContext != null && InternalDataContext.File != null && InternalDataContext.File.LocalPath != null)
                     {
-                        CmiPersistence.DeleteDocumentFromZalvalixFile(InternalDataContext.File, InternalDataContext.ActiveDocument.Document);
+                        CmiPersistence.DeleteDocumentFromDistoFile(InternalDataContext.File, InternalDataContext.ActiveDocument.Document);
                     }
                 }
             }

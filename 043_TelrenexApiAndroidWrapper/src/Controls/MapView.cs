@@ -7,7 +7,6 @@ using Android.Views;
 using Zalvalix.Utilities.Geometry;
 using Zalvatia.Framework.Logging;
 using Javax.Microedition.Khronos.Opengles;
-using Telrenex.Api.AndroidWrapper.JsonCommandExtensions;
 using Telrenex.Api.Service;
 using Telrenex.Api.Service.DataModel;
 using Telrenex.Api.Service.DataModel.Query;
@@ -16,6 +15,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Camera = Telrenex.Api.Service.DataModel.Camera;
+using Path = System.IO.Path;
 
 namespace Telrenex.Api.AndroidWrapper.Controls
 {

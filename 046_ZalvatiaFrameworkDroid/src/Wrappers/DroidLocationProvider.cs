@@ -41,7 +41,7 @@ namespace Zalvatia.Framework.Droid.Wrappers
         /// </summary>
         public void Initialize()
         {
-            if(ContextCompat.CheckSelfPermission(_context, Android.Manifest.Permission.AccessFineLocation) == Android.Content.PM.Permission.Granted)
+            if(ContextCompat.CheckSelfPermission(_context, Android.Manifest.Permission.AccessFineLocation) == (int)Android.Content.PM.Permission.Granted)
             {
                 // Location updates need a thread with a Looper; this task prepares one and then
                 // blocks in Looper.Loop for the life of the process, holding a pool thread.

@@ -45,7 +45,7 @@ namespace Zalvatia.Framework.Droid.Wrappers
 
         public void Error(object message)
         {
-            if (_logLevel <= LogLevel.ERROR)
+            if (_logLevel <= LogLevel.Error)
             {
                 Log.Error(_name, message.ToString());
                 AppendToFile("ERROR", message.ToString());
@@ -54,7 +54,7 @@ namespace Zalvatia.Framework.Droid.Wrappers
 
         public void Error(object message, Exception exception)
         {
-            if (_logLevel <= LogLevel.ERROR)
+            if (_logLevel <= LogLevel.Error)
             {
                 Log.Error(_name, message.ToString());
                 Log.Error(_name, exception.ToString());
@@ -65,7 +65,7 @@ namespace Zalvatia.Framework.Droid.Wrappers
 
         public void Warn(object message)
         {
-            if (_logLevel <= LogLevel.WARN)
+            if (_logLevel <= LogLevel.Warn)
             {
                 Log.Warn(_name, message.ToString());
                 AppendToFile("WARN", message.ToString());
@@ -74,7 +74,7 @@ namespace Zalvatia.Framework.Droid.Wrappers
 
         public void Warn(object message, Exception exception)
         {
-            if (_logLevel <= LogLevel.WARN)
+            if (_logLevel <= LogLevel.Warn)
             {
                 Log.Warn(_name, message.ToString());
                 Log.Warn(_name, exception.ToString());
@@ -85,7 +85,7 @@ namespace Zalvatia.Framework.Droid.Wrappers
 
         public void Info(object message)
         {
-            if (_logLevel <= LogLevel.INFO)
+            if (_logLevel <= LogLevel.Info)
             {
                 Log.Info(_name, message.ToString());
                 AppendToFile("INFO", message.ToString());
@@ -94,7 +94,7 @@ namespace Zalvatia.Framework.Droid.Wrappers
 
         public void Info(object message, Exception exception)
         {
-            if (_logLevel <= LogLevel.INFO)
+            if (_logLevel <= LogLevel.Info)
             {
                 Log.Info(_name, message.ToString());
                 Log.Info(_name, exception.ToString());
@@ -105,7 +105,7 @@ namespace Zalvatia.Framework.Droid.Wrappers
 
         public void Debug(object message)
         {
-            if (_logLevel == LogLevel.DEBUG)
+            if (_logLevel == LogLevel.Debug)
             {
                 Log.Debug(_name, message.ToString());
                 AppendToFile("DEBUG", message.ToString());
@@ -114,7 +114,7 @@ namespace Zalvatia.Framework.Droid.Wrappers
 
         public void Debug(object message, Exception exception)
         {
-            if (_logLevel == LogLevel.DEBUG)
+            if (_logLevel == LogLevel.Debug)
             {
                 // Goes to logcat at Info although the file entry says DEBUG.
                 Log.Info(_name, message.ToString());

@@ -86,18 +86,8 @@ namespace Android.App
 		}
 	}
 
-	[Register ("android/view/ContextThemeWrapper", DoNotGenerateAcw = true)]
-	public class ContextThemeWrapper : ContextWrapper
-	{
-		public ContextThemeWrapper () : base (null) { }
-		public ContextThemeWrapper (Context @base, int themeResId) : base (@base) { ThemeResId = themeResId; }
-		protected ContextThemeWrapper (IntPtr javaReference, JniHandleOwnership transfer) : base (javaReference, transfer) { }
-		public int ThemeResId { get; private set; }
-		public virtual void SetTheme (int resid) => ThemeResId = resid;
-	}
-
 	[Register ("android/app/Activity", DoNotGenerateAcw = true)]
-	public class Activity : ContextThemeWrapper, Window.ICallback, KeyEvent.ICallback, View.IOnCreateContextMenuListener
+	public class Activity : Android.Views.ContextThemeWrapper, Window.ICallback, KeyEvent.ICallback, View.IOnCreateContextMenuListener
 	{
 		Window window;
 		Intent intent;

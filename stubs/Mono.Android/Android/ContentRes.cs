@@ -444,6 +444,26 @@ namespace Android.Content.PM
 		}
 
 		public virtual PackageInfo GetPackageInfo (string packageName, int flags) => GetPackageInfo (packageName, (PackageInfoFlags) flags);
+		/// <summary>Reads an APK file's manifest (AndroidManifest.xml inside the zip; a binary manifest is not decoded: null).</summary>
+		public virtual PackageInfo GetPackageArchiveInfo (string archiveFilePath, PackageInfoFlags flags)
+		{
+			try {
+				using (var zip = System.IO.Compression.ZipFile.OpenRead (archiveFilePath)) {
+					var entry = zip.GetEntry ("AndroidManifest.xml");
+					if (entry == null)
+						return null;
+					using (var s = entry.Open ()) {
+						var doc = System.Xml.Linq.XDocument.Load (s);
+						return new PackageInfo { PackageName = (string) doc.Root.Attribute ("package"), VersionName = (string) doc.Root.Attribute (System.Xml.Linq.XNamespace.Get ("http://schemas.android.com/apk/res/android") + "versionName") };
+					}
+				}
+			} catch (System.Exception e) when (e is IOException || e is System.IO.InvalidDataException || e is System.Xml.XmlException || e is UnauthorizedAccessException) {
+				return null;
+			}
+		}
+
+		public virtual PackageInfo GetPackageArchiveInfo (string archiveFilePath, int flags) => GetPackageArchiveInfo (archiveFilePath, (PackageInfoFlags) flags);
+
 		public virtual ApplicationInfo GetApplicationInfo (string packageName, PackageInfoFlags flags) => GetPackageInfo (packageName, flags).ApplicationInfo;
 		public virtual Intent GetLaunchIntentForPackage (string packageName) => packageName == Platform.PackageName ? new Intent (Intent.ActionMain) : null;
 		public virtual IList<ResolveInfo> QueryIntentActivities (Intent intent, PackageInfoFlags flags) => new List<ResolveInfo> ();

@@ -118,6 +118,9 @@ namespace Android.Views
 		public virtual bool ShouldDelayChildPressedState () => true;
 		public void SetOnHierarchyChangeListener (IOnHierarchyChangeListener listener) { }
 
+		/// <summary>False for a child this group keeps off screen (a closed drawer, a pager's other pages).</summary>
+		internal virtual bool IsChildShown (View child) => true;
+
 		IViewParent IViewParent.Parent => Parent;
 		void IViewParent.RequestLayout () => RequestLayout ();
 

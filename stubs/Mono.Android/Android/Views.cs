@@ -231,6 +231,16 @@ namespace Android.Views
 		AltOn = 2,
 	}
 
+	[Register ("android/view/ContextThemeWrapper", DoNotGenerateAcw = true)]
+	public class ContextThemeWrapper : ContextWrapper
+	{
+		public ContextThemeWrapper () : base (null) { }
+		public ContextThemeWrapper (Context @base, int themeResId) : base (@base) { ThemeResId = themeResId; }
+		protected ContextThemeWrapper (IntPtr javaReference, JniHandleOwnership transfer) : base (javaReference, transfer) { }
+		public int ThemeResId { get; private set; }
+		public virtual void SetTheme (int resid) => ThemeResId = resid;
+	}
+
 	/// <summary>Stand-in view: state and events, no drawing.</summary>
 	[Register ("android/view/View", DoNotGenerateAcw = true)]
 	public partial class View : Java.Lang.Object, Drawable.ICallback, KeyEvent.ICallback
@@ -420,7 +430,7 @@ namespace Android.Views
 		public virtual bool IsShown {
 			get {
 				for (View v = this; v != null; v = v.parent as View)
-					if (v.visibility != ViewStates.Visible)
+					if (v.visibility != ViewStates.Visible || (v.parent is ViewGroup g && !g.IsChildShown (v)))
 						return false;
 				return IsAttachedToWindow;
 			}

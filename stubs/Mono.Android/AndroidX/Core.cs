@@ -91,9 +91,9 @@ namespace AndroidX.Core.App
 {
 	public static class ActivityCompat
 	{
-		public static void RequestPermissions (Activity activity, string [] permissions, int requestCode) => activity.RequestPermissions (permissions, requestCode);
-		public static bool ShouldShowRequestPermissionRationale (Activity activity, string permission) => activity.ShouldShowRequestPermissionRationale (permission);
-		public static void FinishAffinity (Activity activity) => activity.FinishAffinity ();
+		public static void RequestPermissions (global::Android.App.Activity activity, string [] permissions, int requestCode) => activity.RequestPermissions (permissions, requestCode);
+		public static bool ShouldShowRequestPermissionRationale (global::Android.App.Activity activity, string permission) => activity.ShouldShowRequestPermissionRationale (permission);
+		public static void FinishAffinity (global::Android.App.Activity activity) => activity.FinishAffinity ();
 	}
 
 	[Register ("androidx/core/app/NotificationCompat", DoNotGenerateAcw = true)]

@@ -563,11 +563,23 @@ namespace Java.Lang
 		public void Gc () => GC.Collect ();
 
 		public Process Exec (string command) => Exec (command.Split (' ', StringSplitOptions.RemoveEmptyEntries));
-		public Process Exec (string [] cmdarray)
+		public Process Exec (string [] cmdarray) => Exec (cmdarray, null, null);
+		public Process Exec (string command, string [] envp, Java.IO.File dir) => Exec (command.Split (' ', StringSplitOptions.RemoveEmptyEntries), envp, dir);
+
+		/// <summary>Runs the program on this machine; envp entries are NAME=value, dir the working directory.</summary>
+		public Process Exec (string [] cmdarray, string [] envp, Java.IO.File dir)
 		{
 			var psi = new System.Diagnostics.ProcessStartInfo (cmdarray [0]) {
 				RedirectStandardOutput = true, RedirectStandardError = true, RedirectStandardInput = true, UseShellExecute = false,
 			};
+			if (dir != null)
+				psi.WorkingDirectory = dir.Path;
+			if (envp != null)
+				foreach (var e in envp) {
+					int eq = e.IndexOf ('=');
+					if (eq > 0)
+						psi.Environment [e.Substring (0, eq)] = e.Substring (eq + 1);
+				}
 			foreach (var a in cmdarray.Skip (1))
 				psi.ArgumentList.Add (a);
 			try {

@@ -3,11 +3,14 @@ namespace Zalvalix.Service.AppController.Modules.Export.ActionFactory
     using System;
     using System.Collections.Generic;
     using global::Zalvalix.DataModel.ApplicationManagement.Export;
+    using global::Zalvalix.DataModel.Common.DistoFileModel;
     using global::Zalvalix.DataModel.Export;
     using global::Zalvalix.DataModel.Export.SceneExport;
     using global::Zalvalix.DataModel.Localization;
     using global::Zalvalix.Service.DistoFileManagement;
     using global::Zalvalix.Service.Persistence;
+    using global::Zalvalix.Service.SketchAndDoc;
+    using global::Zalvalix.Utilities.Geometry;
     using Zalvatia.Framework.Common.Wrappers;
 
     /// <summary>
@@ -92,6 +95,63 @@ namespace Zalvalix.Service.AppController.Modules.Export.ActionFactory
         {
             // CAD output is always one file per item, so the split-file path is refused.
             throw new NotSupportedException("No multiple splitted files export for cad supported");
+        }
+
+        /// <summary>
+        /// Exported CAD files open in the device's CAD viewer.
+        /// </summary>
+        protected override Action<string> GetOpenAction()
+        {
+            return DeviceTools.OpenDwg;
+        }
+
+        private string Export2DDxf(IExportItem item)
+        {
+            return Persistence.InitializeCadExport(CadExport.ExportSketchTo2DDxf, item.File);
+        }
+
+        private string Export2DDwg(IExportItem item)
+        {
+            return Persistence.InitializeCadExport(CadExport.ExportSketchTo2DDwg, item.File);
+        }
+
+        /// <summary>
+        /// The plan raised to its room heights as a 3D model; a room without a height stops the
+        /// export with RoomHeightZeroException.
+        /// </summary>
+        private string Export2DRoomHeightDxf(IExportItem item)
+        {
+            return Persistence.InitializeCadExport(CadExport.ExportSketchTo3DDxf, item.File, GetSketch3D(item.File));
+        }
+
+        private string Export2DRoomHeightDwg(IExportItem item)
+        {
+            return Persistence.InitializeCadExport(CadExport.ExportSketchTo3DDwg, item.File, GetSketch3D(item.File));
+        }
+
+        /// <summary>
+        /// The measured points and lines with their heights, as measured.
+        /// </summary>
+        private string Export3DDxf(IExportItem item)
+        {
+            return Persistence.InitializeCadExport(CadExport.ExportSketchToRawDxf, item.File);
+        }
+
+        private string Export3DDwg(IExportItem item)
+        {
+            return Persistence.InitializeCadExport(CadExport.ExportSketchToRawDwg, item.File);
+        }
+
+        /// <summary>
+        /// Builds the 3D model of the item's sketch the way the sketch service builds it for the
+        /// 3D view: centred, with ground grid and origin.
+        /// </summary>
+        private static Sketch3D GetSketch3D(DistoFile file)
+        {
+            var sketch3D = Sketch3DFactory.GenerateAndCenter(file.Document.Sketch);
+            sketch3D.Grid = GroundGridFactory.GenerateGrid(sketch3D);
+            sketch3D.AddOrigin();
+            return sketch3D;
         }
 
         /// <summary>

@@ -112,6 +112,7 @@ namespace Zalvalix.Service.AppController.Modules.Export.ActionFactory
                     return ExportSketchToJpg(file);
 
                 case DistoFileContents.Sketch:
+                case DistoFileContents.Document:
                     // Plain sketch content is handed to the DistoFile overload, which checks the
                     // sketch type on its own.
                     return ExportToJpgAction(file);
@@ -131,6 +132,7 @@ namespace Zalvalix.Service.AppController.Modules.Export.ActionFactory
             switch (file.Content)
             {
                 case DistoFileContents.Sketch:
+                case DistoFileContents.Document:
                     // Unlike the item overload, only SketchOnPhoto takes the photo path here;
                     // SketchOnFloorPlan falls through to the plain sketch export.
                     if (file.Document.Sketch.SketchType == SketchType.SketchOnPhoto)

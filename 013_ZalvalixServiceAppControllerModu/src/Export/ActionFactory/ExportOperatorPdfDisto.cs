@@ -64,6 +64,14 @@ namespace Zalvalix.Service.AppController.Modules.Export.ActionFactory
         }
 
         /// <summary>
+        /// Exported PDFs open in the device's PDF viewer.
+        /// </summary>
+        protected override System.Action<string> GetOpenAction()
+        {
+            return DeviceTools.OpenPdf;
+        }
+
+        /// <summary>
         /// Pdf custom export action
         /// </summary>
         /// <param name="item">Stores export item</param>

@@ -9,7 +9,7 @@ namespace Zalvalix.Jarvis.App.Droid.Utils
         /// LandscapeLeft maps to Landscape and LandscapeRight to ReverseLandscape; any other value
         /// leaves orientation unspecified.
         /// </summary>
-        public static ScreenOrientation ConvertOrientation(DeviceOrientation deviceOrientation)
+        public static ScreenOrientation ConvertOrientation(this DeviceOrientation deviceOrientation)
         {
             return deviceOrientation switch
             {

@@ -34,7 +34,7 @@ public class CustomEditText : Android.Widget.EditText
 
     public void SetViewModel(EditTextViewModelBase editTextViewModel)
     {
-        if (editTextViewModel.UseDistoAppDefaultBackground)
+        if (editTextViewModel.UseZalvalixAppDefaultBackground)
         {
             // The app background is applied only when the view model asks for it; otherwise the
             // layout's background stays.

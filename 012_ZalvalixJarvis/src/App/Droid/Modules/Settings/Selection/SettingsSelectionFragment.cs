@@ -22,7 +22,7 @@ namespace Zalvalix.Jarvis.App.Droid.Modules.Settings.Selection
             base.OnViewCreated(view, savedInstanceState);
 
             var rv = (RecyclerView)view.FindViewById(Resource.Id.recyclerView);
-            var itemDecoration = new DistoDividerItemDecoration(ContextCompat.GetDrawable(Activity, Resource.Drawable.divider));
+            var itemDecoration = new ZalvalixDividerItemDecoration(ContextCompat.GetDrawable(Activity, Resource.Drawable.divider));
             rv.AddItemDecoration(itemDecoration);
 
             var viewManager = new LinearLayoutManager(Activity, LinearLayoutManager.Vertical, false);
