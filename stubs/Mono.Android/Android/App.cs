@@ -553,7 +553,7 @@ namespace Android.App
 		public virtual void AddContentView (View view, ViewGroup.LayoutParams @params) => Window.AddContentView (view, @params);
 		public virtual View FindViewById (int id) => Window.FindViewById (id);
 		public T FindViewById<T> (int id) where T : View => (T) FindViewById (id);
-		public virtual void SetTitle (int titleId) => TitleFormatted = context.GetText (titleId);
+		public virtual void SetTitle (int titleId) => TitleFormatted = context.GetTextFormatted (titleId);
 		public virtual void SetTitle (Java.Lang.ICharSequence title) => TitleFormatted = title;
 		public void SetTitle (string title) => TitleFormatted = title == null ? null : new Java.Lang.String (title);
 		public virtual void SetCancelable (bool flag) => cancelable = flag;
@@ -711,6 +711,7 @@ namespace Android.App
 		public void IncrementProgressBy (int diff) => Progress += diff;
 
 		public static ProgressDialog Show (Context context, string title, string message) => Show (context, title, message, true, false);
+		public static ProgressDialog Show (Context context, string title, string message, bool indeterminate) => Show (context, title, message, indeterminate, false);
 		public static ProgressDialog Show (Context context, string title, string message, bool indeterminate, bool cancelable)
 		{
 			var d = new ProgressDialog (context) { Indeterminate = indeterminate };
@@ -1095,5 +1096,15 @@ namespace Android.App
 		public UsesFeatureAttribute (string name) { Name = name; }
 		public string Name { get; set; }
 		public bool Required { get; set; }
+	}
+}
+
+namespace Android.App.Assist
+{
+	[Register ("android/app/assist/AssistContent", DoNotGenerateAcw = true)]
+	public class AssistContent : Java.Lang.Object
+	{
+		public Android.Net.Uri WebUri { get; set; }
+		public Android.Content.Intent Intent { get; set; }
 	}
 }

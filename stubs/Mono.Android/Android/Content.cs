@@ -98,7 +98,8 @@ namespace Android.Content
 
 		public string GetString (int resId) => Resources.GetString (resId);
 		public string GetString (int resId, params Java.Lang.Object [] formatArgs) => Resources.GetString (resId, formatArgs);
-		public Java.Lang.ICharSequence GetText (int resId) => Resources.GetText (resId);
+		public string GetText (int resId) => Resources.GetText (resId);
+		public Java.Lang.ICharSequence GetTextFormatted (int resId) => Resources.GetTextFormatted (resId);
 		public Graphics.Color GetColor (int id) => Resources.GetColor (id, Theme);
 		public ColorStateList GetColorStateList (int id) => Resources.GetColorStateList (id, Theme);
 		public Graphics.Drawables.Drawable GetDrawable (int id) => Resources.GetDrawable (id, Theme);

@@ -110,7 +110,8 @@ namespace Android.Content.Res
 
 		public string GetString (int id) => AppResources.Unescape (Value (id, "string"));
 		public string GetString (int id, params Java.Lang.Object [] formatArgs) => AppResources.Format (GetString (id), formatArgs.Select (a => (object) a?.ToString ()).ToArray ());
-		public Java.Lang.ICharSequence GetText (int id) => new Java.Lang.String (GetString (id));
+		public string GetText (int id) => GetString (id);
+		public Java.Lang.ICharSequence GetTextFormatted (int id) => new Java.Lang.String (GetString (id));
 		public string [] GetStringArray (int id) => AppResources.Array (id) ?? throw new NotFoundException ($"Resource ID #0x{id:x}");
 		public int [] GetIntArray (int id) => (AppResources.Array (id) ?? throw new NotFoundException ($"Resource ID #0x{id:x}")).Select (s => int.Parse (s, CultureInfo.InvariantCulture)).ToArray ();
 		public int GetInteger (int id) => int.Parse (Value (id, "integer"), CultureInfo.InvariantCulture);
@@ -190,7 +191,8 @@ namespace Android.Content.Res
 		string Resolved (int index) => AppResources.Resolve (Raw (index));
 
 		public string GetString (int index) => Resolved (index);
-		public Java.Lang.ICharSequence GetText (int index) => Raw (index) == null ? null : new Java.Lang.String (Resolved (index));
+		public string GetText (int index) => Raw (index) == null ? null : Resolved (index);
+		public Java.Lang.ICharSequence GetTextFormatted (int index) => Raw (index) == null ? null : new Java.Lang.String (Resolved (index));
 		public string GetNonResourceString (int index) => Raw (index);
 		public bool GetBoolean (int index, bool defValue) => Raw (index) == null ? defValue : Resolved (index) == "true";
 		public int GetInt (int index, int defValue) => int.TryParse (Resolved (index), NumberStyles.Integer, CultureInfo.InvariantCulture, out var v) ? v : defValue;

@@ -1255,8 +1255,9 @@ namespace Android.Views
 
 		public View Inflate (int resource, ViewGroup root) => Inflate (resource, root, root != null);
 
-		public View Inflate (int resource, ViewGroup root, bool attachToRoot)
+		public View Inflate (int resource, ViewGroup root, bool shouldAttachToParent)
 		{
+			bool attachToRoot = shouldAttachToParent;
 			var landscape = context.Resources.Configuration.Orientation == Orientation.Landscape;
 			var doc = AppResources.Layout (resource, landscape);
 			if (doc?.Root == null)

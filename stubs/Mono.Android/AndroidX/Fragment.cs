@@ -132,7 +132,8 @@ namespace AndroidX.Fragment.App
 		public FragmentManager RequireFragmentManager () => ParentFragmentManager;
 		public string GetString (int resId) => Resources.GetString (resId);
 		public string GetString (int resId, params Java.Lang.Object [] formatArgs) => Resources.GetString (resId, formatArgs);
-		public Java.Lang.ICharSequence GetText (int resId) => Resources.GetText (resId);
+		public string GetText (int resId) => Resources.GetText (resId);
+		public Java.Lang.ICharSequence GetTextFormatted (int resId) => Resources.GetTextFormatted (resId);
 		public void SetHasOptionsMenu (bool hasMenu) => HasOptionsMenu = hasMenu;
 		public void SetMenuVisibility (bool menuVisible) { }
 		public void SetTargetFragment (Fragment fragment, int requestCode) { TargetFragment = fragment; TargetRequestCode = requestCode; }

@@ -174,6 +174,14 @@ namespace Java.Lang
 			return new Java.Lang.Reflect.Method (m);
 		}
 
+		public Java.Lang.Reflect.Method GetDeclaredMethod (string name, params Class [] parameterTypes)
+		{
+			var m = type?.GetMethod (name, BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+			if (m == null)
+				throw new NoSuchMethodException (name);
+			return new Java.Lang.Reflect.Method (m);
+		}
+
 		public override string ToString () => "class " + Name;
 	}
 

@@ -79,6 +79,9 @@ namespace AndroidStandIn
 
 		public static IReadOnlyList<Android.Widget.Toast> Toasts { get { lock (gate) return toasts.ToList (); } }
 
+		/// <summary>The system file picker (ACTION_GET_CONTENT): the host answers with a file path, or null for "cancelled".</summary>
+		public static Func<Intent, string> FilePickerAnswer { get; set; }
+
 		/// <summary>Permissions the user refused; every other permission is granted.</summary>
 		public static ISet<string> DeniedPermissions => deniedPermissions;
 

@@ -13,6 +13,7 @@ using Zalvalix.Jarvis.App.Droid.Controls.Dialogs.TagListDialog;
 using Zalvalix.Jarvis.Shared.Controls.Dialogs;
 using Zalvalix.Jarvis.Shared.Controls.Dialogs.Tags;
 using Zalvalix.Jarvis.Shared.Modules.SketchModules;
+using Zalvalix.Service.AppController.Modules.JarvisSketch;
 using Zalvalix.Service.AppController.Modules.SketchAndDoc;
 
 namespace Zalvalix.Jarvis.App.Droid.Modules.SketchModules
