@@ -33,7 +33,7 @@ namespace Android.App
 		protected Application (IntPtr javaReference, JniHandleOwnership transfer) : base (javaReference, transfer) { }
 
 		/// <summary>The application's context (Android.App.Application.Context).</summary>
-		public static new Context Context => (Context) Platform.Application;
+		public static Context Context => (Context) Platform.Application;
 		public static System.Threading.SynchronizationContext SynchronizationContext { get; } = new SyncContext ();
 
 		public override Context ApplicationContext => this;

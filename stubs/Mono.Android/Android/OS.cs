@@ -151,6 +151,7 @@ namespace Android.OS
 				if (main == null)
 					main = current ?? new Looper (System.Threading.Thread.CurrentThread);
 				main.thread = System.Threading.Thread.CurrentThread;
+				main.prepared = true;
 				current = main;
 			}
 		}
@@ -171,13 +172,23 @@ namespace Android.OS
 		{
 			var me = MyLooper () ?? throw new Java.Lang.RuntimeException ("No Looper; Looper.prepare() wasn't called on this thread.");
 			me.Bind ();
-			me.queue.Loop ();
+			me.looping = true;
+			try {
+				me.queue.Loop ();
+			} finally {
+				me.looping = false;
+			}
 		}
 
+		volatile bool looping;
+		bool prepared;
+
+		/// <summary>Makes the calling thread this looper's thread when it has none; the main looper follows the thread that
+		/// drives it (Platform.RunUntilIdle) until a thread prepares it (PrepareMainLooper) or loops it.</summary>
 		internal void Bind ()
 		{
 			lock (mainGate) {
-				if (thread == null)
+				if (thread == null || (this == main && !looping && !prepared))
 					thread = System.Threading.Thread.CurrentThread;
 				if (thread == System.Threading.Thread.CurrentThread)
 					current = this;

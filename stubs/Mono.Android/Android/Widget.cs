@@ -829,7 +829,7 @@ namespace Android.Widget
 			CheckedChange?.Invoke (this, new CheckedChangeEventArgs (id));
 		}
 
-		public new class CheckedChangeEventArgs : EventArgs
+		public class CheckedChangeEventArgs : EventArgs
 		{
 			public CheckedChangeEventArgs (int checkedId) { CheckedId = checkedId; }
 			public int CheckedId { get; }

@@ -45,9 +45,14 @@ namespace Java.Lang
 				HandleTable.RegisterPeer (value, this);
 		}
 
+		/// <summary>Disposes the peer: Dispose(true), then the handle is released (Handle becomes zero).</summary>
 		public void Dispose ()
 		{
 			Dispose (true);
+			if (handle != IntPtr.Zero) {
+				HandleTable.Unregister (handle, this);
+				handle = IntPtr.Zero;
+			}
 			GC.SuppressFinalize (this);
 		}
 

@@ -41,7 +41,22 @@ namespace AndroidStandIn
 					return;
 				}
 				entries [handle] = new Entry { Peer = new WeakReference<object> (peer) };
+				if (++registrations % 4096 == 0)
+					Purge ();
 			}
+		}
+
+		static int registrations;
+
+		/// <summary>Forgets the handles of peers that were collected.</summary>
+		static void Purge ()
+		{
+			var dead = new List<IntPtr> ();
+			foreach (var kv in entries)
+				if (kv.Value.Peer != null && kv.Value.Value == null && !kv.Value.Peer.TryGetTarget (out _))
+					dead.Add (kv.Key);
+			foreach (var h in dead)
+				entries.Remove (h);
 		}
 
 		/// <summary>Drops a peer's handle (Dispose).</summary>

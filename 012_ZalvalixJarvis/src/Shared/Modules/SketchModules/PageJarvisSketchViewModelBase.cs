@@ -384,7 +384,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules
         protected void ExportToPdfAction()
         {
             SendFirebaseEventWithLocationInApp("Tools_PDFexport");
-            Model.Export(ExportType.PdfPreview);
+            Model.Export(ExportType.PdfBasic);
         }
 
         protected void EditItemTagsAction()
@@ -505,7 +505,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules
         {
             switch (args.Type)
             {
-                case ExportInfoDialogType.ShowUsernameDialog:
+                case ExportInfoDialogType.UpdateUserInfo:
                     // "No" runs the export's NoAction. "Yes" opens user settings and hands
                     // YesAction over to run after the user returns.
                     var vm = new YesNoDialogViewModel
@@ -526,7 +526,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules
                         );
                     NotifyShowYesNoDialog(vm);
                     break;
-                case ExportInfoDialogType.ShowCompanyLogoDialog:
+                case ExportInfoDialogType.ExportConfirmation:
                     // No dialog for the company logo. The export just goes ahead.
                     args.YesAction?.Invoke();
                     break;

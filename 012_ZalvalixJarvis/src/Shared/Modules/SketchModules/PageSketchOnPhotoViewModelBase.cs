@@ -1257,7 +1257,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules
                 {
                     SendFirebaseEventWithLocationInApp("Tools_JPGexport");
                     RemoveGestures();
-                    Model.Export(ExportType.Jpeg);
+                    Model.Export(ExportType.Jpg);
                 }
             };
 

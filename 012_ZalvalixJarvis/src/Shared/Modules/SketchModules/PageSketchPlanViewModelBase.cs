@@ -153,11 +153,11 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules
             // A dialog type left set by another page, such as the device page, is opened again on
             // return. For wall-opening width, height and ground distance, the opening dialog is
             // shown first so the measurement dialog stacks on top of it.
-            if (Model.ShowDialogType != EMeasurementType.NOT_SET)
+            if (Model.ShowDialogType != EMeasurementType.None)
             {
-                if (Model.ShowDialogType == EMeasurementType.WALL_OPENING_DISTANCE_FROM_GROUND
-                    || Model.ShowDialogType == EMeasurementType.WALL_OPENING_HEIGHT_MEASUREMENT
-                    || Model.ShowDialogType == EMeasurementType.WALL_OPENING_WIDTH_MEASUREMENT)
+                if (Model.ShowDialogType == EMeasurementType.WallOpeningDistFromGround
+                    || Model.ShowDialogType == EMeasurementType.WallOpeningHeight
+                    || Model.ShowDialogType == EMeasurementType.WallOpeningWidth)
                 {
                     DisplayWallOpeningDialog();
                 }
@@ -253,7 +253,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules
         {
             switch (type)
             {
-                case EMeasurementType.POLYGON_LINE_MEASURE:
+                case EMeasurementType.PolygonLineMeasurement:
                 {
                     // Read the flag before the call. View bounds are recalculated only for the
                     // first measurement of a polygon, because that first value rescales the
@@ -267,17 +267,17 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules
                     break;
                 }
 
-                case EMeasurementType.ROOM_HEIGHT_MEASURE:
+                case EMeasurementType.RoomHeight:
                 {
                     DrawController.AddRoomHeight(measurement);
                     break;
                 }
 
-                case EMeasurementType.WALL_OPENING_DISTANCE_FROM_END:
-                case EMeasurementType.WALL_OPENING_DISTANCE_FROM_GROUND:
-                case EMeasurementType.WALL_OPENING_DISTANCE_FROM_START:
-                case EMeasurementType.WALL_OPENING_HEIGHT_MEASUREMENT:
-                case EMeasurementType.WALL_OPENING_WIDTH_MEASUREMENT:
+                case EMeasurementType.WallOpeningEnd:
+                case EMeasurementType.WallOpeningDistFromGround:
+                case EMeasurementType.WallOpeningStart:
+                case EMeasurementType.WallOpeningHeight:
+                case EMeasurementType.WallOpeningWidth:
                 {
                     // When the opening cannot take the value, a toast is shown and the input
                     // dialog opens again for the same type. The opening dialog is refreshed either
@@ -529,7 +529,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules
 
         protected override bool ParseTextInputMeasurement(string inputText, out double value)
         {
-            return ParseTextInputMeasurement(inputText, out value, EMeasurementType.NOT_SET);
+            return ParseTextInputMeasurement(inputText, out value, EMeasurementType.None);
         }
 
         public override void TryLeavePage(Action onCanLeaveApprovedAction, ActivationArgs args, Type newPage)
@@ -772,7 +772,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules
             EditDialogViewModel.OnDismissAction = () =>
             {
                 IsDistoMeasurementDialogOpen = false;
-                Model.ShowDialogType = EMeasurementType.NOT_SET;
+                Model.ShowDialogType = EMeasurementType.None;
             };
 
             NotifyShowEditMeasurementDialog(EditDialogViewModel);
@@ -866,7 +866,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules
                     {
                         SendFirebaseEventWithLocationInApp("EnterValue");
                         BtnAddOpening.Selected = false;
-                        CheckMeasurment(() => GetNumericMeasurementInput(EMeasurementType.POLYGON_LINE_MEASURE));
+                        CheckMeasurment(() => GetNumericMeasurementInput(EMeasurementType.PolygonLineMeasurement));
                     }
                 };
         }
@@ -884,13 +884,13 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules
 
             switch (type)
             {
-                case EMeasurementType.WALL_OPENING_WIDTH_MEASUREMENT:
+                case EMeasurementType.WallOpeningWidth:
                     titleId = "sketch.draw.dialog.define_width";
                     break;
-                case EMeasurementType.WALL_OPENING_HEIGHT_MEASUREMENT:
+                case EMeasurementType.WallOpeningHeight:
                     titleId = "sketch.draw.dialog.define_height";
                     break;
-                case EMeasurementType.WALL_OPENING_DISTANCE_FROM_GROUND:
+                case EMeasurementType.WallOpeningDistFromGround:
                     titleId = "sketch.draw.dialog.define_dist_ground";
                     break;
                 default:
@@ -911,7 +911,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules
             // device dialog.
             shouldUseDisto = true;
 
-            var type = EMeasurementType.ROOM_HEIGHT_MEASURE;
+            var type = EMeasurementType.RoomHeight;
 
             var listItems = new List<DialogListItemViewModel> {
                 new DialogListItemViewModel("sketch.draw.dialog.disto.jarvis", GetImageId("ic_spinner"), AppContext.TextLocalization, () => GetDistoMeasurement(type, shouldUseDisto)),
@@ -977,7 +977,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules
 
             switch (type)
             {
-                case EMeasurementType.ROOM_HEIGHT_MEASURE:
+                case EMeasurementType.RoomHeight:
                     if (Model.SketchController.SketchDrawController.IsPolygonLineBuilderActive)
                     {
                         DrawingSketchPolygon poly = Model.DrawingSketchPolygon;
@@ -989,11 +989,11 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules
                     }
                     break;
 
-                case EMeasurementType.WALL_OPENING_WIDTH_MEASUREMENT:
-                case EMeasurementType.WALL_OPENING_HEIGHT_MEASUREMENT:
-                case EMeasurementType.WALL_OPENING_DISTANCE_FROM_GROUND:
-                case EMeasurementType.WALL_OPENING_DISTANCE_FROM_START:
-                case EMeasurementType.WALL_OPENING_DISTANCE_FROM_END:
+                case EMeasurementType.WallOpeningWidth:
+                case EMeasurementType.WallOpeningHeight:
+                case EMeasurementType.WallOpeningDistFromGround:
+                case EMeasurementType.WallOpeningStart:
+                case EMeasurementType.WallOpeningEnd:
                     if (Model.SketchController.SketchDrawController.IsWallOpeningBuilderActive)
                     {
                         var opening = ((WallOpeningBuilder)DrawController.ActiveBuilder).SketchWallOpening;
@@ -1002,8 +1002,8 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules
 
                         // The opening dialog is closed before leaving for the device page, except
                         // for start and end distances, which are not set through that dialog.
-                        if (type != EMeasurementType.WALL_OPENING_DISTANCE_FROM_START
-                            && type != EMeasurementType.WALL_OPENING_DISTANCE_FROM_END)
+                        if (type != EMeasurementType.WallOpeningStart
+                            && type != EMeasurementType.WallOpeningEnd)
                         {
                             NotifyCloseWallOpeningDialog();
                         }
@@ -1053,11 +1053,11 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules
         {
             if (builder.State == WallOpeningBuilder.WallOpeningBuilderState.Rotated)
             {
-                ShowMeasurementDialog(EMeasurementType.WALL_OPENING_DISTANCE_FROM_START, false);
+                ShowMeasurementDialog(EMeasurementType.WallOpeningStart, false);
             }
             else
             {
-                ShowMeasurementDialog(EMeasurementType.WALL_OPENING_DISTANCE_FROM_END, false);
+                ShowMeasurementDialog(EMeasurementType.WallOpeningEnd, false);
             }
         }
 
@@ -1078,8 +1078,8 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules
                 // opening can sit flush with a wall end. Every other measurement must be strictly
                 // positive.
                 bool isDistanceMeasurement =
-                    (type == EMeasurementType.WALL_OPENING_DISTANCE_FROM_START ||
-                     type == EMeasurementType.WALL_OPENING_DISTANCE_FROM_END) &&
+                    (type == EMeasurementType.WallOpeningStart ||
+                     type == EMeasurementType.WallOpeningEnd) &&
                     parsedValue >= 0;
 
                 // A value that parses but is rejected here, such as 0 for a width, returns false
@@ -1133,21 +1133,21 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules
             string titleId;
             switch (type)
             {
-                case EMeasurementType.POLYGON_LINE_MEASURE:
-                case EMeasurementType.WALL_OPENING_DISTANCE_FROM_START:
-                case EMeasurementType.WALL_OPENING_DISTANCE_FROM_END:
+                case EMeasurementType.PolygonLineMeasurement:
+                case EMeasurementType.WallOpeningStart:
+                case EMeasurementType.WallOpeningEnd:
                     titleId = "sketch.draw.dialog.enter_length";
                     break;
-                case EMeasurementType.ROOM_HEIGHT_MEASURE:
+                case EMeasurementType.RoomHeight:
                     titleId = "sketch.draw.dialog.enter_room_height";
                     break;
-                case EMeasurementType.WALL_OPENING_WIDTH_MEASUREMENT:
+                case EMeasurementType.WallOpeningWidth:
                     titleId = "sketch.draw.dialog.enter_width";
                     break;
-                case EMeasurementType.WALL_OPENING_HEIGHT_MEASUREMENT:
+                case EMeasurementType.WallOpeningHeight:
                     titleId = "sketch.draw.dialog.enter_height";
                     break;
-                case EMeasurementType.WALL_OPENING_DISTANCE_FROM_GROUND:
+                case EMeasurementType.WallOpeningDistFromGround:
                     titleId = "sketch.draw.dialog.enter_dist_ground";
                     break;
                 default:
@@ -1163,7 +1163,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules
 
             switch (type)
             {
-                case EMeasurementType.POLYGON_LINE_MEASURE:
+                case EMeasurementType.PolygonLineMeasurement:
                     if (DrawController.IsPolygonLineBuilderActive)
                     {
                         var builder = DrawController.ActiveBuilder as SketchPolygonLineBuilder;
@@ -1171,14 +1171,14 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules
                     }
 
                     break;
-                case EMeasurementType.ROOM_HEIGHT_MEASURE:
+                case EMeasurementType.RoomHeight:
                     value = DrawController.GetRoomHeight();
                     break;
-                case EMeasurementType.WALL_OPENING_WIDTH_MEASUREMENT:
-                case EMeasurementType.WALL_OPENING_HEIGHT_MEASUREMENT:
-                case EMeasurementType.WALL_OPENING_DISTANCE_FROM_GROUND:
-                case EMeasurementType.WALL_OPENING_DISTANCE_FROM_END:
-                case EMeasurementType.WALL_OPENING_DISTANCE_FROM_START:
+                case EMeasurementType.WallOpeningWidth:
+                case EMeasurementType.WallOpeningHeight:
+                case EMeasurementType.WallOpeningDistFromGround:
+                case EMeasurementType.WallOpeningEnd:
+                case EMeasurementType.WallOpeningStart:
                     value = GetWallopeningDefaultValue(type);
                     break;
                 default:
@@ -1204,15 +1204,15 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules
 
                 switch (type)
                 {
-                    case EMeasurementType.WALL_OPENING_WIDTH_MEASUREMENT:
+                    case EMeasurementType.WallOpeningWidth:
                         return builder.SketchWallOpening.Width;
-                    case EMeasurementType.WALL_OPENING_HEIGHT_MEASUREMENT:
+                    case EMeasurementType.WallOpeningHeight:
                         return builder.SketchWallOpening.Height;
-                    case EMeasurementType.WALL_OPENING_DISTANCE_FROM_GROUND:
+                    case EMeasurementType.WallOpeningDistFromGround:
                         return builder.SketchWallOpening.DistanceFromGround;
-                    case EMeasurementType.WALL_OPENING_DISTANCE_FROM_END:
+                    case EMeasurementType.WallOpeningEnd:
                         return builder.SketchWallOpening.DistanceFromEnd;
-                    case EMeasurementType.WALL_OPENING_DISTANCE_FROM_START:
+                    case EMeasurementType.WallOpeningStart:
                         return builder.SketchWallOpening.DistanceFromStart;
                     default:
                         throw new ArgumentOutOfRangeException();

@@ -45,8 +45,8 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules
                 "android.permission.ACCESS_FINE_LOCATION",
                 "android.permission.ACCESS_COARSE_LOCATION"
             };
-            DistoApplication.AddAndroidBlePermissions(Permissions);
-            DistoApplication.AddStoragePermissions(Permissions);
+            App.Droid.DistoApplication.AddAndroidBlePermissions(Permissions);
+            App.Droid.DistoApplication.AddStoragePermissions(Permissions);
         }
 
         public bool IsSmartRoomStarted

@@ -60,8 +60,8 @@ namespace Zalvalix.Jarvis.Shared.Modules.About.Overview
                 "android.permission.ACCESS_COARSE_LOCATION"
             };
 
-            DistoApplication.AddAndroidBlePermissions(Permissions);
-            DistoApplication.AddStoragePermissions(Permissions);
+            App.Droid.DistoApplication.AddAndroidBlePermissions(Permissions);
+            App.Droid.DistoApplication.AddStoragePermissions(Permissions);
         }
 
         public PageAboutOverviewViewModelBase()

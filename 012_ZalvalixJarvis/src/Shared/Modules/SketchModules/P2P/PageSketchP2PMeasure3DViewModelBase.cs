@@ -409,7 +409,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules.P2P
         {
             switch (args.Type)
             {
-                case ExportInfoDialogType.AskUserToInsertUserData:
+                case ExportInfoDialogType.UpdateUserInfo:
                 {
                     // "Do it later" runs NoAction. The other choice opens user settings and runs
                     // YesAction after returning.
@@ -422,7 +422,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules.P2P
                     NotifyShowYesNoDialog(yesNoDialog);
                     break;
                 }
-                case ExportInfoDialogType.Information:
+                case ExportInfoDialogType.ExportConfirmation:
                 {
                     // Information needs no prompt, so YesAction runs straight away if it is set.
                     args.YesAction?.Invoke();

@@ -126,8 +126,8 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules.P2P
                 Manifest.Permission.AccessFineLocation,
                 Manifest.Permission.AccessCoarseLocation
             };
-            DistoApplication.AddAndroidBlePermissions(Permissions);
-            DistoApplication.AddStoragePermissions(Permissions);
+            App.Droid.DistoApplication.AddAndroidBlePermissions(Permissions);
+            App.Droid.DistoApplication.AddStoragePermissions(Permissions);
         }
 
         protected PageSketchP2PViewModelBase()
@@ -723,22 +723,22 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules.P2P
             if (Model.CanDoRelocation)
             {
                 vm = new YesNoDialogViewModel(
-                        onNoAction: () => { },
-                        onYesAction: defaultBackPressAction,
+                        noAction: () => { },
+                        yesAction: defaultBackPressAction,
                         titleTextId: titleTextId,
-                        textTextId: "sketch.measure_3d.confirm_cancel.description",
-                        noBtnTextId: "sketch.measure_3d.confirm_cancel.cancel",
-                        yesBtnTextId: "sketch.measure_3d.confirm_cancel.confirm");
+                        descriptionTextId: "sketch.measure_3d.confirm_cancel.description",
+                        noButtonTextId: "sketch.measure_3d.confirm_cancel.cancel",
+                        yesButtonTextId: "sketch.measure_3d.confirm_cancel.confirm");
             }
             else
             {
                 vm = new YesNoDialogViewModel(
-                       onNoAction: () => { },
-                       onYesAction: defaultBackPressAction,
+                       noAction: () => { },
+                       yesAction: defaultBackPressAction,
                        titleTextId: titleTextId,
-                       textTextId: "sketch.measure.confirm_cancel.description",
-                       noBtnTextId: "sketch.measure.confirm_cancel.cancel",
-                       yesBtnTextId: "sketch.measure.confirm_cancel.confirm");
+                       descriptionTextId: "sketch.measure.confirm_cancel.description",
+                       noButtonTextId: "sketch.measure.confirm_cancel.cancel",
+                       yesButtonTextId: "sketch.measure.confirm_cancel.confirm");
             }
 
             return vm;
@@ -809,12 +809,12 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules.P2P
         void OnPointToSnapFound(object sender, P2PSnappingEventArgs eventArgs)
         {
             var dialog = new YesNoDialogViewModel(
-                onNoAction: () => { Model.HandleP2PSnapping(eventArgs, false); },
-                onYesAction: () => { Model.HandleP2PSnapping(eventArgs, true); },
+                noAction: () => { Model.HandleP2PSnapping(eventArgs, false); },
+                yesAction: () => { Model.HandleP2PSnapping(eventArgs, true); },
                 titleTextId: "sketch.p2p.snapping_title",
-                textTextId: "sketch.p2p.snapping_description",
-                noBtnTextId: "general.no",
-                yesBtnTextId: "general.yes");
+                descriptionTextId: "sketch.p2p.snapping_description",
+                noButtonTextId: "general.no",
+                yesButtonTextId: "general.yes");
 
             NotifyShowYesNoDialog(dialog);
         }
@@ -1278,7 +1278,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules.P2P
                 case AccuracyLevel.Low:
                     ShowRelocationLowAccuracy();
                     break;
-                case AccuracyLevel.Good:
+                case AccuracyLevel.High:
                     ShowRelocationFinished();
                     break;
             }
@@ -1299,12 +1299,12 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules.P2P
         void ShowRelocationLowAccuracy()
         {
 
-            var yesNoDialogViewModel = new YesNoDialogViewModel(onNoAction: ShowRelocationFinished,
-                                                                onYesAction: () => Model.P2PController.StartRelocation(false),
+            var yesNoDialogViewModel = new YesNoDialogViewModel(noAction: ShowRelocationFinished,
+                                                                yesAction: () => Model.P2PController.StartRelocation(false),
                                                                 titleTextId: "sketch.p2p.relocation_finished.low.title",
-                                                                textTextId: "sketch.p2p.relocation_finished.low.description",
-                                                                noBtnTextId: "sketch.p2p.relocation_finished.low.keep_result.no_button",
-                                                                yesBtnTextId: "sketch.p2p.relocation_finished.low.start_again.yes_button")
+                                                                descriptionTextId: "sketch.p2p.relocation_finished.low.description",
+                                                                noButtonTextId: "sketch.p2p.relocation_finished.low.keep_result.no_button",
+                                                                yesButtonTextId: "sketch.p2p.relocation_finished.low.start_again.yes_button")
             {
                 Name = "RelocationLowDialog"
             };

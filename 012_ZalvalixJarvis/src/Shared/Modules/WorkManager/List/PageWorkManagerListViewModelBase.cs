@@ -75,7 +75,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.WorkManager.List
             _fileLoaderResetEvent = new ManualResetEvent(false);
 
             Permissions = new List<string>();
-            DistoApplication.AddStoragePermissions(Permissions);
+            App.Droid.DistoApplication.AddStoragePermissions(Permissions);
         }
 
         public PageWorkManagerListViewModelBase()
@@ -494,14 +494,14 @@ namespace Zalvalix.Jarvis.Shared.Modules.WorkManager.List
             }
             SendFirebaseEventWithLocationInApp("Tools_PDFexport");
             var selectedItems = GetSelectedItems();
-            Model.Export(selectedItems, ExportType.PDF);
+            Model.Export(selectedItems, ExportType.Pdf);
         }
 
         protected void ExportToJpgAction()
         {
             SendFirebaseEventWithLocationInApp("Tools_JPGexport");
             var selectedItems = GetSelectedItems();
-            Model.Export(selectedItems, ExportType.JPEG);
+            Model.Export(selectedItems, ExportType.Jpg);
         }
 
         protected void ExportTo2DDxfAction()
@@ -513,7 +513,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.WorkManager.List
             }
             SendFirebaseEventWithLocationInApp("Tools_2DdxfExport");
             var selectedItems = GetSelectedItems();
-            Model.Export(selectedItems, ExportType.DXF2D);
+            Model.Export(selectedItems, ExportType.Dxf2D);
         }
 
         protected void ExportTo3DDxfAction()
@@ -525,7 +525,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.WorkManager.List
             }
             SendFirebaseEventWithLocationInApp("Tools_3DdxfExport");
             var selectedItems = GetSelectedItems();
-            Model.Export(selectedItems, ExportType.DXF3D);
+            Model.Export(selectedItems, ExportType.Dxf2DRoomHeight);
         }
 
         protected void ExportTo2DDwgAction()
@@ -537,7 +537,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.WorkManager.List
             }
             SendFirebaseEventWithLocationInApp("Tools_2DdwgExport");
             var selectedItems = GetSelectedItems();
-            Model.Export(selectedItems, ExportType.DWG2D);
+            Model.Export(selectedItems, ExportType.Dwg2D);
         }
 
         protected void ExportTo3DDwgAction()
@@ -549,7 +549,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.WorkManager.List
             }
             SendFirebaseEventWithLocationInApp("Tools_3DdwgExport");
             var selectedItems = GetSelectedItems();
-            Model.Export(selectedItems, ExportType.DWG3D);
+            Model.Export(selectedItems, ExportType.Dwg2DRoomHeight);
         }
 
         protected void ExportToRawDxfAction()
@@ -561,7 +561,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.WorkManager.List
             }
             SendFirebaseEventWithLocationInApp("Tools_RawDxfExport");
             var selectedItems = GetSelectedItems();
-            Model.Export(selectedItems, ExportType.RawDataDxf);
+            Model.Export(selectedItems, ExportType.Dxf3D);
         }
 
         protected void ExportToRawDwgAction()
@@ -573,7 +573,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.WorkManager.List
             }
             SendFirebaseEventWithLocationInApp("Tools_RawDwgExport");
             var selectedItems = GetSelectedItems();
-            Model.Export(selectedItems, ExportType.RawDataDwg);
+            Model.Export(selectedItems, ExportType.Dwg3D);
         }
         
         protected IList<WorkManagerListItem> GetSelectedItems()
@@ -601,13 +601,13 @@ namespace Zalvalix.Jarvis.Shared.Modules.WorkManager.List
             // model sorts by DateDes, the "last updated" entry starts as DateAsc.
             EWorkManagerSortType first = Model.SortType;
             int firstIcon = GetIcon(first);
-            EWorkManagerSortType second = EWorkManagerSortType.DateDes;
+            EWorkManagerSortType second = EWorkManagerSortType.LastUpdatedDesc;
             if (first == second)
             {
                 second = second.GetInverted();
             }
 
-            EWorkManagerSortType third = EWorkManagerSortType.ChronologicallyDes;
+            EWorkManagerSortType third = EWorkManagerSortType.ChronologicallyDesc;
             if (first == third)
             {
                 third = third.GetInverted();
@@ -901,7 +901,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.WorkManager.List
             // right away.
             switch (args.Type)
             {
-                case ExportInfoDialogType.UserInfo:
+                case ExportInfoDialogType.UpdateUserInfo:
                     var dialogModel = new YesNoDialogViewModel(
                         args.NoAction,
                         () =>
@@ -918,7 +918,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.WorkManager.List
                     ShowUpdateUserInfoOnExportDialog?.Invoke(this, dialogModel);
                     NotifyPlayInAppSound(SoundsType.ErrorMessages);
                     break;
-                case ExportInfoDialogType.Export:
+                case ExportInfoDialogType.ExportConfirmation:
                     args.YesAction?.Invoke();
                     break;
             }
@@ -1967,17 +1967,17 @@ namespace Zalvalix.Jarvis.Shared.Modules.WorkManager.List
         {
             switch (type)
             {
-                case EWorkManagerSortType.DateAsc:
+                case EWorkManagerSortType.LastUpdatedAsc:
                     return GetImageId("ic_sort_last_updated_asc");
-                case EWorkManagerSortType.DateDes:
+                case EWorkManagerSortType.LastUpdatedDesc:
                     return GetImageId("ic_sort_last_updated_desc");
                 case EWorkManagerSortType.AlphabeticallyAsc:
                     return GetImageId("ic_sort_alphabetical_asc");
-                case EWorkManagerSortType.AlphabeticallyDes:
+                case EWorkManagerSortType.AlphabeticallyDesc:
                     return GetImageId("ic_sort_alphabetical_desc");
                 case EWorkManagerSortType.ChronologicallyAsc:
                     return GetImageId("ic_sort_chrono_asc");
-                case EWorkManagerSortType.ChronologicallyDes:
+                case EWorkManagerSortType.ChronologicallyDesc:
                     return GetImageId("ic_sort_chrono_desc");
                 default:
                     // Every value of EWorkManagerSortType needs an icon here. SetupSortItem and

@@ -32,7 +32,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.WorkManager.Overview
         /// </summary>
         static PageWorkManagerOverviewViewModelBase()
         {
-            DistoApplication.AddStoragePermissions(Permissions);
+            App.Droid.DistoApplication.AddStoragePermissions(Permissions);
         }
 
 

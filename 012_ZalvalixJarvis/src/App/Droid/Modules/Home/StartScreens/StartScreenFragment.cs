@@ -14,7 +14,12 @@ using Zalvalix.DataModel.ApplicationManagement.ApplicationData;
 namespace Zalvalix.Jarvis.App.Droid.Modules.Home.StartScreens
 {
 
-    public class StartScreenFragment : PageFragment<StartScreenViewModel>, StartScreenPageAdapter.IStartScreenItemListener, View.IOnClickListener, IOnPageChangeListener
+    public class StartScreenFragment : StartScreenFragment<StartScreenViewModel>
+    {
+    }
+
+    public class StartScreenFragment<TViewModel> : PageFragment<TViewModel>, StartScreenPageAdapter.IStartScreenItemListener, View.IOnClickListener, IOnPageChangeListener
+        where TViewModel : StartScreenViewModel
     {
         private ViewPager _viewPager;
         private ImageView _dotsImage;

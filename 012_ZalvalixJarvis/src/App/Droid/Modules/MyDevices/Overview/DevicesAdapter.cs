@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Android.Util;
 using AndroidX.RecyclerView.Widget;
 using Zalvalix.DataModel.GarnoRix.Devices;
-using Zalvalix.Jarvis.App.Droid.Core.DroidUtils;
 using Android.Graphics;
 using Zalvalix.Service.AppController.Modules.MyDevices;
 

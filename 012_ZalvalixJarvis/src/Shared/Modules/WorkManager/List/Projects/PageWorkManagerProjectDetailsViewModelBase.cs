@@ -30,7 +30,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.WorkManager.List.Projects
         static PageWorkManagerProjectDetailsViewModelBase()
         {
             Permissions = new List<string>();
-            DistoApplication.AddStoragePermissions(Permissions);
+            App.Droid.DistoApplication.AddStoragePermissions(Permissions);
         }
 
         public string NameTitle
