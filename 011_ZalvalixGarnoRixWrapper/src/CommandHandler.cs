@@ -657,7 +657,7 @@ namespace Zalvalix.GarnoRix.Wrapper
 									{
 										responseTimer?.Dispose();
 										timeoutTimer?.Dispose();
-										OnDataPacketsReceived(receivedData, DistocomTransmitEvent.BackEvent);
+										OnDataPacketsReceived(receivedData, DistocomTransmitEvent.BackCommand);
 									}
 								}
 								else
@@ -1047,7 +1047,7 @@ namespace Zalvalix.GarnoRix.Wrapper
 				switch (result)
 				{
 					// A back event from the device raises both back events.
-					case DistocomEvent.BackEvent:
+					case DistocomEvent.EventBack:
 						DistocomBackEvent?.Invoke(this, EventArgs.Empty);
 						DistocomP2PBackEvent?.Invoke(this, EventArgs.Empty);
 						break;
@@ -1092,13 +1092,13 @@ namespace Zalvalix.GarnoRix.Wrapper
 				{
 					switch (transmitEven)
 					{
-						case DistocomTransmitEvent.ImuConnected:
+						case DistocomTransmitEvent.StartImu:
 							ImuConnectionStateChanged?.Invoke(this, true);
 							break;
-						case DistocomTransmitEvent.ImuDisconnected:
+						case DistocomTransmitEvent.StopImu:
 							ImuConnectionStateChanged?.Invoke(this, false);
 							break;
-						case DistocomTransmitEvent.BackEvent:
+						case DistocomTransmitEvent.BackCommand:
 							break;
 						case DistocomTransmitEvent.StartP2P:
 							Logger.Debug("StartP2P STARTED");
@@ -1119,7 +1119,7 @@ namespace Zalvalix.GarnoRix.Wrapper
 						// Status values 0 and 1 report P2P as supported; 2 and 3 report it as
 						// unsupported. Any other value leaves the callback from SupportP2P
 						// uncalled.
-						case DistocomTransmitEvent.DcStatus:
+						case DistocomTransmitEvent.GetDiscoStatus:
 							if (message.Equals("0"))
 							{
 								Logger.Debug("Disco connected");
@@ -1669,7 +1669,7 @@ namespace Zalvalix.GarnoRix.Wrapper
 
 		public void GetDiscoStatus()
 		{
-			SendCommand("getDiscoStatus", "GetDiscoStatus", DistocomTransmitEvent.DcStatus);
+			SendCommand("getDiscoStatus", "GetDiscoStatus", DistocomTransmitEvent.GetDiscoStatus);
 		}
 
 		public void GetLevelStatus()

@@ -1,7 +1,4 @@
 using CH.Alrinor.Sdk.Devices;
-using CH.Alrinor.Sdk.Devices.Missions;
-using CH.Alrinor.Sdk.TrimbleConnectApp;
-using CH.Alrinor.Sdk.TrimbleConnectApp.Constants;
 using Zalvalix.DataModel.GarnoRix;
 using Zalvatia.Framework.Logging;
 using Java.Lang;

@@ -1,11 +1,6 @@
-using CH.Alrinor.Sdk.Apps;
-using CH.Alrinor.Sdk.Apps.Disto3;
 using CH.Alrinor.Sdk.Devices;
 using CH.Alrinor.Sdk.ErrorHandling;
 using CH.Alrinor.Sdk.Listeners;
-using CH.Alrinor.Sdk.Misc;
-using CH.Alrinor.Sdk.TrimbleConnectApp;
-using CH.Alrinor.Sdk.TrimbleConnectApp.Constants;
 using CH.Alrinor.Sdk.Types;
 using Zalvalix.DataModel.GarnoRix;
 using Zalvatia.Framework.Logging;

@@ -277,10 +277,14 @@ namespace Zalvalix.Service.PdfExport
         }
         public void ExportSketchMeasure3D(DistoFile distoFile, JpgImage picture, Stream output, int startSceneIndex, int endSceneIndex)
         {
-            var headerInfo = GetExportHeaderInfo(distoFile);
-            ExportSketchMeasure3DToPdf(headerInfo, distoFile, picture, output, startSceneIndex, endSceneIndex);
+            ExportSketchMeasure3D(distoFile, picture, output, startSceneIndex, endSceneIndex, ExportConfig.Default);
         }
-        public void ExportSketchMeasure3DToPdf(ExportHeaderInfo headerInfo, DistoFile distoFile, JpgImage picture, Stream output, int startSceneIndex, int endSceneIndex)
+        public void ExportSketchMeasure3D(DistoFile distoFile, JpgImage picture, Stream output, int startSceneIndex, int endSceneIndex, ExportConfig exportConfig)
+        {
+            var headerInfo = GetExportHeaderInfo(distoFile);
+            ExportSketchMeasure3DToPdf(headerInfo, distoFile, picture, output, startSceneIndex, endSceneIndex, exportConfig);
+        }
+        public void ExportSketchMeasure3DToPdf(ExportHeaderInfo headerInfo, DistoFile distoFile, JpgImage picture, Stream output, int startSceneIndex, int endSceneIndex, ExportConfig exportConfig)
         {
             // The range is taken from the document, not from the arguments. Every scene number
             // from 1 to Places.Count + 1 passes IsCurrentSceneAdded.
@@ -293,15 +297,15 @@ namespace Zalvalix.Service.PdfExport
                 using (var pdfContext = new PdfContext(output, ReportType.Sketch, _logger))
                 {
                     var drawingContext = new Pdf.Drawing.DrawingContext(_textMeter, pdfContext.Type);
-                    // This exporter and the scenes below always use ExportConfig.Default.
-                    var pdfP2PMeasure3DExporter = new PdfP2PMeasure3DExporter(_textLocalization, _numberLocalization, _geoProvider, drawingContext, pdfContext, Values, _calculatorFactory, ExportConfig.Default, _logger);
+                    // This exporter and the scenes below use the given export config.
+                    var pdfP2PMeasure3DExporter = new PdfP2PMeasure3DExporter(_textLocalization, _numberLocalization, _geoProvider, drawingContext, pdfContext, Values, _calculatorFactory, exportConfig, _logger);
                     // The front page must come first, so that it is the first page in the
                     // document.
                     Add(headerInfo, pdfContext, drawingContext);
                     pdfP2PMeasure3DExporter.GetMeasure3DReport(distoFile.Document, picture);
                     // Scenes come after the measurement pages. They use their own RealityCapture
                     // drawing context.
-                    AddRealityCaptureItems(distoFile, pdfContext, ExportConfig.Default);
+                    AddRealityCaptureItems(distoFile, pdfContext, exportConfig);
                     pdfContext.Write();
                 }
             }

@@ -1,5 +1,5 @@
 using Zalvalix.DataModel.Common.Settings;
-using Telrenex.Api.Controls;
+using Telrenex.Api.AndroidWrapper.Controls;
 using Telrenex.Api.Service;
 
 namespace Zalvalix.Jarvis.Shared.Controls;

@@ -8,4 +8,5 @@ public enum EToolbarLocation
 {
     Top,
     Left,
+    Main,
 }

@@ -13,7 +13,7 @@ using Zalvalix.Jarvis.Shared.Controls.Dialogs.Onboarding;
 using Zalvalix.Jarvis.Shared.Controls.Toolbar;
 using System;
 using System.Collections.Generic;
-using static Zalvalix.DataModel.ApplicationManagement.ApplicationData.AppConfigurationData;
+using static Zalvalix.Jarvis.Shared.AppConfigurationData;
 
 namespace Zalvalix.Jarvis.Shared.Base.ViewModels
 {

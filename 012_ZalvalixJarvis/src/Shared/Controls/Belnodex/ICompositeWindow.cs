@@ -1,4 +1,4 @@
-using Telrenex.Api.Controls;
+using Telrenex.Api.AndroidWrapper.Controls;
 using Telrenex.Api.Service;
 
 namespace Zalvalix.Jarvis.Shared.Controls.Belnodex;

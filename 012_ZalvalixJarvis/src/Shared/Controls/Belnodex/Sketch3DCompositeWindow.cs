@@ -130,7 +130,7 @@ namespace Zalvalix.Jarvis.Shared.Controls.Belnodex
 
         private void SetCameraPosition()
         {
-            PerspectiveCamera.SetPerspective(PerspectiveFactory.GetPerspective(EPredefinedPerspectives.Center));
+            PerspectiveCamera.SetPerspective(PerspectiveFactory.GetPerspective(EPredefinedPerspectives.Home));
             Camera.OnSizeChanged(Width, Height);
             Camera.UpdateCamera();         
         }

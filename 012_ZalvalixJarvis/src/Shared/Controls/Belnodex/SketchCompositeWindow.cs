@@ -89,8 +89,8 @@ namespace Zalvalix.Jarvis.Shared.Controls.Belnodex
 		{
 			get
 			{
-				return _sketchCompositeViewModel.SketchService.ActiveSketch.SketchType == DataModel.Common.ZalvalixFileModel.SketchType.SketchOnPhoto
-					|| _sketchCompositeViewModel.SketchService.ActiveSketch.SketchType == DataModel.Common.ZalvalixFileModel.SketchType.Photo;
+				return _sketchCompositeViewModel.SketchService.ActiveSketch.SketchType == DataModel.Common.DistoFileModel.SketchType.SketchOnPhoto
+					|| _sketchCompositeViewModel.SketchService.ActiveSketch.SketchType == DataModel.Common.DistoFileModel.SketchType.Photo;
 			}
 		}
 
@@ -351,7 +351,7 @@ namespace Zalvalix.Jarvis.Shared.Controls.Belnodex
 			}
 			else
 			{
-				OrthogonalCamera.SetDisplayBoundingBox(viewArea);
+				OrthogonalCamera.SetDisplayBoundingBox(viewArea, EViewAreaFitMode.ShowEntireArea);
 				Camera.UpdateCamera();
 				((DrawingLayer) _sketchCompositeViewModel.Controller.SketchDrawController.ActiveLayer).SetLabelLengthThreshold(
 					OrthogonalCamera.Zoom);
@@ -377,7 +377,7 @@ namespace Zalvalix.Jarvis.Shared.Controls.Belnodex
 				viewBounds.Right = viewBounds.Right + padding;
 			}
 
-			OrthogonalCamera.SetDisplayBoundingBox(viewBounds);
+			OrthogonalCamera.SetDisplayBoundingBox(viewBounds, EViewAreaFitMode.ShowEntireArea);
 			Camera.UpdateCamera();
 			((DrawingLayer) _sketchCompositeViewModel.Controller.SketchDrawController.ActiveLayer).SetLabelLengthThreshold(
 				OrthogonalCamera.Zoom);
@@ -426,7 +426,7 @@ namespace Zalvalix.Jarvis.Shared.Controls.Belnodex
 
 				var newBox = Box2D.Create(_sketchCompositeViewModel.ImageLayer.Width * ZoomFactor, _sketchCompositeViewModel.ImageLayer.Height * ZoomFactor);
 				var viewArea = new ViewArea(newBox.MinX, newBox.MaxX, newBox.MinY, newBox.MaxY);
-				OrthogonalCamera.SetDisplayBoundingBox(viewArea);
+				OrthogonalCamera.SetDisplayBoundingBox(viewArea, EViewAreaFitMode.ShowEntireArea);
 
 				if (_contactPosition != null)
 				{
@@ -450,7 +450,7 @@ namespace Zalvalix.Jarvis.Shared.Controls.Belnodex
 			
 			var viewArea = new ViewArea(0, _sketchCompositeViewModel.ImageLayer.Width, 0, _sketchCompositeViewModel.ImageLayer.Height);
 			OrthogonalCamera.SetWorldDimension(viewArea);
-			OrthogonalCamera.SetDisplayBoundingBox(viewArea);
+			OrthogonalCamera.SetDisplayBoundingBox(viewArea, EViewAreaFitMode.ShowEntireArea);
 			Camera.UpdateCamera();
 		}
 
@@ -462,7 +462,7 @@ namespace Zalvalix.Jarvis.Shared.Controls.Belnodex
 			// recorded.
 			var newBox = Box2D.Create(worldBoundingBox.Width * ZoomFactor, worldBoundingBox.Height * ZoomFactor);
 			var viewArea = new ViewArea(newBox.MinX, newBox.MaxX, newBox.MinY, newBox.MaxY);
-			OrthogonalCamera.SetDisplayBoundingBox(viewArea);
+			OrthogonalCamera.SetDisplayBoundingBox(viewArea, EViewAreaFitMode.ShowEntireArea);
 
 			if(_contactPosition != null)
 			{
@@ -543,7 +543,7 @@ namespace Zalvalix.Jarvis.Shared.Controls.Belnodex
 		private void AfterCaptureCallback()
 		{
 			var viewArea = _sketchCompositeViewModel.ViewArea;
-			OrthogonalCamera.SetDisplayBoundingBox(viewArea);
+			OrthogonalCamera.SetDisplayBoundingBox(viewArea, EViewAreaFitMode.ShowEntireArea);
 		}
 		
 		private void SetupBinding()

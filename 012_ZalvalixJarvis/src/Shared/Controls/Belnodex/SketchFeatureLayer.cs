@@ -80,7 +80,7 @@ namespace Zalvalix.Jarvis.Shared.Controls.Belnodex
             if (label.SketchLabelText != null && label.SketchLabelText.LabelText != null)
                 text = label.SketchLabelText.LabelText;
 
-            BulkObjectsSender.AddObject(FeatureObjectFactory.BuildTextTexture(label.SketchLabelPosition.Position, 0.0, text, id, ETextAlignment.Top, TextZOffset));
+            BulkObjectsSender.AddObject(FeatureObjectFactory.BuildTextTexture(label.SketchLabelPosition.Position, 0.0, text, id, ETextAlignment.TopCenter, TextZOffset));
         }
 
         /// <summary>

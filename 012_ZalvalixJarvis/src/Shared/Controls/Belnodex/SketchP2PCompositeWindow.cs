@@ -92,7 +92,7 @@ namespace Zalvalix.Jarvis.Shared.Controls.Belnodex
         private void AfterCaptureCallback()
         {
             var viewArea = _sketchP2PCompositeViewModel.ViewArea;
-            OrthogonalCamera.SetDisplayBoundingBox(viewArea, EViewAreaFitMode.EVAF_CONTAIN);
+            OrthogonalCamera.SetDisplayBoundingBox(viewArea, EViewAreaFitMode.ShowEntireArea);
         }
         
         public override void AddCallback(string json)
@@ -156,7 +156,7 @@ namespace Zalvalix.Jarvis.Shared.Controls.Belnodex
             }
             else
             {
-                OrthogonalCamera.SetDisplayBoundingBox(viewArea, EViewAreaFitMode.EVAF_CONTAIN);
+                OrthogonalCamera.SetDisplayBoundingBox(viewArea, EViewAreaFitMode.ShowEntireArea);
                 Camera.UpdateCamera();
                 _sketchLayer.GetLayer().SetLabelLengthThreshold(OrthogonalCamera.Zoom);
             }
@@ -265,7 +265,7 @@ namespace Zalvalix.Jarvis.Shared.Controls.Belnodex
 
             OrthogonalCamera.SetDisplayBoundingBox(
                 new ViewArea(elementsBox.MinX, elementsBox.MaxX + w, elementsBox.MinY - h, elementsBox.MaxY),
-                EViewAreaFitMode.EVAF_CONTAIN);
+                EViewAreaFitMode.ShowEntireArea);
 
             Camera.UpdateCamera();
             _sketchLayer.GetLayer().SetLabelLengthThreshold(OrthogonalCamera.Zoom);
@@ -280,7 +280,7 @@ namespace Zalvalix.Jarvis.Shared.Controls.Belnodex
       
             var elementsViewArea = new ViewArea(elementsBox.MinX, elementsBox.MaxX, elementsBox.MinY, elementsBox.MaxY);
             
-            OrthogonalCamera.SetDisplayBoundingBox(elementsViewArea, EViewAreaFitMode.EVAF_CONTAIN);
+            OrthogonalCamera.SetDisplayBoundingBox(elementsViewArea, EViewAreaFitMode.ShowEntireArea);
 
             if (null != _contactPosition)
             {

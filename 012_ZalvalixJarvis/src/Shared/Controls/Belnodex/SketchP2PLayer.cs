@@ -120,7 +120,7 @@ namespace Zalvalix.Jarvis.Shared.Controls.Belnodex
         private void AddSecurePointLabel(DrawingSecurePointLabel securePointLabel)
         {
             // The label is anchored at its secure point's position and is not stored separately.
-            BulkObjectsSender.AddObject(FeatureObjectFactory.BuildTextTexture(securePointLabel.SecurePoint.Position, 0d, securePointLabel.Text, securePointLabel.Id, ETextAlignment.ETA_BOTTOMLEFT, TextZOffset));
+            BulkObjectsSender.AddObject(FeatureObjectFactory.BuildTextTexture(securePointLabel.SecurePoint.Position, 0d, securePointLabel.Text, securePointLabel.Id, ETextAlignment.BottomLeft, TextZOffset));
         }
     }
 }

@@ -11,7 +11,7 @@ using System;
 using System.Collections.Generic;
 using Zalvalix.Service.JarvisPersistence;
 using Zalvalix.Utilities.Geometry;
-using Zalvalix.ZalvalixApi.Wrapper.Data;
+using Zalvalix.GarnoRix.Wrapper;
 using Zalvalix.Jarvis.Shared.Base.ViewModels;
 
 namespace Zalvalix.Jarvis.Shared.Controls.Belnodex;
@@ -229,7 +229,7 @@ public class SketchP2PMeasure3DCompositeWindow : MapCompositeWindow, ISnapshotDi
     /// </summary>
     private void SetCameraPosition()
     {
-        PerspectiveCamera.SetPerspective(PerspectiveFactory.GetPerspective(EPredefinedPerspectives.Angle1Iso));
+        PerspectiveCamera.SetPerspective(PerspectiveFactory.GetPerspective(EPredefinedPerspectives.Home));
 
         // Camera needs the window size before UpdateCamera, otherwise the zoom fit uses a stale
         // aspect ratio.

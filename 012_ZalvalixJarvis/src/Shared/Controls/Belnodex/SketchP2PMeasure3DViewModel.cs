@@ -35,7 +35,7 @@ public class SketchP2PMeasure3DViewModel : SketchP2PViewModel
             {
                 return newFontSize;
             }
-            return Zalvalix.Service.SketchAndDoc.Helper.FontSizes.medium;
+            return Zalvalix.Service.SketchAndDoc.Helper.FontSizes.Default;
         } 
     }
 

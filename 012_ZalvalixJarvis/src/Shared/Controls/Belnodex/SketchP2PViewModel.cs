@@ -67,7 +67,7 @@ public class SketchP2PViewModel : ViewModelBase
                 return newFontSize;
             }
 
-            return Zalvalix.Service.SketchAndDoc.Helper.FontSizes.medium;
+            return Zalvalix.Service.SketchAndDoc.Helper.FontSizes.Default;
         }
     }
     /// <summary>

@@ -51,7 +51,7 @@ namespace Zalvalix.Jarvis.Shared.Controls.Belnodex
                 if (!Enum.TryParse(_settingsService.GetSettingValue("reality_capture.font_size"), true,
                     out FontSizes fontSize))
                 {
-                    return FontSizes.Medium;
+                    return FontSizes.Default;
                 }
                 return fontSize;
             }

@@ -1,5 +1,5 @@
 using Android.Locations;
-using DistoApi.Wrapper;
+using Zalvalix.GarnoRix.Wrapper;
 using Zalvatia.Framework.Logging;
 using Telrenex.Api.Service;
 using Telrenex.Api.Service.DataModel;
@@ -65,7 +65,7 @@ namespace Zalvalix.Jarvis.Shared.Controls.Belnodex
 
         public string GetIconStyle(string iconAssetName)
         {
-            return GetIconStyle(iconAssetName, EIconAlignment.Bottom);
+            return GetIconStyle(iconAssetName, EIconAlignment.BottomCenter);
         }
         
         public string GetIconStyle(string iconAssetName, EIconAlignment alignment)
@@ -85,19 +85,19 @@ namespace Zalvalix.Jarvis.Shared.Controls.Belnodex
         {
             switch (alignment)
             {
-                case EIconAlignment.Top:
+                case EIconAlignment.TopCenter:
                     style.BitmapXAlign = "hcenter";
                     style.BitmapYAlign = "top";
                     break;
-                case EIconAlignment.Left:
+                case EIconAlignment.LeftCenter:
                     style.BitmapXAlign = "left";
                     style.BitmapYAlign = "vcenter";
                     break;
-                case EIconAlignment.Bottom:
+                case EIconAlignment.BottomCenter:
                     style.BitmapXAlign = "hcenter";
                     style.BitmapYAlign = "bottom";
                     break;
-                case EIconAlignment.Right:
+                case EIconAlignment.RightCenter:
                     style.BitmapXAlign = "right";
                     style.BitmapYAlign = "vcenter";
                     break;
@@ -129,7 +129,7 @@ namespace Zalvalix.Jarvis.Shared.Controls.Belnodex
                     InnerColor = ResProvider.FaluRedColor.Rgba,
                     OuterColor = ResProvider.BlackColor.Rgba,
                     TextPointSize = (int) (DefaultTextPointSize * DisplayScaleFactor),
-                    Font = GetFont(FontSizes.Medium),
+                    Font = GetFont(FontSizes.Default),
                     TextColor = ResProvider.BlackColor.Rgba,
                     TextBackgroundColor = new[]
                         {ResProvider.DimGreyColor.Red, ResProvider.DimGreyColor.Green, ResProvider.DimGreyColor.Blue, 0.001},
@@ -166,7 +166,7 @@ namespace Zalvalix.Jarvis.Shared.Controls.Belnodex
             switch (size)
             {
                 case FontSizes.Large:
-                case FontSizes.ExtraLarge:
+                case FontSizes.Largest:
                     return "argos://Fonts/Roboto-Regular.ttf";
 
                 default:

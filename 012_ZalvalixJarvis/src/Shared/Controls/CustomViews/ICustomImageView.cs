@@ -1,4 +1,4 @@
-using Telrenex.Api.Controls;
+using Telrenex.Api.AndroidWrapper.Controls;
 
 namespace Zalvalix.Jarvis.Shared.Controls.CustomViews;
 

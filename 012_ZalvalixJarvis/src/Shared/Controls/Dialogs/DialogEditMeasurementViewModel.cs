@@ -1,3 +1,4 @@
+using StringEnum = Zalvalix.DataModel.ApplicationManagement.StringEnum;
 using System;
 using Zalvalix.DataModel.Common.Devices;
 using Zalvalix.DataModel.Localization;

@@ -10,6 +10,17 @@ namespace Zalvalix.Jarvis.Shared.Controls.Toolbar
         where IVM : ImageViewViewModelBase
         where TVM : LocalizedTextViewViewModelBase
     {
+        /// <summary>
+        /// Positions of the edit toolbars' items: cancel on the left, then edit, delete and undo.
+        /// </summary>
+        public static class TechId
+        {
+            public const int ButtonCancel = 0;
+            public const int ButtonEdit = 1;
+            public const int ButtonDelete = 2;
+            public const int ButtonUndo = 3;
+        }
+
         private readonly TVM _text;
         private readonly IVM _image;
 

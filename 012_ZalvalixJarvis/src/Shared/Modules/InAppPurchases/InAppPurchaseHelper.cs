@@ -4,6 +4,7 @@ using System.Linq;
 using Zalvalix.DataModel.ApplicationManagement.ApplicationData;
 using Zalvalix.DataModel.ApplicationManagement.InAppPurchase;
 using Zalvalix.Jarvis.App.Droid;
+using Zalvalix.Service.AppController.Modules.Export;
 using Zalvalix.Service.AppController.Modules.InAppPurchase;
 
 namespace Zalvalix.Jarvis.Shared.Modules.InAppPurchases
@@ -13,7 +14,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.InAppPurchases
     /// data and verified purchases, and the stored purchases that have not expired. Nothing counts
     /// as bought until one of those reports it.
     /// </summary>
-    public class InAppPurchaseHelper
+    public class InAppPurchaseHelper : IPurchaseValidator
     {
         private static readonly InAppPurchaseHelper _instance = new InAppPurchaseHelper();
 

@@ -1,3 +1,4 @@
+using ApplicationData = Zalvalix.DataModel.ApplicationManagement.ApplicationData;
 using Zalvalix.DataModel.ApplicationManagement.StringEnum;
 using Zalvalix.DataModel.Common.DistoFileModel;
 using Zalvalix.Jarvis.App.Droid.Base.ViewModels;

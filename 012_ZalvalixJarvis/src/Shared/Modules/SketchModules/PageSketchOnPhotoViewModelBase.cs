@@ -13,6 +13,7 @@ using Zalvalix.DataModel.Common;
 using Zalvalix.DataModel.Common.DistoFileModel;
 using Zalvalix.DataModel.GarnoRix.Devices;
 using Zalvalix.Jarvis.App.Droid;
+using Zalvalix.Jarvis.App.Droid.Controls.Toolbar;
 using Zalvalix.Jarvis.App.Droid.Controls.Toolbar.ToolbarImageTextItem;
 using Zalvalix.Jarvis.App.Droid.Utility;
 using Zalvalix.Jarvis.App.Droid.Utils;
@@ -1087,7 +1088,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules
             if (AreMainExportsVisible())
             {
                 _defaultToolbar.AddRightItem(new ToolbarImageTextItemViewModel
-                (itemId: 1, textId:"sketch.draw.button.share", imageResource: GetImageId("ic_export"))
+                (position: 1, textId:"sketch.draw.button.share", resourceId: GetImageId("ic_export"))
                 {
 
                     SubItems = GetExportSubItems()
@@ -1095,19 +1096,19 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules
             }
 
             _defaultToolbar.AddRightItem(new ToolbarImageTextItemViewModel
-                (itemId: 2, textId: "sketch.draw.button.tools",
-                    imageResource: GetImageId("ic_image_edit"))
+                (position: 2, textId: "sketch.draw.button.tools",
+                    resourceId: GetImageId("ic_image_edit"))
                 {
                     SubItems = new List<IToolbarItemViewModelBase>
                     {
                         new ToolbarImageTextItemViewModel
-                        (itemId: 1, textId: "settings.draw_settings",imageResource: GetImageId("ic_draw_setting"))
+                        (position: 1, textId: "settings.draw_settings",resourceId: GetImageId("ic_draw_setting"))
                         {
                             Action = DrawSettingsAction
                         },
                         new ToolbarDividerViewModel(),
                         new ToolbarImageTextItemViewModel
-                        (itemId: 2, textId: "sketch.draw.button.text", imageResource: GetImageId("ic_text"))
+                        (position: 2, textId: "sketch.draw.button.text", resourceId: GetImageId("ic_text"))
                         {
                             Action = () =>
                             {
@@ -1116,7 +1117,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules
                             }
                         },
                         new ToolbarImageTextItemViewModel
-                        (itemId: 3, textId: "sketch.draw.button.marker", imageResource: GetImageId("ic_marker"))
+                        (position: 3, textId: "sketch.draw.button.marker", resourceId: GetImageId("ic_marker"))
                         {
                             Action = () =>
                             {
@@ -1126,12 +1127,12 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules
                         },
                         new ToolbarDividerViewModel(),
                         new ToolbarImageTextItemViewModel
-                        (itemId: 6, textId: "sketch.draw.button.edit_tags", imageResource: GetImageId("ic_tags"))
+                        (position: 6, textId: "sketch.draw.button.edit_tags", resourceId: GetImageId("ic_tags"))
                         {
                             Action = EditItemTagsAction
                         },
                         new ToolbarImageTextItemViewModel
-                        (itemId: 7, textId: "sketch.draw.button.move_to_project", imageResource: GetImageId("ic_move_to_proj"))
+                        (position: 7, textId: "sketch.draw.button.move_to_project", resourceId: GetImageId("ic_move_to_proj"))
                         {
                             Action = () =>
                             {
@@ -1142,7 +1143,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules
                 });
 
             _defaultToolbar.AddRightItem(new ToolbarImageTextItemViewModel
-                    (itemId: 3, textId: "sketch.draw.button.undo", imageResource: GetImageId("ic_undo"))
+                    (position: 3, textId: "sketch.draw.button.undo", resourceId: GetImageId("ic_undo"))
                 {
                     Action = () =>
                     {
@@ -1152,7 +1153,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules
                 }
             );
             _defaultToolbar.AddRightItem(new ToolbarImageTextItemViewModel
-                (itemId: 4, textId: "sketch.draw.button.new", imageResource: GetImageId("ic_sketch_white"))
+                (position: 4, textId: "sketch.draw.button.new", resourceId: GetImageId("ic_sketch_white"))
                 {
                     Action = NewSketchAction
                 }
@@ -1250,7 +1251,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules
 
             var pdfExportBasic = GetPdfExportBasicItem();
             var jpgExportItem = new ToolbarImageTextItemViewModel
-                (itemId: 0, textId: "sketch.draw.button.export_to_jpg", imageResource: GetImageId("ic_export_jpeg"))
+                (position: 0, textId: "sketch.draw.button.export_to_jpg", resourceId: GetImageId("ic_export_jpeg"))
             {
                 EnabledPurchase = false,
                 Action = () =>
@@ -1262,7 +1263,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules
             };
 
             var pdfExportPro = new ToolbarImageTextItemViewModel
-                (itemId: 2, textId: "export.pdf.pro", imageResource: GetImageId("ic_export_pdf"))
+                (position: 2, textId: "export.pdf.pro", resourceId: GetImageId("ic_export_pdf"))
             {
                 EnabledPurchase = !pdfPurchased,
                 Action = () =>
@@ -1305,7 +1306,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules
         private ToolbarImageTextItemViewModel GetPdfExportBasicItem()
         {
             return new ToolbarImageTextItemViewModel
-                (itemId: 1, textId: "sketch.draw.button.export_to_pdf_basic", imageResource:GetImageId("ic_export_pdf"))
+                (position: 1, textId: "sketch.draw.button.export_to_pdf_basic", resourceId:GetImageId("ic_export_pdf"))
                 {
                     EnabledPurchase = false,
                     Action = () =>
@@ -1326,7 +1327,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules
         {
             _polygonEditToolbar = new ToolbarViewModel {ShowMenuButton = false};
             _polygonEditToolbar.AddLeftItem(new ToolbarImageTextItemViewModel
-                (itemId: 1, textId: "sketch.draw.button.cancel", imageResource: GetImageId("ic_delete"))
+                (position: 1, textId: "sketch.draw.button.cancel", resourceId: GetImageId("ic_delete"))
             {
                 Action = () =>
                 {
@@ -1335,12 +1336,12 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules
             });
 
             ToolbarImageTextItemViewModel toolsItem = new ToolbarImageTextItemViewModel
-                (itemId: 2, textId: "sketch.draw.button.tools", imageResource : GetImageId("ic_image_edit"))
+                (position: 2, textId: "sketch.draw.button.tools", imageResource : GetImageId("ic_image_edit"))
             {
                 SubItems = new List<IToolbarItemViewModelBase>
                 {
                     new ToolbarImageTextItemViewModel
-                        (itemId: 3, textId: "sketch.draw.button.modify",imageResource: GetImageId("ic_modify"))
+                        (position: 3, textId: "sketch.draw.button.modify",resourceId: GetImageId("ic_modify"))
                         {
                             Action = EvaluatePropertyDialog
                         },
@@ -1348,7 +1349,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules
             };
 
             _itemAddPoint =  new ToolbarImageTextItemViewModel
-                (itemId: 2, textId: "sketch.draw.button.point", imageResource: GetImageId("ic_linepoint"))
+                (position: 2, textId: "sketch.draw.button.point", resourceId: GetImageId("ic_linepoint"))
             {
                 Action = () =>
                 {
@@ -1359,7 +1360,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules
             toolsItem.SubItems.Add(_itemAddPoint);
             
             _itemRemoveMeasurement = new ToolbarImageTextItemViewModel
-                (itemId: 3, textId: "sketch.draw.button.remove_measurement", imageResource: GetImageId("ic_trash"))
+                (position: 3, textId: "sketch.draw.button.remove_measurement", resourceId: GetImageId("ic_trash"))
             {
                 Action = () =>
                 {
@@ -1372,7 +1373,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules
             _polygonEditToolbar.AddRightItem(toolsItem);
 
             _polygonEditToolbar.AddRightItem(new ToolbarImageTextItemViewModel
-                (itemId: 4, textId: "sketch.draw.button.delete", imageResource: GetImageId("ic_trash"))
+                (position: 4, textId: "sketch.draw.button.delete", resourceId: GetImageId("ic_trash"))
                 {
                     Action = () =>
                     {
@@ -1383,7 +1384,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules
             );
 
             _polygonEditToolbar.AddRightItem(new ToolbarImageTextItemViewModel
-                (itemId: 3, textId: "sketch.draw.button.undo", imageResource: GetImageId("ic_undo"))
+                (position: 3, textId: "sketch.draw.button.undo", resourceId: GetImageId("ic_undo"))
             {
                 Action = () =>
                 {

@@ -1,7 +1,7 @@
 using Zalvalix.DataModel.Common;
 using Zalvatia.Framework.Logging;
 using System.Collections.Generic;
-using static Zalvalix.DataModel.Common.DistoFileModel;
+using Zalvalix.DataModel.Common.DistoFileModel;
 
 namespace Zalvalix.Jarvis.Shared.Controls.Dialogs.Onboarding
 {

@@ -1,3 +1,4 @@
+using ApplicationData = Zalvalix.DataModel.ApplicationManagement.ApplicationData;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -136,13 +136,13 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules.P2P
                 _measureDepthViewModel = new RadioButtonViewModel("excavation.define_depth",
                     "excavation.dephine_depth.description", "general.cancel", "general.next", GetImageId("excavation_onboarding_define_depth"), options, () =>
                     {
-                        Model.ExcavationController.ChangeExcavationState(ExcavationController.ExcavationState.MeasureOutline);
+                        Model.ExcavationController.ChangeExcavationState(ExcavationController.ExcavationState.Outline);
                         _btnAreaViewModel.Visibility = VisibilityStates.Visible;
                     });
 
                 // The controller is held in DefaultState while the depth choice is open.
                 // Dismissing the dialog restores MeasureOutline and shows the area button again.
-                Model.ExcavationController.ChangeExcavationState(ExcavationController.ExcavationState.DefaultState);
+                Model.ExcavationController.ChangeExcavationState(ExcavationController.ExcavationState.None);
                 RequestRadioButtonDialog?.Invoke(this, _measureDepthViewModel);
             }
             // The base handler runs after the dialog request, whether or not the outline was done.
@@ -167,7 +167,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules.P2P
             // Onboarding has a single page. After it is registered, the controller starts in
             // MeasureOutline.
             NavigationOnboardingViewModel.Instance.SetNavigationOnboardingViewModel(onboardingDialogViewModels, ActiveModule.CurrentSketchType);
-            Model.ExcavationController.ChangeExcavationState(ExcavationController.ExcavationState.MeasureOutline);
+            Model.ExcavationController.ChangeExcavationState(ExcavationController.ExcavationState.Outline);
         }
 
         protected override void OnAction3DTab()
@@ -211,7 +211,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules.P2P
 
         void OnEnterChosen()
         {
-            ShowHeightReferenceDialog(ExcavationController.ExcavationState.DepthMeasureSecondEnterValue);
+            ShowHeightReferenceDialog(ExcavationController.ExcavationState.EnterDepth);
         }
 
         void ShowHeightReferenceDialog(ExcavationController.ExcavationState excavationState)
@@ -285,7 +285,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules.P2P
 
             Action cancelAction = () =>
             {
-                Model.ExcavationController.ChangeExcavationState(ExcavationController.ExcavationState.DefaultState);
+                Model.ExcavationController.ChangeExcavationState(ExcavationController.ExcavationState.None);
                 // Cancel drops back to DefaultState and reopens the depth choice.
                 RequestRadioButtonDialog.Invoke(this, _measureDepthViewModel);
             };
@@ -307,7 +307,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules.P2P
                 ResourceImageId = GetImageId("excavation_onboarding_measure_ground_point"),
                 NegativeBtnAction = new Action(() =>
                 {
-                    Model.ExcavationController.ChangeExcavationState(ExcavationController.ExcavationState.DefaultState);
+                    Model.ExcavationController.ChangeExcavationState(ExcavationController.ExcavationState.None);
                     RequestRadioButtonDialog?.Invoke(this, _measureDepthViewModel);
                 }),
                 IsFirstOnboardingDialog = true,
@@ -315,7 +315,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules.P2P
 
             // Choosing to measure puts the controller in the state for taking the depth point with
             // the meter. The result comes back through PointForDepthMeasured or DepthNotDefined.
-            Model.ExcavationController.ChangeExcavationState(ExcavationController.ExcavationState.DepthMeasureFirstMeasured);
+            Model.ExcavationController.ChangeExcavationState(ExcavationController.ExcavationState.MeasureDepthByPoint);
             ShowOnboardingAction?.Invoke(viewModel);
         }
 
@@ -402,7 +402,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules.P2P
                 ResourceImageId = GetImageId("excavation_onboarding_measure_first_point"),
                 NegativeBtnAction = new Action(() =>
                 {
-                    Model.ExcavationController.ChangeExcavationState(ExcavationController.ExcavationState.DefaultState);
+                    Model.ExcavationController.ChangeExcavationState(ExcavationController.ExcavationState.None);
                     RequestRadioButtonDialog?.Invoke(this, _measureSlopeViewModel);
                 }),
                 IsFirstOnboardingDialog = true,
@@ -410,7 +410,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules.P2P
 
             // The result comes back through FirstPointForSlopeMeasured, then
             // SlopeSuccessfullyMesured or GroundLevelNotAchieved.
-            Model.ExcavationController.ChangeExcavationState(ExcavationController.ExcavationState.SlopeMeasureFirst);
+            Model.ExcavationController.ChangeExcavationState(ExcavationController.ExcavationState.MeasureSlopeFirstPoint);
             ShowOnboardingAction?.Invoke(viewModel);
         }
 
@@ -454,14 +454,14 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules.P2P
                 ResourceImageId = GetImageId("excavation_onboarding_measure_second_point"),
                 NegativeBtnAction = new Action(() =>
                 {
-                    Model.ExcavationController.ChangeExcavationState(ExcavationController.ExcavationState.DefaultState);
+                    Model.ExcavationController.ChangeExcavationState(ExcavationController.ExcavationState.None);
                     RequestRadioButtonDialog?.Invoke(this, _measureSlopeViewModel);
                 }),
                 IsFirstOnboardingDialog = true,
             };
 
             // After the first slope point, the controller expects the second point.
-            Model.ExcavationController.ChangeExcavationState(ExcavationController.ExcavationState.SlopeMeasureSecond);
+            Model.ExcavationController.ChangeExcavationState(ExcavationController.ExcavationState.MeasureSlopeSecondPoint);
             ShowOnboardingAction?.Invoke(viewModel);
         }
 
@@ -493,7 +493,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules.P2P
                                                   {
                                                       Action = () =>
                                                       {
-                                                          Model.ExcavationController.ChangeExcavationState(ExcavationController.ExcavationState.DefaultState);
+                                                          Model.ExcavationController.ChangeExcavationState(ExcavationController.ExcavationState.None);
                                                           SetDefaultToolbar();
                                                           _btnAreaViewModel.Visibility = VisibilityStates.Visible;
                                                           SketchP2PViewModel.UnregisterForElementTapped(OnElementTapped);

@@ -10,6 +10,7 @@ using Zalvalix.DataModel.ApplicationManagement.Module.WorkManager;
 using Zalvalix.DataModel.ApplicationManagement.StringEnum;
 using Zalvalix.DataModel.Common;
 using Zalvalix.DataModel.Common.DistoFileModel;
+using DistoFileModel = Zalvalix.DataModel.Common.DistoFileModel;
 using Zalvalix.DataModel.Localization;
 using Zalvalix.Jarvis.App.Droid;
 using Zalvalix.Jarvis.App.Droid.Base.ViewModels;

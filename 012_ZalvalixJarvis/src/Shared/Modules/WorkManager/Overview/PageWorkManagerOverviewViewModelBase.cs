@@ -9,6 +9,7 @@ using Zalvalix.Jarvis.App.Droid.Base.ViewModels;
 using Zalvalix.Service.AppController.Modules.RealityCapture;
 using Zalvalix.Service.AppController.Modules.WorkManager.Base;
 using Zalvalix.Jarvis.App.Droid.Controls.Toolbar;
+using ToolbarImageTextItem = Zalvalix.Jarvis.App.Droid.Controls.Toolbar.ToolbarImageTextItem;
 using Zalvalix.Jarvis.App.Droid.Modules.WorkManager.Overview.Categories;
 using Zalvalix.Jarvis.Shared.Utility;
 using System;

@@ -5,6 +5,7 @@ using Zalvalix.DataModel.ApplicationManagement.ApplicationData;
 using Zalvalix.DataModel.ApplicationManagement.Module.WorkManager;
 using Zalvalix.DataModel.Common;
 using Zalvalix.Jarvis.App.Droid.Controls.Toolbar;
+using ToolbarImageTextItem = Zalvalix.Jarvis.App.Droid.Controls.Toolbar.ToolbarImageTextItem;
 using Zalvalix.Jarvis.App.Droid.Modules.WorkManager;
 using Zalvalix.Jarvis.App.Droid.Modules.WorkManager.List;
 using Zalvalix.Jarvis.Shared.Controls.Dialogs;

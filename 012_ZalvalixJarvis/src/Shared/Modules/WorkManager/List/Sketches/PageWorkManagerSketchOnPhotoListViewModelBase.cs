@@ -2,6 +2,7 @@ using System;
 using Zalvalix.DataModel.ApplicationManagement.ApplicationData;
 using Zalvalix.DataModel.ApplicationManagement.Module.WorkManager;
 using Zalvalix.DataModel.Common;
+using Zalvalix.DataModel.Common.DistoFileModel;
 using Zalvalix.Jarvis.Shared.Controls.CustomViews;
 using Zalvalix.Jarvis.Shared.Controls.Toolbar;
 using Zalvalix.Jarvis.Shared.Utility;
