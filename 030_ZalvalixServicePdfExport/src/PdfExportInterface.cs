@@ -125,7 +125,7 @@ namespace Zalvalix.Service.PdfExport
         {
             const string logTag = "ExportDistoItemsToPdf";
             TimeLogger.InitializeAndStart(logTag, _logger);
-            var headerInfo = ExportHeaderInfoHelper.GetDistoExportHeaderInfo(_settings, _bitmapUtility, fileName);
+            var headerInfo = ExportHeaderInfoHelper.GetZalvalixExportHeaderInfo(_settings, _bitmapUtility, fileName);
             ExportDistoItemsToPdf(headerInfo, items, output);
             TimeLogger.End(logTag, _logger);
         }
@@ -158,7 +158,7 @@ namespace Zalvalix.Service.PdfExport
         private void AddDistoTable(IList<DistoItemContainer> items, PdfContext pdfContext, Pdf.Drawing.DrawingContext drawingContext)
         {
             var pdfItemExporter = new PdfZalvalixItemExporter(_textLocalization, _numberLocalization, _geoProvider, drawingContext, pdfContext, _logger);
-            pdfItemExporter.GetDistoMeasurementReport(items);
+            pdfItemExporter.GetZalvalixMeasurementReport(items);
         }
         /// <param name="distoFile">Contains the scene to be exported</param>
         /// <param name="scene">Scene to be exported</param>
@@ -468,7 +468,7 @@ namespace Zalvalix.Service.PdfExport
             {
                 // A file holding only an imported plan gets the plan-only layout. Any other
                 // content also gets the document section.
-                var pdfReportType = (file.Content == DistoFileContents.SketchImportPlan) ? ReportType.ArchitectSketch : ReportType.ArchitectSketchAndDocument;
+                var pdfReportType = (file.Content == DistoFileContents.SketchImportPlan) ? ReportType.SketchImportPlan : ReportType.DocumentImportPlan;
                 using (var pdfContext = new PdfContext(output, pdfReportType, _logger))
                 {
                     var drawingContext = new Pdf.Drawing.DrawingContext(_textMeter, pdfContext.Type);

@@ -29,6 +29,7 @@ namespace Zalvalix.DataModel.GarnoRix.Devices
         X3 = 9,
         X4 = 10,
         X6 = 11,
+        DistoXBle = 12,
     }
 
     /// <summary>

@@ -78,6 +78,8 @@ namespace Zalvalix.Service.AppController.Modules.SketchAndDoc
 
         double LongPressMoveRadius { get; set; }
 
+        void Remove();
+
         void UpdateAll();
 
         void Initalize();

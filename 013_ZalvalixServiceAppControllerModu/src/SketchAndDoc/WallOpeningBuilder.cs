@@ -32,6 +32,7 @@ namespace Zalvalix.Service.AppController.Modules.SketchAndDoc
             RightSelectionLine = 4,
 
             Idle = 5,
+            Rotated = 6,
         }
 
         // Private Fields

@@ -12,6 +12,7 @@ namespace Zalvalix.Service.AppController.Modules.WorkManager
         ChronologicallyAsc,
         ChronologicallyDesc,
         AlphabeticallyAsc,
-        AlphabeticallyDesc
+        AlphabeticallyDesc,
+        Best_fit_content
     }
 }

@@ -168,7 +168,7 @@ namespace Zalvalix.Service.PdfExport.Helpers
 
             Point2D endPoint2 = PdfDrawingHelper.ShiftPoint(point, sign * offset, angle - arrowAngle);
             path.AppendLine(endPoint2.X, endPoint2.Y);
-            content.FillAndStrokePath(path, FillRule.Nonzero);
+            content.FillAndStrokePath(path, FillRule.NonZero);
         }
     }
 }

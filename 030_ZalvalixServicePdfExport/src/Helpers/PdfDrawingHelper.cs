@@ -592,7 +592,7 @@ namespace Zalvalix.Service.PdfExport.Helpers
 
         public static TextObject GetTextObject(Point2D textPoint, double pointedAngle, string text, double textHorizontalOffset, double textRise, ExportConfig exportConfig)
         {
-            // The base font size is 9 points, scaled by the chosen size step. Medium gives 11.25.
+            // The base font size is 9 points, scaled by the chosen size step. Large gives 11.25.
             return GetTextObject(textPoint, pointedAngle, text, textHorizontalOffset, textRise, 9.0 * GetFontSize(exportConfig.PdfFontSize));
         }
             
@@ -600,13 +600,13 @@ namespace Zalvalix.Service.PdfExport.Helpers
             {
                 switch (pdfFontSize)
                 {
-                    case PdfFontSizes.XSmall:
-                return 0.75;
                     case PdfFontSizes.Small:
+                return 0.75;
+                    case PdfFontSizes.Default:
                 return 1;
-                    case PdfFontSizes.Medium:
-                return 1.25;
                     case PdfFontSizes.Large:
+                return 1.25;
+                    case PdfFontSizes.Largest:
                 return 1.50;
                     default:
                         throw new ArgumentOutOfRangeException(nameof(pdfFontSize), pdfFontSize, null);
@@ -635,7 +635,7 @@ namespace Zalvalix.Service.PdfExport.Helpers
 
         public static List<Point2D> GetLineTextBox(Point2D startPoint, Point2D endPoint, string text, EPolygonDirection direction, ITextMeter textMeter, ExportConfig exportConfig)
         {
-            // The border margin scales with the font. At Small it adds 2 on each side of the width
+            // The border margin scales with the font. At Default it adds 2 on each side of the width
             // and 2 to the 9-point height.
             var boxBorderFactor = 2.0 * GetFontSize(exportConfig.PdfFontSize);
             var boxWidth = GetTextWidth(text, textMeter, exportConfig.PdfFontSize) + 2 * boxBorderFactor;
@@ -742,8 +742,8 @@ namespace Zalvalix.Service.PdfExport.Helpers
 
         public static double GetTextWidth(string text, ITextMeter textMeter, out double totalTextHeigth)
         {
-            // Without a size given, Small (factor 1, 9 points) is assumed.
-            return GetTextWidth(text, textMeter, PdfFontSizes.Small, out totalTextHeigth);
+            // Without a size given, Default (factor 1, 9 points) is assumed.
+            return GetTextWidth(text, textMeter, PdfFontSizes.Default, out totalTextHeigth);
         }
 
         public static double GetTextWidth(string text, ITextMeter textMeter, PdfFontSizes pdfFontSize, out double totalTextHeight)

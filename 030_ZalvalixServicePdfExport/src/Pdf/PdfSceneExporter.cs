@@ -274,7 +274,7 @@ namespace Zalvalix.Service.PdfExport.Pdf
             // DrawScenePolygons starts empty and doesn't collide with these trial polygons.
             LabelCollisionDetector.LabelPolygons.Clear();
             if (anyCollision) {
-                return PdfFontSizes.Small;
+                return PdfFontSizes.Default;
             }
             return _exportConfig.PdfFontSize;
         }
@@ -456,7 +456,7 @@ namespace Zalvalix.Service.PdfExport.Pdf
             // Projecting square caps extend each stroke past its end points, so the black outline
             // also wraps the line ends.
             imageContent.Content.SetLineCapStyle(LineCapStyle.ProjectingSquare);
-            imageContent.Content.FillAndStrokePath(path, FillRule.NonZeroWindingNumber);
+            imageContent.Content.FillAndStrokePath(path, FillRule.NonZero);
         }
 
         private void DrawLine(FixedContent imageContent, SceneLine line)

@@ -272,29 +272,29 @@ namespace Zalvalix.Service.PdfExport.Pdf
             
             // Sketch data
             _itemSymbolByType.Add(GetKey(SketchType.Sketch, SketchMeasureType.Area), "ic_floor_area.png");
-            _itemSymbolByType.Add(GetKey(SketchType.Sketch, SketchMeasureType.Net), "ic_wall_area.png");
-            _itemSymbolByType.Add(GetKey(SketchType.Sketch, SketchMeasureType.Opening), "ic_opening_area.png");
-            _itemSymbolByType.Add(GetKey(SketchType.Sketch, SketchMeasureType.NetOpening), "ic_wall_area_net.png");
+            _itemSymbolByType.Add(GetKey(SketchType.Sketch, SketchMeasureType.WallArea), "ic_wall_area.png");
+            _itemSymbolByType.Add(GetKey(SketchType.Sketch, SketchMeasureType.OpeningArea), "ic_opening_area.png");
+            _itemSymbolByType.Add(GetKey(SketchType.Sketch, SketchMeasureType.NetWallArea), "ic_wall_area_net.png");
             _itemSymbolByType.Add(GetKey(SketchType.Sketch, SketchMeasureType.Volume), "ic_volume.png");
             _itemSymbolByType.Add(GetKey(SketchType.Sketch, SketchMeasureType.Circumference), "ic_circumference.png");
             _itemSymbolByType.Add(GetKey(SketchType.Sketch, SketchMeasureType.Distance), "ic_dist.png");
-            _itemSymbolByType.Add(GetKey(SketchType.Sketch, SketchMeasureType.Plumb), "marker.png");
+            _itemSymbolByType.Add(GetKey(SketchType.Sketch, SketchMeasureType.Marker), "marker.png");
             _itemSymbolByType.Add(GetKey(SketchType.Sketch, SketchMeasureType.Label), "ic_label.png");
-            _itemSymbolByType.Add(GetKey(SketchType.Sketch, SketchMeasureType.Slope), "ic_dist.png");
+            _itemSymbolByType.Add(GetKey(SketchType.Sketch, SketchMeasureType.SlopeDistance), "ic_dist.png");
             _itemSymbolByType.Add(GetKey(SketchType.Sketch, SketchMeasureType.Height), "ic_height.png");
             // Opening measure types share keys with the plain sketch type. GetKey must keep them
             // distinct from SketchMeasureType values, or Add throws.
-            _itemSymbolByType.Add(GetKey(SketchType.Sketch, SketchOpeningMeasureType.Height), "ic_door_height.png");
-            _itemSymbolByType.Add(GetKey(SketchType.Sketch, SketchOpeningMeasureType.Width), "ic_door_width.png");
-            _itemSymbolByType.Add(GetKey(SketchType.Sketch, SketchOpeningMeasureType.HeightWindow), "ic_window_height.png");
-            _itemSymbolByType.Add(GetKey(SketchType.Sketch, SketchOpeningMeasureType.WidthWindow), "ic_window_width.png");
-            _itemSymbolByType.Add(GetKey(SketchType.Sketch, SketchOpeningMeasureType.GroundWindow), "ic_window_ground.png");
-            _itemSymbolByType.Add(GetKey(SketchType.Sketch, SketchOpeningMeasureType.HeightArch), "ic_opening_height.png");
-            _itemSymbolByType.Add(GetKey(SketchType.Sketch, SketchOpeningMeasureType.WidthArch), "ic_opening_width.png");
-            _itemSymbolByType.Add(GetKey(SketchType.Sketch, SketchOpeningMeasureType.GroundArch), "ic_opening_ground.png");
+            _itemSymbolByType.Add(GetKey(SketchType.Sketch, SketchOpeningMeasureType.DoorHeight), "ic_door_height.png");
+            _itemSymbolByType.Add(GetKey(SketchType.Sketch, SketchOpeningMeasureType.DoorWidth), "ic_door_width.png");
+            _itemSymbolByType.Add(GetKey(SketchType.Sketch, SketchOpeningMeasureType.WindowHeight), "ic_window_height.png");
+            _itemSymbolByType.Add(GetKey(SketchType.Sketch, SketchOpeningMeasureType.WindowWidth), "ic_window_width.png");
+            _itemSymbolByType.Add(GetKey(SketchType.Sketch, SketchOpeningMeasureType.WindowDistanceFromGround), "ic_window_ground.png");
+            _itemSymbolByType.Add(GetKey(SketchType.Sketch, SketchOpeningMeasureType.OpeningHeight), "ic_opening_height.png");
+            _itemSymbolByType.Add(GetKey(SketchType.Sketch, SketchOpeningMeasureType.OpeningWidth), "ic_opening_width.png");
+            _itemSymbolByType.Add(GetKey(SketchType.Sketch, SketchOpeningMeasureType.OpeningDistanceFromeGround), "ic_opening_ground.png");
 
             // P2PMeasure
-            _itemSymbolByType.Add(GetKey(SketchType.P2PMeasure, SketchMeasureType.Polygon), "ic_area.png");
+            _itemSymbolByType.Add(GetKey(SketchType.P2PMeasure, SketchMeasureType.Area), "ic_area.png");
             _itemSymbolByType.Add(GetKey(SketchType.P2PMeasure, SketchMeasureType.Circumference), "ic_area.png");
             _itemSymbolByType.Add(GetKey(SketchType.P2PMeasure, SketchMeasureType.Distance), "ic_dist.png");
 

@@ -10,6 +10,7 @@ using Apitron.PDF.Kit.FixedLayout.Resources.XObjects;
 using Apitron.PDF.Kit.FlowLayout;
 using Apitron.PDF.Kit.FlowLayout.Content;
 using Image = Apitron.PDF.Kit.FixedLayout.Resources.XObjects.Image;
+using Path = Apitron.PDF.Kit.FixedLayout.Content.Path;
 using Zalvalix.Core.DistoMath;
 using Zalvalix.Core.DistoMath.Spatial;
 using Zalvalix.DataModel.Common.DistoFileModel;
@@ -370,7 +371,7 @@ namespace Zalvalix.Service.PdfExport.Pdf
 
             AddToPath(end, path);
 
-            imageContent.Content.SetLineCapStyle(LineCapStyle.ProjectingSquareEnd);
+            imageContent.Content.SetLineCapStyle(LineCapStyle.ProjectingSquare);
             imageContent.Content.FillAndStrokePath(path, FillRule.NonZero);
         }
 

@@ -42,7 +42,7 @@ namespace Zalvalix.Service.PdfExport.Pdf
             LoadZalvalixItemSymbolsForP2PDistance();
             LoadZalvalixItemSymbolsForP2PArea();
 
-            Document.Add(_zalvalixFactory.CreateZalvalixTable(items));
+            Document.Add(_zalvalixFactory.CreateDistoTable(items));
         }
 
         #region ZalvalixItem symbol

@@ -101,7 +101,7 @@ namespace Apitron.PDF.Kit.FixedLayout.Content
 {
     public enum FillRule
     {
-        Nonzero,
+        NonZero,
         EvenOdd
     }
 
@@ -399,7 +399,7 @@ namespace Apitron.PDF.Kit.FixedLayout.Content
 
         public void StrokePath(Path path)
         {
-            var p = path.ToXPath(FillRule.Nonzero);
+            var p = path.ToXPath(FillRule.NonZero);
             Add(r => r.Graphics.DrawPath(r.State.Pen, p));
         }
 
@@ -409,7 +409,7 @@ namespace Apitron.PDF.Kit.FixedLayout.Content
             Add(r => r.Graphics.DrawPath(r.State.Brush, p));
         }
 
-        public void FillAndStrokePath(Path path, FillRule rule = FillRule.Nonzero)
+        public void FillAndStrokePath(Path path, FillRule rule = FillRule.NonZero)
         {
             var p = path.ToXPath(rule);
             Add(r => r.Graphics.DrawPath(r.State.Pen, r.State.Brush, p));

@@ -5,7 +5,6 @@ using Android.Content;
 using Android.Util;
 using AndroidX.AppCompat.App;
 using Telrenex.Api.AndroidWrapper.Controls;
-using Telrenex.Api.View;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
@@ -18,6 +17,8 @@ using System.IO;
 using Zalvalix.Common.Droid.Modules.MyDevices;
 using Zalvalix.DataModel.ApplicationManagement.ApplicationData;
 using Zalvalix.DataModel.ApplicationManagement.DistoCoreServices;
+using Zalvalix.DataModel.ApplicationManagement.Export;
+using Zalvalix.DataModel.ApplicationManagement.NotificationService;
 using Zalvalix.DataModel.ApplicationManagement.InAppPurchase;
 using Zalvalix.DataModel.ApplicationManagement.Progress;
 using Zalvalix.DataModel.GarnoRix.Devices;
@@ -25,6 +26,21 @@ using Zalvalix.DataModel.Export;
 using Zalvalix.DataModel.Localization;
 using Zalvalix.DataModel.Common.Settings;
 using Zalvalix.GarnoRix.Wrapper;
+using Zalvalix.Ceres.Wrapper;
+using Zalvalix.Jarvis.App.Droid.Utility.Notifications;
+using Zalvalix.Service.AppController.Modules.Export;
+using Zalvalix.Service.AppController.Modules.Help;
+using Zalvalix.Service.AppController.Modules.Home;
+using Zalvalix.Service.CadExport;
+using Zalvalix.Service.Devices;
+using Zalvalix.Service.DistoStereo;
+using Zalvalix.Service.JarvisPersistence;
+using Zalvalix.Service.JpegExport;
+using Zalvalix.Service.PdfExport;
+using Zalvalix.Service.PdfRasterizing;
+using Zalvalix.Service.SketchAndDoc;
+using Zalvalix.TeighaLib.Wrapper;
+using Zalvalix.Tiles.Api.Wrapper;
 using Zalvalix.Jarvis.App.Droid.Base.Activities;
 using Zalvalix.Jarvis.App.Droid.Factory;
 using Zalvalix.Jarvis.App.Droid.Modules.MyDevices.Overview;
@@ -47,6 +63,7 @@ using Zalvalix.Service.AppController.Modules.InAppPurchase;
 using Zalvalix.Service.AppController.Modules.JarvisSketch;
 using Zalvalix.Service.AppController.Modules.MyDevices;
 using Zalvalix.Service.AppController.Modules.Settings;
+using Zalvalix.Service.AppController.Modules.SketchAndDoc;
 using Zalvalix.Service.AppController.Modules.WorkManager;
 using Zalvalix.Service.DistoFileManagement;
 using Zalvalix.Service.Http;
@@ -237,7 +254,7 @@ namespace Zalvalix.Jarvis.App.Droid
         {
             UiThreadId = global::System.Environment.CurrentManagedThreadId;
             
-            LogManager.LoggerProvider = new SerilogLoggerProvider(AppLogFilePath);
+            LogManager.LoggerProvider = new SerilogLoggerProvider(AppLogFilePath, 5, LogLevel.Debug);
             _logger = LogManager.GetLogger(typeof(DistoApplication));
 
             ConfigData = AppConfigManager.AppConfig.ConfigData;
@@ -367,6 +384,97 @@ namespace Zalvalix.Jarvis.App.Droid
             {
                 Logger.Fatal("Initialize application failed", e);
             } 
+        }
+
+        /// <summary>
+        /// The composition root: creates the services, the Jarvis modules and the app controller,
+        /// registers the modules and marks the application as initialized.
+        /// </summary>
+        private void InitializeApplicationService()
+        {
+            _appController = new AppController();
+            _appController.ModuleChanged += OnModuleChanged;
+            ActivityFactory = new ActivityFactory(this);
+            PermissionHandler = new PermissionHandler();
+            _progressModel = new ProgressContainerModel();
+            ProgressBarViewModel = new ProgressbarViewModelBase(_progressModel);
+            SoundsUtility = new SoundsUtility();
+            UserReviewHelper = new UserReviewViewModelHelper(_settingsService, DeviceInfoHelper.ApplicationVersionName());
+
+            MigrateAlrinorFiles();
+            UpdateConfigFolder();
+
+            var dataContext = _appController.DataContext;
+            _bitmapUtility = new BitmapUtility();
+            FileCompression = new FileCompression(this);
+            var locationProvider = new DroidLocationProvider(this);
+            var deviceTools = new DeviceTools(this);
+
+            var cmiPersistence = new CmiPersistence(SystemIo, (IFileCompression)FileCompression, dataContext, _settingsService, _bitmapUtility);
+            var recentsPersistence = new RecentsPersistence(SystemIo, cmiPersistence);
+            var exportPersistence = new ExportPersistence(SystemIo);
+            StorePersistence = new StorePersistence(SystemIo);
+            var distoFileService = new DistoFileService(cmiPersistence, recentsPersistence, dataContext);
+            var sketchService = new SketchService(dataContext, distoFileService, _deviceInfo, locationProvider, _settingsService, _textLocalization);
+            sketchService.NewDocumentEvent += OnNewDocument;
+
+            DistoDeviceAbstraction = new DistoDeviceAbstraction();
+            try
+            {
+                DistoDeviceAbstraction.Initialize(this, ConfigData.AlrinorRealKeyLicense, ConfigData.AlrinorUpdateKeyLicense);
+            }
+            catch (Exception e)
+            {
+                Logger.Error("Failed to initialize the device SDK", e);
+            }
+            var devicesService = new DevicesService(new DevicesPersistence(SystemIo), DistoDeviceAbstraction);
+
+            _ceresSolver = new CeresSolver();
+            _distoTiles = new DistoTiles(new DistoStatusAccessor());
+            var distoTilesService = new DistoTilesService(_distoTiles);
+            var distoSensor = new DistoSensor();
+            var pdfRasterizer = new PdfRasterizer();
+            var calculatorFactory = new CalculatorFactory();
+
+            // Export: the PDF, CAD and JPG services behind the export manager.
+            var exportValues = new ExportValues();
+            var exportBitmapUtility = new ExportBitmapUtility(_bitmapUtility);
+            var exportLocationProvider = new ExportLocationProvider(locationProvider);
+            var textMeter = new TextMeter();
+            // GAP: no IGeoProvider (map image and reverse geocoding of the export header) is written
+            // yet; the PDF header then shows no map and falls back to the project address.
+            IExportGeoProvider exportGeoProvider = null;
+            var pdfExport = new PdfExportInterface(_settingsService, (TextLocalization)_textLocalization, (NumberLocalization)_numberLocalization,
+                exportGeoProvider, null, distoFileService, exportValues, exportBitmapUtility, exportLocationProvider, textMeter,
+                calculatorFactory, new ExportLoggerWrapper(typeof(PdfExportInterface)), distoFileService.GetAndClearTempFolder());
+            var cadExport = new CadExportInterface(_settingsService, (TextLocalization)_textLocalization, (NumberLocalization)_numberLocalization,
+                distoFileService, new TeighaCore(), exportBitmapUtility, exportLocationProvider, textMeter, calculatorFactory,
+                new ExportLoggerWrapper(typeof(CadExportInterface)));
+            var jpgExport = new JpgExportInterface((NumberLocalization)_numberLocalization, exportValues, exportBitmapUtility, calculatorFactory,
+                new ExportLoggerWrapper(typeof(JpgExportInterface)));
+            var exportManager = new ExportManager(distoFileService, _settingsService, exportPersistence, _progressModel, deviceTools,
+                pdfExport, cadExport, jpgExport, exportValues, _bitmapUtility, _textLocalization, new AnalyticsServiceStub());
+
+            httpService = new HttpService(JarvisConstants.PurchasesBaseUrlLive, new JsonContentConverter());
+            InAppBillingService = new InAppBillingService(this);
+            var notificationManager = new JarvisNotificationManager(new DroidNotificationHelper(this, _textLocalization), StorePersistence);
+
+            AddModule(new ModuleJarvisHomeModel(sketchService, devicesService, _settingsService, _progressModel));
+            AddModule(new ModuleJarvisSketchModel(sketchService, dataContext, distoSensor, _ceresSolver, _progressModel, _settingsService,
+                exportManager, cmiPersistence, _bitmapUtility, recentsPersistence, SystemIo, devicesService, distoTilesService,
+                distoFileService, _numberLocalization, calculatorFactory.CreateExcavationCalculator(), pdfRasterizer));
+            AddModule(new ModuleJarvisWorkManagerModel(dataContext, cmiPersistence, SystemIo, _settingsService, _progressModel,
+                recentsPersistence, distoFileService, sketchService, devicesService, exportPersistence, exportManager, deviceTools,
+                _numberLocalization));
+            AddModule(new ModuleMyDevicesModel(sketchService, devicesService, _settingsService, _progressModel));
+            AddModule(new ModuleJarvisSettingsModel(_textLocalization, _numberLocalization, _settingsService, _bitmapUtility, SystemIo,
+                sketchService, devicesService, _progressModel));
+            AddModule(new ModuleInAppPurchaseModel(notificationManager, sketchService, devicesService, _settingsService, _progressModel));
+            AddModule(new ModuleJarvisHelpModel(_settingsService, sketchService, devicesService, _progressModel));
+            AddModule(new ModuleJarvisAboutModel(_settingsService, sketchService, devicesService, _progressModel, DeviceInfoHelper,
+                SystemIo, deviceTools));
+
+            IsInitialized = true;
         }
 
         private void PrintDeviceExtendedInfo()
@@ -595,7 +703,7 @@ namespace Zalvalix.Jarvis.App.Droid
             _settingsService.RegisterSetting("circumference_show.labels", bool.TrueString);
             _settingsService.RegisterSetting("area_show.labels", bool.TrueString);
             _settingsService.RegisterSetting("distance_show.labels", bool.TrueString);
-            _settingsService.RegisterSetting("reality_capture.font_size", FontSizes.Normal.ToString());
+            _settingsService.RegisterSetting("reality_capture.font_size", FontSizes.Default.ToString());
             _settingsService.RegisterSetting("settings.play_sounds", bool.TrueString);
             _settingsService.RegisterSetting("device_auto_connect", bool.FalseString);
             _settingsService.RegisterSetting("workmanager.sort", EWorkManagerSortType.Best_fit_content.ToString());
@@ -622,9 +730,7 @@ namespace Zalvalix.Jarvis.App.Droid
             Task.Factory.StartNew(() =>
             {
                 string tempFolder = distoFileService.GetAndClearTempFolder();
-                var exportLocationProvider = new ExportLocationProvider(FileSystem.AppDir, "Temp");
-                exportPersistence.Write(exportLocationProvider.GetLocation().ToJson());
-                pdfExport.Create(exportLocationProvider.GetFilePath(ConfigData.DefaultPdfExportFilename), tempFolder);
+                exportPersistence.CreateTempPdfExport(new DataModel.Common.DistoFileModel.DistoFile(), pdfExport.ExportSketchBasic);
             });
         }
 
@@ -988,7 +1094,7 @@ namespace Zalvalix.Jarvis.App.Droid
         {
             try
             {
-                _distoTiles.Initialize(configFolder);
+                _distoTiles.Initialize(configFolder, EDistoCoreLogLevel.LogInfo);
                 Logger.Info("Initialize Disto Tiles library");
             }
             catch (Exception e)

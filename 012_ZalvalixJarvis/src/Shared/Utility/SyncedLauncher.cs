@@ -1,3 +1,4 @@
+using System;
 using System.Threading.Tasks;
 using Zalvatia.Framework.Logging;
 using Microsoft.Maui.ApplicationModel;

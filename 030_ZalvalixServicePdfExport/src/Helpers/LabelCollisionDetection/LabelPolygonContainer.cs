@@ -128,7 +128,7 @@ namespace Zalvalix.Service.PdfExport.Helpers.LabelCollisionDetection
         /// <summary>
         /// Shifts every point along X by a whole-number displacement, returning a new array.
         /// </summary>
-        public Point2D[] FlipVertically(Point2D[] original, int displacement)
+        public Point2D[] FlipVertically(Point2D[] original, double displacement)
         {
             var result = new Point2D[original.Length];
 

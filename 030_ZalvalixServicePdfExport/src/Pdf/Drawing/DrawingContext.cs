@@ -76,7 +76,7 @@ namespace Zalvalix.Service.PdfExport.Pdf.Drawing
         {
             switch (reportType)
             {
-                case ReportType.Zalvalix:
+                case ReportType.Disto:
                 case ReportType.RealityCapture:
                 case ReportType.SketchOnPhoto:
                 case ReportType.SketchImportPlan:

@@ -324,7 +324,7 @@ namespace Zalvalix.Service.PdfExport.Pdf.Drawing
                 DrawSketchPoint(drawing, point);
             }
 
-            foreach (var vertex in sketch.GetVertices())
+            foreach (var vertex in PdfDrawingHelper.GetVertices(sketch))
             {
                 DrawSketchPoint(drawing, vertex);
             }
@@ -382,7 +382,7 @@ namespace Zalvalix.Service.PdfExport.Pdf.Drawing
             // This app gets no area, perimeter or volume labels.
             if (_values.AppName == AppName.SketchApp) { return; }
 
-            SketchPoint middlePoint = polygon.GetPolygonMiddlePoint();
+            SketchPoint middlePoint = PdfDrawingHelper.GetPolygonMiddlePoint(polygon);
             Point2D middlePointInDrawingCoordinates = GetDrawingCoordinates(middlePoint);
 
             IPolygonCalculator calculator = _calculatorFactory.CreatePolygonCreator(_coordinateConverter, isSketchScaled);
@@ -404,7 +404,7 @@ namespace Zalvalix.Service.PdfExport.Pdf.Drawing
                     excavation.SlopeAngleDegrees,
                     double.NaN,
                     excavation.BottomZ);
-            SketchPoint middlePoint = excavation.Outline.GetPolygonMiddlePoint();
+            SketchPoint middlePoint = PdfDrawingHelper.GetPolygonMiddlePoint(excavation.Outline);
             Point2D middlePointInDrawingCoordinates = GetDrawingCoordinates(middlePoint);
             string volumeLabel = _numberLocalization.GetText( volume, MeasureType.Length);
             TextObject textObjectWithName = PdfDrawingHelper.GetCenteredTextObject(

@@ -94,7 +94,7 @@ namespace Zalvalix.Service.PdfExport.Pdf.Drawing
 
             // The content box is the scaled photo extent, which SetLimitBox must have filled
             // before this runs.
-            var rect = new Boundary(0, 0, LimitBox.Width, LimitBox.Height, BoundaryUnits.Points);
+            var rect = new Boundary(0, 0, LimitBox.Width, LimitBox.Height, BoundaryUnits.Point);
             var layoutDrawing = new FixedContent(fixedContentName, rect);
             layoutDrawing.Content.SetDeviceNonStrokingColor(new [] {0d,0d,0d});
             layoutDrawing.Content.SetDeviceStrokingColor(new [] {1d,1d,1d});

@@ -2,6 +2,7 @@ using Apitron.PDF.Kit.FixedLayout;
 using Apitron.PDF.Kit.FixedLayout.Content;
 using Apitron.PDF.Kit.FixedLayout.Resources.XObjects;
 using Zalvalix.Core.DistoMath;
+using Zalvalix.Core.DistoMath.Spatial;
 using Zalvalix.DataModel.Export;
 using Zalvalix.DataModel.Localization;
 using Zalvalix.Service.PdfExport.Helpers;
@@ -84,7 +85,7 @@ namespace Zalvalix.Service.PdfExport.Pdf.Drawing
                 // pattern.
                 if (i % 2 == 0)
                 {
-                    drawing.Content.FillAndStrokePath(path, FillRule.Nonzero);
+                    drawing.Content.FillAndStrokePath(path, FillRule.NonZero);
                 }
                 else
                 {
@@ -99,7 +100,7 @@ namespace Zalvalix.Service.PdfExport.Pdf.Drawing
 
         private string GetScalingBarText(double scaleBarLength)
         {
-            var scaleText = _numberLocalization.GetText(scaleBarLength);
+            var scaleText = _numberLocalization.GetText(scaleBarLength, MeasureType.Length);
             var inverseScalingFactor = 1 / _scalingFactor;
             return $"{scaleText} (1:{inverseScalingFactor})";
         }

@@ -276,7 +276,7 @@ namespace Zalvalix.Service.PdfExport.Pdf.Drawing
             double x = startPoint.X;
             double y = startPoint.Y;
 
-            Point2D[] rectangle = PdfDrawingHelper.GetRectangle(x, y, wallOpeningWidth, windowDepth, angle);
+            var rectangle = PdfDrawingHelper.GetRectangle(x, y, wallOpeningWidth, windowDepth, angle);
 
             return PdfDrawingHelper.GetClosedPath(rectangle);
         }

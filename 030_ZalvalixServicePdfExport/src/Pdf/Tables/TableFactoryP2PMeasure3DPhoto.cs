@@ -77,7 +77,7 @@ namespace Zalvalix.Service.PdfExport.Pdf.Tables
 		/// <param name="roomHeight">Height of the room.</param>
 		protected override void AddLineToTable(int lineIndex, SketchLine line, Grid table, double roomHeight)
 		{
-			var iconKey = Parent.GetKey(SketchType, SketchMeasureType.Length);
+			var iconKey = Parent.GetKey(SketchType, SketchMeasureType.Distance);
 			var description = PdfItemNumberingHelper.GetNameFromIndex(lineIndex, false);
 			var value = MeasurementLabelHelper.GetMeasurementText(NumberLocalization, line, CalculateLength(line), IsSketchScaled);
 			AddRow(table, iconKey, description, value, NoEntryNeededString, NoEntryNeededString);

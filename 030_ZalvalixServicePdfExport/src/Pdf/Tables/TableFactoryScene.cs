@@ -251,7 +251,7 @@ namespace Zalvalix.Service.PdfExport.Pdf.Tables
             {
                 return;
             }
-            var itemKey = _parent.GetKey(SketchType.Text, SketchMeasureType.TextMarker);
+            var itemKey = _parent.GetKey(SketchType.Text, SketchMeasureType.Marker);
             var name = TextLocalization.GetLocalizedText("export.pdf.table.marker_name", markerIndex.ToString());
             var text = marker.Description;
             AddRow(table, itemKey, name, EmptyString, EmptyString, text);
@@ -267,7 +267,7 @@ namespace Zalvalix.Service.PdfExport.Pdf.Tables
             {
                 return;
             }
-            var itemKey = _parent.GetKey(SketchType.Text, SketchMeasureType.TextLabel);
+            var itemKey = _parent.GetKey(SketchType.Text, SketchMeasureType.Label);
             var name = TextLocalization.GetLocalizedText("export.pdf.table.label_number", labelIndex.ToString());
             var text = label.LabelText;
             AddRow(table, itemKey, name, EmptyString, EmptyString, text);

@@ -211,7 +211,7 @@ namespace Zalvalix.Service.PdfExport.Pdf.Tables
 
         private void AddSingleDepthLine(SketchLine line, Grid table)
         {
-            var key = Parent.GetKey(SketchType, SketchMeasureType.WallLength);
+            var key = Parent.GetKey(SketchType, SketchMeasureType.Distance);
             var value = MeasurementLabelHelper.GetMeasurementText(NumberLocalization, line, CoordinateConverter, IsSketchScaled);
 
             AddRow(table, key, TextLocalization.GetLocalizedText("export.pdf.depth"), value, NoEntryNeededString, NoEntryNeededString);
@@ -219,7 +219,7 @@ namespace Zalvalix.Service.PdfExport.Pdf.Tables
 
         private void AddDepthLine(int lineIndex, SketchLine line, Grid table)
         {
-            var key = Parent.GetKey(SketchType, SketchMeasureType.WallLength);
+            var key = Parent.GetKey(SketchType, SketchMeasureType.Distance);
             var name = PdfItemNumberingHelper.GetNameFromIndex(lineIndex, TextLocalization.GetLocalizedText("export.pdf.depth"));
             var value = MeasurementLabelHelper.GetMeasurementText(NumberLocalization, line, CoordinateConverter, IsSketchScaled);
 
@@ -228,8 +228,8 @@ namespace Zalvalix.Service.PdfExport.Pdf.Tables
 
         protected virtual void AddLineToTable(int lineIndex, SketchLine line, Grid table, double roomHeight)
         {
-            var key = Parent.GetKey(SketchType, SketchMeasureType.WallLength);
-            var name = PdfItemNumberingHelper.GetNameFromIndex(lineIndex, isWall: false);
+            var key = Parent.GetKey(SketchType, SketchMeasureType.Distance);
+            var name = PdfItemNumberingHelper.GetNameFromIndex(lineIndex, capital: false);
             var value = MeasurementLabelHelper.GetMeasurementText(NumberLocalization, line, CoordinateConverter, IsSketchScaled);
             var description = line.Description;
             // An unmeasured line has a NaN Measurement. In that case the length projected through
@@ -246,7 +246,7 @@ namespace Zalvalix.Service.PdfExport.Pdf.Tables
             AddSeparator(table, "export.pdf.summary");
 
             double area3D = polygonCalculator.GetFloorArea(polygon);
-            AddSummaryItemToTable(table, SketchMeasureType.Area3D, SummaryFloorAreaKey, area3D);
+            AddSummaryItemToTable(table, SketchMeasureType.Area, SummaryFloorAreaKey, area3D);
 
             if (Display3DInfo)
             {
@@ -306,12 +306,12 @@ namespace Zalvalix.Service.PdfExport.Pdf.Tables
             AddSeparator(table, "export.pdf.summary");
             double outlineArea = excavationCalculator.GetOutLineArea(excavation);
             // Outline and floor area share the Area3D icon key and differ only in their text key.
-            AddSummaryItemToTable(table, SketchMeasureType.Area3D, "export.pdf.outline_area", outlineArea);
+            AddSummaryItemToTable(table, SketchMeasureType.Area, "export.pdf.outline_area", outlineArea);
 
             double groundFloorArea = excavationCalculator.GetFloorArea(excavation);
-            AddSummaryItemToTable(table, SketchMeasureType.Area3D, SummaryFloorAreaKey, groundFloorArea);
+            AddSummaryItemToTable(table, SketchMeasureType.Area, SummaryFloorAreaKey, groundFloorArea);
 
-            var key = Parent.GetKey(SketchType, SketchMeasureType.Angle);
+            var key = Parent.GetKey(SketchType, SketchMeasureType.SlopeAngle);
             // The slope is stored in degrees but passed on in radians, which MeasureType.Angle
             // formatting expects here. For example, 45 degrees becomes about 0.7854.
             var slope = excavation.SlopeAngleDegrees * (Math.PI / 180);
@@ -451,7 +451,7 @@ namespace Zalvalix.Service.PdfExport.Pdf.Tables
             }
 
             // Markers and labels always use Basic icon keys, whatever the sketch type.
-            var key = Parent.GetKey(SketchType.Basic, SketchMeasureType.MarkerDescription);
+            var key = Parent.GetKey(SketchType.Basic, SketchMeasureType.Marker);
 
             var name = TextLocalization.GetLocalizedText("export.pdf.table.marker_name", markerIndex.ToString());
             var description = marker.Description;
@@ -466,7 +466,7 @@ namespace Zalvalix.Service.PdfExport.Pdf.Tables
                 return;
             }
 
-            var key = Parent.GetKey(SketchType.Basic, SketchMeasureType.LabelText);
+            var key = Parent.GetKey(SketchType.Basic, SketchMeasureType.Label);
 
             var name = TextLocalization.GetLocalizedText("export.pdf.table.label_number", labelIndex.ToString());
             var description = label.LabelText;

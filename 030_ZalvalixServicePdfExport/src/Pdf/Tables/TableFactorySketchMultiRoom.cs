@@ -87,8 +87,8 @@ namespace Zalvalix.Service.PdfExport.Pdf.Tables
 
         protected override void AddLineToTable(int lineIndex, SketchLine line, Grid table, double roomHeight)
         {
-            var key = Parent.GetKey(SketchType, SketchMeasureType.WallLength);
-            var name = PdfItemNumberingHelper.GetNameFromIndex(lineIndex, isWall: false);
+            var key = Parent.GetKey(SketchType, SketchMeasureType.Distance);
+            var name = PdfItemNumberingHelper.GetNameFromIndex(lineIndex, capital: false);
             var value = MeasurementLabelHelper.GetMeasurementText(NumberLocalization, line, CoordinateConverter, IsSketchScaled);
             var description = line.Description;
             // As in the base class, an unmeasured line falls back to its projected length for the

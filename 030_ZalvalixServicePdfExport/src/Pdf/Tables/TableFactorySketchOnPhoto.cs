@@ -181,7 +181,7 @@ namespace Zalvalix.Service.PdfExport.Pdf.Tables
 
         private void AddLineToTable(int lineIndex, SketchLine line, Grid table)
         {
-            var iconKey = Parent.GetKey(SketchType.Polygon, SketchMeasureType.LineLength);
+            var iconKey = Parent.GetKey(SketchType.Polygon, SketchMeasureType.Distance);
             var lineNaming = PdfItemNumberingHelper.GetNameFromIndex(lineIndex, false);
             var lineLength = GetLocalizedLength(line.Measurement);
             var decription = line.Description;

@@ -6,6 +6,7 @@ namespace Telrenex.Api.Service.DataModel.Camera
     public enum EViewAreaFitMode
     {
         ShowEntireArea = 0,
-        FillScreen = 1
+        FillScreen = 1,
+        Square = 2
     }
 }

@@ -1,6 +1,7 @@
 using Zalvalix.DataModel.ApplicationManagement.ApplicationData;
 using Zalvalix.DataModel.Common;
 using Zalvalix.DataModel.GarnoRix;
+using Zalvalix.DataModel.GarnoRix.Devices;
 using Zalvalix.DataModel.Localization;
 using Zalvalix.Jarvis.App.Droid.Base.ViewModels;
 using Zalvalix.Jarvis.Shared.Controls.Dialogs;
@@ -192,7 +193,7 @@ namespace Zalvalix.Jarvis.Shared.Base.ViewModels
         /// </summary>
         public void CheckForFirmwareUpdates(IDevice device)
         {
-            if (device is null || device.ConnectionState != DeviceConnectionState.Connected)
+            if (device is null || device.ConnectionState != (int)DeviceConnectionState.Connected)
             {
                 Logger.Info("ZalvalixDeviceUpdate CheckForFirmwareUpdates: device is null or not connected.");
                 return;
@@ -217,7 +218,7 @@ namespace Zalvalix.Jarvis.Shared.Base.ViewModels
         /// </summary>
         public void CheckForReinstallFirmware(IDevice device)
         {
-            if (device is null || device.ConnectionState != DeviceConnectionState.Connected)
+            if (device is null || device.ConnectionState != (int)DeviceConnectionState.Connected)
             {
                 Logger.Info("ZalvalixDeviceUpdate CheckForReinstallFirmware: device is null or not connected.");
                 return;
@@ -312,8 +313,8 @@ namespace Zalvalix.Jarvis.Shared.Base.ViewModels
                 // present is used.
                 if (reinstallInfo.Version != null && ftInfo != null)
                 {
-                    versionInfo = TextLocalization.GetLocalizedText("firmware.reinstall_or_repair_version_with_components",
-                        reinstallInfo.Version, ftInfo.Version);
+                    versionInfo = TextLocalization.GetLocalizedText("firmware.reinstall_or_repair_version_with_components", new[] {
+                        reinstallInfo.Version, ftInfo.Version });
                 }
                 else
                 {
@@ -375,7 +376,7 @@ namespace Zalvalix.Jarvis.Shared.Base.ViewModels
             Logger.Debug("ZalvalixDeviceUpdate StartZalvalixUpdate");
             // This object is passed as the listener, so the start, progress, finish and error
             // callbacks come back to this class.
-            device?.UpdateZalvalix(this);
+            device?.UpdateDisto(this);
             Logger.Debug("Device Name  " + device?.Name);
         }
 
@@ -401,7 +402,7 @@ namespace Zalvalix.Jarvis.Shared.Base.ViewModels
             string update = string.Empty;
             if (!string.IsNullOrEmpty(_deviceName) && !string.IsNullOrEmpty(updateInfo.Version))
             {
-                update = TextLocalization.GetLocalizedText(messegeId, updateInfo.DeviceName, updateInfo.Version);
+                update = TextLocalization.GetLocalizedText(messegeId, new[] { updateInfo.DeviceName, updateInfo.Version });
                 message.AppendLine(update);
             }
 
@@ -415,7 +416,7 @@ namespace Zalvalix.Jarvis.Shared.Base.ViewModels
                 }
                 // A component reported as "Disco" is shown to the user as "DST 360".
                 var updateComponentName = ftInfo.ComponentName.Equals(DISCO) ? DST360 : ftInfo.ComponentName;
-                ft = TextLocalization.GetLocalizedText(componentId, updateComponentName, ftInfo.Version);
+                ft = TextLocalization.GetLocalizedText(componentId, new[] { updateComponentName, ftInfo.Version });
                 message.AppendLine(ft);
             }
 

@@ -72,7 +72,7 @@ namespace Zalvalix.Jarvis.Shared.Controls.Belnodex
 
             // The service is expected to fill tempData.Data in this call. Its result is passed on
             // as an alpha-only channel.
-            _service.GetZalvalixImageTile(tempData);
+            _service.GetDistoImageTile(tempData);
 
             request.Data = tempData.Data;
             request.ColorChannel = ColorChannel.Alpha;

@@ -124,7 +124,7 @@ namespace Zalvalix.Jarvis.Shared.Controls.Belnodex
                 // the label name.
                 var lineAttributeParts = PdfItemNumberingHelper.GetNameFromIndex(line3D.LineIndex, line3D.PolygonIndex + 1);
 
-                _bulkObjectsSender.AddObject(FeatureObjectFactory.BuildTextTexture(centerPoint, angleDeg: 0.0, lineAttributeParts, label.Id, ETextAlignment.Right));
+                _bulkObjectsSender.AddObject(FeatureObjectFactory.BuildTextTexture(centerPoint, rotation: 0.0, lineAttributeParts, label.Id, ETextAlignment.Right));
             }
         }
         protected void AddSecurePoint(DrawingSecurePoint3D SecurePoint3D)

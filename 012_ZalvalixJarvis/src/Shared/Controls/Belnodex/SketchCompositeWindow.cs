@@ -25,6 +25,7 @@ namespace Zalvalix.Jarvis.Shared.Controls.Belnodex
 		private const int ImageLayerId = 34;
 
 		private const int PanRectBoundsSize = 100;
+		private const int PanStepSize = 10;
 
 		private const int PanRadiusInMm = 1;
 
@@ -287,6 +288,36 @@ namespace Zalvalix.Jarvis.Shared.Controls.Belnodex
 			{
 				PerformPan(screenPos);
 			}
+		}
+
+		/// <summary>
+		/// Moves the view a step toward each window edge the drag point is near, so the drawing can
+		/// go on past the visible area.
+		/// </summary>
+		private void PerformPan(World2DPoint screenPos)
+		{
+			double deltaX = 0.0;
+			double deltaY = 0.0;
+			if (screenPos.X < _boundRect.Left)
+			{
+				deltaX = -PanStepSize;
+			}
+			else if (screenPos.X > _boundRect.Right)
+			{
+				deltaX = PanStepSize;
+			}
+
+			if (screenPos.Y < _boundRect.Top)
+			{
+				deltaY = -PanStepSize;
+			}
+			else if (screenPos.Y > _boundRect.Bottom)
+			{
+				deltaY = PanStepSize;
+			}
+
+			Camera.HandleMoveEvent(deltaX, deltaY);
+			Camera.UpdateCamera();
 		}
 
 		public void OnNoContact(World2DPoint screenPos)

@@ -57,11 +57,11 @@ namespace Zalvalix.Jarvis.Shared.Controls.Dialogs
         /// These strings are rebuilt from the opening on every read, so after a new measurement
         /// they only need a fresh read, for example after Update.
         /// </summary>
-        public string LocalizedWidth => NumberLocalization.GetText(_drawingSketchWallOpening.Width);
+        public string LocalizedWidth => NumberLocalization.GetText(_drawingSketchWallOpening.Width, DataModel.Localization.MeasureType.Length);
 
-        public string LocalizedHeight => NumberLocalization.GetText(_drawingSketchWallOpening.Height);
+        public string LocalizedHeight => NumberLocalization.GetText(_drawingSketchWallOpening.Height, DataModel.Localization.MeasureType.Length);
 
-        public string LocalizedDistanceFromGround => NumberLocalization.GetText(_drawingSketchWallOpening.DistanceFromGround);
+        public string LocalizedDistanceFromGround => NumberLocalization.GetText(_drawingSketchWallOpening.DistanceFromGround, DataModel.Localization.MeasureType.Length);
 
         public string DoorLabel => TextLocalization.GetLocalizedText("sketch.wallopening_dialog.door");
 

@@ -276,7 +276,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules
                     Type pageType = Model.SketchService.ActiveSketch.SketchType == SketchType.Excavation
                         ? typeof(PageExcavationModel)
                         : typeof(PageJarvisP2PModel);
-                    AppContext.TryActivatePage(pageType, Model.GetActivationArgs(), resetHistory: true);
+                    AppContext.TryActivatePage(pageType, Model.GetActivationArgs(), addToStack: false);
                 }
             };
             _itemSketchViewModel = new SketchToolbarItemViewModelBase()
@@ -288,7 +288,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules
                     AppContext.TryActivatePage(
                         typeof(PageSketchOnPlanModel),
                         Model.GetActivationArgs(),
-                        resetHistory: true);
+                        addToStack: false);
                 }
             };
             _item3DViewModel = new SketchToolbarItemViewModelBase()

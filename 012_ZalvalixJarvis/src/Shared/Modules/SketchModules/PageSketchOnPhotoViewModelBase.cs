@@ -11,7 +11,9 @@ using Zalvalix.DataModel.ApplicationManagement.Module.WorkManager;
 using Zalvalix.DataModel.ApplicationManagement.StringEnum;
 using Zalvalix.DataModel.Common;
 using Zalvalix.DataModel.Common.DistoFileModel;
+using Zalvalix.DataModel.GarnoRix;
 using Zalvalix.DataModel.GarnoRix.Devices;
+using Zalvalix.DataModel.Localization;
 using Zalvalix.Jarvis.App.Droid;
 using Zalvalix.Jarvis.App.Droid.Controls.Toolbar;
 using Zalvalix.Jarvis.App.Droid.Controls.Toolbar.ToolbarImageTextItem;
@@ -154,7 +156,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules
         public override void SetModel(IPageModel model)
         {
             base.SetModel(model);
-            SketchViewViewModel.SetModel(Model.ImageLayer, Model.ZalvalixTilesService, Model.MapHandler, Model.DrawingSketchModel, Model.SketchService, Model.SketchController, Model.SettingsService, Model.SketchModel, Model.ViewArea);
+            SketchViewViewModel.SetModel(Model.ImageLayer, Model.DistoTilesService, Model.MapHandler, Model.DrawingSketchModel, Model.SketchService, Model.SketchController, Model.SettingsService, Model.SketchModel, Model.ViewArea);
             Toolbar.SetViewModel(_defaultToolbar);
         }
 
@@ -529,7 +531,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules
 
         public void UpdateImage(int imageWidth, int imageHeight)
         {
-            _sketchViewViewModel.RestrictImageLayerBounds(imageWidth, imageHeight);
+            _sketchViewViewModel.RestrictImageLayerBounds(imageWidth, imageHeight, true, true);
             Model.UpdateImageLayer(imageWidth, imageHeight);
         }
 
@@ -1336,7 +1338,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules
             });
 
             ToolbarImageTextItemViewModel toolsItem = new ToolbarImageTextItemViewModel
-                (position: 2, textId: "sketch.draw.button.tools", imageResource : GetImageId("ic_image_edit"))
+                (position: 2, textId: "sketch.draw.button.tools", resourceId: GetImageId("ic_image_edit"))
             {
                 SubItems = new List<IToolbarItemViewModelBase>
                 {

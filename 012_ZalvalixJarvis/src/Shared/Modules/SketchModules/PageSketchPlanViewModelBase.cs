@@ -623,7 +623,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules
             if (!isNewSingleSketch && !string.IsNullOrEmpty(Model.DistoFile.LocalPath)
                                    && Model.IsInProject)
             {
-                args = new ActivateSketchArgs(Model.CurrentProjectFile);
+                args = new ActivateSketchArgs(Model.CurrentProjectFile, null);
             }
 
             return args;

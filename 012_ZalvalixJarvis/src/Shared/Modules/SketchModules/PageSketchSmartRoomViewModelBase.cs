@@ -117,8 +117,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules
                 "sketch.smart_room.orientation_warning_dialog.title",
                 "sketch.smart_room.orientation_warning_dialog.description",
                 "sketch.smart_room.orientation_warning_dialog.ok",
-                ActionContinueSmartRoomAftreWarning,
-                isOneButtonView: true
+                ActionContinueSmartRoomAftreWarning
             );
             NotifyInfoDialog(messageDialogViewModel);
             NotifyPlayInAppSound(SoundsType.Failure);

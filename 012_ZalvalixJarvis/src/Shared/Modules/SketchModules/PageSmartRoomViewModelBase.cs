@@ -8,6 +8,7 @@ using Zalvalix.Jarvis.App.Droid.Modules.SketchModules.SmartRoom;
 using Zalvalix.Jarvis.Shared.Controls.Dialogs;
 using Zalvalix.Service.AppController.Modules.JarvisSketch;
 using Zalvalix.Service.AppController.Modules.MyDevices;
+using Zalvalix.Service.AppController.Modules.SketchAndDoc;
 using Zalvalix.Service.Imu;
 using System;
 using System.Collections.Generic;

@@ -37,17 +37,17 @@ namespace Zalvalix.Service.PdfExport.Pdf.Tables.TableFactoryOpening
 
         protected override SketchOpeningMeasureType GetWidthType()
         {
-            return SketchOpeningMeasureType.PassageWidth;
+            return SketchOpeningMeasureType.OpeningWidth;
         }
 
         protected override SketchOpeningMeasureType GetHeightType()
         {
-            return SketchOpeningMeasureType.PassageHeight;
+            return SketchOpeningMeasureType.OpeningHeight;
         }
 
         protected override SketchOpeningMeasureType GetDistanceType()
         {
-            return SketchOpeningMeasureType.PassageDistance;
+            return SketchOpeningMeasureType.OpeningDistanceFromeGround;
         }
     }
 }

@@ -47,7 +47,7 @@ namespace Zalvalix.Service.PdfExport.Pdf.Tables.TableFactoryOpening
 
         protected override SketchOpeningMeasureType GetDistanceType()
         {
-            return SketchOpeningMeasureType.WindowDistance;
+            return SketchOpeningMeasureType.WindowDistanceFromGround;
         }
     }
 }

@@ -1,3 +1,4 @@
+using Android.App;
 using Android.Content;
 using Zalvalix.DataModel.ApplicationManagement.InAppPurchase;
 using Zalvalix.DataModel.ApplicationManagement.NotificationService;

@@ -1,7 +1,9 @@
 using Android.Content;
 using Zalvalix.DataModel.ApplicationManagement.NotificationService;
 using Zalvalix.DataModel.Localization;
-using Zalvalix.Jarvis.Shared.ViewServices;
+using System;
+using Android.App;
+using Zalvalix.DataModel.ApplicationManagement.InAppPurchase;
 
 namespace Zalvalix.Jarvis.App.Droid.Utility.Notifications
 {
@@ -59,19 +61,19 @@ namespace Zalvalix.Jarvis.App.Droid.Utility.Notifications
             var title = "";
             switch (subscriptionValue)
             {
-                case (int)eSubscriptionType.SmartRoom:
+                case (int)FunctionalityEnum.SmartRoom:
                     title = "subscriptions.smart_room";
                     break;
-                case (int)eSubscriptionType.BasicExport:
+                case (int)FunctionalityEnum.JpgPdfExport:
                     title = "subscriptions.basic_export";
                     break;
-                case (int)eSubscriptionType.P2P:
+                case (int)FunctionalityEnum.P2PMeasure:
                     title = "subscriptions.p2p_measure";
                     break;
-                case (int)eSubscriptionType.WorkManagerPro:
+                case (int)FunctionalityEnum.WorkManagerPro:
                     title = "subscriptions.work_manager_pro";
                     break;
-                case (int)eSubscriptionType.JarvisCad:
+                case (int)FunctionalityEnum.CadExport:
                     title = "subscriptions.cad_export";
                     break;
             }

@@ -32,11 +32,11 @@ namespace Zalvalix.Jarvis.Shared.Controls.Dialogs.SmartRoom
             // This sets the shared angle unit as a side effect of formatting the row, so it
             // affects every later angle output, not just this row.
             NumberLocalization.SelectedAngleUnit = DataModel.Localization.AngleUnit.Gradian;
-            var distance = NumberLocalization.GetText(_measurement.GetHorizontalLength());
+            var distance = NumberLocalization.GetText(_measurement.GetHorizontalLength(), DataModel.Localization.MeasureType.Length);
 
             if (_measurement.IsHeight)
             {
-                var height = NumberLocalization.GetText(_measurement.GetHeight());
+                var height = NumberLocalization.GetText(_measurement.GetHeight(), DataModel.Localization.MeasureType.Length);
                 var roomHeight = TextLocalization.GetLocalizedText("sketch.smart_room.room_height");
                 // position is zero-based; index 0 is shown as "1)".
                 return $"{position + 1})   {height}   {roomHeight}";

@@ -358,7 +358,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.MyDevices.Overview
                 var entry = DeviceTiles[i];
                 if (entry.IsConnected && !entry.IsAdded)
                 {
-                    if (entry.DeviceModel.Equals(DeviceModelEnum.NONE))
+                    if (entry.DeviceModel.Equals(DeviceModelEnum.Unknown))
                     {
                         Model.DevicesService.GetDeviceModel(GetNetworkSSID(), entry, this);
                     }
@@ -482,7 +482,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.MyDevices.Overview
 
                 NotifyPlayInAppSound(isConnected ? SoundsType.Success : SoundsType.Remove);
 
-                deviceEntry.ConnectionState = isConnected ? DeviceConnectionState.CONNECTED : DeviceConnectionState.DISCONNECTED;
+                deviceEntry.ConnectionState = isConnected ? DeviceConnectionState.Connected : DeviceConnectionState.Disconnected;
                 // This must run after ConnectionState is set, because the blacklist decision reads
                 // IsConnected.
                 ManageDevicesBlackList(deviceEntry);
@@ -491,7 +491,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.MyDevices.Overview
 
                 if (isConnected)
                 {
-                    ShowToast(TextLocalization.GetLocalizedText("my_devices.device_info.device_connected", deviceModel), isWithPrefix: false);
+                    ShowToast(TextLocalization.GetLocalizedText("my_devices.device_info.device_connected", deviceModel));
                     if (!Model.ReturnOnConnection)
                     {
                         CheckForFirmwareUpdates(e.Device);
@@ -499,7 +499,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.MyDevices.Overview
                 }
                 else
                 {
-                    ShowToast(TextLocalization.GetLocalizedText("my_devices.device_info.device_disconnected", deviceModel), isWithPrefix: false);
+                    ShowToast(TextLocalization.GetLocalizedText("my_devices.device_info.device_disconnected", deviceModel));
 
                     // A disconnect the user did not request, such as the device switching off,
                     // also drops it from the service and clears Device, so the tile sorts as out
@@ -559,7 +559,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.MyDevices.Overview
         {
             foreach (var device in DeviceTiles)
             {
-                device.ConnectionState = DeviceConnectionState.DISCONNECTED;
+                device.ConnectionState = DeviceConnectionState.Disconnected;
             }
         }
 
@@ -572,7 +572,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.MyDevices.Overview
             if (_lastChoosedDevice != null)
             {
                 string messageKey;
-                if (_lastChoosedDevice.ConnectionType == DeviceConnectionType.BLUETOOTH)
+                if (_lastChoosedDevice.ConnectionType == DeviceConnectionType.Bluetooth)
                 {
                     messageKey = _lastChoosedDevice.IsAdded ?
                         "my_devices.device_info.please_try_again" :
@@ -702,7 +702,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.MyDevices.Overview
                 return;
             }
             string messageKey;
-            if (deviceEntry.ConnectionType == DeviceConnectionType.BLUETOOTH)
+            if (deviceEntry.ConnectionType == DeviceConnectionType.Bluetooth)
             {
                 messageKey = "my_devices.device_info.ensure_disto_is_on_bt";
             }

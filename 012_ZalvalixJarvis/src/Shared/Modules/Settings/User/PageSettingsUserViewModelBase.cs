@@ -190,35 +190,35 @@ namespace Zalvalix.Jarvis.Shared.Modules.Settings.User
             {
                 Text = this.Model.GetUserName(),
                 Hint = this.TextLocalization.GetLocalizedText("settings.user.hint"),
-                UseDistoAppDefaultBackground = false,
+                UseZalvalixAppDefaultBackground = false,
             };
             
             this._userEmailViewModel = new EditTextViewModelBase
             {
                 Text = this.Model.GetUserEmail(),
                 Hint = this.TextLocalization.GetLocalizedText("settings.user.hint"),
-                UseDistoAppDefaultBackground = false,
+                UseZalvalixAppDefaultBackground = false,
             };
 
             this._userPositionViewModel = new EditTextViewModelBase()
             {
                 Text = this.Model.GetUserPosition(),
                 Hint = this.TextLocalization.GetLocalizedText("settings.user.hint"),
-                UseDistoAppDefaultBackground = false,
+                UseZalvalixAppDefaultBackground = false,
             };
             
             this._companyNameViewModel = new EditTextViewModelBase
             {
                 Text = this.Model.GetCompanyName(),
                 Hint = this.TextLocalization.GetLocalizedText("settings.user.hint"),
-                UseDistoAppDefaultBackground = false,
+                UseZalvalixAppDefaultBackground = false,
             };
             
             this._companyAddressViewModel = new EditTextViewModelBase()
             {
                 Text = this.Model.GetCompanyAddress(),
                 Hint = this.TextLocalization.GetLocalizedText("settings.user.hint"),
-                UseDistoAppDefaultBackground = false,
+                UseZalvalixAppDefaultBackground = false,
             };
             
             this._companyLogoButtonViewModel = new TextButtonViewModelBase

@@ -293,7 +293,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules.P2P
             // A length validator with 0 as its bound checks the typed depth.
             var lengthValidator = NumericRangeValidator.GetLengthValidator(false, 0d, NumberLocalization);
             var dialog = new DialogEditMeasurementViewModel(okAction, cancelAction, null, "excavation.enter_depth", MeasureType.Length,
-                lengthValidator, "excavation.enter_depth.add", negativeText: "excavation.back", existingMeasurement: string.Empty, textViewModel: editTextVm);
+                lengthValidator, "excavation.enter_depth.add", cancelButtonTextId: "excavation.back", removeButtonTextId: string.Empty, editTextViewModel: editTextVm);
 
             RequestEditTextDialog?.Invoke(this, dialog);
         }

@@ -681,7 +681,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules.P2P
                 // with it the title, can change.
                 Toolbar.Toolbar.ClearCenterItems();
                 var title = GetScreenTitle();
-                Toolbar.Toolbar.AddCenterItem(new ToolbarTextItemViewModelBase(id: 0, title: title));
+                Toolbar.Toolbar.AddCenterItem(new ToolbarTextItemViewModelBase(0, title));
             }
 
             // ItemP2PViewModel and Item3DViewModel must be created by SetAdditionalSketchToolbar
@@ -949,7 +949,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules.P2P
 
         private void OpenMyDevices()
         {
-            AppContext.TryActivateModulePage(typeof(ModuleMyDevicesModel), typeof(PageDevicesOverviewModel), new DevicesOverviewArgs(withFinishButton: true));
+            AppContext.TryActivateModulePage(typeof(ModuleMyDevicesModel), typeof(PageDevicesOverviewModel), new DevicesOverviewArgs(true));
         }
 
         private void OnDistBtnClick()
@@ -1255,7 +1255,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules.P2P
         {
             // The dialog's close action is empty because finishing a secure station needs no
             // follow-up step.
-            var infoDialogViewModel = new InfoDialogViewModel(() => { }, "sketch.p2p.secure_station_finished.title", "sketch.p2p.secure_station_finished.description", GetImageId("check_ok"))
+            var infoDialogViewModel = new InfoDialogViewModel(() => { }, "sketch.p2p.secure_station_finished.title", "sketch.p2p.secure_station_finished.description", GetImageId("check_ok"), "sketch.p2p.ok")
             {
                 Name = "SecureStationDialog"
             };
@@ -1289,7 +1289,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules.P2P
             var infoDialogViewModel = new InfoDialogViewModel(() => { },
                 "sketch.p2p.relocation_finished.bad.title",
                 "sketch.p2p.relocation_finished.bad.description",
-                 GetImageId("check_not_ok"))
+                 GetImageId("check_not_ok"), "sketch.p2p.ok")
             {
                 Name = "RelocationBadDialog"
             };
@@ -1317,7 +1317,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules.P2P
             var infoDialogViewModel = new InfoDialogViewModel(() => Model.P2PController.FinalizeRelocation(),
                 "sketch.p2p.relocation_finished.title",
                 string.Empty,
-                GetImageId("check_ok"))
+                GetImageId("check_ok"), "sketch.p2p.ok")
             {
                 Name = "RelocationFinishedDialog"
             };
@@ -1364,7 +1364,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules.P2P
         void PrepareRelocation()
         {
             var messageDialogViewModel = new MessageDialogViewModel("sketch.p2p.start_relocation_info.title", "sketch.p2p.start_relocation_info.description", "dialog.ok",
-                VerifyDeviceAndStartRelocation, isCancelable: true)
+                VerifyDeviceAndStartRelocation)
             {
                 Name = "StartRelocationDialog"
             };

@@ -942,7 +942,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.WorkManager.List
 
         protected abstract void UpdateTile(WorkManagerListItem listItem);
 
-        public void StartUpdateZalvalixList()
+        public void StartUpdateDistoList()
         {
             FileLoaderFinished = false;
             Model.UpdateZalvalixFileList();
@@ -1261,7 +1261,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.WorkManager.List
                 // paths of all contained items change. A rename that clashes with an existing name
                 // raises an IOException and shows a toast instead.
                 Items.Clear();
-                StartUpdateZalvalixList();
+                StartUpdateDistoList();
                 SortTiles();
             }
             catch (IOException iOException)
@@ -1526,7 +1526,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.WorkManager.List
             }
         }
 
-        protected void CheckAndAddDocumentTile(WorkManagerListItem listItem, bool onlySingleDocs)
+        protected void CheckAndAddDocumentTile(WorkManagerListItem listItem, bool onlySingleDocs = false)
         {
             // A document tile is added only for photo content and only if the same item is not
             // already listed. Tapping it opens the sketch.
@@ -1643,7 +1643,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.WorkManager.List
             // The project's last modified time is updated before the new sketch page opens for
             // this project file.
             Model.UpdateCurrentProjectLastModified();
-            var arguments = new ActivateSketchArgs(Model.CurrentDirectory.File);
+            var arguments = new ActivateSketchArgs(Model.CurrentDirectory.File, null);
             AppContext.TryActivatePage(typeof(PageNewSketchTilesModel), arguments, false);
         }
 
@@ -1800,8 +1800,8 @@ namespace Zalvalix.Jarvis.Shared.Modules.WorkManager.List
                     int count = items.Count;
                     // The progress reads "counter of count" and starts at 1 of items.Count. The
                     // loop below advances it once per saved item.
-                    Model.ShowProgressCircle("work_manager.tag.update_items", counter.ToString(),
-                        count.ToString());
+                    Model.ShowProgressCircle("work_manager.tag.update_items", new[] { counter.ToString(),
+                        count.ToString() });
                     foreach (TagItem addedTag in addedTags)
                     {
                         if (addedTag.Context == TagItemContext.Item)
@@ -1862,8 +1862,8 @@ namespace Zalvalix.Jarvis.Shared.Modules.WorkManager.List
                     {
                         foreach (WorkManagerListItem listItem in items)
                         {
-                            Model.ShowProgressCircle("work_manager.tag.update_items", counter.ToString(),
-                                count.ToString());
+                            Model.ShowProgressCircle("work_manager.tag.update_items", new[] { counter.ToString(),
+                                count.ToString() });
                             counter++;
                             Model.SaveZalvalixFile(listItem.File);
                         }

@@ -26,8 +26,8 @@ public class PageDevicesOverviewViewModel : PageDevicesOverviewViewModelBase
 
     static PageDevicesOverviewViewModel()
     {
-        DistoApplication.AddAndroidBlePermissions(Permissions);
-        DistoApplication.AddStoragePermissions(Permissions);
+        Zalvalix.Jarvis.App.Droid.DistoApplication.AddAndroidBlePermissions(Permissions);
+        Zalvalix.Jarvis.App.Droid.DistoApplication.AddStoragePermissions(Permissions);
     }
 
     private static List<string> SetupRequiredPermissions()

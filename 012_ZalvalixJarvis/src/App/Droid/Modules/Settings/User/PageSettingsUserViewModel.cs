@@ -32,7 +32,7 @@ namespace Zalvalix.Jarvis.App.Droid.Modules.Settings.User
         {
             Permissions = new List<string>();
 
-            DistoApplication.AddStoragePermissions(Permissions);
+            Zalvalix.Jarvis.App.Droid.DistoApplication.AddStoragePermissions(Permissions);
         }
         #endregion
 

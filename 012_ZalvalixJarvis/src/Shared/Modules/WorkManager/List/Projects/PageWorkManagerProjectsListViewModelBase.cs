@@ -289,7 +289,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.WorkManager.List.Projects
             {
                 // List updates are stopped before files move, so the list does not refresh while
                 // it is changing.
-                Model.StopUpdateDistoFileList();
+                Model.StopUpdateZalvalixFileList();
 
                 // The source items are copied into a list first, so the move walks a fixed
                 // snapshot.
