@@ -15,7 +15,7 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
-using System.Diagnostics;
+using Stopwatch = System.Diagnostics.Stopwatch;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -53,22 +53,19 @@ namespace AndroidHost
 			public HostError (string message) : base (message) { }
 		}
 
-		public static int Main (string [] args)
+		public static int Main (string [] args) => Run (Console.In, Console.Out);
+
+		/// <summary>Starts the app and runs the commands read from input; the calling thread is the UI thread. Ends on
+		/// quit or at the end of the input, or when the app closes its last activity, with 0.</summary>
+		public static int Run (TextReader input, TextWriter writer)
 		{
 			var commands = new BlockingCollection<string> ();
 			new Thread (() => {
 				string line;
-				while ((line = Console.In.ReadLine ()) != null)
+				while ((line = input.ReadLine ()) != null)
 					commands.Add (line);
 				commands.CompleteAdding ();
 			}) { IsBackground = true }.Start ();
-			return Run (commands, Console.Out);
-		}
-
-		/// <summary>Starts the app and runs the commands; the calling thread is the UI thread. Ends on quit or at the end
-		/// of the commands (0), or when the app closes its last activity (0).</summary>
-		public static int Run (BlockingCollection<string> commands, TextWriter writer)
-		{
 			output = writer;
 			Start ();
 			while (!exited) {
@@ -312,7 +309,7 @@ namespace AndroidHost
 			if (!v.IsShown)
 				return;
 			names.TryGetValue (v.Id, out var name);
-			string text = v is TextView tv ? tv.Text : v is Android.Webkit.WebView web ? web.Url : null;
+			string text = v is TextView tv ? tv.Text : v is Android.Webkit.WebView web ? PageText (web) : null;
 			bool print = mark != null || name != null || !string.IsNullOrEmpty (text) || v is ICheckable;
 			if (print) {
 				Print (indent + (mark != null ? mark + " " : "") + (name ?? "-") + " " + v.GetType ().Name
@@ -329,6 +326,15 @@ namespace AndroidHost
 				for (int i = 0; i < g.ChildCount; i++)
 					PrintView (g.GetChildAt (i), indent, null);
 			}
+		}
+
+		/// <summary>What a web view shows: the text of the page it was given, or the address it loads.</summary>
+		static string PageText (Android.Webkit.WebView web)
+		{
+			if (web.Data == null)
+				return web.Url;
+			var text = Regex.Replace (web.Data, "<(script|style)[^>]*>.*?</\\1>|<[^>]*>", " ", RegexOptions.Singleline | RegexOptions.IgnoreCase);
+			return Regex.Replace (System.Net.WebUtility.HtmlDecode (text), "\\s+", " ").Trim ();
 		}
 
 		static string Clip (string text)

@@ -62,7 +62,6 @@ namespace Zalvalix.Service.PdfExport.Tests
         {
             var output = new MemoryStream();
             PdfExport().ExportSketch(TwoRooms(), output);
-            File.WriteAllBytes("/tmp/pdf-sketch.pdf", output.ToArray()); // DEBUG
 
             using (var pdf = PdfDocument.Open(output.ToArray()))
             {

@@ -14,6 +14,11 @@ namespace Zalvalix.DataModel.GarnoRix.Devices
         WiFiAp = 1,
         Bluetooth = 2,
         USB = 3,
+        Wlan = 4,
+        Wifi = 5,
+        Fastest = 6,
+        DistoWifi = 7,
+        DistoPBluetooth = 8,
     }
     public enum DeviceModelEnum
     {

@@ -19,10 +19,11 @@ namespace Apitron.PDF.Kit.Configuration
         public static string TempFolder { get; set; }
 
         /// <summary>
-        /// Font name to the user fonts that stand in for it; "*" names every font, so the user
-        /// fonts registered are tried for characters the chosen font lacks.
+        /// User font name to the font names it stands in for; "*" names every font, so the user
+        /// fonts registered are tried for characters the chosen font lacks. Entries are appended
+        /// as given, repeated ones too.
         /// </summary>
-        public static IDictionary<string, string[]> UserFontMappings { get; } = new Dictionary<string, string[]>();
+        public static IList<KeyValuePair<string, string[]>> UserFontMappings { get; } = new List<KeyValuePair<string, string[]>>();
 
         /// <summary>Registers a TrueType font read from the stream, under its family name from the font file.</summary>
         public static void RegisterUserFont(Stream stream)
@@ -107,10 +108,15 @@ namespace Apitron.PDF.Kit.Configuration
             throw new FileNotFoundException("No stand-in for the standard font " + font + " (install fonts-dejavu-core)", file);
         }
 
+        /// <summary>The same font data registered again is kept once.</summary>
         internal static void RegisterUserFont(byte[] data)
         {
             lock (Sync)
             {
+                foreach (var known in UserFaces)
+                {
+                    if (DataByFace[known].AsSpan().SequenceEqual(data)) return;
+                }
                 var face = "UserFont" + DataByFace.Count;
                 DataByFace[face] = data;
                 UserFaces.Add(face);

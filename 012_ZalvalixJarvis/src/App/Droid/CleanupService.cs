@@ -10,7 +10,8 @@ namespace Zalvalix.Jarvis.App.Droid
 {
     [Service(Exported=false, Label="CleanupService")]
     [IntentFilter(new String[]{"argos.android.CleanupService"})]
-    public class CleanupService : Service 
+    // Service here is Android.App.Service (the bare name would find the Zalvalix.Service namespace).
+    public class CleanupService : global::Android.App.Service
     {
         IBinder binder;
 	

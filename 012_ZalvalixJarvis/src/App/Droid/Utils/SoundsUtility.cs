@@ -1,3 +1,4 @@
+using Android.App;
 using Android.Media;
 using Zalvalix.DataModel.ApplicationManagement.StringEnum;
 using Zalvalix.Jarvis.Shared.Utility;

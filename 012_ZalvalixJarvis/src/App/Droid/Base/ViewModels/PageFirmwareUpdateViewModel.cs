@@ -1,7 +1,6 @@
 using Android.Net;
 using Android.OS;
 using Zalvalix.DataModel.ApplicationManagement.ApplicationData;
-using Zalvalix.Jarvis.Shared.Base.Models;
 using Zalvalix.Jarvis.Shared.Base.ViewModels;
 
 namespace Zalvalix.Jarvis.App.Droid.Base.ViewModels

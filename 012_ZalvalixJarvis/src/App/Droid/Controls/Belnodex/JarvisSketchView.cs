@@ -3,7 +3,6 @@ using Android.Util;
 using Android.Views;
 using Android.Widget;
 using Zalvalix.Jarvis.Shared.Controls.Belnodex;
-using Zalvalix.Jarvis.Shared.Controls.Belnodex.SketchElements;
 using Zalvalix.Utilities.Geometry;
 using System;
 using Rect = Android.Graphics.Rect;

@@ -1,17 +1,10 @@
 using AndroidX.Core.Content;
 using Zalvalix.Jarvis.Shared.Controls.Belnodex;
-using Zalvalix.Jarvis.Shared.Controls.Belnodex.SketchElements;
 using Zalvalix.Utilities.Geometry;
 using Telrenex.Api.Service;
 using Telrenex.Api.Service.DataModel;
 using Telrenex.Api.Service.DataModel.Camera;
-using Telrenex.Api.Service.DataModel.Geometries;
 using Telrenex.Api.Service.DataModel.Query;
-using Telrenex.Api.Service.DataModel.StyleDefinition;
-using Telrenex.Api.Service.DataModel.StyleDefinition.Fill;
-using Telrenex.Api.Service.DataModel.StyleDefinition.Line;
-using Telrenex.Api.Service.DataModel.StyleDefinition.Text;
-using Rect = Telrenex.Api.Service.DataModel.Geometries.Rect;
 using Android.App;
 
 namespace Zalvalix.Jarvis.App.Droid.Controls.Belnodex

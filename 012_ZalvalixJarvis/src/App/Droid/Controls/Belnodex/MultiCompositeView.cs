@@ -83,7 +83,7 @@ namespace Zalvalix.Jarvis.App.Droid.Controls.Belnodex
             }
             catch (Exception e)
             {
-                Logger.Error($@"Failed to set composite window id={TwinIdToTelrenexId(compositeId)}, width={width}, height={height}: {e}");
+                Logger.Error($@"Failed to set composite window id={compositeId}, width={width}, height={height}: {e}");
             }
         }
 

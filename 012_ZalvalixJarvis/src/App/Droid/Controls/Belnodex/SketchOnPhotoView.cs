@@ -4,9 +4,7 @@ using Android.Util;
 using Zalvalix.Jarvis.Shared.Controls.Belnodex;
 using Zalvalix.Service.AppController.Modules.TelrenexService.RealityCapture.Builder;
 using Zalvalix.Service.SketchAndDoc.Drawing;
-using Zalvalix.Service.SketchAndDoc.StyleManager;
 using Zalvatia.Framework.Logging;
-using Zalvatia.Framework.Messaging;
 using Telrenex.Api.AndroidWrapper.Controls;
 using Telrenex.Api.Service;
 
@@ -161,11 +159,11 @@ namespace Zalvalix.Jarvis.App.Droid.Controls.Belnodex
             }
             else if (styleId == 3000)
             {
-                styleAsJson = StyleManager.GetIconStyle("marker.png", EIconAlignment.CENTER);
+                styleAsJson = StyleManager.GetIconStyle("marker.png", EIconAlignment.Center);
             }
             else if (styleId == 3001)
             {
-                styleAsJson = StyleManager.GetIconStyle("marker_selected.png", EIconAlignment.CENTER);
+                styleAsJson = StyleManager.GetIconStyle("marker_selected.png", EIconAlignment.Center);
             }
             else
             {

@@ -4,18 +4,13 @@ using Android.Content;
 using Android.Views;
 using Android.Util;
 using Zalvalix.Jarvis.Shared.Controls.Belnodex;
-using Zalvalix.Jarvis.Shared.ViewModels.Commands;
 using Zalvalix.Service.SketchAndDoc.Drawing;
-using Zalvalix.Service.SketchAndDoc.StyleManager;
 using Zalvalix.Utilities.Geometry;
 using Zalvatia.Framework.Localization;
 using Zalvatia.Framework.Logging;
 using Telrenex.Api.AndroidWrapper.Controls;
 using Telrenex.Api.Service;
-using Telrenex.Api.Service.AppController;
 using Telrenex.Api.Service.DataModel.Camera;
-using Telrenex.Api.Service.Gestures;
-using Telrenex.Api.Service.Utils;
 
 namespace Zalvalix.Jarvis.App.Droid.Controls.Belnodex
 {

@@ -5,7 +5,6 @@ using Android.Widget;
 using Zalvalix.Jarvis.App.Droid.Controls.Dialogs.Base;
 using Zalvalix.Jarvis.App.Droid.Utils;
 using Zalvalix.Jarvis.Shared.Controls.Dialogs;
-using Zalvalix.Jarvis.Shared.Utils;
 using Android.Text;
 using Java.Lang;
 

@@ -29,7 +29,7 @@ namespace Zalvalix.Jarvis.App.Droid.Controls.Toolbar
         public static PopupMenuDialog NewInstance(IList<IToolbarItemViewModelBase> items, View sender, EToolbarLocation location)
         {
             var frag = new PopupMenuDialog();
-            frag.SetStyle((int) DialogFragmentStyle.NoTitle, Android.Resource.Style.Theme);
+            frag.SetStyle((int) Android.App.DialogFragmentStyle.NoTitle, Android.Resource.Style.Theme);
             frag.Items = items;
             frag.SenderView = sender;
             frag.ToolbarLocation = location;

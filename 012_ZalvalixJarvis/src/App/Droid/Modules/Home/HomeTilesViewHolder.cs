@@ -6,7 +6,6 @@ using AndroidX.RecyclerView.Widget;
 using Zalvalix.DataModel.ApplicationManagement.ApplicationData;
 using Zalvalix.DataModel.ApplicationManagement.Module.Home;
 using Zalvalix.DataModel.Localization;
-using Zalvalix.Jarvis.App.Controls;
 using Zalvalix.Jarvis.Shared.Configuration;
 using Zalvalix.Service.AppController.Modules.InAppPurchase;
 

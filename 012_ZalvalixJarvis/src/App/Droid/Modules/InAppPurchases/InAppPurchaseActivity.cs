@@ -4,7 +4,6 @@ using Android.Content.PM;
 using Android.OS;
 using Android.Widget;
 using Zalvalix.Jarvis.App.Droid.Base.Activities;
-using Zalvalix.Service.AppController.Repositories;
 
 
 namespace Zalvalix.Jarvis.App.Droid.Modules.InAppPurchases

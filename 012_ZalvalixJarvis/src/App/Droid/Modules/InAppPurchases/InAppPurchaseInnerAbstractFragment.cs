@@ -5,7 +5,7 @@ using AndroidX.RecyclerView.Widget;
 using Zalvalix.Jarvis.App.Droid.Base.Activities;
 using Zalvalix.Jarvis.App.Droid.Controls.Dialogs.Base;
 using Zalvalix.Jarvis.App.Droid.Controls.Dialogs.MessageDialog;
-using Zalvalix.Jarvis.App.Droid.Modules.InAppPurchases.Store.StoreViewHolder;
+using static Zalvalix.Jarvis.App.Droid.Modules.InAppPurchases.Store.StoreViewHolder;
 using Zalvalix.Jarvis.App.Droid.Utils;
 using Zalvalix.Jarvis.Shared.Controls.Dialogs;
 using Zalvalix.Jarvis.Shared.Modules.InAppPurchases;

@@ -30,7 +30,7 @@ namespace Zalvalix.Jarvis.App.Droid.Modules.InAppPurchases
 
         private void ShowHome()
         {
-            AppContext.TryActivateModulePage(typeof(ModuleJarvisHomeModel), typeof(PageJarvisHomeModel), ApplicationData.ActivationArgs.Empty);
+            AppContext.TryActivateModulePage(typeof(ModuleJarvisHomeModel), typeof(PageJarvisHomeModel), Zalvalix.DataModel.ApplicationManagement.ApplicationData.ActivationArgs.Empty);
         }
     }
 }

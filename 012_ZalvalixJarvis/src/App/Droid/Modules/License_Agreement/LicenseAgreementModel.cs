@@ -1,6 +1,5 @@
 using Zalvalix.DataModel.ApplicationManagement.ApplicationData;
 using Zalvalix.DataModel.Common.Settings;
-using Zalvalix.Service.AppController.Modules.Licensing.LicenseAgreement;
 
 namespace Zalvalix.Jarvis.App.Droid.Modules.License_Agreement
 {

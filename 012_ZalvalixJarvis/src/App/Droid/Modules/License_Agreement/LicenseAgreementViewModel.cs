@@ -1,5 +1,4 @@
 using Zalvalix.Service.AppController.Modules.Licensing;
-using Zalvalix.Service.AppController.Modules.Licensing.LicenseAgreement;
 using Zalvalix.Jarvis.App.Droid.Base.ViewModels;
 using Zalvalix.Jarvis.App.Droid.Modules.MyDevices;
 using System;

@@ -88,7 +88,7 @@ namespace Zalvalix.Jarvis.App.Droid.Controls.Dialogs.Base
         {
             get
             {
-                if (_viewModel == null && DialogKey != null
+                if (_viewModel == null && !_isViewModelCleared && DialogKey != null
                     && AppContext.DialogViewModels.TryGetValue(DialogKey, out var viewModel))
                 {
                     _viewModel = viewModel as TViewModel;
@@ -96,7 +96,15 @@ namespace Zalvalix.Jarvis.App.Droid.Controls.Dialogs.Base
 
                 return _viewModel;
             }
+            set
+            {
+                // A view model cleared here stays cleared: the registered one is not fetched again.
+                _viewModel = value;
+                _isViewModelCleared = value == null;
+            }
         }
+
+        private bool _isViewModelCleared;
 
         internal void SetViewModel(TViewModel viewModel)
         {

@@ -7,11 +7,11 @@ using Zalvalix.Jarvis.App.Droid.Controls.CustomViews;
 using Zalvalix.Jarvis.App.Droid.Controls.CustomViews.CustomEditText;
 using Zalvalix.Jarvis.App.Droid.Controls.Dialogs.Base;
 using Zalvalix.Jarvis.App.Droid.Controls.Toolbar.ToolbarImageTextItem;
-using Zalvalix.Jarvis.Common.Localization;
 using Zalvalix.Jarvis.Shared.Controls.CustomViews;
 using Zalvalix.Jarvis.Shared.Controls.Dialogs;
 using Zalvalix.Jarvis.Shared.Controls.Toolbar;
 using System;
+using Zalvalix.DataModel.Common.DistoFileModel;
 
 namespace Zalvalix.Jarvis.App.Droid.Controls.Dialogs.PropertyDialogs
 {
@@ -140,22 +140,22 @@ namespace Zalvalix.Jarvis.App.Droid.Controls.Dialogs.PropertyDialogs
         {
             switch (viewModel.LineColor)
             {
-                case SketchLineColor.Black:
+                case (int)SketchElementColor.Black:
                     _rbColorBlack.Checked = true;
                     break;
-                case SketchLineColor.Grey:
+                case (int)SketchElementColor.Grey:
                     _rbColorGrey.Checked = true;
                     break;
-                case SketchLineColor.Orange:
+                case (int)SketchElementColor.Orange:
                     _rbColorOrange.Checked = true;
                     break;
-                case SketchLineColor.Green:
+                case (int)SketchElementColor.Green:
                     _rbColorGreen.Checked = true;
                     break;
-                case SketchLineColor.Blue:
+                case (int)SketchElementColor.Blue:
                     _rbColorBlue.Checked = true;
                     break;
-                case SketchLineColor.Yellow:
+                case (int)SketchElementColor.Yellow:
                     _rbColorYellow.Checked = true;
                     break;
                 default:
@@ -164,22 +164,22 @@ namespace Zalvalix.Jarvis.App.Droid.Controls.Dialogs.PropertyDialogs
 
             switch (viewModel.LineThickNess)
             {
-                case SketchLineThickness.ThicknessLevel1:
+                case (int)SketchElementThickness.ThicknessLevel1:
                     _rbThicknessLevel1.Checked = true;
                     break;
-                case SketchLineThickness.ThicknessLevel2:
+                case (int)SketchElementThickness.ThicknessLevel2:
                     _rbThicknessLevel2.Checked = true;
                     break;
-                case SketchLineThickness.ThicknessLevel3:
+                case (int)SketchElementThickness.ThicknessLevel3:
                     _rbThicknessLevel3.Checked = true;
                     break;
-                case SketchLineThickness.ThicknessLevel4:
+                case (int)SketchElementThickness.ThicknessLevel4:
                     _rbThicknessLevel4.Checked = true;
                     break;
-                case SketchLineThickness.ThicknessLevel5:
+                case (int)SketchElementThickness.ThicknessLevel5:
                     _rbThicknessLevel5.Checked = true;
                     break;
-                case SketchLineThickness.ThicknessLevel6:
+                case (int)SketchElementThickness.ThicknessLevel6:
                     _rbThicknessLevel6.Checked = true;
                     break;
                 default:
@@ -207,22 +207,22 @@ namespace Zalvalix.Jarvis.App.Droid.Controls.Dialogs.PropertyDialogs
             switch (radioButton?.Id)
             {
                 case Resource.Id.line_property_thickness_level1:
-                    _linePropertyViewModel.LineThickNess = SketchLineThickness.ThicknessLevel1;
+                    _linePropertyViewModel.LineThickNess = (int)SketchElementThickness.ThicknessLevel1;
                     break;
                 case Resource.Id.line_property_thickness_level2:
-                    _linePropertyViewModel.LineThickNess = SketchLineThickness.ThicknessLevel2;
+                    _linePropertyViewModel.LineThickNess = (int)SketchElementThickness.ThicknessLevel2;
                     break;
                 case Resource.Id.line_property_thickness_level3:
-                    _linePropertyViewModel.LineThickNess = SketchLineThickness.ThicknessLevel3;
+                    _linePropertyViewModel.LineThickNess = (int)SketchElementThickness.ThicknessLevel3;
                     break;
                 case Resource.Id.line_property_thickness_level4:
-                    _linePropertyViewModel.LineThickNess = SketchLineThickness.ThicknessLevel4;
+                    _linePropertyViewModel.LineThickNess = (int)SketchElementThickness.ThicknessLevel4;
                     break;
                 case Resource.Id.line_property_thickness_level5:
-                    _linePropertyViewModel.LineThickNess = SketchLineThickness.ThicknessLevel5;
+                    _linePropertyViewModel.LineThickNess = (int)SketchElementThickness.ThicknessLevel5;
                     break;
                 case Resource.Id.line_property_thickness_level6:
-                    _linePropertyViewModel.LineThickNess = SketchLineThickness.ThicknessLevel6;
+                    _linePropertyViewModel.LineThickNess = (int)SketchElementThickness.ThicknessLevel6;
                     break;
                 default:
                     throw new ArgumentOutOfRangeException();
@@ -246,22 +246,22 @@ namespace Zalvalix.Jarvis.App.Droid.Controls.Dialogs.PropertyDialogs
             switch (radioButton?.Id)
             {
                 case Resource.Id.line_property_color_black:
-                    _linePropertyViewModel.LineColor = SketchLineColor.Black;
+                    _linePropertyViewModel.LineColor = (int)SketchElementColor.Black;
                     break;
                 case Resource.Id.line_property_color_grey:
-                    _linePropertyViewModel.LineColor = SketchLineColor.Grey;
+                    _linePropertyViewModel.LineColor = (int)SketchElementColor.Grey;
                     break;
                 case Resource.Id.line_property_color_orange:
-                    _linePropertyViewModel.LineColor = SketchLineColor.Orange;
+                    _linePropertyViewModel.LineColor = (int)SketchElementColor.Orange;
                     break;
                 case Resource.Id.line_property_color_green:
-                    _linePropertyViewModel.LineColor = SketchLineColor.Green;
+                    _linePropertyViewModel.LineColor = (int)SketchElementColor.Green;
                     break;
                 case Resource.Id.line_property_color_blue:
-                    _linePropertyViewModel.LineColor = SketchLineColor.Blue;
+                    _linePropertyViewModel.LineColor = (int)SketchElementColor.Blue;
                     break;
                 case Resource.Id.line_property_color_yellow:
-                    _linePropertyViewModel.LineColor = SketchLineColor.Yellow;
+                    _linePropertyViewModel.LineColor = (int)SketchElementColor.Yellow;
                     break;
                 default:
                     throw new ArgumentOutOfRangeException();
@@ -284,7 +284,7 @@ namespace Zalvalix.Jarvis.App.Droid.Controls.Dialogs.PropertyDialogs
             switch (radioButton?.Id)
             {
                 case Resource.Id.line_property_right_ending_isline:
-                    _linePropertyViewModel.LineRightEnding = DataModel.Common.ZalvalixFileModel.LineEndStyle.None;
+                    _linePropertyViewModel.LineRightEnding = DataModel.Common.DistoFileModel.LineEndStyle.None;
                     break;
                 default:
                     throw new ArgumentOutOfRangeException();
@@ -307,7 +307,7 @@ namespace Zalvalix.Jarvis.App.Droid.Controls.Dialogs.PropertyDialogs
             switch (radioButton?.Id)
             {
                 case Resource.Id.line_property_left_ending_isline:
-                    _linePropertyViewModel.LineLeftEnding = DataModel.Common.ZalvalixFileModel.LineEndStyle.None;
+                    _linePropertyViewModel.LineLeftEnding = DataModel.Common.DistoFileModel.LineEndStyle.None;
                     break;
                 default:
                     throw new ArgumentOutOfRangeException();

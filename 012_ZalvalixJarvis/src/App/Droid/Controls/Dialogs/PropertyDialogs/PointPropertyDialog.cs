@@ -1,15 +1,14 @@
 using Android.Content;
 using Android.OS;
+using Zalvalix.DataModel.Common.DistoFileModel;
 using Android.Util;
 using Android.Views;
 using Android.Widget;
 using AndroidX.DrawerLayout.Widget;
-using Zalvalix.Jarvis.App.Droid.Controls.AppBar;
 using Zalvalix.Jarvis.App.Droid.Controls.CustomViews;
 using Zalvalix.Jarvis.App.Droid.Controls.CustomViews.CustomEditText;
 using Zalvalix.Jarvis.App.Droid.Controls.Dialogs.Base;
 using Zalvalix.Jarvis.App.Droid.Controls.Toolbar.ToolbarImageTextItem;
-using Zalvalix.Jarvis.Common.Localization;
 using Zalvalix.Jarvis.Shared.Controls.CustomViews;
 using Zalvalix.Jarvis.Shared.Controls.Dialogs;
 using Zalvalix.Jarvis.Shared.Controls.Toolbar;
@@ -117,22 +116,22 @@ namespace Zalvalix.Jarvis.App.Droid.Controls.Dialogs.PropertyDialogs
         {
             switch (viewModel.PointColor)
             {
-                case SketchLineColor.Black:
+                case (int)SketchElementColor.Black:
                     _rbColorBlack.Checked = true;
                     break;
-                case SketchLineColor.Grey:
+                case (int)SketchElementColor.Grey:
                     _rbColorGrey.Checked = true;
                     break;
-                case SketchLineColor.Orange:
+                case (int)SketchElementColor.Orange:
                     _rbColorOrange.Checked = true;
                     break;
-                case SketchLineColor.Green:
+                case (int)SketchElementColor.Green:
                     _rbColorGreen.Checked = true;
                     break;
-                case SketchLineColor.Blue:
+                case (int)SketchElementColor.Blue:
                     _rbColorBlue.Checked = true;
                     break;
-                case SketchLineColor.Yellow:
+                case (int)SketchElementColor.Yellow:
                     _rbColorYellow.Checked = true;
                     break;
                 default:
@@ -158,22 +157,22 @@ namespace Zalvalix.Jarvis.App.Droid.Controls.Dialogs.PropertyDialogs
             switch (radioButton?.Id)
             {
                 case Resource.Id.line_property_color_black:
-                    _pointPropertyViewModel.PointColor = SketchLineColor.Black;
+                    _pointPropertyViewModel.PointColor = (int)SketchElementColor.Black;
                     break;
                 case Resource.Id.line_property_color_grey:
-                    _pointPropertyViewModel.PointColor = SketchLineColor.Grey;
+                    _pointPropertyViewModel.PointColor = (int)SketchElementColor.Grey;
                     break;
                 case Resource.Id.line_property_color_orange:
-                    _pointPropertyViewModel.PointColor = SketchLineColor.Orange;
+                    _pointPropertyViewModel.PointColor = (int)SketchElementColor.Orange;
                     break;
                 case Resource.Id.line_property_color_green:
-                    _pointPropertyViewModel.PointColor = SketchLineColor.Green;
+                    _pointPropertyViewModel.PointColor = (int)SketchElementColor.Green;
                     break;
                 case Resource.Id.line_property_color_blue:
-                    _pointPropertyViewModel.PointColor = SketchLineColor.Blue;
+                    _pointPropertyViewModel.PointColor = (int)SketchElementColor.Blue;
                     break;
                 case Resource.Id.line_property_color_yellow:
-                    _pointPropertyViewModel.PointColor = SketchLineColor.Yellow;
+                    _pointPropertyViewModel.PointColor = (int)SketchElementColor.Yellow;
                     break;
                 default:
                     throw new ArgumentOutOfRangeException();

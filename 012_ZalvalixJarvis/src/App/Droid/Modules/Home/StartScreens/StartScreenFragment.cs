@@ -3,7 +3,6 @@ using Android.Views;
 using Android.Widget;
 using AndroidX.ViewPager.Widget;
 using Zalvalix.Jarvis.Shared.Configuration;
-using Zalvalix.Jarvis.Shared.Controls.AppFooter;
 using System;
 using static AndroidX.ViewPager.Widget.ViewPager;
 using Application = Android.App.Application;

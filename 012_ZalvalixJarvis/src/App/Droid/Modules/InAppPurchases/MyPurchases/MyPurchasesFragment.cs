@@ -150,13 +150,13 @@ namespace Zalvalix.Jarvis.App.Droid.Modules.InAppPurchases.MyPurchases
                         // module is activated; subscriptions open the store to cancel.
                         if (subscriptionType == SubscriptionType.unlimited)
                         {
-                            var app = (IZalvalixJarvisApplication)Activity.Application;
+                            var app = (IDistoJarvisApplication)Activity.Application;
                             var service = app?.InAppBillingService;
                             if (service is null) return;
 
                             service.ConsumeUnlimitedPurchase(storeId, () =>
                             {
-                                app?.TryActivateModule(typeof(Service.AppController.Modules.Home.ModuleJarvisHomeModel));
+                                app?.TryActivateModule(typeof(Service.AppController.Modules.Home.ModuleJarvisHomeModel), new DataModel.ApplicationManagement.ApplicationData.ActivationArgs());
                             });
                         }
                         else

@@ -6,11 +6,8 @@ using Android.Widget;
 using AndroidX.Core.Content;
 using AndroidX.RecyclerView.Widget;
 using Zalvalix.DataModel.Localization;
-using Zalvalix.Jarvis.App.Droid.Modules.ActivePackages;
 using Zalvalix.Jarvis.App.Droid.Modules.InAppPurchases;
-using Zalvalix.Jarvis.App.Droid.Views;
 using Zalvalix.Service.InAppBilling.Models;
-using static Android.App.Assist.AssistStructure;
 
 namespace Zalvalix.Jarvis.App.Droid.Modules.InAppPurchases.Store
 {

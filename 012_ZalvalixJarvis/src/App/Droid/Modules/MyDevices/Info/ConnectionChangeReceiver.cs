@@ -29,7 +29,7 @@ namespace Zalvalix.Jarvis.App.Droid.Modules.MyDevices.Info
 
             if (activeNetwork != null && activeNetwork.IsConnected)
             {
-                networkState = (activeNetwork.Type == ConnectivityType.Wifi) ? NetworkState.ConnectedWifi : NetworkState.Connected;
+                networkState = (activeNetwork.Type == ConnectivityType.Wifi) ? NetworkState.ConnectedWifi : NetworkState.ConnectedData;
             }
             else
             {

@@ -249,7 +249,7 @@ namespace Zalvalix.Jarvis.App.Droid.Modules.MyDevices.Info
                 Activity.StopService(_wifiService);
                 _isServiceStarted = false;
 
-                if (NetworkUtil.IsZalvalixWifiNetwork(Activity.BaseContext))
+                if (NetworkUtil.IsDistoWifiNetwork(Activity.BaseContext))
                 {
                     ViewModel.ManageDeviceConnection();
                 }
@@ -312,7 +312,7 @@ namespace Zalvalix.Jarvis.App.Droid.Modules.MyDevices.Info
                 bool isWifiDevice = ViewModel.IsWifiDevice();
                 // A Wi-Fi device needs the phone on the device's own network before connecting.
                 // Otherwise the picker flow starts instead of a connection attempt.
-                bool currentNetworkIsZalvalixWifiNetwork = NetworkUtil.IsZalvalixWifiNetwork(Activity);
+                bool currentNetworkIsZalvalixWifiNetwork = NetworkUtil.IsDistoWifiNetwork(Activity);
 
                 if (isWifiDevice && !currentNetworkIsZalvalixWifiNetwork)
                 {

@@ -1,8 +1,5 @@
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
-using Zalvalix.DataModel.ApplicationManagement.GuiElements;
-using Zalvalix.DataModel.ApplicationManagement.UserMessages;
-using Zalvalix.Service.AppController.Repositories;
 using Zalvalix.Service.AppController.Modules.MyDevices;
 using Zalvalix.Jarvis.Shared.Modules.MyDevices.Info;
 

@@ -3,6 +3,7 @@ using Android.App;
 using Android.Runtime;
 using Android.Content.PM;
 using Android.Net;
+using Android.OS;
 using Zalvalix.Jarvis.App.Droid.Base.Activities;
 using Zalvalix.Jarvis.App.Droid.Utils;
 
@@ -13,7 +14,8 @@ namespace Zalvalix.Jarvis.App.Droid.Modules.MyDevices.Info
     /// Wait until user select wifi device network and then activity is started
     /// </summary>
     [Service]
-    public class ZalvalixWifiConnectivityService : Service
+    // Service here is Android.App.Service (the bare name would find the Zalvalix.Service namespace).
+    public class ZalvalixWifiConnectivityService : global::Android.App.Service
     {
         /// <summary>
         /// Registered at runtime in OnStartCommand and unregistered in OnDestroy.
@@ -65,7 +67,7 @@ namespace Zalvalix.Jarvis.App.Droid.Modules.MyDevices.Info
             // ignored.
             if (args.NetworkState == NetworkState.ConnectedWifi)
             {
-                if (NetworkUtil.IsZalvalixWifiNetwork(this) && _isStarted)
+                if (NetworkUtil.IsDistoWifiNetwork(this) && _isStarted)
                 {
                     Intent intent = new Intent(this, typeof(MyDevicesActivity));
                     intent.SetAction(Intent.ActionMain);

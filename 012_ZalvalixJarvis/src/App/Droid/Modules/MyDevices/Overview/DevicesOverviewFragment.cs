@@ -1,4 +1,5 @@
 using System;
+using System.Threading.Tasks;
 using Android.Bluetooth;
 using Android.Content;
 using Android.Locations;

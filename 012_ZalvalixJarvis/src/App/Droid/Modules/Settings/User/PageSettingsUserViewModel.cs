@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Zalvalix.Common.Droid.Helper;
 using Zalvalix.DataModel.Common;
 using Zalvalix.DataModel.Localization;
-using Zalvalix.Jarvis.App.Droid.Controls.MainFrame;
 using Zalvalix.Jarvis.App.Droid.Controls.Toolbar.ToolbarImageTextItem;
 using Zalvalix.Jarvis.Shared.Modules.Home;
 using Zalvalix.Jarvis.Shared.Modules.Settings.User;

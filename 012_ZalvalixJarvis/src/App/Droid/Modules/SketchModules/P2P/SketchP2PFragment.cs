@@ -14,7 +14,6 @@ using Zalvalix.Jarvis.App.Droid.Controls.Toolbar.SketchToolbarItem;
 using Zalvalix.Jarvis.Shared.Controls.Dialogs;
 using Zalvalix.Jarvis.Shared.Modules;
 using Zalvalix.Jarvis.Shared.Modules.SketchModules.P2P;
-using Zalvalix.Jarvis.Shared.Modules.V2.HomeModules;
 using Zalvalix.Jarvis.Shared.Utility;
 using Zalvalix.Service.AppController.Modules.JarvisSketch;
 using Zalvalix.Service.AppController.Modules.SketchAndDoc;
@@ -212,7 +211,7 @@ namespace Zalvalix.Jarvis.App.Droid.Modules.SketchModules.P2P
 
         private void ShowConnectZalvalixMsg()
         {
-            ShowNotSupportedDialog(ViewModel.ConnectZalvalixDialogVM);
+            ShowNotSupportedDialog(ViewModel.ConnectDistoDialogVM);
             ViewModel.NotifyPlayInAppSound(SoundsType.ErrorMessages);
         }
 
