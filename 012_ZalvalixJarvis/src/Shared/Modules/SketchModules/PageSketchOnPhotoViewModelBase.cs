@@ -940,7 +940,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules
             // and ImageReadyAction is passed on to the model's rasterizer.
             using var strem = await result.OpenReadAsync();
             _pageSelectorDialogViewModel?.DismissDialog();
-            Model.RasterizePdf(strem, pageIndex, GetTempSketchPath(), ImageReadyAction, RasterizeColorFormat.Color24Bit);
+            Model.RasterizePdf(strem, pageIndex, GetTempSketchPath(), ImageReadyAction, RasterizeColorFormat.Bgra);
         }
 
         private static string GetTempSketchPath()
