@@ -9,4 +9,5 @@ public enum EToolbarLocation
     Top,
     Left,
     Main,
+    Bottom,
 }

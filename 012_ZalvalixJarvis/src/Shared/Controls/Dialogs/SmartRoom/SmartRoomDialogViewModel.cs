@@ -19,6 +19,7 @@ namespace Zalvalix.Jarvis.Shared.Controls.Dialogs.SmartRoom
         private readonly Action _finishAction;
         private readonly Action _cancelAction;
         private readonly Action<ImuSketchMeasurement> _removeAction;
+        private readonly Action _distAction;
 
         private bool _finishAccessibility;
 
@@ -39,6 +40,12 @@ namespace Zalvalix.Jarvis.Shared.Controls.Dialogs.SmartRoom
         public Action CancelAction => _cancelAction;
 
         public Action<ImuSketchMeasurement> RemoveAction => _removeAction;
+
+        /// <summary>
+        /// Triggers a distance measurement from the dialog's Dist button; null when the caller
+        /// gives no measure action.
+        /// </summary>
+        public Action DistAction => _distAction;
 
         /// <summary>
         /// Rebuilt on every read, so it reflects the model's latest tilt values. Like the row
@@ -81,7 +88,7 @@ namespace Zalvalix.Jarvis.Shared.Controls.Dialogs.SmartRoom
             FinishAccessibillityChanged?.Invoke(this, EventArgs.Empty);
         }
 
-        public SmartRoomDialogViewModel(string cancelTextId, string finishTextId, ISmartRoomDialogModel model, Action finishAction, Action cancelAction, Action<ImuSketchMeasurement> removeAction)
+        public SmartRoomDialogViewModel(string cancelTextId, string finishTextId, ISmartRoomDialogModel model, Action finishAction, Action cancelAction, Action<ImuSketchMeasurement> removeAction, Action distAction = null)
         {
             _cancelTextId = cancelTextId;
             _finishTextId = finishTextId;
@@ -89,6 +96,7 @@ namespace Zalvalix.Jarvis.Shared.Controls.Dialogs.SmartRoom
             _finishAction = finishAction;
             _cancelAction = cancelAction;
             _removeAction = removeAction;
+            _distAction = distAction;
             // Evaluated in the constructor so that Finish starts in the right state. No handlers
             // can be attached yet, so nothing is raised at this point.
             EvaluateFinishAccessibility();
