@@ -24,16 +24,22 @@ namespace AndroidHost.Tests
 			return output;
 		}
 
-		/// <summary>On a first start the app shows the licence agreement (the start screen's licence fragment with its Agree button).</summary>
+		/// <summary>On a first start the app shows the licence agreement; Agree leads through the start and what's-new
+		/// screens (skipped) to the home screen with its tiles; started again, it goes straight to home.</summary>
 		[Fact]
-		public void FirstStartShowsTheLicenceAgreement ()
+		public void FirstStartAgreesToTheLicenceAndRestartGoesHome ()
 		{
 			var home = Directory.CreateTempSubdirectory ("host").FullName;
-			var screen = Run (home, "screen\nquit\n");
+			var first = Run (home, "screen\ntap agreeBtn\ntap start_screen_skip_btn\ntap start_screen_skip_btn\nscreen\nquit\n");
+			var again = Run (home, "screen\nquit\n");
 			Directory.Delete (home, true);
-			Assert.Contains ("activity StartupActivity", screen);
-			Assert.Contains ("fragment LicenseAgreementFragment", screen);
-			Assert.Contains ("agreeBtn Button \"Agree\"", screen);
+			Assert.Contains ("fragment LicenseAgreementFragment", first);
+			Assert.Contains ("agreeBtn Button \"Agree\"", first);
+			Assert.Contains ("fragment HomeFragment", first);
+			Assert.Contains ("home_tile_label TextView \"Sketch on grid\"", first);
+			Assert.Contains ("activity HomeActivity", again);
+			Assert.DoesNotContain ("LicenseAgreementFragment", again);
+			Assert.Contains ("home_tile_label TextView \"Sketch on grid\"", again);
 		}
 	}
 }

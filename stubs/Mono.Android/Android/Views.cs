@@ -1567,8 +1567,10 @@ namespace Android.Views
 		internal void Attached ()
 		{
 			if (!attached) {
-				attached = true;
-				decor.DispatchAttached (this);
+				// As on Android, the views join the window in its first traversal, after the messages already queued
+				// (a fragment transaction committed in OnResume runs first).
+				attached = layoutPosted = true;
+				new Handler (Looper.MainLooper).Post (() => { if (attached) decor.DispatchAttached (this); PerformLayout (); });
 			}
 			RequestLayout ();
 		}

@@ -180,7 +180,9 @@ namespace Java.Interop
 			public unsafe long InvokeInt64Method (string encodedMember, JniArgumentValue* parameters) => 0;
 			public unsafe float InvokeSingleMethod (string encodedMember, JniArgumentValue* parameters) => 0;
 			public unsafe double InvokeDoubleMethod (string encodedMember, JniArgumentValue* parameters) => 0;
-			public unsafe JniObjectReference InvokeObjectMethod (string encodedMember, JniArgumentValue* parameters) => default;
+			/// <summary>A Java singleton's getInstance answers one stable object per class; other calls answer null.</summary>
+			public unsafe JniObjectReference InvokeObjectMethod (string encodedMember, JniArgumentValue* parameters)
+				=> encodedMember.StartsWith ("getInstance.") ? new JniObjectReference (HandleTable.Pinned (members.JniPeerTypeName + ".instance"), JniObjectReferenceType.Global) : default;
 		}
 
 		/// <summary>Instance fields keep the value last set on that object.</summary>

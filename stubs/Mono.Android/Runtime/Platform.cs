@@ -96,6 +96,9 @@ namespace AndroidStandIn
 		public static Application CreateApplication (Type applicationType)
 		{
 			applicationType = applicationType ?? typeof (Application);
+			// As on Android, the app's folders .NET names (MyDocuments, ApplicationData) exist from its install on.
+			foreach (var folder in new [] { System.Environment.SpecialFolder.MyDocuments, System.Environment.SpecialFolder.ApplicationData })
+				Directory.CreateDirectory (System.Environment.GetFolderPath (folder, System.Environment.SpecialFolderOption.DoNotVerify));
 			var ctor = applicationType.GetConstructor (BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new [] { typeof (IntPtr), typeof (Android.Runtime.JniHandleOwnership) }, null);
 			var app = ctor != null
 				? (Application) ctor.Invoke (new object [] { HandleTable.NewHandle (), Android.Runtime.JniHandleOwnership.DoNotTransfer })

@@ -65,6 +65,13 @@ namespace Zalvalix.Jarvis.App.Droid.Base.Fragments
             UserReviewerHelper = new UserReviewerHelper(LogFirebaseEvent, Logger);
         }
 
+        public override void OnViewCreated(View view, Bundle savedInstanceState)
+        {
+            base.OnViewCreated(view, savedInstanceState);
+            ViewModel.OnViewCreated();
+            OnFragmentViewCreated(view, savedInstanceState);
+        }
+
         protected virtual void OnFragmentViewCreated(View view, Bundle savedInstanceState)
         {
 
