@@ -8,6 +8,8 @@
 //   tap ID          a tap on the view with that id (while a dialog is open, only the top dialog can be touched)
 //   tap ID N        a tap on item N of the list (ListView, RecyclerView, Spinner, TabLayout or any layout) with that id
 //   text ID VALUE   types VALUE into the text field with that id, in place of its text
+//   touch ID X Y    a finger put down and lifted at X,Y (pixels from the view's top left), e.g. on a drawing canvas
+//   drag ID X1 Y1 X2 Y2  a finger put down at X1,Y1, moved in steps to X2,Y2 and lifted there
 //   pick [PATH]     what the user picks the next time the app opens the file or picture picker (no PATH: cancels)
 //   back            the back key
 //   quit            closes the app; the program exits with 0
@@ -144,6 +146,12 @@ namespace AndroidHost
 				field.RequestFocus ();
 				field.Text = words.Length == 3 ? words [2] : "";
 				break;
+			case "touch" when Coordinates (line, 2) is float [] at:
+				Touch (Find (words [1]), at [0], at [1], at [0], at [1]);
+				break;
+			case "drag" when Coordinates (line, 4) is float [] at:
+				Touch (Find (words [1]), at [0], at [1], at [2], at [3]);
+				break;
 			case "pick":
 				pickAnswer = words.Length == 1 ? null : Path.GetFullPath (line.Substring (4).Trim ());
 				break;
@@ -151,7 +159,7 @@ namespace AndroidHost
 				Platform.Back ();
 				break;
 			default:
-				throw new HostError ("unknown command: " + line + " (screen, tap ID [N], text ID VALUE, pick [PATH], back, quit)");
+				throw new HostError ("unknown command: " + line + " (screen, tap ID [N], text ID VALUE, touch ID X Y, drag ID X1 Y1 X2 Y2, pick [PATH], back, quit)");
 			}
 		}
 
@@ -252,6 +260,27 @@ namespace AndroidHost
 				y += v.Top;
 			}
 			return false;
+		}
+
+		/// <summary>The numbers after the command and the id, when there are exactly count of them.</summary>
+		static float [] Coordinates (string line, int count)
+		{
+			var words = line.Split (' ', StringSplitOptions.RemoveEmptyEntries).Skip (2).ToArray ();
+			var numbers = words.Select (w => float.TryParse (w, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var f) ? f : float.NaN).ToArray ();
+			return numbers.Length == count && !numbers.Any (float.IsNaN) ? numbers : null;
+		}
+
+		/// <summary>A finger on the view itself, as its touch handlers receive it: down at the first point, moved there
+		/// in steps of 20 ms when the points differ, up at the second point.</summary>
+		static void Touch (View view, float x1, float y1, float x2, float y2)
+		{
+			const int steps = 10;
+			long down = SystemClock.UptimeMillis (), time = down;
+			view.DispatchTouchEvent (MotionEvent.Obtain (down, time, MotionEventActions.Down, x1, y1, 0));
+			if (x1 != x2 || y1 != y2)
+				for (int i = 1; i <= steps; i++)
+					view.DispatchTouchEvent (MotionEvent.Obtain (down, time += 20, MotionEventActions.Move, x1 + (x2 - x1) * i / steps, y1 + (y2 - y1) * i / steps, 0));
+			view.DispatchTouchEvent (MotionEvent.Obtain (down, time + 20, MotionEventActions.Up, x2, y2, 0));
 		}
 
 		static void TapItem (View list, int n, string name)

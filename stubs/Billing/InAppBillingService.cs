@@ -2,7 +2,8 @@
 // IInAppBillingService), which are not rebuilt here. It answers as for a user who has bought nothing: the purchase
 // server is reachable and there is an account, but the store offers no package, a purchase is never made, nothing
 // is verified or restored, and the home data hold no items. Only a test's own call (SetPurchaseForTest, internal)
-// may set an item bought. Callbacks run at once on the caller's thread.
+// may set an item bought. Callbacks run at once on the caller's thread, except the purchase token's, which comes
+// back later on a worker thread as Play's billing client answers its connection.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -68,7 +69,7 @@ namespace Zalvalix.Service.InAppBilling
 
         public void InitalizePurchaseToken(Action<string> onInitialized)
         {
-            onInitialized?.Invoke(ReceiptId);
+            Task.Run(() => onInitialized?.Invoke(ReceiptId));
         }
 
         public void GetStoreList(Action<StoreData> onReceived, Action<AppBillingError> onError)

@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using Zalvalix.DataModel.ApplicationManagement.Module.SketchAndDoc;
 using Zalvalix.DataModel.ApplicationManagement.Progress;
 using Zalvalix.DataModel.Common.Devices;
@@ -22,10 +24,11 @@ namespace Zalvalix.Service.AppController.Modules.About
             ProgressContainerModel progressContainerModel,
             IDeviceInfoHelper deviceInfoHelper,
             ISystemIo systemIo,
-            IDeviceTools deviceTools)
+            IDeviceTools deviceTools,
+            Func<IList<string>> logFiles)
             : base(string.Empty, 0, false, sketchService, deviceService, settingsService, progressContainerModel)
         {
-            Pages.Add(typeof(PageAboutOverviewModel), new PageAboutOverviewModel(deviceInfoHelper, systemIo, deviceTools));
+            Pages.Add(typeof(PageAboutOverviewModel), new PageAboutOverviewModel(deviceInfoHelper, systemIo, deviceTools, logFiles));
         }
     }
 }

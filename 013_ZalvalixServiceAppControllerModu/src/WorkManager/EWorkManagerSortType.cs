@@ -13,6 +13,7 @@ namespace Zalvalix.Service.AppController.Modules.WorkManager
         ChronologicallyDesc,
         AlphabeticallyAsc,
         AlphabeticallyDesc,
-        Best_fit_content
+        // The first-start default (setting workmanager.sort): the last updated items first.
+        Best_fit_content = LastUpdatedDesc
     }
 }

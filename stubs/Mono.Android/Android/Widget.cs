@@ -958,9 +958,11 @@ namespace Android.Widget
 		public virtual int LastVisiblePosition => ChildCount - 1;
 		public int Count => ChildCount;
 
-		/// <summary>Taps item N: the item-click listener and ItemClick handlers hear it.</summary>
+		/// <summary>Taps item N: the item-click listener and ItemClick handlers hear it; a row that takes clicks itself takes the finger's tap, as on a device.</summary>
 		public virtual bool PerformItemClick (View view, int position, long id)
 		{
+			if (view != null && view.HasOnClickListeners)
+				return view.PerformClick ();
 			bool handled = false;
 			if (itemClickListener != null) {
 				itemClickListener.OnItemClick (this, view, position, id);

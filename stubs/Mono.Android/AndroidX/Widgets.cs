@@ -585,17 +585,38 @@ namespace Google.Android.Material.Tabs
 
 		public void SetupWithViewPager (AndroidX.ViewPager.Widget.ViewPager viewPager) => SetupWithViewPager (viewPager, true);
 
+		/// <summary>With autoRefresh the tabs follow an adapter the pager gets later, as on a device.</summary>
 		public void SetupWithViewPager (AndroidX.ViewPager.Widget.ViewPager viewPager, bool autoRefresh)
 		{
 			pager = viewPager;
+			if (viewPager != null) {
+				viewPager.PageSelected += (s, e) => SelectTab (GetTabAt (e.Position), false);
+				if (autoRefresh)
+					viewPager.AddOnAdapterChangeListener (new AdapterChangeListener (this));
+			}
+			PopulateFromPager ();
+		}
+
+		void PopulateFromPager ()
+		{
 			RemoveAllTabs ();
-			var adapter = viewPager?.Adapter;
+			var adapter = pager?.Adapter;
 			if (adapter == null)
 				return;
 			for (int i = 0; i < adapter.Count; i++)
 				AddTab (NewTab ().SetText (adapter.GetPageTitle (i)));
-			SelectTab (GetTabAt (viewPager.CurrentItem));
-			viewPager.PageSelected += (s, e) => SelectTab (GetTabAt (e.Position), false);
+			SelectTab (GetTabAt (pager.CurrentItem));
+		}
+
+		sealed class AdapterChangeListener : Java.Lang.Object, AndroidX.ViewPager.Widget.ViewPager.IOnAdapterChangeListener
+		{
+			readonly TabLayout tabs;
+			public AdapterChangeListener (TabLayout tabs) { this.tabs = tabs; }
+			public void OnAdapterChanged (AndroidX.ViewPager.Widget.ViewPager viewPager, AndroidX.ViewPager.Widget.PagerAdapter oldAdapter, AndroidX.ViewPager.Widget.PagerAdapter newAdapter)
+			{
+				if (tabs.pager == viewPager)
+					tabs.PopulateFromPager ();
+			}
 		}
 
 		internal void SelectTab (Tab tab, bool updatePager = true)

@@ -150,7 +150,9 @@ namespace Java.Interop
 			public unsafe long InvokeVirtualInt64Method (string encodedMember, IJavaPeerable self, JniArgumentValue* parameters) => 0;
 			public unsafe float InvokeVirtualSingleMethod (string encodedMember, IJavaPeerable self, JniArgumentValue* parameters) => 0;
 			public unsafe double InvokeVirtualDoubleMethod (string encodedMember, IJavaPeerable self, JniArgumentValue* parameters) => 0;
-			public unsafe JniObjectReference InvokeVirtualObjectMethod (string encodedMember, IJavaPeerable self, JniArgumentValue* parameters) => default;
+			/// <summary>A method that answers a java.util.List answers an empty one (the SDK's "none"); other objects answer null.</summary>
+			public unsafe JniObjectReference InvokeVirtualObjectMethod (string encodedMember, IJavaPeerable self, JniArgumentValue* parameters)
+				=> encodedMember.EndsWith (")Ljava/util/List;") ? new JniObjectReference (HandleTable.NewLocal (new Android.Runtime.JavaList ()), JniObjectReferenceType.Local) : default;
 
 			public unsafe void InvokeAbstractVoidMethod (string encodedMember, IJavaPeerable self, JniArgumentValue* parameters) { }
 			public unsafe bool InvokeAbstractBooleanMethod (string encodedMember, IJavaPeerable self, JniArgumentValue* parameters) => false;
@@ -180,9 +182,11 @@ namespace Java.Interop
 			public unsafe long InvokeInt64Method (string encodedMember, JniArgumentValue* parameters) => 0;
 			public unsafe float InvokeSingleMethod (string encodedMember, JniArgumentValue* parameters) => 0;
 			public unsafe double InvokeDoubleMethod (string encodedMember, JniArgumentValue* parameters) => 0;
-			/// <summary>A Java singleton's getInstance answers one stable object per class; other calls answer null.</summary>
+			/// <summary>A Java singleton's getInstance answers one stable object per class; a method that answers a
+			/// java.util.LinkedList answers an empty one (the SDK's log holds nothing); other calls answer null.</summary>
 			public unsafe JniObjectReference InvokeObjectMethod (string encodedMember, JniArgumentValue* parameters)
-				=> encodedMember.StartsWith ("getInstance.") ? new JniObjectReference (HandleTable.Pinned (members.JniPeerTypeName + ".instance"), JniObjectReferenceType.Global) : default;
+				=> encodedMember.StartsWith ("getInstance.") ? new JniObjectReference (HandleTable.Pinned (members.JniPeerTypeName + ".instance"), JniObjectReferenceType.Global)
+				: encodedMember.EndsWith (")Ljava/util/LinkedList;") ? new JniObjectReference (HandleTable.NewLocal (new Java.Util.LinkedList ()), JniObjectReferenceType.Local) : default;
 		}
 
 		/// <summary>Instance fields keep the value last set on that object.</summary>

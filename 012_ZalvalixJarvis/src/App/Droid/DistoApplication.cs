@@ -411,6 +411,7 @@ namespace Zalvalix.Jarvis.App.Droid
             var deviceTools = new DeviceTools(this);
 
             var cmiPersistence = new CmiPersistence(SystemIo, (IFileCompression)FileCompression, dataContext, _settingsService, _bitmapUtility);
+            cmiPersistence.CreateAlrinorDirectory();
             var recentsPersistence = new RecentsPersistence(SystemIo, cmiPersistence);
             var exportPersistence = new ExportPersistence(SystemIo);
             StorePersistence = new StorePersistence(SystemIo);
@@ -472,7 +473,7 @@ namespace Zalvalix.Jarvis.App.Droid
             AddModule(new ModuleInAppPurchaseModel(notificationManager, sketchService, devicesService, _settingsService, _progressModel));
             AddModule(new ModuleJarvisHelpModel(_settingsService, sketchService, devicesService, _progressModel));
             AddModule(new ModuleJarvisAboutModel(_settingsService, sketchService, devicesService, _progressModel, DeviceInfoHelper,
-                SystemIo, deviceTools));
+                SystemIo, deviceTools, () => _logFiles));
 
             IsInitialized = true;
         }

@@ -28,6 +28,9 @@ public class SmartRoomFragment : SketchSmartRoomFragment<PageSmartRoomViewModelB
         ViewModel.NotSupportedSmartRoomEvent += OnNotSupported;
         ViewModel.DistocomConnectedEvent += OnDistocomConnected;
         ViewModel.RequestYesNoDialog += OnRequestYesNoDialog;
+        ViewModel.RegisterSmartRoomEvents();
+        ViewModel.SetupZalvalixBindings();
+        ViewModel.DoInitialLogic();
     }
 
     public override void DoOnPause()
@@ -44,6 +47,8 @@ public class SmartRoomFragment : SketchSmartRoomFragment<PageSmartRoomViewModelB
         ViewModel.NotSupportedSmartRoomEvent -= OnNotSupported;
         ViewModel.DistocomConnectedEvent -= OnDistocomConnected;
         ViewModel.RequestYesNoDialog -= OnRequestYesNoDialog;
+        ViewModel.UnregisterSmartRoomEvents();
+        ViewModel.ReleaseZalvalixBindings();
     }
 
     private void OnShowSmartRoomDialog(object sender, EventArgs e)
