@@ -61,3 +61,13 @@ namespace Jarvis.Devices.Tests
 		public static PageFragment Page () => ((Platform.CurrentActivity as FragmentActivity)?.SupportFragmentManager.Fragments ?? new System.Collections.Generic.List<Fragment> ()).OfType<PageFragment> ().LastOrDefault ();
 	}
 }
+
+namespace Jarvis.Devices.Tests
+{
+	/// <summary>Runs a class's tests in the order of their names.</summary>
+	public class ByName : Xunit.Sdk.ITestCaseOrderer
+	{
+		public System.Collections.Generic.IEnumerable<T> OrderTestCases<T> (System.Collections.Generic.IEnumerable<T> testCases) where T : Xunit.Abstractions.ITestCase
+			=> testCases.OrderBy (t => t.TestMethod.Method.Name);
+	}
+}

@@ -88,7 +88,7 @@ namespace Zalvalix.DataModel.ApplicationManagement.ApplicationData
         {
             // Marks the file as holding documents, even if it was a Mix project file. AddNewScene
             // leaves Content as it is.
-            _file.Content = DistoFileContents.Document;
+            _file.Content = DistoFileContents.Plan;
 
             _activeDocument.Update(new Document(defaultName) { Sketch = new Sketch() }, false);
 
@@ -104,7 +104,7 @@ namespace Zalvalix.DataModel.ApplicationManagement.ApplicationData
         public void CreateSingleFile(EFileItemType type)
         {
             // Any type other than Scene gives a documents file.
-            var file = new DistoFile {Content = type == EFileItemType.Scene ? DistoFileContents.Scene : DistoFileContents.Document};
+            var file = new DistoFile {Content = type == EFileItemType.Scene ? DistoFileContents.Scene : DistoFileContents.Plan};
             ActivateFile(file, type);
         }
 

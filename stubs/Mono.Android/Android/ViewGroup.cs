@@ -170,21 +170,23 @@ namespace Android.Views
 		static (int l, int t, int r, int b) Margins (LayoutParams lp)
 			=> lp is MarginLayoutParams m ? (m.LeftMargin, m.TopMargin, m.RightMargin, m.BottomMargin) : (0, 0, 0, 0);
 
-		static int Spec (int size, int available)
+		/// <summary>As Android's getChildMeasureSpec: a match_parent child of a group that wraps its content gets at most
+		/// the room there is, not all of it.</summary>
+		static int Spec (int size, int available, bool wrapping = false)
 		{
 			available = Math.Max (0, available);
 			if (size >= 0)
 				return MeasureSpec.MakeMeasureSpec (size, MeasureSpecMode.Exactly);
-			if (size == LayoutParams.MatchParent)
+			if (size == LayoutParams.MatchParent && !wrapping)
 				return MeasureSpec.MakeMeasureSpec (available, MeasureSpecMode.Exactly);
 			return MeasureSpec.MakeMeasureSpec (available, MeasureSpecMode.AtMost);
 		}
 
-		internal (int w, int h) MeasureChildFor (View child, int availableWidth, int availableHeight)
+		internal (int w, int h) MeasureChildFor (View child, int availableWidth, int availableHeight, bool wrapping = false)
 		{
 			var lp = child.LayoutParameters ?? GenerateDefaultLayoutParams ();
 			var m = Margins (lp);
-			child.Measure (Spec (lp.Width, availableWidth - m.l - m.r), Spec (lp.Height, availableHeight - m.t - m.b));
+			child.Measure (Spec (lp.Width, availableWidth - m.l - m.r), Spec (lp.Height, availableHeight - m.t - m.b, wrapping));
 			return (child.MeasuredWidth + m.l + m.r, child.MeasuredHeight + m.t + m.b);
 		}
 
@@ -196,7 +198,7 @@ namespace Android.Views
 			foreach (var c in children) {
 				if (c.Visibility == ViewStates.Gone)
 					continue;
-				var (cw, ch) = MeasureChildFor (c, aw, ah);
+				var (cw, ch) = MeasureChildFor (c, aw, ah, true);
 				switch (Stack) {
 				case StackOrientation.Vertical: h += ch; w = Math.Max (w, cw); break;
 				case StackOrientation.Horizontal: w += cw; h = Math.Max (h, ch); break;

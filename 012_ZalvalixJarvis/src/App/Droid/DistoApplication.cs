@@ -451,6 +451,10 @@ namespace Zalvalix.Jarvis.App.Droid
             var cadExport = new CadExportInterface(_settingsService, (TextLocalization)_textLocalization, (NumberLocalization)_numberLocalization,
                 distoFileService, new TeighaCore(), exportBitmapUtility, exportLocationProvider, textMeter, calculatorFactory,
                 new ExportLoggerWrapper(typeof(CadExportInterface)));
+            // The fonts, icons and CAD templates the exporters read by path are copied out of their assemblies.
+            var exportSystemIo = new ExportSystemIo(SystemIo);
+            PdfExportInterface.DeployEmbeddedResources(exportSystemIo);
+            CadExportInterface.DeployEmbeddedResources(exportSystemIo);
             var jpgExport = new JpgExportInterface((NumberLocalization)_numberLocalization, exportValues, exportBitmapUtility, calculatorFactory,
                 new ExportLoggerWrapper(typeof(JpgExportInterface)));
             var exportManager = new ExportManager(distoFileService, _settingsService, exportPersistence, _progressModel, deviceTools,

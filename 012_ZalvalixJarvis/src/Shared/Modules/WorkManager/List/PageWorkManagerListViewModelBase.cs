@@ -1530,7 +1530,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.WorkManager.List
         {
             // A document tile is added only for photo content and only if the same item is not
             // already listed. Tapping it opens the sketch.
-            if (listItem is WorkManagerDocumentListItem && listItem.FileContent == DistoFileContents.Photo &&
+            if (listItem is WorkManagerDocumentListItem && listItem.FileContent == DistoFileContents.Plan &&
                 !Items.Any(tile => tile.Item.IsSameItem(listItem)))
             {
                 int position = Model.GetOrderedPositionInList(listItem, Items.ToList());
@@ -2011,7 +2011,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.WorkManager.List
                         case DistoFileContents.Scene:
                             Model.AddSceneTag(item.File.Scenes.First(s => s.Id.Equals(item.Id)), tag.Tag);
                             break;
-                        case DistoFileContents.Photo: // fall through
+                        case DistoFileContents.Plan: // fall through
                         case DistoFileContents.Document:
                             Model.AddDocumentTag(item.File.Documents.First(d => d.Id.Equals(item.Id)), tag.Tag);
                             break;
@@ -2027,7 +2027,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.WorkManager.List
                         case DistoFileContents.Scene:
                             Model.RemoveSceneTag(item.File.Scenes.First(s => s.Id.Equals(item.Id)), tag.Tag);
                             break;
-                        case DistoFileContents.Photo: // fall through
+                        case DistoFileContents.Plan: // fall through
                         case DistoFileContents.Document:
                             Model.RemoveDocumentTag(item.File.Documents.First(d => d.Id.Equals(item.Id)), tag.Tag);
                             break;
