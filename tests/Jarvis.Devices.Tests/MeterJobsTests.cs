@@ -16,7 +16,7 @@ namespace Jarvis.Devices.Tests
 {
 	/// <summary>The jobs that need the meter, in name order on one app (the search first: see the report).</summary>
 	[Collection ("app"), TestCaseOrderer ("Jarvis.Devices.Tests.ByName", "Jarvis.Devices.Tests")]
-	public class MeterJobsTests
+	public partial class MeterJobsTests
 	{
 		/// <summary>My devices searches as it opens; the SDK finds no meter, so the list stays empty and, after the
 		/// search's 45 s, the page says none was found.</summary>

@@ -2305,6 +2305,17 @@ namespace CH.Alrinor.Sdk.Devices
 
 			// The following are fields from: ch.alrinor.sdk.Devices.Device.ConnectionState
 
+			// Java declares disconnected first: ordinal 0, as DeviceConnectionState (007) mirrors it.
+			// Metadata.xml XPath field reference: path="/api/package[@name='ch.alrinor.sdk.Devices']/class[@name='Device.ConnectionState']/field[@name='disconnected']"
+			[Register ("disconnected")]
+			public static global::CH.Alrinor.Sdk.Devices.Device.ConnectionState? Disconnected {
+				get {
+					const string __id = "disconnected.Lch/alrinor/sdk/Devices/Device$ConnectionState;";
+			var __v = _members.StaticFields.GetObjectValue (__id);
+					return global::Java.Lang.Object.GetObject<global::CH.Alrinor.Sdk.Devices.Device.ConnectionState> (__v.Handle, JniHandleOwnership.TransferLocalRef);
+				}
+			}
+
 			// Metadata.xml XPath field reference: path="/api/package[@name='ch.alrinor.sdk.Devices']/class[@name='Device.ConnectionState']/field[@name='connected']"
 			[Register ("connected")]
 			public static global::CH.Alrinor.Sdk.Devices.Device.ConnectionState? Connected {
@@ -2312,16 +2323,6 @@ namespace CH.Alrinor.Sdk.Devices
 					const string __id = "connected.Lch/alrinor/sdk/Devices/Device$ConnectionState;";
 			// Enum constants are read from the Java static field on every access; the same
 			// constant keeps its identity across reads.
-			var __v = _members.StaticFields.GetObjectValue (__id);
-					return global::Java.Lang.Object.GetObject<global::CH.Alrinor.Sdk.Devices.Device.ConnectionState> (__v.Handle, JniHandleOwnership.TransferLocalRef);
-				}
-			}
-
-			// Metadata.xml XPath field reference: path="/api/package[@name='ch.alrinor.sdk.Devices']/class[@name='Device.ConnectionState']/field[@name='disconnected']"
-			[Register ("disconnected")]
-			public static global::CH.Alrinor.Sdk.Devices.Device.ConnectionState? Disconnected {
-				get {
-					const string __id = "disconnected.Lch/alrinor/sdk/Devices/Device$ConnectionState;";
 			var __v = _members.StaticFields.GetObjectValue (__id);
 					return global::Java.Lang.Object.GetObject<global::CH.Alrinor.Sdk.Devices.Device.ConnectionState> (__v.Handle, JniHandleOwnership.TransferLocalRef);
 				}
