@@ -271,16 +271,20 @@ namespace AndroidHost
 		}
 
 		/// <summary>A finger on the view itself, as its touch handlers receive it: down at the first point, moved there
-		/// in steps of 20 ms when the points differ, up at the second point.</summary>
+		/// in steps of 20 ms when the points differ, up at the second point. The app runs between the events, as it
+		/// does while a finger moves.</summary>
 		static void Touch (View view, float x1, float y1, float x2, float y2)
 		{
 			const int steps = 10;
-			long down = SystemClock.UptimeMillis (), time = down;
-			view.DispatchTouchEvent (MotionEvent.Obtain (down, time, MotionEventActions.Down, x1, y1, 0));
+			long down = SystemClock.UptimeMillis ();
+			view.DispatchTouchEvent (MotionEvent.Obtain (down, down, MotionEventActions.Down, x1, y1, 0));
 			if (x1 != x2 || y1 != y2)
-				for (int i = 1; i <= steps; i++)
-					view.DispatchTouchEvent (MotionEvent.Obtain (down, time += 20, MotionEventActions.Move, x1 + (x2 - x1) * i / steps, y1 + (y2 - y1) * i / steps, 0));
-			view.DispatchTouchEvent (MotionEvent.Obtain (down, time + 20, MotionEventActions.Up, x2, y2, 0));
+				for (int i = 1; i <= steps; i++) {
+					Platform.RunFor (20, 20);
+					view.DispatchTouchEvent (MotionEvent.Obtain (down, SystemClock.UptimeMillis (), MotionEventActions.Move, x1 + (x2 - x1) * i / steps, y1 + (y2 - y1) * i / steps, 0));
+				}
+			Platform.RunFor (20, 20);
+			view.DispatchTouchEvent (MotionEvent.Obtain (down, SystemClock.UptimeMillis (), MotionEventActions.Up, x2, y2, 0));
 		}
 
 		static void TapItem (View list, int n, string name)

@@ -484,8 +484,9 @@ namespace Android.OS
 		public static Java.IO.File DownloadCacheDirectory => new Java.IO.File (System.IO.Path.Combine (Platform.DataPath, "cache"));
 		public static bool IsExternalStorageManager => true;
 
+		/// <summary>The shared folders (Pictures, Documents, ...) a phone comes with.</summary>
 		public static Java.IO.File GetExternalStoragePublicDirectory (string type)
-			=> new Java.IO.File (System.IO.Path.Combine (Platform.ExternalStoragePath, type ?? ""));
+			=> new Java.IO.File (System.IO.Directory.CreateDirectory (System.IO.Path.Combine (Platform.ExternalStoragePath, type ?? "")).FullName);
 	}
 
 	[Register ("android/os/PowerManager", DoNotGenerateAcw = true)]

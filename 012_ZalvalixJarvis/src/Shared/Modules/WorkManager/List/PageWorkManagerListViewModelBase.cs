@@ -1620,14 +1620,14 @@ namespace Zalvalix.Jarvis.Shared.Modules.WorkManager.List
                 IsOpenedSketch = true;
             switch (document.Sketch.SketchType)
             {
-                case SketchType.SketchOnGridWithAngularMeasurement:
-                case SketchType.SketchOnGridWithPlanMeasurement:
-                case SketchType.SketchOnGridWithAlignmentMeasurement:
-                case SketchType.SketchOnGridAdjusted:
-                case SketchType.SketchOnGridWithStraightLineMeasurement:
+                case SketchType.SketchOnPlan:
+                case SketchType.MeasurePlan:
+                case SketchType.MeasureFacade:
+                case SketchType.Excavation:
+                case SketchType.ImportedDrawing:
                     OpenSketchOnGrid(args);
                     break;
-                case SketchType.SketchMeasure3D:
+                case SketchType.Measure3D:
                     OpenSketchMeasure3D(args);
                     break;
                 case SketchType.SketchOnPhoto:

@@ -224,7 +224,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.WorkManager.Overview
                                 break;
                             // Both sketch kinds share one action; the sketch type stored in the
                             // document, not the list type, picks the page to open.
-                            case WorkManagerListType.UniversalSketch:
+                            case WorkManagerListType.Plan:
                             case WorkManagerListType.SketchOnPhoto:
                                 listOfTiles.Add(new WorkManagerListTile(ActivateSketchAction, item));
                                 break;
@@ -307,7 +307,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.WorkManager.Overview
             ActivateSketchArgs args = new ActivateSketchArgs(item.File, documentRef.Id);
             switch (documentRef.Sketch.SketchType)
             {
-                case SketchType.SketchPlan:
+                case SketchType.SketchOnPlan:
                 case SketchType.MeasurePlan:
                 case SketchType.MeasureFacade:
                 case SketchType.Excavation:
@@ -415,7 +415,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.WorkManager.Overview
         private void ShowSketches()
         {
             NotifyFolderSelected("Folder_Plans");
-            Model.SetFilterForList(WorkManagerListType.UniversalSketch);
+            Model.SetFilterForList(WorkManagerListType.Plan);
             AppContext.TryActivatePage(typeof(PageJarvisWorkManagerSketchesListModel), ActivationArgs.Empty);
             
         }

@@ -93,9 +93,10 @@ namespace Zalvalix.Jarvis.App.Droid.Modules.SketchModules.SketchOnPhoto
         {
             base.OnActivityResult(requestCode, resultCode, data);
 
-            // Cancelled: the sketch stays new and the start dialog comes back on resume.
+            // Cancelled: the sketch stays new and the user is asked again where the picture comes from.
             if (resultCode != (int)Result.Ok)
             {
+                ViewModel.ShowCorrectSketchOnPhotoDialog();
                 return;
             }
 

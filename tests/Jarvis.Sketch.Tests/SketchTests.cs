@@ -1,0 +1,56 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using System.Text.RegularExpressions;
+
+namespace Jarvis.Sketch.Tests
+{
+	/// <summary>The sketch plan drawn from the home screen's "Sketch on grid" tile, through the host as a user does it.</summary>
+	public class SketchTests
+	{
+		const string ToSketchPlan = "tap agreeBtn\ntap start_screen_skip_btn\ntap start_screen_skip_btn\ntap recycler_view 1\n";
+		// a room: the area tool, one wall dragged and two corners tapped (area mode closes the outline), Area again is done
+		const string Room = "tap btnArea\ndrag sketchView 200 1200 700 1200\ntouch sketchView 700 1600\ntouch sketchView 200 1600\ntap btnArea\n";
+
+		static string Run (string home, string commands)
+		{
+			var start = new ProcessStartInfo ("dotnet", "\"" + Path.Combine (AppContext.BaseDirectory, "AndroidHost.dll") + "\"") {
+				RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false,
+			};
+			start.Environment ["HOME"] = home;
+			using var host = Process.Start (start);
+			host.ErrorDataReceived += (s, e) => { };
+			host.BeginErrorReadLine ();
+			host.StandardInput.Write (commands);
+			host.StandardInput.Close ();
+			var output = host.StandardOutput.ReadToEnd ();
+			Assert.True (host.WaitForExit (300000));
+			return output;
+		}
+
+		/// <summary>A line dragged on the canvas (the page opens with the line tool) and a room that closes; the 3D tab
+		/// shows them in 3D, and leaving the plan keeps them in the sketch's .cmi and the sketch in the recents.</summary>
+		[Fact]
+		public void LineAndClosedRoomAreShownIn3DAndSavedInTheCmiAndTheRecents ()
+		{
+			var home = Directory.CreateTempSubdirectory ("sketch").FullName;
+			var output = Run (home, ToSketchPlan + "drag sketchView 200 800 800 800\n" + Room + "tap measurementsPage\nscreen\nscreen\nquit\n");
+			var cmi = Directory.GetFiles (home, "*.cmi", SearchOption.AllDirectories).Single ();
+			string xml;
+			using (var zip = ZipFile.OpenRead (cmi))
+			using (var reader = new StreamReader (zip.GetEntry ("DistoFile.xml").Open ()))
+				xml = reader.ReadToEnd ();
+			var recents = File.ReadAllText (Path.Combine (home, "Documents", "Recents.xml"));
+			Directory.Delete (home, true);
+			Assert.Contains ("fragment Sketch3DFragment", output);
+			Assert.Contains ("<Sketch SketchType=\"SketchOnPlan\"", xml);
+			var polygons = Regex.Matches (xml, "<SketchPolygon>.*?</SketchPolygon>", RegexOptions.Singleline);
+			Assert.Equal (2, polygons.Count);
+			Assert.Equal (1, Regex.Matches (polygons [0].Value, "<SketchLine ").Count);
+			Assert.Equal (4, Regex.Matches (polygons [1].Value, "<SketchLine ").Count);  // three tapped corners and the closing wall
+			Assert.Contains ("<FileFolderName>" + cmi + "</FileFolderName>", recents);
+		}
+	}
+}

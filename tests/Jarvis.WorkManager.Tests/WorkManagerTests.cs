@@ -1,0 +1,82 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+
+namespace Jarvis.WorkManager.Tests
+{
+	/// <summary>The work manager's jobs run through the host from the home screen, each on a fresh HOME.</summary>
+	public class WorkManagerTests : IDisposable
+	{
+		const string Start = "tap agreeBtn\ntap start_screen_skip_btn\ntap start_screen_skip_btn\n";
+		/// <summary>A sketch on grid with one drawn polyline, left through the side menu into the work manager (the sketch is stored
+		/// first: one more command lets the app settle).</summary>
+		const string DrawSketchAndOpenWorkManager = "tap recycler_view 1\ntap tvTitle\ntap btnLine\ntouch sketchView 100 100\ntouch sketchView 300 100\n"
+			+ "touch sketchView 300 300\ntap btnLine\ntap toolbar_first_section 0\ntap menuList 5\ntap ButtonYes\nscreen\n";
+		const string OpenWorkManager = "tap tvTitle\ntap menuList 5\n";
+
+		readonly string home = Directory.CreateTempSubdirectory ("wm").FullName;
+		string Data => Path.Combine (home, "sdcard", "Documents", "Alrinor", "DistoPlan", "Data");
+
+		public void Dispose () => Directory.Delete (home, true);
+
+		string Run (string commands)
+		{
+			var start = new ProcessStartInfo ("dotnet", "\"" + Path.Combine (AppContext.BaseDirectory, "AndroidHost.dll") + "\"") {
+				RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false,
+			};
+			start.Environment ["HOME"] = home;
+			using var host = Process.Start (start);
+			host.ErrorDataReceived += (s, e) => { };
+			host.BeginErrorReadLine ();
+			host.StandardInput.Write (Start + commands + "quit\n");
+			host.StandardInput.Close ();
+			var output = host.StandardOutput.ReadToEnd ();
+			Assert.True (host.WaitForExit (120000));
+			return output;
+		}
+
+		/// <summary>A drawn sketch shows under "Recently opened" and in the Plans category; tapped there it opens in its editor.</summary>
+		[Fact]
+		public void DrawnSketchIsInRecentsAndPlansAndOpensInItsEditor ()
+		{
+			var output = Run (DrawSketchAndOpenWorkManager + "screen\ntap CategoryList 3\nscreen\ntap rvProjects 0\nscreen\n");
+			var screens = output.Split ("activity ");
+			var sketch = Path.GetFileNameWithoutExtension (Assert.Single (Directory.GetFiles (Data, "*.cmi")));
+			Assert.Contains ("fragment OverviewFragment", screens [^3]);
+			Assert.Contains ("rvRecents RecyclerView\n          #0 - WorkManagerItemView\n            tvWorkManagerItemName TextView \"" + sketch + "\"", screens [^3]);
+			Assert.Contains ("fragment WorkManagerSketchesListFragment", screens [^2]);
+			Assert.Contains ("tvWorkManagerItemName TextView \"" + sketch + "\"", screens [^2]);
+			Assert.StartsWith ("JarvisSketchActivity", screens [^1]);
+			Assert.Contains ("fragment SketchOnPlanFragment", screens [^1]);
+		}
+
+		/// <summary>The new-project dialog refuses an empty name (Create disabled); a typed name makes the project's folder and lists it.</summary>
+		[Fact]
+		public void ProjectIsCreatedFromTheTypedNameAndAnEmptyNameIsRefused ()
+		{
+			var output = Run (OpenWorkManager + "tap CategoryList 1\ntap add_project_button\ntext EditTextInput \nscreen\n"
+				+ "text EditTextInput Villa\ntap ButtonYes\nback\nscreen\n");
+			Assert.Contains ("ButtonYes Button \"Create\" disabled", output);
+			Assert.True (File.Exists (Path.Combine (Data, "Villa", "Project.cmi")));
+			Assert.Single (Directory.GetDirectories (Data));
+			Assert.Contains ("tvWorkManagerItemName TextView \"Villa\"", output.Split ("activity ") [^1]);
+		}
+
+		/// <summary>Selected with "Select all", a sketch is renamed (its file follows) and then deleted: it leaves the list, its file and the recents.</summary>
+		[Fact]
+		public void SelectedSketchIsRenamedAndThenDeleted ()
+		{
+			var output = Run (DrawSketchAndOpenWorkManager + "tap CategoryList 3\ntap toolbar_third_section 0\ntap Jarvis_PopupMenu 1\nscreen\n"
+				+ "tap toolbar_third_section 2\ntext EditTextInput Kitchen\ntap ButtonYes\nscreen\n");
+			Assert.Contains ("cbWorkManagerItem CheckBox checked", output);
+			Assert.Contains ("tvWorkManagerItemName TextView \"Kitchen\"", output.Split ("activity ") [^1]);
+			Assert.Equal ("Kitchen.cmi", Path.GetFileName (Assert.Single (Directory.GetFiles (Data, "*.cmi"))));
+
+			output = Run ("tap ButtonNo\n" + OpenWorkManager + "tap CategoryList 3\ntap toolbar_third_section 0\ntap Jarvis_PopupMenu 1\n"
+				+ "tap toolbar_third_section 0\ntap ButtonYes\nscreen\n");
+			Assert.DoesNotContain ("tvWorkManagerItemName", output.Split ("activity ") [^1]);
+			Assert.Empty (Directory.GetFiles (Data, "*.cmi"));
+			Assert.DoesNotContain ("Kitchen", File.ReadAllText (Path.Combine (home, "Documents", "Recents.xml")));
+		}
+	}
+}
