@@ -832,7 +832,7 @@ namespace Zalvalix.Service.AppController.Modules.WorkManager {
             // For anything that is not a project or sketch file, an error is logged and the item's
             // own path is returned instead of a directory.
             if (directoryItem.File.Content != DistoFileContents.Project &&
-                directoryItem.File.Content != DistoFileContents.Sketch) {
+                directoryItem.File.Content != DistoFileContents.Plan) {
                 Logger.Error($"The item {directoryItem.LocalPath} is not a project/document file");
                 return directoryItem.LocalPath;
             }
@@ -908,10 +908,10 @@ namespace Zalvalix.Service.AppController.Modules.WorkManager {
                 var path = listItem.LocalPath;
                 var otherPath = otherItem.LocalPath;
 
-                if (listItem.FileContent == DistoFileContents.Sketch) {
+                if (listItem.FileContent == DistoFileContents.Plan) {
                     path = _systemIo.GetDirectory(path);
                 }
-                if (otherItem.FileContent == DistoFileContents.Sketch) {
+                if (otherItem.FileContent == DistoFileContents.Plan) {
                     otherPath = _systemIo.GetDirectory(otherPath);
                 }
 
@@ -1021,9 +1021,9 @@ namespace Zalvalix.Service.AppController.Modules.WorkManager {
                 // then resumes them. Every other step only updates the progress circle. Pause and
                 // resume run on pool threads and are not awaited. Arguments that are not
                 // ExportProgressArgs are ignored.
-                if (args.Step == ExportProgressSteps.PdfBasic) {
+                if (args.Step == ExportProgressSteps.Start) {
                     PauseUpdateZalvalixFileList();
-                } else if (args.Step == ExportProgressSteps.FinalizingPdf) {
+                } else if (args.Step == ExportProgressSteps.Finished) {
                     ExportManager.ExportFile();
                     ResumeUpdateZalvalixFileList();
                 } else {

@@ -316,7 +316,7 @@ namespace Zalvalix.Service.AppController.Modules.WorkManager
                     FileFolderName = newDistofile.LocalPath,
                     Name = newDistofile.Name,
                     Id = newDocument.Id,
-                    Type = WorkManagerListType.Sketch
+                    Type = WorkManagerListType.Plan
                 };
                 _recentsPersistence.PushRecentsItem(recentDocument);
                 _recentsPersistence.UpdateProjectRecentItems(source);
@@ -426,7 +426,7 @@ namespace Zalvalix.Service.AppController.Modules.WorkManager
                             totalScenesNumber++;
                             break;
 
-                        case DistoFileContents.Sketch:
+                        case DistoFileContents.Plan:
                         case DistoFileContents.Document:
                             var document = distoFile.Document;
                             if (document != null)

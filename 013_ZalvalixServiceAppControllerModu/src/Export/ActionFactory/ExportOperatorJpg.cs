@@ -111,7 +111,7 @@ namespace Zalvalix.Service.AppController.Modules.Export.ActionFactory
 
                     return ExportSketchToJpg(file);
 
-                case DistoFileContents.Sketch:
+                case DistoFileContents.Plan:
                 case DistoFileContents.Document:
                     // Plain sketch content is handed to the DistoFile overload, which checks the
                     // sketch type on its own.
@@ -131,7 +131,7 @@ namespace Zalvalix.Service.AppController.Modules.Export.ActionFactory
         {
             switch (file.Content)
             {
-                case DistoFileContents.Sketch:
+                case DistoFileContents.Plan:
                 case DistoFileContents.Document:
                     // Unlike the item overload, only SketchOnPhoto takes the photo path here;
                     // SketchOnFloorPlan falls through to the plain sketch export.

@@ -29,7 +29,7 @@ namespace Zalvalix.Service.AppController.Modules.Export.ActionFactory
             var file = item.File;
             switch (file.Content)
             {
-                case DistoFileContents.Sketch:
+                case DistoFileContents.Plan:
                 case DistoFileContents.SketchPdf:
                 case DistoFileContents.Document:
                 case DistoFileContents.DocumentAndScenes:
