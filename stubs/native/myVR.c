@@ -4,7 +4,8 @@
  * render-thread pair). A renderer is not rebuilt: this plain stand-in accepts every call and draws
  * nothing. It keeps what the calls themselves set up: the composites (ids, windows), the registered
  * data sources, textures (buffer sizes per colour channel) and the callback channel, which has no
- * engine behind it, so BelnodexCallbackListening waits until BelnodexCallbackAbort.
+ * engine behind it, so BelnodexCallbackListening waits until BelnodexCallbackAbort, or until a
+ * screenshot asked for through Execute is answered: with no picture, since nothing is drawn.
  * Execute accepts the command and answers an empty result.
  */
 #include <pthread.h>
@@ -55,6 +56,17 @@ static int DataSourceCount;
 static unsigned int RenderThreadContext;
 static Composite Composites[MAX_COMPOSITES];
 
+/* The AddCallback parameter block of 045 (TelrenexWrapper.BelnodexParameterAddCallback). */
+typedef struct
+{
+    int32_t CompositeId;
+    const char *Json;
+} AddCallbackParameter;
+
+static const char NoScreenshot[] = "{\"action\":\"screenShotAvailable\",\"options\":{}}";
+static int ScreenshotsPending[MAX_COMPOSITES];
+static AddCallbackParameter Answer;
+
 int BelnodexGetVersion(void)
 {
     return ENGINE_VERSION;
@@ -88,6 +100,7 @@ int BelnodexDestroy(void)
     Initialized = 0;
     DataSourceCount = 0;
     memset(Composites, 0, sizeof Composites);
+    memset(ScreenshotsPending, 0, sizeof ScreenshotsPending);
     pthread_mutex_unlock(&Lock);
     return wasInitialized;
 }
@@ -156,6 +169,11 @@ int BelnodexExecute(int compositeId, const char *json, BelnodexString *jsonOut, 
         memset(jsonOut, 0, sizeof *jsonOut);
     pthread_mutex_lock(&Lock);
     int known = find_composite(compositeId) != NULL;
+    if (known && json != NULL && strstr(json, "\"getScreenshot\"") != NULL)
+    {
+        ScreenshotsPending[compositeId - 1]++;
+        pthread_cond_broadcast(&Aborted);
+    }
     pthread_mutex_unlock(&Lock);
     return known && json != NULL;
 }
@@ -216,16 +234,35 @@ void *BelnodexTexEnd(void *tex)
     return NULL;
 }
 
-/* No engine raises callbacks: waits until an abort and then answers false. */
+static int pending_screenshot(void)
+{
+    for (int i = 0; i < MAX_COMPOSITES; i++)
+        if (ScreenshotsPending[i] > 0)
+            return i + 1;
+    return -1;
+}
+
+/* No engine raises callbacks: answers asked-for screenshots (AddCallback, type 0) with no picture,
+   otherwise waits until an abort and then answers false. */
 int BelnodexCallbackListening(int *callbackType, void **data)
 {
-    (void)callbackType; (void)data;
     pthread_mutex_lock(&Lock);
-    while (!AbortPending)
+    int compositeId;
+    while (!AbortPending && (compositeId = pending_screenshot()) < 0)
         pthread_cond_wait(&Aborted, &Lock);
-    AbortPending = 0;
+    if (AbortPending)
+    {
+        AbortPending = 0;
+        pthread_mutex_unlock(&Lock);
+        return 0;
+    }
+    ScreenshotsPending[compositeId - 1]--;
+    Answer.CompositeId = compositeId;
+    Answer.Json = NoScreenshot;
+    *callbackType = 0;
+    *data = &Answer;
     pthread_mutex_unlock(&Lock);
-    return 0;
+    return 1;
 }
 
 void BelnodexCallbackProcessed(int retval)
