@@ -163,7 +163,8 @@ namespace AndroidHost
 			}
 		}
 
-		/// <summary>Runs the UI thread until the app is quiet: no callback due and no background work running.</summary>
+		/// <summary>Runs the UI thread until the app is quiet: no callback due and no background work running (a pool thread
+		/// that waits in its own looper with nothing due does no work).</summary>
 		static void Settle ()
 		{
 			var clock = Stopwatch.StartNew ();
@@ -171,7 +172,7 @@ namespace AndroidHost
 				Platform.RunFor ((int) Math.Max (1, SettleMillis - clock.ElapsedMilliseconds), 100);
 				ThreadPool.GetAvailableThreads (out int available, out _);
 				ThreadPool.GetMaxThreads (out int max, out _);
-				if (clock.ElapsedMilliseconds >= SettleMillis || (available == max && ThreadPool.PendingWorkItemCount == 0 && Platform.RunUntilIdle () == 0))
+				if (clock.ElapsedMilliseconds >= SettleMillis || (available + Platform.IdleLooperPoolThreads == max && ThreadPool.PendingWorkItemCount == 0 && Platform.RunUntilIdle () == 0))
 					return;
 				Thread.Sleep (20);
 			}

@@ -52,5 +52,23 @@ namespace Jarvis.Sketch.Tests
 			Assert.Equal (4, Regex.Matches (polygons [1].Value, "<SketchLine ").Count);  // three tapped corners and the closing wall
 			Assert.Contains ("<FileFolderName>" + cmi + "</FileFolderName>", recents);
 		}
+
+		/// <summary>Undo reopens the closed room; tags typed in the tag dialog land in the .cmi; New gives an empty plan
+		/// (moving it into a project is refused as empty); the distance button with no meter opens My devices.</summary>
+		[Fact]
+		public void UndoTagsNewSketchAndTheDistanceButtonWithoutAMeter ()
+		{
+			var home = Directory.CreateTempSubdirectory ("sketch").FullName;
+			var output = Run (home, ToSketchPlan + Room + "tap toolbar_third_section 0\nscreen\ntap btnArea\n"
+				+ "tap toolbar_third_section 2\ntap Jarvis_PopupMenu 5\ntap AddItemTag\ntext EditTextInput Kitchen\ntap ButtonYes\ntap DoneButton\n"
+				+ "tap toolbar_third_section 1\ntap toolbar_third_section 2\ntap Jarvis_PopupMenu 6\ntap distBtn\nscreen\nquit\n");
+			var xml = new StreamReader (ZipFile.OpenRead (Directory.GetFiles (home, "*.cmi", SearchOption.AllDirectories).Single ()).GetEntry ("DistoFile.xml").Open ()).ReadToEnd ();
+			Directory.Delete (home, true);
+			Assert.Matches ("toolbar_first_section LinearLayout\\s+tvTitle CustomTextView \"Cancel\"", output);  // drawing the room again
+			Assert.Equal (3, Regex.Matches (xml, "<SketchLine ").Count);  // the closing wall undone
+			Assert.Contains ("Kitchen</string>", xml);
+			Assert.Contains ("toast: Empty sketch", output);
+			Assert.Contains ("activity MyDevicesActivity", output);
+		}
 	}
 }

@@ -33,6 +33,18 @@ namespace Android.OS
 
 		internal static long Now => clock.ElapsedMilliseconds;
 
+		/// <summary>Queues whose Loop holds a thread-pool thread while it waits (a task that prepares a looper and loops).</summary>
+		static readonly HashSet<MessageQueue> waitingOnPool = new HashSet<MessageQueue> ();
+
+		/// <summary>How many thread-pool threads wait in Looper.Loop with nothing due: they hold their thread, but do no work.</summary>
+		internal static int IdlePoolLoopers ()
+		{
+			MessageQueue [] waiting;
+			lock (waitingOnPool)
+				waiting = waitingOnPool.ToArray ();
+			return waiting.Count (q => q.IsIdle);
+		}
+
 		internal void Enqueue (Handler target, Action callback, long delayMillis, object token, Message message = null)
 		{
 			lock (gate) {
@@ -70,7 +82,14 @@ namespace Android.OS
 					}
 					if (!wait)
 						return null;
+					bool pool = Thread.CurrentThread.IsThreadPoolThread;
+					if (pool)
+						lock (waitingOnPool)
+							waitingOnPool.Add (this);
 					Monitor.Wait (gate, next == null ? 1000 : (int) Math.Min (1000, next.When - now));
+					if (pool)
+						lock (waitingOnPool)
+							waitingOnPool.Remove (this);
 				}
 			}
 		}

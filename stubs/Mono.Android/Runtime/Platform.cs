@@ -152,6 +152,9 @@ namespace AndroidStandIn
 			}
 		}
 
+		/// <summary>Thread-pool threads that wait in a looper (Looper.Prepare and Loop in a task) with no callback due.</summary>
+		public static int IdleLooperPoolThreads => MessageQueue.IdlePoolLoopers ();
+
 		internal static void Post (Action action) => new Handler (Looper.MainLooper).Post (action);
 
 		/// <summary>The back key: closes the top dialog if it is cancelable, else goes to the current activity.</summary>

@@ -47,6 +47,7 @@ namespace Zalvalix.Jarvis.App.Droid.Modules.SketchModules.SketchPlan
             view.FindViewById<CustomActionButton>(Resource.Id.btnAddOpening).SetViewModel(ViewModel.BtnAddOpening);
 
             _btnDist = view.FindViewById<CustomActionButton>(Resource.Id.distBtn);
+            _btnDist.Click += ViewModel.OnDistButtonClicked;
             ToggleDistButtonImage(ViewModel.HasConnectedDevice());
         }
 
