@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 
 namespace Jarvis.WorkManager.Tests
 {
@@ -77,6 +78,23 @@ namespace Jarvis.WorkManager.Tests
 			Assert.DoesNotContain ("tvWorkManagerItemName", output.Split ("activity ") [^1]);
 			Assert.Empty (Directory.GetFiles (Data, "*.cmi"));
 			Assert.DoesNotContain ("Kitchen", File.ReadAllText (Path.Combine (home, "Documents", "Recents.xml")));
+		}
+
+		/// <summary>With the drawn sketch selected, Export offers JPG, basic PDF and Pro; JPG and basic PDF each write one file
+		/// under Exports, Pro (nothing bought) leads to the store.</summary>
+		[Fact]
+		public void SelectedSketchExportsToJpgAndPdfAndProIsLocked ()
+		{
+			const string Export = "tap toolbar_third_section 4\ntap Jarvis_PopupMenu ";
+			var output = Run (DrawSketchAndOpenWorkManager + "tap CategoryList 3\ntap toolbar_third_section 0\ntap Jarvis_PopupMenu 1\n"
+				+ "tap toolbar_third_section 4\nscreen\n" + Export + "0\n" + Export + "1\n" + Export + "2\nscreen\n");
+			var screens = output.Split ("activity ");
+			Assert.Contains ("list_title TextView \"Plans\"", screens [^2]);
+			Assert.Contains ("tvTitle CustomTextView \"Export to JPG\"\n      img CustomImageView\n      tvTitle CustomTextView \"Export to PDF basic\"", screens [^2]);
+			var sketch = Path.GetFileNameWithoutExtension (Assert.Single (Directory.GetFiles (Data, "*.cmi")));
+			var exports = Path.Combine (Path.GetDirectoryName (Data), "Exports");
+			Assert.Equal (new [] { sketch + "_export.jpg", sketch + "_export.pdf" }, Directory.GetFiles (exports).Select (Path.GetFileName).Order ());
+			Assert.StartsWith ("InAppPurchaseActivity", screens [^1]);
 		}
 	}
 }

@@ -110,8 +110,8 @@ namespace Zalvalix.Service.AppController.Modules.WorkManager
             switch (sketchType)
             {
                 case SketchType.TriangleBased:
-                case SketchType.Photo:
-                case SketchType.Planar:
+                case SketchType.SketchOnPhoto:
+                case SketchType.SketchOnPlan:
                     config.IsJpgEnabled = true;
                     config.IsPdfBasicEnabled = true;
                     config.IsPdfProEnabled = true;

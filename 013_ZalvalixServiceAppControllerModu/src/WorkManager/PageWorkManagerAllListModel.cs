@@ -24,7 +24,7 @@ namespace Zalvalix.Service.AppController.Modules.WorkManager
 
             // Switches the shared context back to projects, because other pages may have left a
             // different type in it.
-            WorkManagerContext.Type = WorkManagerListType.Project;
+            WorkManagerContext.Type = WorkManagerListType.AllList;
             // Signalled after Type is set, so anything waiting for the model sees the project
             // type.
             WaitForModelEvent.Set();
@@ -42,7 +42,7 @@ namespace Zalvalix.Service.AppController.Modules.WorkManager
         private void UpdateWorkManagerAllItems()
         {
             WorkManagerList.Clear();
-            WorkManagerContext.Type = WorkManagerListType.Project;
+            WorkManagerContext.Type = WorkManagerListType.AllList;
 
             // Null when the file list is empty; each add helper receives that null as it is.
             var rootDistoFile = WorkManagerContext.DistoFileList.LastOrDefault();

@@ -691,11 +691,11 @@ namespace Zalvalix.Jarvis.Shared.Modules.WorkManager.List
                 {
                     case WorkManagerListType.AllList:
                         return TextLocalization.GetLocalizedText("work_manager.all");
-                    case WorkManagerListType.Project:
+                    case WorkManagerListType.ProjectList:
                         return TextLocalization.GetLocalizedText("work_manager.projects");
                     case WorkManagerListType.Directory:
                         return Model.CurrentDirectory?.Name;
-                    case WorkManagerListType.SketchOnPhoto:
+                    case WorkManagerListType.SketchOnPhotoList:
                         return TextLocalization.GetLocalizedText("work_manager.sketch_on_photo");
                     case WorkManagerListType.Sketch:
                         return TextLocalization.GetLocalizedText("jarvis.work_manager.plans");
