@@ -10,6 +10,10 @@
 //   text ID VALUE   types VALUE into the text field with that id, in place of its text
 //   touch ID X Y    a finger put down and lifted at X,Y (pixels from the view's top left), e.g. on a drawing canvas
 //   drag ID X1 Y1 X2 Y2  a finger put down at X1,Y1, moved in steps to X2,Y2 and lifted there
+//   callback ID JSON  the renderer (libmyVR) calls the canvas with that id back, as the engine does for each of the
+//                   view's composites: e.g. its answer to the hit test of the last tap on the canvas,
+//                   {"action":"elementClicked","hit-records":[{"layer-id":32,"hits":[{"id":"poly0_l0"}]}]}
+//                   (the stand-in renderer draws nothing and so finds nothing at a tap by itself)
 //   pick [PATH]     what the user picks the next time the app opens the file or picture picker (no PATH: cancels)
 //   back            the back key
 //   quit            closes the app; the program exits with 0
@@ -152,6 +156,9 @@ namespace AndroidHost
 			case "drag" when Coordinates (line, 4) is float [] at:
 				Touch (Find (words [1]), at [0], at [1], at [2], at [3]);
 				break;
+			case "callback" when words.Length == 3:
+				Callback (Find (words [1]), words [2]);
+				break;
 			case "pick":
 				pickAnswer = words.Length == 1 ? null : Path.GetFullPath (line.Substring (4).Trim ());
 				break;
@@ -159,7 +166,7 @@ namespace AndroidHost
 				Platform.Back ();
 				break;
 			default:
-				throw new HostError ("unknown command: " + line + " (screen, tap ID [N], text ID VALUE, touch ID X Y, drag ID X1 Y1 X2 Y2, pick [PATH], back, quit)");
+				throw new HostError ("unknown command: " + line + " (screen, tap ID [N], text ID VALUE, touch ID X Y, drag ID X1 Y1 X2 Y2, callback ID JSON, pick [PATH], back, quit)");
 			}
 		}
 
@@ -286,6 +293,17 @@ namespace AndroidHost
 				}
 			Platform.RunFor (20, 20);
 			view.DispatchTouchEvent (MotionEvent.Obtain (down, SystemClock.UptimeMillis (), MotionEventActions.Up, x2, y2, 0));
+		}
+
+		/// <summary>The engine's callback to a map view: the view hands it on to its composite with that id, so it goes
+		/// to each composite the view holds (the view's own list of them).</summary>
+		static void Callback (View view, string json)
+		{
+			var executor = view as Telrenex.Api.Service.ICallbackExecutor ?? throw new HostError ("the view is no renderer's view");
+			var composites = (System.Collections.IEnumerable) view.GetType ().GetField ("CompositeWindows", BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.FlattenHierarchy)?.GetValue (view)
+				?? throw new HostError ("the view holds no composites");
+			foreach (var id in composites.Cast<object> ().Select (c => (int) c.GetType ().GetProperty ("Id").GetValue (c)).ToList ())
+				executor.AddCallback (id, json);
 		}
 
 		static void TapItem (View list, int n, string name)

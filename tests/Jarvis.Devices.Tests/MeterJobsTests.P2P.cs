@@ -94,6 +94,18 @@ namespace Jarvis.Devices.Tests
 			Assert.Equal ((Math.Round (before.X, 3), Math.Round (before.Y, 3)), (Math.Round (snap.MeasuredPoint.X, 3), Math.Round (snap.MeasuredPoint.Y, 3)));
 		}
 
+		/// <summary>Measure 3D: a line from a floor corner up to the opposite ceiling corner keeps its height, 4 m across and 3 m up.</summary>
+		[Fact]
+		public void WithTheAddOnMeasure3DKeepsTheHeightOfALine ()
+		{
+			var model = OpenTile (6);
+			Assert.IsType<Zalvalix.Jarvis.App.Droid.Modules.SketchModules.P2P.SketchP2PMeasure3DFragment> (App.Page ());
+			Shoot ((0, 0, 0), 0, (2, 1.5, -1));
+			Shoot ((0, 0, 0), 0, (-2, 1.5, 2));
+			var line = model.P2PController.GetSketch ().Polygons.Single ().PolyLines.Single ();
+			Assert.Equal ((-4.0, 0.0, 3.0), (Math.Round (line.EndPoint.X - line.StartPoint.X, 3), Math.Round (line.EndPoint.Y - line.StartPoint.Y, 3), Math.Round (line.EndPoint.Z - line.StartPoint.Z, 3)));
+		}
+
 		/// <summary>Excavation: a 4 x 3 outline, its bottom measured 1.5 m below and walls at 90 degrees give the
 		/// volume the sketch shows, 18 m3.</summary>
 		[Fact]

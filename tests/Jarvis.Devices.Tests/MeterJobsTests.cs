@@ -75,5 +75,27 @@ namespace Jarvis.Devices.Tests
 			Assert.Equal (3, ys.Max () - ys.Min (), 1);
 			Assert.Equal (room [0].StartPoint.X, room [3].EndPoint.X, 6);
 		}
+
+		/// <summary>Sketch on grid: a line dragged on the canvas, then selected (the element the renderer's hit test
+		/// reports for a tap on it), takes the distance the meter's wrapper reports next to the devices service: 2.5 m.</summary>
+		[Fact]
+		public void WithTheSketchLineSelectedTheMetersDistanceBecomesItsLength ()
+		{
+			var app = App.Start ();
+			Open (typeof (Zalvalix.Service.AppController.Modules.Home.ModuleJarvisHomeModel), typeof (Zalvalix.Jarvis.App.Droid.Modules.Home.HomeFragment));
+			Platform.CurrentActivity.FindViewById<RecyclerView> (Resource.Id.recycler_view).GetChildAt (1).PerformClick ();
+			App.Until (() => (app.AppController.ActiveModule.ActivePage as PageJarvisSketchModel)?.IsSketchInitialized == true && App.Page ()?.GetType ().Name == "SketchOnPlanFragment");
+			var model = (PageJarvisSketchModel) app.AppController.ActiveModule.ActivePage;
+			var canvas = App.Find (Resource.Id.sketchView);
+			for (int i = 0; i <= 11; i++) {  // a finger down, moved in steps and lifted
+				canvas.DispatchTouchEvent (Android.Views.MotionEvent.Obtain (0, Android.OS.SystemClock.UptimeMillis (), i == 0 ? Android.Views.MotionEventActions.Down : i < 11 ? Android.Views.MotionEventActions.Move : Android.Views.MotionEventActions.Up, 200 + 60 * Math.Min (i, 10), 800, 0));
+				Platform.RunFor (20, 20);
+			}
+			App.Tap (Resource.Id.btnLine);  // the line is done
+			var line = model.SketchDrawController.ActiveLayer.Elements.OfType<Zalvalix.Service.SketchAndDoc.Drawing.DrawingSketchLine> ().Single ();
+			model.SketchDrawController.OnSingleTap (new [] { line.Id }, new Zalvalix.Utilities.Geometry.World2DPoint (0, 0));
+			App.Devices.OnDistanceReceived (new DistanceEventArgs (2.5));
+			Assert.Equal (2.5, Length (model.SketchService.ActiveSketch.Polygons.Single ().PolyLines.Single ()), 6);
+		}
 	}
 }

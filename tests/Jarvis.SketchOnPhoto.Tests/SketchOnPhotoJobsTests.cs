@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
+using System.Text.RegularExpressions;
 using SkiaSharp;
 
 namespace Jarvis.SketchOnPhoto.Tests
@@ -33,11 +34,11 @@ namespace Jarvis.SketchOnPhoto.Tests
 			return output;
 		}
 
-		/// <summary>A 640x480 JPEG taken at 47°22'30"N 8°32'15"E, as a camera writes it into the gallery.</summary>
-		string GalleryPhoto ()
+		/// <summary>A sky-blue JPEG (640x480 unless told) taken at 47°22'30"N 8°32'15"E, as a camera writes it into the gallery.</summary>
+		string GalleryPhoto (int width = 640, int height = 480)
 		{
 			var path = Path.Combine (home, "gallery.jpg");
-			using (var bitmap = new SKBitmap (640, 480)) {
+			using (var bitmap = new SKBitmap (width, height)) {
 				bitmap.Erase (SKColors.SkyBlue);
 				using var data = bitmap.Encode (SKEncodedImageFormat.Jpeg, 90);
 				File.WriteAllBytes (path, data.ToArray ());
@@ -71,6 +72,58 @@ namespace Jarvis.SketchOnPhoto.Tests
 			var file = xml.ReadToEnd ();
 			Assert.Contains ("SketchType=\"SketchOnPhoto\"", file);
 			Assert.Contains ("\"Latitude\":47.375", file);
+		}
+
+		/// <summary>A large gallery photo is scaled down and kept with its pixels; a line dragged on it (and on a sketch plan)
+		/// gets a typed length through Enter; an area is drawn on the photo; both sketches export to JPEG and basic PDF: the
+		/// PDF's text holds the length, the JPEG is not blank.</summary>
+		[Fact]
+		public void LinesWithTypedLengthsAndAreaOnPhotoAndPlanExportToJpegAndBasicPdf ()
+		{
+			string Sketch (string length, string area) => "drag sketchView 200 800 800 800\ntap btnLine\ntouch sketchView 500 800\n"
+				+ "callback sketchView {\"action\":\"elementClicked\",\"hit-records\":[{\"layer-id\":32,\"hits\":[{\"id\":\"poly0_l0\"}]}]}\n"
+				+ "tap btnEnterValue\ntext EditTextInput " + length + "\ntap ButtonYes\n" + area
+				+ "tap toolbar_third_section 3\ntap Jarvis_PopupMenu 0\ntap toolbar_third_section 3\ntap Jarvis_PopupMenu 1\n";
+			Run (ToPhotoSource + "pick " + GalleryPhoto (2400, 1800) + "\ntap ItemListView 1\n"
+				+ Sketch ("2.35", "tap btnArea\ndrag sketchView 200 1000 600 1000\ntouch sketchView 600 1300\ntouch sketchView 200 1300\ntap btnArea\n")
+				+ "back\ntap recycler_view 1\n" + Sketch ("4.2", ""));
+
+			var cmi = Directory.GetFiles (home, "*.cmi", SearchOption.AllDirectories).Order ().First ();
+			using var zip = ZipFile.OpenRead (cmi);
+			var photo = new StreamReader (zip.GetEntry ("DistoFile.xml").Open ()).ReadToEnd ();
+			using (var kept = SKBitmap.Decode (zip.Entries.Single (e => e.Name == "SketchFoto.jpg").Open ()))
+				Assert.True (kept.Width == 1200 && Math.Abs (kept.GetPixel (600, 450).Blue - SKColors.SkyBlue.Blue) < 8);
+			Assert.Contains ("<SketchLine Measurement=\"2.35\"", photo);
+			Assert.Equal (2, Regex.Matches (photo, "<SketchPolygon>").Count);
+			var exports = Directory.GetFiles (Path.Combine (home, "sdcard", "Documents", "Alrinor", "DistoPlan", "Exports")).OrderBy (f => f).ToList ();
+			Assert.Equal (4, exports.Count);
+			foreach (var (pdf, length) in exports.Where (f => f.EndsWith (".pdf")).Zip (new [] { "2.350 m", "4.200 m" }))
+				using (var document = UglyToad.PdfPig.PdfDocument.Open (pdf))
+					Assert.Contains (length, string.Join (" ", document.GetPages ().Select (p => p.Text)));
+			foreach (var jpeg in exports.Where (f => f.EndsWith (".jpg")))
+				using (var bitmap = SKBitmap.Decode (jpeg))
+					Assert.True (bitmap.Pixels.Distinct ().Count () > 1);
+		}
+
+		/// <summary>A one-page PDF picked as the picture source is rasterized (031) into the sketch's photo: the page,
+		/// black on its left half, upright at the code's size, kept in the .cmi.</summary>
+		[Fact]
+		public void PdfPageRasterizedAsThePhoto ()
+		{
+			var pdf = Path.Combine (home, "plan.pdf");
+			using (var document = new PdfSharp.Pdf.PdfDocument ()) {
+				var page = document.AddPage ();
+				using (var graphics = PdfSharp.Drawing.XGraphics.FromPdfPage (page))
+					graphics.DrawRectangle (PdfSharp.Drawing.XBrushes.Black, 0, 0, page.Width.Point / 2, page.Height.Point);
+				document.Save (pdf);
+			}
+			var output = Run (ToPhotoSource + "pick " + pdf + "\ntap ItemListView 2\nback\nback\n");
+
+			Assert.Contains ("picker: android.intent.action.GET_CONTENT application/pdf -> " + pdf, output);
+			using var zip = ZipFile.OpenRead (Directory.GetFiles (home, "*.cmi", SearchOption.AllDirectories).Single ());
+			using var bitmap = SKBitmap.Decode (zip.Entries.Single (e => e.Name == "SketchFoto.jpg").Open ());
+			Assert.Equal (3648, bitmap.Height);
+			Assert.True (bitmap.GetPixel (bitmap.Width / 4, bitmap.Height / 2).Red < 30 && bitmap.GetPixel (bitmap.Width * 3 / 4, bitmap.Height / 2).Red > 225);
 		}
 
 		/// <summary>The camera app takes no picture here: the camera is asked and the picture source dialog comes back.</summary>

@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 
 namespace Jarvis.WorkManager.Tests
@@ -78,6 +79,75 @@ namespace Jarvis.WorkManager.Tests
 			Assert.DoesNotContain ("tvWorkManagerItemName", output.Split ("activity ") [^1]);
 			Assert.Empty (Directory.GetFiles (Data, "*.cmi"));
 			Assert.DoesNotContain ("Kitchen", File.ReadAllText (Path.Combine (home, "Documents", "Recents.xml")));
+		}
+
+		/// <summary>The selected sketch, moved into a new project (Move, tap the project, Confirm), is listed in that project and its file is in the project's folder.</summary>
+		[Fact]
+		public void SketchMovedIntoAProjectShowsInTheProject ()
+		{
+			var output = Run (DrawSketchAndOpenWorkManager + "tap CategoryList 1\ntap add_project_button\ntext EditTextInput Villa\ntap ButtonYes\nback\nback\n"
+				+ "tap CategoryList 3\ntap toolbar_third_section 0\ntap Jarvis_PopupMenu 1\ntap toolbar_third_section 3\ntap rvProjects 0\ntap toolbar_third_section 0\n"
+				+ "back\ntap CategoryList 1\ntap rvProjects 0\nscreen\n");
+			var sketch = Path.GetFileNameWithoutExtension (Assert.Single (Directory.GetFiles (Path.Combine (Data, "Villa"), "Document*.cmi")));
+			Assert.Contains ("fragment WorkManagerProjectFragment", output.Split ("activity ") [^1]);
+			Assert.Contains ("tvWorkManagerItemName TextView \"" + sketch + "\"", output.Split ("activity ") [^1]);
+		}
+
+		/// <summary>Tags added in the tag dialog of a selected sketch and of a selected project are written to their files; a tag
+		/// unselected in the dialog is removed from the file.</summary>
+		[Fact]
+		public void TagsAreAddedToAndRemovedFromASketchAndAProject ()
+		{
+			const string Tags = "tap toolbar_third_section 0\ntap Jarvis_PopupMenu 1\ntap toolbar_third_section 1\n";
+			string Add (string list, string tag) => "tap Add" + list + "Tag\ntext EditTextInput " + tag + "\ntap ButtonYes\n";
+			Run (DrawSketchAndOpenWorkManager + "tap CategoryList 3\n" + Tags + Add ("Item", "Kitchen") + Add ("Item", "Hall")
+				+ "tap DoneButton\ntap toolbar_third_section 1\ntap ItemListView 0\ntap DoneButton\nback\nback\n"
+				+ "tap CategoryList 1\ntap add_project_button\ntext EditTextInput Villa\ntap ButtonYes\nback\n" + Tags + Add ("Project", "Garden")
+				+ Add ("Project", "Pool") + "tap DoneButton\ntap toolbar_third_section 1\ntap ProjectListView 0\ntap DoneButton\n");
+			string TagsOf (string file) => new StreamReader (ZipFile.OpenRead (file).GetEntry ("DistoFile.xml").Open ()).ReadToEnd ().Split ("<Tags") [^1];
+			Assert.StartsWith (">\n        <string>Hall</string>\n      </Tags>", TagsOf (Assert.Single (Directory.GetFiles (Data, "*.cmi"))));
+			Assert.StartsWith (">\n      <string>Pool</string>\n    </Tags>", TagsOf (Path.Combine (Data, "Villa", "Project.cmi")));
+		}
+
+		/// <summary>Project details typed on the details page of the selected project are shown again after the app restarts.</summary>
+		[Fact]
+		public void ProjectDetailsAreKeptAfterARestart ()
+		{
+			const string Details = "tap CategoryList 1\ntap toolbar_third_section 0\ntap Jarvis_PopupMenu 1\ntap toolbar_third_section 3\n";
+			Run (OpenWorkManager + "tap CategoryList 1\ntap add_project_button\ntext EditTextInput Villa\ntap ButtonYes\nback\nback\n" + Details
+				+ "text projectDescriptionEditText Two floors\ntext adressEditText Main St 1\ntext companyNameEditText Acme\ntext companyContactEditText Ann\nback\n");
+			var output = Run ("tap ButtonNo\n" + OpenWorkManager + Details + "screen\n");
+			Assert.Contains ("projectDescriptionEditText CustomEditText \"Two floors\"\n        adressEditText CustomEditText \"Main St 1\"\n"
+				+ "        companyNameEditText CustomEditText \"Acme\"\n        companyContactEditText CustomEditText \"Ann\"", output);
+		}
+
+		/// <summary>Projects list last updated first; "Alphabetically" sorts A to Z, the order is kept when the list is opened again,
+		/// and tapped again it sorts Z to A.</summary>
+		[Fact]
+		public void ProjectsAreSortedAlphabeticallyBothWays ()
+		{
+			const string Alphabetically = "tap toolbar_third_section 1\ntap Jarvis_PopupMenu 2\n";
+			var output = Run (OpenWorkManager + "tap CategoryList 1\ntap add_project_button\ntext EditTextInput Alpha\ntap ButtonYes\nback\n"
+				+ "tap add_project_button\ntext EditTextInput Beta\ntap ButtonYes\nback\nscreen\n" + Alphabetically + "back\ntap CategoryList 1\nscreen\n"
+				+ Alphabetically + "screen\n");
+			var orders = output.Split ("activity ").Skip (1).Select (screen => string.Join (",", screen.Split ('\n')
+				.Where (line => line.Contains ("tvWorkManagerItemName")).Select (line => line.Split ('"') [1])));
+			Assert.Equal (new [] { "Beta,Alpha", "Alpha,Beta", "Beta,Alpha" }, orders);
+		}
+
+		/// <summary>"New sketch" inside a project: the sketch-on-grid tile opens the editor and the drawn sketch is stored in the
+		/// project and listed there; the measure-plan tile, locked as on home, opens the store.</summary>
+		[Fact]
+		public void NewSketchInsideAProjectIsStoredThereAndLockedTilesOpenTheStore ()
+		{
+			var output = Run (OpenWorkManager + "tap CategoryList 1\ntap add_project_button\ntext EditTextInput Villa\ntap ButtonYes\ntap new_sketch_button\n"
+				+ "tap recyclerView 1\ntap tvTitle\ntap btnLine\ntouch sketchView 100 100\ntouch sketchView 300 100\ntap btnLine\ntap toolbar_first_section 0\n"
+				+ "tap menuList 5\nscreen\ntap new_sketch_button\ntap recyclerView 2\nscreen\n");
+			var screens = output.Split ("activity ");
+			var sketch = Path.GetFileNameWithoutExtension (Assert.Single (Directory.GetFiles (Path.Combine (Data, "Villa"), "Document*.cmi")));
+			Assert.Contains ("fragment WorkManagerProjectFragment", screens [^2]);
+			Assert.Contains ("tvWorkManagerItemName TextView \"" + sketch + "\"", screens [^2]);
+			Assert.StartsWith ("InAppPurchaseActivity", screens [^1]);
 		}
 
 		/// <summary>With the drawn sketch selected, Export offers JPG, basic PDF and Pro; JPG and basic PDF each write one file

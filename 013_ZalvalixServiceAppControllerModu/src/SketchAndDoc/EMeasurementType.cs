@@ -6,7 +6,6 @@ namespace Zalvalix.Service.AppController.Modules.SketchAndDoc
     public enum EMeasurementType
     {
         None,
-        Measurement,
         PolygonLineMeasurement,
         RoomHeight,
         WallOpeningWidth,

@@ -2286,7 +2286,7 @@ namespace Zalvalix.Service.AppController.Modules.SketchAndDoc
             switch ((type))
             {
                 case EMeasurementType.RoomHeight:
-                case EMeasurementType.Measurement:
+                case EMeasurementType.PolygonLineMeasurement:
                     validator = NumericRangeValidator.GetLengthValidator(false, defaultValue, localization);
                     break;
                 case EMeasurementType.WallOpeningLeftSelectionLine:
@@ -2309,7 +2309,7 @@ namespace Zalvalix.Service.AppController.Modules.SketchAndDoc
             var defaultValue = double.NaN;
             switch ((type))
             {
-                case EMeasurementType.Measurement:
+                case EMeasurementType.PolygonLineMeasurement:
                     if (IsPolygonLineBuilderActive)
                     {
                         defaultValue = ((SketchPolygonLineBuilder)ActiveBuilder).SelectedLine.Measurement;

@@ -368,7 +368,7 @@ namespace Zalvalix.Service.AppController.Modules.SketchAndDoc
         }
 
         /// <summary>
-        /// Wall breakthroughs cycle Right, RightRotated, TopRotated, Left and back to Right; any
+        /// Doors cycle Right, RightRotated, TopRotated, Left and back to Right; any
         /// other value also resets to Right. Windows only toggle between Left and Right. Other
         /// opening types keep their direction but still refresh.
         /// </summary>
@@ -376,7 +376,7 @@ namespace Zalvalix.Service.AppController.Modules.SketchAndDoc
         {
             var directionType = _drawingSketchWallOpening.WallDirectionType;
 
-            if (_drawingSketchWallOpening.WallOpeningType == WallOpeningType.WallOpening)
+            if (_drawingSketchWallOpening.WallOpeningType == WallOpeningType.Door)
             {
                 if (directionType == DoorOpeningDirectionType.InsideRight)
                 {

@@ -1,5 +1,5 @@
 // Stand-in for Android.Graphics (and .Drawables) of Mono.Android: Color (struct), Bitmap (keeps its size and pixels in
-// memory; decodes PNG/JPEG headers for the size, compresses through SkiaSharp-free plain encoders where asked),
+// memory; decodes PNG/JPEG headers for the size, the pixels through SkiaSharp when read; compresses through a plain PNG encoder),
 // BitmapFactory, Canvas/Paint/Matrix/Path (accept the calls, draw nothing), Rect/RectF/Point/PointF, Typeface,
 // PorterDuff, the drawables.
 using System;
@@ -115,7 +115,15 @@ namespace Android.Graphics
 		public int RowBytes => Width * 4;
 		public int ByteCount => Width * Height * 4;
 		public int AllocationByteCount => ByteCount;
-		int [] Pixels => pixels ??= new int [Width * Height];
+		int [] Pixels => pixels ??= Decode (source, Width, Height) ?? new int [Width * Height];
+		byte [] source;  // the data it was decoded from: its pixels are read through SkiaSharp when first asked for
+
+		static int [] Decode (byte [] data, int width, int height)
+		{
+			using var decoded = data == null ? null : SkiaSharp.SKBitmap.Decode (data);
+			using var sized = decoded?.Resize (new SkiaSharp.SKImageInfo (width, height), new SkiaSharp.SKSamplingOptions (SkiaSharp.SKFilterMode.Linear));
+			return sized?.Pixels.Select (c => (int) (uint) c).ToArray ();
+		}
 
 		public static Bitmap CreateBitmap (int width, int height, Config config) => new Bitmap (width, height, config);
 		public static Bitmap CreateBitmap (int [] colors, int width, int height, Config config)
@@ -190,9 +198,9 @@ namespace Android.Graphics
 
 		public System.Threading.Tasks.Task<bool> CompressAsync (CompressFormat format, int quality, Stream stream) => System.Threading.Tasks.Task.FromResult (Compress (format, quality, stream));
 
-		internal static Bitmap FromEncoded (byte [] data, int width, int height)
+		internal static Bitmap FromEncoded (byte [] data, int width, int height, byte [] source)
 		{
-			var b = new Bitmap (width, height, Config.Argb8888) { encoded = data, IsMutable = false };
+			var b = new Bitmap (width, height, Config.Argb8888) { encoded = data, source = source, IsMutable = false };
 			return b;
 		}
 
@@ -227,7 +235,7 @@ namespace Android.Graphics
 		}
 	}
 
-	/// <summary>Decodes the size of PNG, JPEG, GIF and BMP data (pixels stay blank).</summary>
+	/// <summary>Decodes the size of PNG, JPEG, GIF and BMP data (the pixels when first read, through SkiaSharp).</summary>
 	public static class BitmapFactory
 	{
 		[Register ("android/graphics/BitmapFactory$Options", DoNotGenerateAcw = true)]
@@ -270,7 +278,7 @@ namespace Android.Graphics
 				if (opts.InJustDecodeBounds)
 					return null;
 			}
-			return Bitmap.FromEncoded (sample == 1 ? bytes : null, w, h);
+			return Bitmap.FromEncoded (sample == 1 ? bytes : null, w, h, bytes);
 		}
 
 		public static Bitmap DecodeStream (Stream @is) => DecodeStream (@is, null, null);

@@ -1806,6 +1806,7 @@ namespace Android.Views
 		MotionEvent down, last;
 		bool moved;
 		long lastTapUp = -1000;
+		float lastTapX, lastTapY;
 
 		public GestureDetector (IOnGestureListener listener) : this (null, listener) { }
 		public GestureDetector (Context context, IOnGestureListener listener) { this.listener = listener; }
@@ -1822,14 +1823,14 @@ namespace Android.Views
 			var dt = doubleTap ?? listener as IOnDoubleTapListener;
 			switch (ev.ActionMasked) {
 			case MotionEventActions.Down:
-				bool isDouble = dt != null && ev.EventTime - lastTapUp < 300;
+				bool isDouble = dt != null && ev.EventTime - lastTapUp < 300 && Math.Abs (ev.GetX () - lastTapX) < 100 && Math.Abs (ev.GetY () - lastTapY) < 100;
 				down = MotionEvent.Obtain (ev);
 				last = down;
 				moved = false;
 				bool r = listener.OnDown (ev);
 				if (isDouble) {
 					r |= dt.OnDoubleTap (ev);
-					lastTapUp = -1000;
+					lastTapUp = -1;  // the up of a double tap confirms no single tap
 				}
 				return r;
 			case MotionEventActions.Move:
@@ -1846,8 +1847,9 @@ namespace Android.Views
 					return false;
 				bool handled;
 				if (!moved) {
+					(lastTapX, lastTapY) = (ev.GetX (), ev.GetY ());  // a second tap counts as double only near the first
 					handled = listener.OnSingleTapUp (ev);
-					if (dt != null && lastTapUp >= 0) {
+					if (dt != null && lastTapUp != -1) {
 						lastTapUp = ev.EventTime;
 						handled |= dt.OnSingleTapConfirmed (ev);
 					} else

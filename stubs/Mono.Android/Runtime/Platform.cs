@@ -260,7 +260,7 @@ namespace AndroidStandIn
 				// bring the existing instance to the top: finish the ones above it and hand it the new intent
 				foreach (var a in Activities.SkipWhile (a => a != existing).Skip (1).Reverse ())
 					if (!a.IsFinishing)
-						Finish (a, false);
+						FinishNow (a, false);
 				var top = CurrentActivity;
 				if (existing.State == ActivityState.Resumed)
 					existing.PerformPause ();
@@ -302,7 +302,7 @@ namespace AndroidStandIn
 				FinishNow (activity);
 		}
 
-		static void FinishNow (Activity activity)
+		static void FinishNow (Activity activity, bool resumeBelow = true)
 		{
 			lock (gate)
 				if (!activities.Contains (activity))
@@ -313,7 +313,7 @@ namespace AndroidStandIn
 			var caller = activity.ResultTo;
 			if (caller != null && activity.RequestCode >= 0 && !caller.IsDestroyed)
 				caller.PerformActivityResult (activity.RequestCode, activity.ResultCodeValue, activity.ResultData);
-			if (wasTop)
+			if (wasTop && resumeBelow)
 				ResumeTop (activity);
 			if (activity.State == ActivityState.Started || activity.State == ActivityState.Paused)
 				activity.PerformStop ();

@@ -97,12 +97,16 @@ namespace Zalvalix.Jarvis.Shared.Modules.InAppPurchases
         }
 
         /// <summary>
-        /// Adds the stored purchases whose end date has not passed.
+        /// Adds the stored purchases whose end date has not passed. Raises no change: the home page
+        /// loads them before its tiles exist and updates the tiles itself right after.
         /// </summary>
         public void AddItemFunctionalityData(IList<FunctionalityEntry> entries)
         {
-            var valid = entries?.Where(e => e.EndDateTime >= DateTime.Today).Select(e => (int)e.Id).ToArray();
-            AddPurchasedItems(valid);
+            var valid = entries?.Where(e => e.EndDateTime >= DateTime.Today).Select(e => (int)e.Id) ?? new int[0];
+            lock (_lock)
+            {
+                _purchasedItems.UnionWith(valid);
+            }
         }
 
         /// <summary>

@@ -4,6 +4,7 @@ using Android.Views;
 using Zalvalix.Jarvis.App.Droid.Controls.Belnodex;
 using Zalvalix.Jarvis.App.Droid.Controls.CustomViews.CustomActionButton;
 using Zalvalix.Jarvis.App.Droid.Controls.Dialogs.ListItemDialog;
+using Zalvalix.Jarvis.App.Droid.Controls.Dialogs.WallOpeningDialog;
 using Zalvalix.Jarvis.App.Droid.Controls.Toolbar.SketchToolbarItem;
 using Zalvalix.Jarvis.Shared.Controls.Dialogs;
 using Zalvalix.Jarvis.Shared.Controls.Dialogs.DialogList;
@@ -55,6 +56,7 @@ namespace Zalvalix.Jarvis.App.Droid.Modules.SketchModules.SketchPlan
         {
             base.SetupBinding();
             ViewModel.ShowListDialog += OnShowListDialog;
+            ViewModel.ShowWallOpeningDialog += OnShowWallOpeningDialog;
             ViewModel.HiddenCornerDialogEvent += OnShowMessageDialog;
             ViewModel.DistButtonStateEvent += OnDistButtonStateChanged;
         }
@@ -63,6 +65,7 @@ namespace Zalvalix.Jarvis.App.Droid.Modules.SketchModules.SketchPlan
         {
             base.ReleaseBinding();
             ViewModel.ShowListDialog -= OnShowListDialog;
+            ViewModel.ShowWallOpeningDialog -= OnShowWallOpeningDialog;
             ViewModel.HiddenCornerDialogEvent -= OnShowMessageDialog;
             ViewModel.DistButtonStateEvent -= OnDistButtonStateChanged;
         }
@@ -70,6 +73,11 @@ namespace Zalvalix.Jarvis.App.Droid.Modules.SketchModules.SketchPlan
         private void OnShowListDialog(object sender, DialogListViewModel vm)
         {
             ShowDialog<ListItemDialog, DialogListViewModel>(vm, ListItemDialog.Name);
+        }
+
+        private void OnShowWallOpeningDialog(object sender, WallOpeningDialogViewModel vm)
+        {
+            ShowDialog<WallOpeningDialog, WallOpeningDialogViewModel>(vm, WallOpeningDialog.Name);
         }
 
         private void OnDistButtonStateChanged(object sender, bool hasConnectedDevice)

@@ -211,7 +211,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.WorkManager.List.Projects
                 case WorkManagerListType.AllList:
                     AppContext.TryActivatePage(typeof(PageWorkManagerAllListModel), ActivationArgs.Empty, true);
                     break;
-                case WorkManagerListType.Sketches:
+                case WorkManagerListType.Sketch:
                     AppContext.TryActivatePage(typeof(PageJarvisWorkManagerSketchesListModel), ActivationArgs.Empty, true);
                     break;
                 case WorkManagerListType.Project:
