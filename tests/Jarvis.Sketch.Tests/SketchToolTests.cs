@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
@@ -83,6 +84,20 @@ namespace Jarvis.Sketch.Tests
 			var lines = Regex.Matches (xml, "<StartPoint X=\"([^\"]*)\".*?<EndPoint X=\"([^\"]*)\"", RegexOptions.Singleline);
 			Assert.Equal (2, lines.Count);
 			Assert.NotEqual (lines [0].Groups [1].Value, lines [0].Groups [2].Value);  // the once vertical wall is no longer
+		}
+
+		/// <summary>Intersect on the slanted middle of three walls whose outer walls are square: the middle wall goes and the
+		/// outer two are joined at the point where they meet.</summary>
+		[Fact]
+		public void IntersectJoinsTheNeighboursWhereTheyMeet ()
+		{
+			var xml = Saved (SketchTests.ToSketchPlan + "drag sketchView 200 800 800 800\ndrag sketchView 800 800 1000 1200\ndrag sketchView 1000 1200 1000 1600\ntap btnLine\n"
+				+ Hit ("poly0_l1") + "tap toolbar_third_section 3\ntap Jarvis_PopupMenu 0\n", out _);
+			var points = Regex.Matches (xml, "Point X=\"([^\"]*)\" Y=\"([^\"]*)\"").Select (m => (X: double.Parse (m.Groups [1].Value, CultureInfo.InvariantCulture), Y: double.Parse (m.Groups [2].Value, CultureInfo.InvariantCulture))).ToArray ();
+			Assert.Equal (4, points.Length);  // two walls left
+			Assert.Equal (points [1], points [2]);
+			Assert.Equal (points [0].Y, points [1].Y, 6);  // the corner is on the first wall's line
+			Assert.Equal (points [3].X, points [2].X, 6);  // and on the third's
 		}
 	}
 }

@@ -105,19 +105,21 @@ namespace Jarvis.SketchOnPhoto.Tests
 					Assert.True (bitmap.Pixels.Distinct ().Count () > 1);
 		}
 
-		/// <summary>A one-page PDF picked as the picture source is rasterized (031) into the sketch's photo: the page,
-		/// black on its left half, upright at the code's size, kept in the .cmi.</summary>
+		/// <summary>A two-page PDF picked as the picture source asks for the page (page selector dialog); page 2, chosen
+		/// with the arrow, is rasterized (031) into the sketch's photo: black on its left half, upright at the code's size,
+		/// kept in the .cmi.</summary>
 		[Fact]
 		public void PdfPageRasterizedAsThePhoto ()
 		{
 			var pdf = Path.Combine (home, "plan.pdf");
 			using (var document = new PdfSharp.Pdf.PdfDocument ()) {
+				document.AddPage ();
 				var page = document.AddPage ();
 				using (var graphics = PdfSharp.Drawing.XGraphics.FromPdfPage (page))
 					graphics.DrawRectangle (PdfSharp.Drawing.XBrushes.Black, 0, 0, page.Width.Point / 2, page.Height.Point);
 				document.Save (pdf);
 			}
-			var output = Run (ToPhotoSource + "pick " + pdf + "\ntap ItemListView 2\nback\nback\n");
+			var output = Run (ToPhotoSource + "pick " + pdf + "\ntap ItemListView 2\ntap ButtonRightArrow\ntap ButtonYes\nback\nback\n");
 
 			Assert.Contains ("picker: android.intent.action.GET_CONTENT application/pdf -> " + pdf, output);
 			using var zip = ZipFile.OpenRead (Directory.GetFiles (home, "*.cmi", SearchOption.AllDirectories).Single ());

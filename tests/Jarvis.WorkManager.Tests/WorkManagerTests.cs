@@ -146,6 +146,7 @@ namespace Jarvis.WorkManager.Tests
 			var screens = output.Split ("activity ");
 			var sketch = Path.GetFileNameWithoutExtension (Assert.Single (Directory.GetFiles (Path.Combine (Data, "Villa"), "Document*.cmi")));
 			Assert.Contains ("fragment WorkManagerProjectFragment", screens [^2]);
+			Assert.Contains ("list_title TextView \"Villa\"", screens [^2]);  // the project's name, not "Projects"
 			Assert.Contains ("tvWorkManagerItemName TextView \"" + sketch + "\"", screens [^2]);
 			Assert.StartsWith ("InAppPurchaseActivity", screens [^1]);
 		}

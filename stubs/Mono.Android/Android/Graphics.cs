@@ -185,15 +185,24 @@ namespace Android.Graphics
 		public void Reconfigure (int width, int height, Config config) { Width = width; Height = height; pixels = null; }
 		public void CopyPixelsToBuffer (Java.Nio.Buffer dst) { }
 
-		/// <summary>Writes the image: the bytes it was decoded from when unchanged, else a PNG (JPEG asked for gets PNG content too:
-		/// no codec here beyond the plain PNG writer).</summary>
+		/// <summary>Writes the image: the bytes it was decoded from when unchanged, else its pixels encoded in the asked format
+		/// (JPEG, PNG, else WebP) through SkiaSharp.</summary>
 		public bool Compress (CompressFormat format, int quality, Stream stream)
 		{
 			if (IsRecycled)
 				throw new Java.Lang.IllegalStateException ("Can't compress a recycled bitmap");
-			var bytes = encoded ?? PngWriter.Encode (Width, Height, Pixels);
+			var bytes = encoded ?? Encode (format == CompressFormat.Jpeg ? SkiaSharp.SKEncodedImageFormat.Jpeg
+				: format == CompressFormat.Png ? SkiaSharp.SKEncodedImageFormat.Png : SkiaSharp.SKEncodedImageFormat.Webp, quality);
 			stream.Write (bytes, 0, bytes.Length);
 			return true;
+		}
+
+		byte [] Encode (SkiaSharp.SKEncodedImageFormat format, int quality)
+		{
+			using var bitmap = new SkiaSharp.SKBitmap (new SkiaSharp.SKImageInfo (Width, Height, SkiaSharp.SKColorType.Bgra8888, SkiaSharp.SKAlphaType.Unpremul));
+			bitmap.Pixels = Pixels.Select (c => (SkiaSharp.SKColor) (uint) c).ToArray ();
+			using var data = bitmap.Encode (format, quality);
+			return data.ToArray ();
 		}
 
 		public System.Threading.Tasks.Task<bool> CompressAsync (CompressFormat format, int quality, Stream stream) => System.Threading.Tasks.Task.FromResult (Compress (format, quality, stream));
@@ -335,64 +344,6 @@ namespace Android.Graphics
 		}
 
 		static int BE (byte [] d, int i) => (d [i] << 24) | (d [i + 1] << 16) | (d [i + 2] << 8) | d [i + 3];
-	}
-
-	/// <summary>A plain PNG encoder (RGBA, zlib via .NET).</summary>
-	static class PngWriter
-	{
-		internal static byte [] Encode (int width, int height, int [] argb)
-		{
-			var raw = new byte [height * (width * 4 + 1)];
-			for (int y = 0; y < height; y++) {
-				int o = y * (width * 4 + 1);
-				for (int x = 0; x < width; x++) {
-					int c = argb [y * width + x];
-					raw [o + 1 + x * 4] = (byte) (c >> 16);
-					raw [o + 2 + x * 4] = (byte) (c >> 8);
-					raw [o + 3 + x * 4] = (byte) c;
-					raw [o + 4 + x * 4] = (byte) (c >> 24);
-				}
-			}
-			var z = new MemoryStream ();
-			using (var zs = new System.IO.Compression.ZLibStream (z, System.IO.Compression.CompressionLevel.Fastest, true))
-				zs.Write (raw, 0, raw.Length);
-			var png = new MemoryStream ();
-			png.Write (new byte [] { 0x89, 0x50, 0x4e, 0x47, 0x0d, 0x0a, 0x1a, 0x0a });
-			var ihdr = new byte [13];
-			BE (ihdr, 0, width); BE (ihdr, 4, height);
-			ihdr [8] = 8; ihdr [9] = 6;
-			Chunk (png, "IHDR", ihdr);
-			Chunk (png, "IDAT", z.ToArray ());
-			Chunk (png, "IEND", new byte [0]);
-			return png.ToArray ();
-		}
-
-		static void BE (byte [] b, int i, int v) { b [i] = (byte) (v >> 24); b [i + 1] = (byte) (v >> 16); b [i + 2] = (byte) (v >> 8); b [i + 3] = (byte) v; }
-
-		static void Chunk (Stream s, string type, byte [] data)
-		{
-			var len = new byte [4];
-			BE (len, 0, data.Length);
-			s.Write (len);
-			var t = System.Text.Encoding.ASCII.GetBytes (type);
-			s.Write (t);
-			s.Write (data);
-			var crcInput = t.Concat (data).ToArray ();
-			var crc = new byte [4];
-			BE (crc, 0, (int) Crc32 (crcInput));
-			s.Write (crc);
-		}
-
-		static uint Crc32 (byte [] data)
-		{
-			uint c = 0xffffffff;
-			foreach (var b in data) {
-				c ^= b;
-				for (int k = 0; k < 8; k++)
-					c = (c & 1) != 0 ? 0xedb88320 ^ (c >> 1) : c >> 1;
-			}
-			return c ^ 0xffffffff;
-		}
 	}
 
 	/// <summary>Accepts drawing calls and keeps the save/translate state; draws nothing.</summary>

@@ -683,7 +683,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.WorkManager.List
             }
         }
 
-        public string Title
+        public virtual string Title
         {
             get
             {

@@ -10,8 +10,10 @@ using AndroidX.Core.Content;
 using Zalvalix.Jarvis.App.Droid.Controls.Belnodex;
 using Zalvalix.Jarvis.App.Droid.Controls.CustomViews.CustomActionButton;
 using Zalvalix.Jarvis.App.Droid.Controls.Dialogs.ListItemDialog;
+using Zalvalix.Jarvis.App.Droid.Controls.Dialogs.PageSelectorDialog;
 using Zalvalix.Jarvis.Shared.Controls.Dialogs;
 using Zalvalix.Jarvis.Shared.Controls.Dialogs.DialogList;
+using Zalvalix.Jarvis.Shared.Controls.Dialogs.PageSelectorDialog;
 using Zalvalix.Jarvis.Shared.Modules.SketchModules;
 using Zalvalix.Service.AppController.Modules.JarvisSketch;
 using Zalvalix.Service.AppController.Modules.SketchAndDoc;
@@ -61,6 +63,8 @@ namespace Zalvalix.Jarvis.App.Droid.Modules.SketchModules.SketchOnPhoto
             // Set before the view model resumes, so an image extracted while no view listened is
             // shown now.
             ViewModel.ImageReadyAction = OnImageReady;
+            ViewModel.ShowPdfSelectorDialog = OnShowPdfSelectorDialog;
+            ViewModel.OpenPdfFromPageSelection = OnOpenPdfFromPageSelection;
         }
 
         protected override void ReleaseBinding()
@@ -183,6 +187,22 @@ namespace Zalvalix.Jarvis.App.Droid.Modules.SketchModules.SketchOnPhoto
         private void OnShowStartUpDialog(object sender, EventArgs e)
         {
             ShowDialog<ListItemDialog, DialogListViewModel>(ViewModel.StartDialogViewModel, ListItemDialog.Name);
+        }
+
+        private void OnShowPdfSelectorDialog(PageSelectorDialogViewModel vm)
+        {
+            ShowDialog<PageSelectorDialog, PageSelectorDialogViewModel>(vm, PageSelectorDialog.Name);
+        }
+
+        /// <summary>
+        /// The local copy of the picked PDF (in the cache folder) is shown by the system's PDF viewer.
+        /// </summary>
+        private void OnOpenPdfFromPageSelection(string localFilePath)
+        {
+            var intent = new Intent(Intent.ActionView);
+            intent.SetDataAndType(FileProvider.GetUriForFile(Context, Context.PackageName + ".pdf.fileprovider", new Java.IO.File(localFilePath)), "application/pdf");
+            intent.AddFlags(ActivityFlags.GrantReadUriPermission);
+            StartActivity(intent);
         }
 
         private void OnRequestMessageDialog(object sender, EventArgs e)

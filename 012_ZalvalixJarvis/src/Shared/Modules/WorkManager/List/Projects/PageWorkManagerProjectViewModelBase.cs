@@ -25,6 +25,9 @@ namespace Zalvalix.Jarvis.Shared.Modules.WorkManager.List.Projects
     {
         public ActivateSketchArgs ActivateSketchArgs { get; set; }
 
+        // The open project's page is titled with the project's name (the list type it shares with the projects list reads "Projects").
+        public override string Title => Model.CurrentDirectory?.Name;
+
         public PageWorkManagerProjectViewModelBase()
         {
             PageOrientation = DeviceOrientation.Portrait;
