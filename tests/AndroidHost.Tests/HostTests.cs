@@ -9,18 +9,8 @@ namespace AndroidHost.Tests
 		/// <summary>Runs the host as the README starts it, with the app's files under a fresh HOME, and returns what it printed.</summary>
 		static string Run (string home, string commands)
 		{
-			var start = new ProcessStartInfo ("dotnet", "\"" + Path.Combine (AppContext.BaseDirectory, "AndroidHost.dll") + "\"") {
-				RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false,
-			};
-			start.Environment ["HOME"] = home;
-			using var host = Process.Start (start);
-			host.ErrorDataReceived += (s, e) => { };
-			host.BeginErrorReadLine ();
-			host.StandardInput.Write (commands);
-			host.StandardInput.Close ();
-			var output = host.StandardOutput.ReadToEnd ();
-			Assert.True (host.WaitForExit (120000));
-			Assert.Equal (0, host.ExitCode);
+			var output = HostProcess.Run (home, commands, 120000, out int exitCode);
+			Assert.Equal (0, exitCode);
 			return output;
 		}
 

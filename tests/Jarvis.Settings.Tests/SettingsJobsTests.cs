@@ -19,18 +19,8 @@ namespace Jarvis.Settings.Tests
 		/// <summary>Runs the host with the app's files under this test's HOME and returns what it printed.</summary>
 		string Run (string commands)
 		{
-			var start = new ProcessStartInfo ("dotnet", "\"" + Path.Combine (AppContext.BaseDirectory, "AndroidHost.dll") + "\"") {
-				RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false,
-			};
-			start.Environment ["HOME"] = home;
-			using var host = Process.Start (start);
-			host.ErrorDataReceived += (s, e) => { };
-			host.BeginErrorReadLine ();
-			host.StandardInput.Write (commands + "quit\n");
-			host.StandardInput.Close ();
-			var output = host.StandardOutput.ReadToEnd ();
-			Assert.True (host.WaitForExit (120000));
-			Assert.Equal (0, host.ExitCode);
+			var output = HostProcess.Run (home, commands + "quit\n", 120000, out int exitCode);
+			Assert.Equal (0, exitCode);
 			return output;
 		}
 

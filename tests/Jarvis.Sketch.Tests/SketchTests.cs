@@ -14,21 +14,7 @@ namespace Jarvis.Sketch.Tests
 		// a room: the area tool, one wall dragged and two corners tapped (area mode closes the outline), Area again is done
 		const string Room = "tap btnArea\ndrag sketchView 200 1200 700 1200\ntouch sketchView 700 1600\ntouch sketchView 200 1600\ntap btnArea\n";
 
-		internal static string Run (string home, string commands)
-		{
-			var start = new ProcessStartInfo ("dotnet", "\"" + Path.Combine (AppContext.BaseDirectory, "AndroidHost.dll") + "\"") {
-				RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false,
-			};
-			start.Environment ["HOME"] = home;
-			using var host = Process.Start (start);
-			host.ErrorDataReceived += (s, e) => { };
-			host.BeginErrorReadLine ();
-			host.StandardInput.Write (commands);
-			host.StandardInput.Close ();
-			var output = host.StandardOutput.ReadToEnd ();
-			Assert.True (host.WaitForExit (300000));
-			return output;
-		}
+		internal static string Run (string home, string commands) => HostProcess.Run (home, commands, 300000, out _);
 
 		/// <summary>A line dragged on the canvas (the page opens with the line tool) and a room that closes; the 3D tab
 		/// shows them in 3D, and leaving the plan keeps them in the sketch's .cmi and the sketch in the recents.</summary>

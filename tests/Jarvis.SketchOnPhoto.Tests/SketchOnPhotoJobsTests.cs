@@ -19,18 +19,8 @@ namespace Jarvis.SketchOnPhoto.Tests
 
 		string Run (string commands)
 		{
-			var start = new ProcessStartInfo ("dotnet", "\"" + Path.Combine (AppContext.BaseDirectory, "AndroidHost.dll") + "\"") {
-				RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false,
-			};
-			start.Environment ["HOME"] = home;
-			using var host = Process.Start (start);
-			host.ErrorDataReceived += (s, e) => { };
-			host.BeginErrorReadLine ();
-			host.StandardInput.Write (commands + "quit\n");
-			host.StandardInput.Close ();
-			var output = host.StandardOutput.ReadToEnd ();
-			Assert.True (host.WaitForExit (180000));
-			Assert.Equal (0, host.ExitCode);
+			var output = HostProcess.Run (home, commands + "quit\n", 180000, out int exitCode);
+			Assert.Equal (0, exitCode);
 			return output;
 		}
 

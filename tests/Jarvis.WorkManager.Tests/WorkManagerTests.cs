@@ -21,21 +21,7 @@ namespace Jarvis.WorkManager.Tests
 
 		public void Dispose () => Directory.Delete (home, true);
 
-		string Run (string commands)
-		{
-			var start = new ProcessStartInfo ("dotnet", "\"" + Path.Combine (AppContext.BaseDirectory, "AndroidHost.dll") + "\"") {
-				RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false,
-			};
-			start.Environment ["HOME"] = home;
-			using var host = Process.Start (start);
-			host.ErrorDataReceived += (s, e) => { };
-			host.BeginErrorReadLine ();
-			host.StandardInput.Write (Start + commands + "quit\n");
-			host.StandardInput.Close ();
-			var output = host.StandardOutput.ReadToEnd ();
-			Assert.True (host.WaitForExit (120000));
-			return output;
-		}
+		string Run (string commands) => HostProcess.Run (home, Start + commands + "quit\n", 120000, out _);
 
 		/// <summary>A drawn sketch shows under "Recently opened" and in the Plans category; tapped there it opens in its editor.</summary>
 		[Fact]

@@ -6,6 +6,7 @@ using UglyToad.PdfPig;
 using Zalvalix.DataModel.Common.DistoFileModel;
 using Zalvalix.DataModel.Export;
 using Zalvalix.DataModel.Localization;
+using Zalvalix.Service.Export.Tests;
 using Zalvalix.Service.PdfRasterizing;
 using Zalvalix.Service.SketchAndDoc;
 using Zalvalix.Utilities.Geometry.CoordinateConverters;
