@@ -20,7 +20,7 @@ namespace AndroidHost.Tests
 		public void FirstStartAgreesToTheLicenceAndRestartGoesHome ()
 		{
 			var home = Directory.CreateTempSubdirectory ("host").FullName;
-			var first = Run (home, "screen\ntap agreeBtn\ntap start_screen_skip_btn\ntap start_screen_skip_btn\nscreen\nquit\n");
+			var first = Run (home, "screen\ndrag scrollView 540 2000 540 200\ntap agreeBtn\ntap start_screen_skip_btn\ntap start_screen_skip_btn\nscreen\nquit\n");
 			var again = Run (home, "screen\nquit\n");
 			Directory.Delete (home, true);
 			Assert.Contains ("fragment LicenseAgreementFragment", first);

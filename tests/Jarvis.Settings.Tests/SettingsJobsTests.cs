@@ -7,9 +7,9 @@ using System.Linq;
 namespace Jarvis.Settings.Tests
 {
 	/// <summary>The settings, onboarding, help, about and store jobs run through the host as a user runs them.</summary>
-	public class SettingsJobsTests : IDisposable
+	public partial class SettingsJobsTests : IDisposable
 	{
-		const string FirstStart = "tap agreeBtn\ntap start_screen_skip_btn\ntap start_screen_skip_btn\n";
+		const string FirstStart = "drag scrollView 540 2000 540 200\ntap agreeBtn\ntap start_screen_skip_btn\ntap start_screen_skip_btn\n";
 		/// <summary>Later starts may open with the review prompt: cancel it, then open the side menu.</summary>
 		const string Menu = "tap ButtonNo\ntap tvTitle\n";
 		readonly string home = Directory.CreateTempSubdirectory ("settings").FullName;
@@ -62,7 +62,7 @@ namespace Jarvis.Settings.Tests
 		[Fact]
 		public void OnboardingOnFirstStartReviewPromptOnSecondOnly ()
 		{
-			var first = Run ("tap agreeBtn\nscreen\ntap start_screen_skip_btn\nscreen\ntap start_screen_skip_btn\nscreen\n");
+			var first = Run ("drag scrollView 540 2000 540 200\ntap agreeBtn\nscreen\ntap start_screen_skip_btn\nscreen\ntap start_screen_skip_btn\nscreen\n");
 			var second = Run ("screen\ntap ButtonNo\n");
 			var third = Run ("screen\n");
 			Assert.Contains ("fragment StartScreenFragment", first);

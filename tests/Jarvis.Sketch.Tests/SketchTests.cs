@@ -10,7 +10,7 @@ namespace Jarvis.Sketch.Tests
 	/// <summary>The sketch plan drawn from the home screen's "Sketch on grid" tile, through the host as a user does it.</summary>
 	public class SketchTests
 	{
-		internal const string ToSketchPlan = "tap agreeBtn\ntap start_screen_skip_btn\ntap start_screen_skip_btn\ntap recycler_view 1\n";
+		internal const string ToSketchPlan = "drag scrollView 540 2000 540 200\ntap agreeBtn\ntap start_screen_skip_btn\ntap start_screen_skip_btn\ntap recycler_view 1\n";
 		// a room: the area tool, one wall dragged and two corners tapped (area mode closes the outline), Area again is done
 		const string Room = "tap btnArea\ndrag sketchView 200 1200 700 1200\ntouch sketchView 700 1600\ntouch sketchView 200 1600\ntap btnArea\n";
 

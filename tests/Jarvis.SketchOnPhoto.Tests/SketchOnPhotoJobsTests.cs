@@ -9,10 +9,10 @@ using SkiaSharp;
 namespace Jarvis.SketchOnPhoto.Tests
 {
 	/// <summary>Sketch on photo and the export gates, run through the host as a user runs them.</summary>
-	public class SketchOnPhotoJobsTests : IDisposable
+	public partial class SketchOnPhotoJobsTests : IDisposable
 	{
 		/// <summary>First start, the sketch-on-photo tile, past its hint to the picture source dialog.</summary>
-		const string ToPhotoSource = "tap agreeBtn\ntap start_screen_skip_btn\ntap start_screen_skip_btn\ntap recycler_view 0\ntap ButtonYes\n";
+		const string ToPhotoSource = "drag scrollView 540 2000 540 200\ntap agreeBtn\ntap start_screen_skip_btn\ntap start_screen_skip_btn\ntap recycler_view 0\ntap ButtonYes\n";
 		readonly string home = Directory.CreateTempSubdirectory ("photo").FullName;
 
 		public void Dispose () => Directory.Delete (home, true);
@@ -144,7 +144,7 @@ namespace Jarvis.SketchOnPhoto.Tests
 		[Fact]
 		public void EmptySketchIsNotExported ()
 		{
-			var output = Run ("tap agreeBtn\ntap start_screen_skip_btn\ntap start_screen_skip_btn\ntap recycler_view 1\ntap toolbar_first_section 0\n"
+			var output = Run ("drag scrollView 540 2000 540 200\ntap agreeBtn\ntap start_screen_skip_btn\ntap start_screen_skip_btn\ntap recycler_view 1\ntap toolbar_first_section 0\n"
 				+ "tap toolbar_third_section 3\ntap Jarvis_PopupMenu 0\n");
 
 			Assert.Contains ("toast: Nothing to export", output);

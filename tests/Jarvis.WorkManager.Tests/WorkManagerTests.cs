@@ -9,7 +9,7 @@ namespace Jarvis.WorkManager.Tests
 	/// <summary>The work manager's jobs run through the host from the home screen, each on a fresh HOME.</summary>
 	public class WorkManagerTests : IDisposable
 	{
-		const string Start = "tap agreeBtn\ntap start_screen_skip_btn\ntap start_screen_skip_btn\n";
+		const string Start = "drag scrollView 540 2000 540 200\ntap agreeBtn\ntap start_screen_skip_btn\ntap start_screen_skip_btn\n";
 		/// <summary>A sketch on grid with one drawn polyline, left through the side menu into the work manager (the sketch is stored
 		/// first: one more command lets the app settle).</summary>
 		const string DrawSketchAndOpenWorkManager = "tap recycler_view 1\ntap tvTitle\ntap btnLine\ntouch sketchView 100 100\ntouch sketchView 300 100\n"

@@ -8,6 +8,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net.NetworkInformation;
+using System.Text.RegularExpressions;
 using Android.App;
 using Android.Content;
 using Android.OS;
@@ -964,7 +965,7 @@ namespace Android.Bluetooth
 		public bool StartDiscovery () { IsDiscovering = IsEnabled; return IsEnabled; }
 		public bool CancelDiscovery () { IsDiscovering = false; return true; }
 		public BluetoothDevice GetRemoteDevice (string address) => throw new Java.Lang.IllegalArgumentException (address + " is not a valid Bluetooth address");
-		public static bool CheckBluetoothAddress (string address) => address != null && System.Text.RegularExpressions.Regex.IsMatch (address, "^([0-9A-F]{2}:){5}[0-9A-F]{2}$");
+		public static bool CheckBluetoothAddress (string address) => address != null && Regex.IsMatch (address, "^([0-9A-F]{2}:){5}[0-9A-F]{2}$");
 	}
 
 	public enum State
@@ -1088,6 +1089,19 @@ namespace Android.Webkit
 		public void EvaluateJavascript (string script, IValueCallback resultCallback) { }
 		public void AddJavascriptInterface (Java.Lang.Object obj, string name) { }
 		public void SetBackgroundColor (int color) { }
+
+		/// <summary>As tall as the page's text: each block (paragraph, heading, line break) in lines of the default 16 px
+		/// font, about 0.55 em a character, as a TextView lays out text.</summary>
+		internal override (int width, int height) ContentSize (int availableWidth)
+		{
+			float size = 16 * Resources.DisplayMetrics.Density * Settings.TextZoom / 100f;
+			int perLine = Math.Max (1, (int) (availableWidth / (size * 0.55f)));
+			var body = Regex.Replace (Data ?? "", "<(head|script|style)[^>]*>.*?</\\1>", "", RegexOptions.Singleline | RegexOptions.IgnoreCase);
+			int lines = Regex.Split (body, "</(?:p|h[1-6]|li|div)>|<br\\s*/?>", RegexOptions.IgnoreCase)
+				.Select (b => Regex.Replace (System.Net.WebUtility.HtmlDecode (Regex.Replace (b, "<[^>]*>", " ")), "\\s+", " ").Trim ().Length)
+				.Sum (n => (n + perLine - 1) / perLine);
+			return (availableWidth, (int) (lines * size * 1.2f));
+		}
 	}
 
 	public interface IValueCallback : IJavaObject

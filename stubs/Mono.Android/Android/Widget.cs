@@ -747,6 +747,27 @@ namespace Android.Widget
 		}
 		internal override StackOrientation Stack => StackOrientation.Vertical;
 		public override bool CanScrollVertically (int direction) => direction < 0 ? ScrollY > 0 : (GetChildAt (0)?.Height ?? 0) > Height + ScrollY;
+
+		/// <summary>The child is as tall as its content wants, however tall (measured unbounded, as a scroll view does).</summary>
+		internal override void LayoutChildren (int width, int height)
+		{
+			base.LayoutChildren (width, height);
+			if (GetChildAt (0) is View child) {
+				child.Measure (MeasureSpec.MakeMeasureSpec (child.Width, MeasureSpecMode.Exactly), MeasureSpec.MakeMeasureSpec (0, MeasureSpecMode.Unspecified));
+				child.Layout (child.Left, child.Top, child.Right, child.Top + child.MeasuredHeight);
+			}
+		}
+
+		float lastY;
+
+		/// <summary>A finger moved up or down scrolls the content with it, no further than its ends.</summary>
+		public override bool OnTouchEvent (MotionEvent e)
+		{
+			if (e.ActionMasked == MotionEventActions.Move)
+				ScrollTo (0, Math.Min ((int) (ScrollY + lastY - e.GetY ()), Math.Max (0, (GetChildAt (0)?.Height ?? 0) - Height)));
+			lastY = e.GetY ();
+			return true;
+		}
 	}
 
 	[Register ("android/widget/HorizontalScrollView", DoNotGenerateAcw = true)]
