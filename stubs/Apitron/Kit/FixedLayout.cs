@@ -527,7 +527,7 @@ namespace Apitron.PDF.Kit.FixedLayout.Resources.XObjects
         }
     }
 
-    /// <summary>An image resource (JPEG, PNG, BMP); Width and Height are its size in pixels.</summary>
+    /// <summary>An image resource (any format SkiaSharp decodes); Width and Height are its size in pixels.</summary>
     public class Image : IDisposable
     {
         private readonly MemoryStream _data;
@@ -542,7 +542,21 @@ namespace Apitron.PDF.Kit.FixedLayout.Resources.XObjects
             _data = new MemoryStream();
             stream.CopyTo(_data);
             _data.Position = 0;
-            XImage = XImage.FromStream(_data);
+            try
+            {
+                XImage = XImage.FromStream(_data);
+            }
+            catch (InvalidOperationException)
+            {
+                // PDFsharp reads only some encodings (a JPEG needs its JFIF or Exif header); any other image
+                // SkiaSharp decodes is re-encoded for it: JPEG when opaque, else PNG.
+                using var image = SkiaSharp.SKImage.FromEncodedData(_data.ToArray()) ?? throw new InvalidOperationException("Unsupported image format.");
+                using var encoded = image.Encode(image.AlphaType == SkiaSharp.SKAlphaType.Opaque ? SkiaSharp.SKEncodedImageFormat.Jpeg : SkiaSharp.SKEncodedImageFormat.Png, 95);
+                _data.SetLength(0);
+                encoded.SaveTo(_data);
+                _data.Position = 0;
+                XImage = XImage.FromStream(_data);
+            }
         }
 
         public string ID { get; }
