@@ -105,6 +105,7 @@ namespace Jarvis.WorkManager.Tests
 			var output = Run ("tap ButtonNo\n" + OpenWorkManager + Details + "screen\n");
 			Assert.Contains ("projectDescriptionEditText CustomEditText \"Two floors\"\n        adressEditText CustomEditText \"Main St 1\"\n"
 				+ "        companyNameEditText CustomEditText \"Acme\"\n        companyContactEditText CustomEditText \"Ann\"", output);
+			Assert.Contains ("fileSizeTextView CustomTextView \"" + new FileInfo (Path.Combine (Data, "Villa", "Project.cmi")).Length + " bytes\"", output);
 		}
 
 		/// <summary>Projects list last updated first; "Alphabetically" sorts A to Z, the order is kept when the list is opened again,

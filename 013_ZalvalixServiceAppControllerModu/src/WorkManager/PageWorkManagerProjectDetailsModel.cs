@@ -123,7 +123,8 @@ namespace Zalvalix.Service.AppController.Modules.WorkManager
                 }
 
 
-                string projectSizeInString = SizeSuffix(projectSize, 0);
+                // ProjectSize is in KiB (SystemIo.FileSize); SizeSuffix reads bytes.
+                string projectSizeInString = SizeSuffix(projectSize * 1024, 0);
 
 
                 return projectSizeInString;
