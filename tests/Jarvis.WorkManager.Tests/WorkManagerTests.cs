@@ -139,7 +139,7 @@ namespace Jarvis.WorkManager.Tests
 		}
 
 		/// <summary>With the drawn sketch selected, Export offers JPG, basic PDF and Pro; JPG and basic PDF each write one file
-		/// under Exports, Pro (nothing bought) leads to the store.</summary>
+		/// under Exports and open it through the app's file provider, Pro (nothing bought) leads to the store.</summary>
 		[Fact]
 		public void SelectedSketchExportsToJpgAndPdfAndProIsLocked ()
 		{
@@ -152,6 +152,7 @@ namespace Jarvis.WorkManager.Tests
 			var sketch = Path.GetFileNameWithoutExtension (Assert.Single (Directory.GetFiles (Data, "*.cmi")));
 			var exports = Path.Combine (Path.GetDirectoryName (Data), "Exports");
 			Assert.Equal (new [] { sketch + "_export.jpg", sketch + "_export.pdf" }, Directory.GetFiles (exports).Select (Path.GetFileName).Order ());
+			Assert.Contains ("open: android.intent.action.VIEW content://com.alrinor.jarvis.fileprovider/documents/Alrinor/DistoPlan/Exports/" + Uri.EscapeDataString (sketch) + "_export.pdf", output);
 			Assert.StartsWith ("InAppPurchaseActivity", screens [^1]);
 		}
 	}

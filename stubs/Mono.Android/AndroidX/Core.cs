@@ -36,20 +36,21 @@ namespace AndroidX.Core.Content
 		public FileProvider () { }
 		protected FileProvider (IntPtr javaReference, JniHandleOwnership transfer) : base (javaReference, transfer) { }
 
-		static List<(string name, string root)> Roots (Context context)
+		/// <summary>The roots of the paths XML of the provider with that authority: a [ContentProvider] class of the app
+		/// or a &lt;provider&gt; of its AndroidManifest.xml.</summary>
+		static List<(string name, string root)> Roots (Context context, string authority)
 		{
-			var roots = new List<(string, string)> ();
+			const string Paths = "android.support.FILE_PROVIDER_PATHS";
+			var resources = AppResources.ProviderMetaData (authority, Paths).ToList ();
 			foreach (var type in Platform.AllTypes ())
-				foreach (var meta in type.GetCustomAttributes (typeof (MetaDataAttribute), false).Cast<MetaDataAttribute> ())
-					if (meta.Name == "android.support.FILE_PROVIDER_PATHS" && meta.Resource != null) {
-						var id = AppResources.IdOfReference (meta.Resource) ?? 0;
-						using (var s = AppResources.OpenFile (id))
-							if (s != null)
-								foreach (var e in XDocument.Load (s).Root.Elements ())
-									roots.Add (((string) e.Attribute ("name"), Path.Combine (RootOf (context, e.Name.LocalName), ((string) e.Attribute ("path") ?? "").TrimStart ('.', '/'))));
-					}
-			if (roots.Count == 0)
-				roots.Add (("root", "/"));
+				if (type.GetCustomAttributes (typeof (ContentProviderAttribute), false).Cast<ContentProviderAttribute> ().Any (p => p.Authorities.Any (a => a.Replace ("${applicationId}", context.PackageName) == authority)))
+					resources.AddRange (type.GetCustomAttributes (typeof (MetaDataAttribute), false).Cast<MetaDataAttribute> ().Where (m => m.Name == Paths).Select (m => m.Resource));
+			var roots = new List<(string, string)> ();
+			foreach (var resource in resources)
+				using (var s = AppResources.OpenFile (AppResources.IdOfReference (resource) ?? 0))
+					if (s != null)
+						foreach (var e in XDocument.Load (s).Root.Elements ())
+							roots.Add (((string) e.Attribute ("name"), Path.Combine (RootOf (context, e.Name.LocalName), ((string) e.Attribute ("path") ?? "").TrimStart ('.', '/'))));
 			return roots;
 		}
 
@@ -68,7 +69,10 @@ namespace AndroidX.Core.Content
 		public static Android.Net.Uri GetUriForFile (Context context, string authority, Java.IO.File file)
 		{
 			var full = Path.GetFullPath (file.AbsolutePath);
-			foreach (var (name, root) in Roots (context).OrderByDescending (r => r.root.Length)) {
+			var roots = Roots (context, authority);
+			if (roots.Count == 0)
+				throw new Java.Lang.IllegalArgumentException ("Couldn't find meta-data for provider with authority " + authority);
+			foreach (var (name, root) in roots.OrderByDescending (r => r.root.Length)) {
 				var r = Path.GetFullPath (root).TrimEnd ('/') + "/";
 				if (full.StartsWith (r, StringComparison.Ordinal) || full + "/" == r)
 					return Android.Net.Uri.Parse ("content://" + authority + "/" + Android.Net.Uri.Encode (name) + "/" + string.Join ("/", full.Substring (Math.Min (full.Length, r.Length)).Split ('/').Select (Android.Net.Uri.Encode)));
@@ -81,7 +85,7 @@ namespace AndroidX.Core.Content
 			var segs = uri.PathSegments;
 			if (segs.Count == 0 || Platform.Application == null)
 				return null;
-			var root = Roots (Platform.Application).FirstOrDefault (r => r.name == segs [0]);
+			var root = Roots (Platform.Application, uri.Authority).FirstOrDefault (r => r.name == segs [0]);
 			return root.root == null ? null : Path.Combine (new [] { root.root }.Concat (segs.Skip (1)).ToArray ());
 		}
 	}

@@ -149,6 +149,16 @@ namespace AndroidStandIn
 			get { Load (); return Resolve ((string) manifest?.Root?.Element ("application")?.Attribute (A + "label")); }
 		}
 
+		/// <summary>The resources named by the meta-data of that name under the manifest's providers for that authority.</summary>
+		public static IEnumerable<string> ProviderMetaData (string authority, string name)
+		{
+			Load ();
+			return (manifest?.Root?.Element ("application")?.Elements ("provider") ?? Enumerable.Empty<XElement> ())
+				.Where (p => ((string) p.Attribute (A + "authorities") ?? "").Split (';').Contains (authority))
+				.SelectMany (p => p.Elements ("meta-data")).Where (m => (string) m.Attribute (A + "name") == name)
+				.Select (m => (string) m.Attribute (A + "resource")).ToList ();
+		}
+
 		/// <summary>"package:kind/name" of an app resource id, or null.</summary>
 		public static string NameOf (int id)
 		{
