@@ -17,12 +17,13 @@ namespace Jarvis.Sketch.Tests
 		internal static string Run (string home, string commands) => HostProcess.Run (home, commands, 300000, out _);
 
 		/// <summary>A line dragged on the canvas (the page opens with the line tool) and a room that closes; the 3D tab
-		/// shows them in 3D, and leaving the plan keeps them in the sketch's .cmi and the sketch in the recents.</summary>
+		/// shows them in 3D, asks for the missing room height and turns to the front view; leaving the plan keeps them in
+		/// the sketch's .cmi and the sketch in the recents.</summary>
 		[Fact]
 		public void LineAndClosedRoomAreShownIn3DAndSavedInTheCmiAndTheRecents ()
 		{
 			var home = Directory.CreateTempSubdirectory ("sketch").FullName;
-			var output = Run (home, ToSketchPlan + "drag sketchView 200 800 800 800\n" + Room + "tap measurementsPage\nscreen\nscreen\nquit\n");
+			var output = Run (home, ToSketchPlan + "drag sketchView 200 800 800 800\n" + Room + "tap measurementsPage\nscreen\ntap ButtonNo\ntap toolbar_third_section 0\ntap Jarvis_PopupMenu 1\nscreen\nquit\n");
 			var cmi = Directory.GetFiles (home, "*.cmi", SearchOption.AllDirectories).Single ();
 			string xml;
 			using (var zip = ZipFile.OpenRead (cmi))
@@ -30,7 +31,8 @@ namespace Jarvis.Sketch.Tests
 				xml = reader.ReadToEnd ();
 			var recents = File.ReadAllText (Path.Combine (home, "Documents", "Recents.xml"));
 			Directory.Delete (home, true);
-			Assert.Contains ("fragment Sketch3DFragment", output);
+			Assert.Contains ("TextViewTitle TextView \"Define room height\"", output);
+			Assert.Contains ("fragment Sketch3DFragment", output.Split ("activity ") [^1]);  // Views > Front
 			Assert.Contains ("<Sketch SketchType=\"SketchOnPlan\"", xml);
 			var polygons = Regex.Matches (xml, "<SketchPolygon>.*?</SketchPolygon>", RegexOptions.Singleline);
 			Assert.Equal (2, polygons.Count);

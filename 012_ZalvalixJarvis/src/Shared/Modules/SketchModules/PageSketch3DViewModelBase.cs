@@ -97,6 +97,12 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules
         {
             base.OnResume();
             EvaluateAdditionalSketchToolbar();
+            // The page asks once for a missing room height when it is shown.
+            if (!HadShowRoomHeightDialog)
+            {
+                HadShowRoomHeightDialog = true;
+                Model.CheckRoomHeight();
+            }
         }
 
         /// <summary>

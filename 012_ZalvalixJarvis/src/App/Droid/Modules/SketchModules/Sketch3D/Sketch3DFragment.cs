@@ -15,7 +15,8 @@ namespace Zalvalix.Jarvis.App.Droid.Modules.SketchModules.Sketch3D
 {
     /// <summary>
     /// 3D view of the sketch with the sketch / 3D / P2P toolbar items and the room height dialogs
-    /// its view model asks for. The camera is handed back to the model when the page is left.
+    /// its view model asks for. The camera is handed to the model as soon as the view exists, and again when the
+    /// page is left.
     /// </summary>
     public class Sketch3DFragment : PageFragment<PageSketch3DViewModelBase>
     {
@@ -32,6 +33,7 @@ namespace Zalvalix.Jarvis.App.Droid.Modules.SketchModules.Sketch3D
 
             _sketch3DView = view.FindViewById<Sketch3DView>(Resource.Id.sketchView);
             _sketch3DView.SetViewModel(ViewModel.Sketch3DViewModel);
+            ViewModel.SetCamera(_sketch3DView.Camera);
 
             view.FindViewById<SketchToolbarItem>(Resource.Id.sketchPage).SetViewModel(ViewModel.ItemSketchViewModel);
             view.FindViewById<SketchToolbarItem>(Resource.Id.measurementsPage).SetViewModel(ViewModel.Item3DViewModel);
