@@ -1,6 +1,7 @@
 // Stand-in for AndroidX.Core (ContextCompat, FileProvider, ActivityCompat, ViewCompat) and AndroidX.DocumentFile of
 // the AndroidX bindings: they hand on to the platform stand-in; FileProvider maps content:// URIs to files under the
-// paths of its xml/*_paths resource (files-path, cache-path, external-path ...).
+// paths of the xml/*_paths resource that the provider of the URI's authority names (files-path, cache-path,
+// external-path ...), a <provider> of AndroidManifest.xml or a [ContentProvider] class.
 using System;
 using System.Collections.Generic;
 using System.IO;
