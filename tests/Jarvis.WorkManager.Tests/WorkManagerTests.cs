@@ -9,7 +9,7 @@ namespace Jarvis.WorkManager.Tests
 	/// <summary>The work manager's jobs run through the host from the home screen, each on a fresh HOME.</summary>
 	public class WorkManagerTests : IDisposable
 	{
-		const string Start = "tap agreeBtn\ntap start_screen_skip_btn\ntap start_screen_skip_btn\n";
+		const string Start = "drag scrollView 540 2000 540 200\ntap agreeBtn\ntap start_screen_skip_btn\ntap start_screen_skip_btn\n";
 		/// <summary>A sketch on grid with one drawn polyline, left through the side menu into the work manager (the sketch is stored
 		/// first: one more command lets the app settle).</summary>
 		const string DrawSketchAndOpenWorkManager = "tap recycler_view 1\ntap tvTitle\ntap btnLine\ntouch sketchView 100 100\ntouch sketchView 300 100\n"
@@ -105,6 +105,7 @@ namespace Jarvis.WorkManager.Tests
 			var output = Run ("tap ButtonNo\n" + OpenWorkManager + Details + "screen\n");
 			Assert.Contains ("projectDescriptionEditText CustomEditText \"Two floors\"\n        adressEditText CustomEditText \"Main St 1\"\n"
 				+ "        companyNameEditText CustomEditText \"Acme\"\n        companyContactEditText CustomEditText \"Ann\"", output);
+			Assert.Contains ("fileSizeTextView CustomTextView \"" + new FileInfo (Path.Combine (Data, "Villa", "Project.cmi")).Length + " bytes\"", output);
 		}
 
 		/// <summary>Projects list last updated first; "Alphabetically" sorts A to Z, the order is kept when the list is opened again,
@@ -138,7 +139,7 @@ namespace Jarvis.WorkManager.Tests
 		}
 
 		/// <summary>With the drawn sketch selected, Export offers JPG, basic PDF and Pro; JPG and basic PDF each write one file
-		/// under Exports, Pro (nothing bought) leads to the store.</summary>
+		/// under Exports and open it through the app's file provider, Pro (nothing bought) leads to the store.</summary>
 		[Fact]
 		public void SelectedSketchExportsToJpgAndPdfAndProIsLocked ()
 		{
@@ -151,6 +152,7 @@ namespace Jarvis.WorkManager.Tests
 			var sketch = Path.GetFileNameWithoutExtension (Assert.Single (Directory.GetFiles (Data, "*.cmi")));
 			var exports = Path.Combine (Path.GetDirectoryName (Data), "Exports");
 			Assert.Equal (new [] { sketch + "_export.jpg", sketch + "_export.pdf" }, Directory.GetFiles (exports).Select (Path.GetFileName).Order ());
+			Assert.Contains ("open: android.intent.action.VIEW content://com.alrinor.jarvis.fileprovider/documents/Alrinor/DistoPlan/Exports/" + Uri.EscapeDataString (sketch) + "_export.pdf", output);
 			Assert.StartsWith ("InAppPurchaseActivity", screens [^1]);
 		}
 	}
