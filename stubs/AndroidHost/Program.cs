@@ -14,6 +14,10 @@
 //                   view's composites: e.g. its answer to the hit test of the last tap on the canvas,
 //                   {"action":"elementClicked","hit-records":[{"layer-id":32,"hits":[{"id":"poly0_l0"}]}]}
 //                   (the stand-in renderer draws nothing and so finds nothing at a tap by itself)
+//   meter on [SERIAL]  the laser meter (a DISTO X4, stubs/AndroidHost/Meter.cs) switched on: the app's search finds it;
+//   meter off       switched off;  meter distance M  a distance measured (metres);  meter p2p HZ V M  a polar
+//                   measurement (angles in degrees, distance in metres);  meter orientation YAW  the motion sensor's
+//                   heading (degrees). The measurements reach the app while it keeps the meter connected.
 //   pick [PATH]     what the user picks the next time the app opens the file or picture picker (no PATH: cancels)
 //   back            the back key
 //   quit            closes the app; the program exits with 0
@@ -115,6 +119,7 @@ namespace AndroidHost
 			var applicationType = app.FirstOrDefault (t => typeof (Application).IsAssignableFrom (t) && t.GetCustomAttribute<ApplicationAttribute> () != null);
 			var launcher = app.FirstOrDefault (t => typeof (Activity).IsAssignableFrom (t) && t.GetCustomAttribute<ActivityAttribute> ()?.MainLauncher == true)
 				?? throw new InvalidOperationException (AppAssembly + " has no [Activity(MainLauncher = true)]");
+			Meter.Install ();
 			Platform.CreateApplication (applicationType);
 			Platform.Launch (launcher);
 			Settle ();
@@ -159,6 +164,10 @@ namespace AndroidHost
 			case "callback" when words.Length == 3:
 				Callback (Find (words [1]), words [2]);
 				break;
+			case "meter":
+				if (Meter.Command (line.Substring (5)) is string error)
+					throw new HostError (error);
+				break;
 			case "pick":
 				pickAnswer = words.Length == 1 ? null : Path.GetFullPath (line.Substring (4).Trim ());
 				break;
@@ -166,7 +175,7 @@ namespace AndroidHost
 				Platform.Back ();
 				break;
 			default:
-				throw new HostError ("unknown command: " + line + " (screen, tap ID [N], text ID VALUE, touch ID X Y, drag ID X1 Y1 X2 Y2, callback ID JSON, pick [PATH], back, quit)");
+				throw new HostError ("unknown command: " + line + " (screen, tap ID [N], text ID VALUE, touch ID X Y, drag ID X1 Y1 X2 Y2, callback ID JSON, meter ..., pick [PATH], back, quit)");
 			}
 		}
 

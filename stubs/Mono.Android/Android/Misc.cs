@@ -438,7 +438,7 @@ namespace Android.Locations
 		public void WriteToParcel (Android.OS.Parcel dest, Android.OS.ParcelableWriteFlags flags) { }
 	}
 
-	/// <summary>No location provider is enabled here: there is no fix to report.</summary>
+	/// <summary>Location is on, as on a phone that can search for devices; there is no fix to report.</summary>
 	[Register ("android/location/LocationManager", DoNotGenerateAcw = true)]
 	public class LocationManager : Java.Lang.Object
 	{
@@ -452,8 +452,8 @@ namespace Android.Locations
 		readonly List<ILocationListener> listeners = new List<ILocationListener> ();
 		internal LocationManager () { }
 
-		public bool IsProviderEnabled (string provider) => false;
-		public bool IsLocationEnabled => false;
+		public bool IsProviderEnabled (string provider) => true;
+		public bool IsLocationEnabled => true;
 		public IList<string> AllProviders => new List<string> { PassiveProvider };
 		public IList<string> GetProviders (bool enabledOnly) => enabledOnly ? new List<string> () : AllProviders;
 		public Location GetLastKnownLocation (string provider) => null;
