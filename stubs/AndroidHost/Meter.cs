@@ -100,16 +100,18 @@ namespace AndroidHost
 		public override void Disconnect () => Switch (false);
 		public override void StartBTConnection (IBTConnectionCallback p0) => p0?.OnFinished ();
 
-		/// <summary>The wrapper's text commands: the motion sensor's start and stop answer as the Yeti does.</summary>
+		/// <summary>The wrapper's text commands, answered as a Yeti with no DISTOcom adapter does: the motion sensor's and
+		/// P2P's start and the other events are acknowledged, the adapter reads as not there, the meter as levelled.</summary>
 		public override Response SendCustomCommand (string p0, long p1)
-			=> p0 == "raiseEvent 200" ? Plain ("raiseEvent: !\r\n") : p0 == "raiseEvent 3" ? Plain ("raiseEvent: !\r\n") : null;
+			=> Reply (p0 == "getDiscoStatus" ? "getDiscoStatus: 2" : p0 == "getLevelStatus" ? "getLevelStatus: 1" : p0.StartsWith ("raiseEvent") ? "raiseEvent: !" : p0);
 
-		/// <summary>The SDK's plain answer holding the text the meter sent back.</summary>
-		static ResponsePlain Plain (string text)
+		/// <summary>The SDK's plain answer: the text the meter sent back, and the same as a DISTOcom packet.</summary>
+		static ResponsePlain Reply (string text)
 		{
 			var response = new ResponsePlain (null);
-			new JniPeerMembers ("ch/alrinor/sdk/commands/response/ResponsePlain", typeof (ResponsePlain)).InstanceFields
-				.SetValue ("receivedDataString.Ljava/lang/String;", response, new JniObjectReference (HandleTable.NewLocal (text)));
+			var fields = new JniPeerMembers ("ch/alrinor/sdk/commands/response/ResponsePlain", typeof (ResponsePlain)).InstanceFields;
+			fields.SetValue ("receivedDataString.Ljava/lang/String;", response, new JniObjectReference (HandleTable.NewLocal (text + "\r\n")));
+			fields.SetValue ("receivedData.Ljava/util/List;", response, new JavaList<ReceivedData> { Packet.Transmit (text) });
 			return response;
 		}
 
@@ -151,7 +153,8 @@ namespace AndroidHost
 		}
 
 		/// <summary>A packet of the Yeti's as the SDK hands it to the data listener: IMU_P2P carries a polar measurement's
-		/// angles (radians), IMU_BASIC_MEASUREMENTS a distance (m), IMU_QUATERNION the motion sensor's orientation.</summary>
+		/// angles (radians), IMU_BASIC_MEASUREMENTS a distance (m), IMU_QUATERNION the motion sensor's orientation,
+		/// IMU_DISTOCOM_TRANSMIT an answer to a command.</summary>
 		class Packet : ReceivedData
 		{
 			readonly Yeti packet;
@@ -160,6 +163,7 @@ namespace AndroidHost
 
 			public static Packet Angles (double hz, double v) => new Packet (new Yeti ("IMU_P2P") { p2p = new P2P { hz = (float) hz, v = (float) v } });
 			public static Packet Distance (double distance) => new Packet (new Yeti ("IMU_BASIC_MEASUREMENTS") { basic = new Basic { distance = (float) distance } });
+			public static Packet Transmit (string message) => new Packet (new Yeti ("IMU_DISTOCOM_TRANSMIT") { message = message });
 			/// <summary>Turned by yaw radians about the vertical axis.</summary>
 			public static Packet Orientation (double yaw) => new Packet (new Yeti ("IMU_QUATERNION") { quaternion = new Rotation { w = (float) Math.Cos (yaw / 2), z = (float) Math.Sin (yaw / 2) } });
 
@@ -171,11 +175,13 @@ namespace AndroidHost
 				public P2P p2p;
 				public Basic basic;
 				public Rotation quaternion;
+				public string message;
 				public Yeti (string id) : base (IntPtr.Zero, JniHandleOwnership.DoNotTransfer) => this.id = id;
 				public override string DataId => id;
 				public override YetiP2P P2P => p2p;
 				public override YetiBasicMeasurements BasicMeasurements => basic;
 				public override YetiQuaternion Quaternion => quaternion;
+				public override string DistocomReceivedMessage => message;
 			}
 
 			class P2P : ReceivedYetiDataPacket.YetiP2P

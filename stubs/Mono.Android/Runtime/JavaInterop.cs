@@ -157,7 +157,7 @@ namespace Java.Interop
 			public unsafe double InvokeVirtualDoubleMethod (string encodedMember, IJavaPeerable self, JniArgumentValue* parameters) => 0;
 			/// <summary>A method that answers a java.util.List answers an empty one (the SDK's "none"); other objects answer null.</summary>
 			public unsafe JniObjectReference InvokeVirtualObjectMethod (string encodedMember, IJavaPeerable self, JniArgumentValue* parameters)
-				=> encodedMember.EndsWith (")Ljava/util/List;") ? new JniObjectReference (HandleTable.NewLocal (new Android.Runtime.JavaList ()), JniObjectReferenceType.Local) : default;
+				=> Getter (self, encodedMember, out var v) ? ToReference (v) : encodedMember.EndsWith (")Ljava/util/List;") ? new JniObjectReference (HandleTable.NewLocal (new Android.Runtime.JavaList ()), JniObjectReferenceType.Local) : default;
 
 			public unsafe void InvokeAbstractVoidMethod (string encodedMember, IJavaPeerable self, JniArgumentValue* parameters) { }
 			public unsafe bool InvokeAbstractBooleanMethod (string encodedMember, IJavaPeerable self, JniArgumentValue* parameters) => false;
@@ -166,9 +166,14 @@ namespace Java.Interop
 			public unsafe long InvokeAbstractInt64Method (string encodedMember, IJavaPeerable self, JniArgumentValue* parameters) => 0;
 			public unsafe float InvokeAbstractSingleMethod (string encodedMember, IJavaPeerable self, JniArgumentValue* parameters) => 0;
 			public unsafe double InvokeAbstractDoubleMethod (string encodedMember, IJavaPeerable self, JniArgumentValue* parameters) => 0;
+			public unsafe JniObjectReference InvokeAbstractObjectMethod (string encodedMember, IJavaPeerable self, JniArgumentValue* parameters) => Getter (self, encodedMember, out var v) ? ToReference (v) : default;
+
 			/// <summary>A getter (getName) answers the object's field (name) when the Java side set one.</summary>
-			public unsafe JniObjectReference InvokeAbstractObjectMethod (string encodedMember, IJavaPeerable self, JniArgumentValue* parameters)
-				=> encodedMember.StartsWith ("get") && HandleTable.TryGetField (self, char.ToLowerInvariant (encodedMember [3]) + encodedMember.Substring (4).Replace (".()", "."), out var v) ? ToReference (v) : default;
+			static bool Getter (IJavaPeerable self, string encodedMember, out object value)
+			{
+				value = null;
+				return encodedMember.StartsWith ("get") && HandleTable.TryGetField (self, char.ToLowerInvariant (encodedMember [3]) + encodedMember.Substring (4).Replace (".()", "."), out value);
+			}
 
 			public unsafe void InvokeNonvirtualVoidMethod (string encodedMember, IJavaPeerable self, JniArgumentValue* parameters) { }
 			public unsafe bool InvokeNonvirtualBooleanMethod (string encodedMember, IJavaPeerable self, JniArgumentValue* parameters) => false;
