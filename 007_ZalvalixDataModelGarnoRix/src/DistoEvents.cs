@@ -39,9 +39,6 @@ namespace Zalvalix.DataModel.GarnoRix
         EventExit = 0x3,
         EventConnectDistocom = 0xA,
         EventDisconnectDistocom = 0xC,
-        P2PDone = 0xD,
-        SmartRoomReady = 0xE,
-        SmartRoomCanceled = 0xF,
     }
 
     /// <summary>

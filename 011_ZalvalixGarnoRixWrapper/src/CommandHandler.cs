@@ -1051,15 +1051,15 @@ namespace Zalvalix.GarnoRix.Wrapper
 						DistocomBackEvent?.Invoke(this, EventArgs.Empty);
 						DistocomP2PBackEvent?.Invoke(this, EventArgs.Empty);
 						break;
-					case DistocomEvent.P2PDone:
+					case DistocomEvent.EventExit:
 						ImuConnectionStateChanged?.Invoke(this, false);
 						P2PConnectionStateChanged?.Invoke(this, false);
 						break;
-					case DistocomEvent.SmartRoomReady:
+					case DistocomEvent.EventConnectDistocom:
 						P2PDistocomConnectionStateChanged?.Invoke(this, true);
 						SmartRoomDistocomConnectionStateChanged?.Invoke(this, true);
 						break;
-					case DistocomEvent.SmartRoomCanceled:
+					case DistocomEvent.EventDisconnectDistocom:
 						P2PDistocomConnectionStateChanged?.Invoke(this, false);
 						SmartRoomDistocomConnectionStateChanged?.Invoke(this, false);
 						break;

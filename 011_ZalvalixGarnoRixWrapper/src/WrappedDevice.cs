@@ -81,9 +81,9 @@ namespace Zalvalix.GarnoRix.Wrapper
 
         /// <summary>
         /// The ordinal depends on the declaration order of the SDK enum, so reordering that enum
-        /// changes these numbers.
+        /// changes these numbers. A BLE device reads as Bluetooth, the app's one Bluetooth type.
         /// </summary>
-        public int ConnectionType => _distoDevice.ConnectionType.Ordinal();
+        public int ConnectionType => (_distoDevice.ConnectionType.Equals(CH.Alrinor.Sdk.Types.ConnectionType.Ble) ? CH.Alrinor.Sdk.Types.ConnectionType.Bluetooth : _distoDevice.ConnectionType).Ordinal();
 
         public int DeviceType => _distoDevice.DeviceType.Ordinal();
 

@@ -90,7 +90,7 @@ namespace AndroidHost
 
 		public override string DeviceID => id;
 		public override string DeviceName => "DISTO X4 " + id;
-		public override string Model => "X4";
+		public override string Model => "X4-1";  // as the SDK reports an X4
 		public override CH.Alrinor.Sdk.Types.DeviceType DeviceType => CH.Alrinor.Sdk.Types.DeviceType.Yeti;
 		public override CH.Alrinor.Sdk.Types.ConnectionType ConnectionType => CH.Alrinor.Sdk.Types.ConnectionType.Ble;
 		public override ConnectionState GetConnectionState () => connected ? ConnectionState.Connected : ConnectionState.Disconnected;

@@ -550,9 +550,12 @@ namespace Zalvalix.Jarvis.Shared.Modules.MyDevices.Overview
             }
         }
 
+        /// <summary>
+        /// A device not saved yet has no model before its lookup, so the meter's own model is told.
+        /// </summary>
         private string GetDeviceModelString(DeviceEntry device)
         {
-            return ConfigData.ClientName == "Alrinor" ? GetDeviceModelWithDistoPrefix(device.DeviceModel) : ConfigData.ClientName;
+            return ConfigData.ClientName == "Alrinor" ? GetDeviceModelWithDistoPrefix(device.DeviceModel != DeviceModelEnum.Unknown ? device.DeviceModel : ToDeviceModelEnum(device.Device?.GetModelName)) : ConfigData.ClientName;
         }
 
         private void SetAllDevicesToDiscunnect()
