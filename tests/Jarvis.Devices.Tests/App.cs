@@ -12,7 +12,7 @@ using Zalvalix.Service.Devices;
 
 namespace Jarvis.Devices.Tests
 {
-	/// <summary>The app started in-process as stubs/AndroidHost starts it, once for the "app" collection, with its
+	/// <summary>The app started in-process as stubs/AndroidHost starts it (with the meter's SDK), once for the "app" collection, with its
 	/// files under a fresh HOME, led through the licence and start screens to the home screen as a user does.</summary>
 	static class App
 	{
@@ -26,6 +26,7 @@ namespace Jarvis.Devices.Tests
 			Console.SetError (TextWriter.Null);
 			Environment.SetEnvironmentVariable ("HOME", home);
 			Platform.DataPath = home;
+			AndroidHost.Meter.Install ();
 			app = (DistoApplication) Platform.CreateApplication (typeof (DistoApplication));
 			Platform.Launch (typeof (StartupActivity));
 			Tap (Resource.Id.agreeBtn);

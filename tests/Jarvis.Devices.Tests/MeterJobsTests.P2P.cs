@@ -1,6 +1,6 @@
 using System;
 using System.Linq;
-using System.Reflection;
+using System.Globalization;
 using AndroidStandIn;
 using AndroidX.RecyclerView.Widget;
 using Zalvalix.DataModel.ApplicationManagement.ApplicationData;
@@ -13,29 +13,31 @@ using Zalvalix.Service.AppController.Modules.Settings;
 using Zalvalix.Service.InAppBilling;
 using Zalvalix.Service.P2P.Excavation;
 using Zalvalix.Service.SketchAndDoc.Drawing;
-using DistoDeviceAbstraction = Zalvalix.GarnoRix.Wrapper.DistoDeviceAbstraction;
+using Zalvalix.Service.AppController.Modules.MyDevices;
 
 namespace Jarvis.Devices.Tests
 {
-	/// <summary>The P2P jobs behind the Professional add-on (bought by the test's own call), on a connected Yeti X4
-	/// whose polar measurements reach the wrapper as the SDK's IMU_P2P and IMU_BASIC_MEASUREMENTS packets (after the
-	/// jobs with a found meter: these names sort last).</summary>
+	/// <summary>The P2P jobs behind the Professional add-on (bought by the test's own call), on the stand-in meter
+	/// (stubs/AndroidHost/Meter.cs, a DISTO X4) connected on My devices, its polar measurements played as the host's
+	/// `meter p2p` does (after the search: these names sort last).</summary>
 	public partial class MeterJobsTests
 	{
-		static Meter yeti;
+		static bool connected;
 
-		/// <summary>Connects the test's meter (once; the SDK's device manager then lists it), leaves home and comes
-		/// back so the tiles unlock, and taps home tile N; returns the page model of the screen it opens.</summary>
+		/// <summary>Switches the meter on and connects it on My devices (once), leaves home and comes back so the
+		/// tiles unlock, and taps home tile N; returns the page model of the screen it opens.</summary>
 		static PageJarvisP2PModel OpenTile (int tile)
 		{
 			var app = App.Start ();
-			if (yeti == null) {
+			if (!connected) {
 				((InAppBillingService) app.InAppBillingService).SetPurchaseForTest ("pro", new [] { (int) FunctionalityEnum.Professional_Add_On, (int) FunctionalityEnum.P2PMeasure }, 30);
-				yeti = new Meter ("5550001");
-				typeof (DistoDeviceAbstraction).GetField ("_deviceManager", BindingFlags.NonPublic | BindingFlags.Instance).SetValue (app.DistoDeviceAbstraction, new Manager { Meter = yeti });
-				Found (yeti);
-				App.Devices.ConnectDevice (App.Devices.Devices.First (d => d.SerialNumber == yeti.DeviceID));
-				App.Until (() => App.Devices.HasConnectedDevice (), 3000);
+				Assert.Null (AndroidHost.Meter.Command ("on 5550001"));
+				Open (typeof (ModuleMyDevicesModel), typeof (Zalvalix.Jarvis.App.Droid.Modules.MyDevices.Overview.DevicesOverviewFragment));
+				App.Until (() => Tile () != null);
+				Tile ().FindViewById (Resource.Id.device_btn_connect).PerformClick ();
+				App.Until (() => app.IsDialogVisible ("dialog.warranty"), 3000);
+				Platform.Dialogs.Last ().Dismiss ();
+				connected = App.Devices.HasConnectedDevice ();
 			}
 			Open (typeof (ModuleJarvisSettingsModel), typeof (Zalvalix.Jarvis.App.Droid.Modules.Settings.Overview.SettingsOverviewFragment));
 			Open (typeof (ModuleJarvisHomeModel), typeof (Zalvalix.Jarvis.App.Droid.Modules.Home.HomeFragment));
@@ -44,12 +46,25 @@ namespace Jarvis.Devices.Tests
 			return (PageJarvisP2PModel) app.AppController.ActiveModule.ActivePage;
 		}
 
-		/// <summary>The meter, set up at station (turned by rot radians), measures the point: angles, then distance.</summary>
+		static void Open (System.Type module, System.Type fragment)
+		{
+			App.Start ().TryActivateModule (module, new ActivationArgs ());
+			App.Until (() => fragment.IsInstanceOfType (App.Page ()));
+		}
+
+		/// <summary>The found meter's tile on My devices.</summary>
+		static Android.Views.View Tile ()
+		{
+			var list = Platform.CurrentActivity.FindViewById<RecyclerView> (Resource.Id.devices_rv);
+			return Enumerable.Range (0, list?.ChildCount ?? 0).Select (i => list.GetChildAt (i))
+				.FirstOrDefault (v => ((Android.Widget.TextView) v.FindViewById (Resource.Id.device_name_txt)).Text.EndsWith ("0001"));
+		}
+
+		/// <summary>The meter, set up at station (turned by rot radians), measures the point (`meter p2p HZ V M`, degrees).</summary>
 		static void Shoot ((double x, double y, double z) station, double rot, (double x, double y, double z) point)
 		{
 			double dx = point.x - station.x, dy = point.y - station.y, dz = point.z - station.z, hd = Math.Sqrt (dx * dx + dy * dy);
-			yeti.Listener.OnAsyncDataReceived (Packet.Angles (Math.Atan2 (dx, dy) + rot, Math.Atan2 (hd, dz)));
-			yeti.Listener.OnAsyncDataReceived (Packet.Distance (Math.Sqrt (hd * hd + dz * dz)));
+			Assert.Null (AndroidHost.Meter.Command (string.Format (CultureInfo.InvariantCulture, "p2p {0:R} {1:R} {2:R}", (Math.Atan2 (dx, dy) + rot) * 180 / Math.PI, Math.Atan2 (hd, dz) * 180 / Math.PI, Math.Sqrt (hd * hd + dz * dz))));
 		}
 
 		static readonly (double, double, double) [] Room = { (2, 1.5, 0), (-2, 1.5, 0), (-2, -1.5, 0), (2, -1.5, 0) };
