@@ -9,7 +9,7 @@ namespace Jarvis.Devices.Tests
 	/// <summary>The meter's jobs through the host as a user does them, the meter played by the host's `meter` commands.</summary>
 	public class MeterHostTests
 	{
-		const string FirstStart = "tap agreeBtn\ntap start_screen_skip_btn\ntap start_screen_skip_btn\n";
+		const string FirstStart = "drag scrollView 540 2000 540 200\ntap agreeBtn\ntap start_screen_skip_btn\ntap start_screen_skip_btn\n";
 		/// <summary>The meter switched on, found on My devices (side menu) and added: it connects and is saved.</summary>
 		const string AddMeter = "meter on 7654321\ntap tvTitle\ntap menuList 7\ntap device_btn_connect\n";
 		/// <summary>Back home from My devices (its first toolbar item).</summary>
