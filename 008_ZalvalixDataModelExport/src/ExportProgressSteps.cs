@@ -11,11 +11,6 @@ namespace Zalvalix.DataModel.Export
     PreparingScenes,
     PreparingFoto,
     FinalizingPdf,
-    Finished,
-    PreviewStored,
-    ExportingElements,
-    PdfBasic,
-    ExportBinaryData,
-    ConversionInProcess
+    Finished
   }
 }

@@ -647,9 +647,9 @@ namespace Zalvalix.Service.AppController.Modules.Export
             var progressArgs = e as ExportProgressArgs;
             if (progressArgs != null)
             {
-                // Only conversion steps move the bar. The other steps reported by the PDF service
+                // Only scene steps move the bar. The other steps reported by the PDF service
                 // are ignored.
-                if (progressArgs.Step == ExportProgressSteps.ConversionInProcess)
+                if (progressArgs.Step == ExportProgressSteps.PreparingScenes)
                 {
                     UpdateProgressBarIfNeeded();
                 }

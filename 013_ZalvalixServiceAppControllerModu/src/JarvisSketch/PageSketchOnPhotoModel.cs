@@ -606,9 +606,9 @@ namespace Zalvalix.Service.AppController.Modules.JarvisSketch
 
         private void OnExportProgressChanged(object sender, ExportProgressArgs e)
         {
-            if (e.Step == ExportProgressSteps.PreviewStored)
+            if (e.Step == ExportProgressSteps.Finished)
             {
-                // Export waits for the preview to be stored so the exported file contains it.
+                // The export has finished: the file is opened and the user told.
                 ExportManager.ExportFile();
             }
         }

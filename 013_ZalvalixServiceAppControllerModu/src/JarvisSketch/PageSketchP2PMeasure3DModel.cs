@@ -293,7 +293,7 @@ namespace Zalvalix.Service.AppController.Modules.JarvisSketch
 
         private void OnExportProgressChanged(object sender, ExportProgressArgs e)
         {
-            if (e.Step == ExportProgressSteps.ExportingElements)
+            if (e.Step == ExportProgressSteps.Finished)
             {
                 _exportManager.ExportFile();
             }

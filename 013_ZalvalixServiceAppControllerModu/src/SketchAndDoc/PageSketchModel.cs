@@ -819,9 +819,9 @@ namespace Zalvalix.Service.AppController.Modules.SketchAndDoc
 
     private void OnExportProgressChanged(object sender, ExportProgressArgs e)
     {
-      // The exporter reports the binary-data step, and the page answers by asking it to write the
+      // The exporter reports the finished step, and the page answers by asking it to write the
       // file.
-      if (e.Step == ExportProgressSteps.ExportBinaryData)
+      if (e.Step == ExportProgressSteps.Finished)
       {
         ExportManager.ExportFile();
       }

@@ -1017,7 +1017,7 @@ namespace Zalvalix.Service.AppController.Modules.WorkManager {
         private void OnExportProgressChanged(object sender, EventArgs e) {
             var args = e as ExportProgressArgs;
             if (args != null) {
-                // A PdfBasic step pauses file list updates. Finalize writes the export file and
+                // The Start step pauses file list updates. Finished writes the export file and
                 // then resumes them. Every other step only updates the progress circle. Pause and
                 // resume run on pool threads and are not awaited. Arguments that are not
                 // ExportProgressArgs are ignored.
