@@ -12,11 +12,7 @@ namespace Zalvalix.DataModel.Common.DistoFileModel
         OutsideRight,
         InsideLeft,
         InsideRight,
-        RightLeft,
-        RightRight,
         Clockwise,
-        CounterClockwise,
-        Default,
-        DefaultButAfterManualDoorDirectionReversal
+        CounterClockwise
     }
 }

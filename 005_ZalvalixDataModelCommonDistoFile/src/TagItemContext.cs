@@ -20,7 +20,6 @@ namespace Zalvalix.DataModel.Common.DistoFileModel
         /// <summary>
         /// Set context for document only
         /// </summary>
-        Document,
-        Item
+        Document
     }
 }

@@ -30,7 +30,7 @@ namespace Jarvis.Devices.Tests
 		{
 			var app = App.Start ();
 			if (yeti == null) {
-				((InAppBillingService) app.InAppBillingService).SetPurchaseForTest ("pro", new [] { (int) FunctionalityEnum.Professional_Add_On, (int) FunctionalityEnum.P2PMeasure }, 30);
+				((InAppBillingService) app.InAppBillingService).SetPurchaseForTest ("pro", new [] { (int) FunctionalityEnum.P2PMeasure }, 30);
 				yeti = new Meter ("5550001");
 				typeof (DistoDeviceAbstraction).GetField ("_deviceManager", BindingFlags.NonPublic | BindingFlags.Instance).SetValue (app.DistoDeviceAbstraction, new Manager { Meter = yeti });
 				Found (yeti);

@@ -36,7 +36,7 @@ namespace Zalvalix.Jarvis.Tests
 			Assert.Equal (locked, PageViewFactory.GetPageViewModel<PageHomeViewModel> ().HomeTiles.Select (t => t.EnabledPurchase));
 			Assert.Equal (ViewStates.Visible, Banner (2));
 
-			((InAppBillingService) App.Start ().InAppBillingService).SetPurchaseForTest ("pro", new [] { (int) FunctionalityEnum.Professional_Add_On }, 30);
+			((InAppBillingService) App.Start ().InAppBillingService).SetPurchaseForTest ("pro", new [] { (int) FunctionalityEnum.P2PMeasure }, 30);
 			App.Open (typeof (ModuleJarvisSettingsModel), typeof (PageJarvisSettingsOverviewModel), typeof (SettingsOverviewFragment));
 			App.Open (typeof (ModuleJarvisHomeModel), typeof (PageJarvisHomeModel), typeof (HomeFragment));
 			Assert.All (PageViewFactory.GetPageViewModel<PageHomeViewModel> ().HomeTiles, t => Assert.False (t.EnabledPurchase));

@@ -25,7 +25,5 @@ namespace Zalvalix.DataModel.ApplicationManagement.InAppPurchase
 		/// CAD export.
 		/// </summary>
 		CadExport = 5,
-		PdfRasterizing = 6,
-		Professional_Add_On = 7,
 	}
 }

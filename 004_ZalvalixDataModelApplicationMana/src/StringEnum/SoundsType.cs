@@ -16,13 +16,6 @@ namespace Zalvalix.DataModel.ApplicationManagement.StringEnum
 
         [StringValue("Error.wav")]
         ErrorMessages,
-        Success,
-        Remove,
-        Warning,
-        Failure,
-        HitAndHold,
-        LaserTrigger,
-        DISTANCE_REFLECTED,
         ButtonAbort,
         ButtonRepeat,
         ButtonStart,

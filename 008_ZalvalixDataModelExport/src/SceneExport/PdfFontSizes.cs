@@ -8,8 +8,6 @@ namespace Zalvalix.DataModel.Export.SceneExport
         Small,
         Default,
         Large,
-        Largest,
-        XSmall,
-        Medium
+        Largest
     }
 }

@@ -659,10 +659,10 @@ namespace Zalvalix.Service.JpegExport.Jpg
 
             SKPoint pC2 = new SKPoint(pCx, pCy);
 
-            // Both Default and the value set after a manual reversal count as not reversed. Every
-            // other direction draws the door swing mirrored.
-            bool isOpeningNotReversed = doorDirection is DoorOpeningDirectionType.DefaultButAfterManualDoorDirectionReversal
-                || doorDirection is DoorOpeningDirectionType.Default;
+            // Both the default (InsideRight) and its manual reversal (OutsideRight) count as not
+            // reversed. Every other direction draws the door swing mirrored.
+            bool isOpeningNotReversed = doorDirection is DoorOpeningDirectionType.OutsideRight
+                || doorDirection is DoorOpeningDirectionType.InsideRight;
 
             // The drawer takes the points in the order A, C, B, not in the order of the vertex
             // array.

@@ -11,8 +11,6 @@ namespace Zalvalix.DataModel.ApplicationManagement.Module.RealityCapture
         Successful,
         Failed,
         AmbiguousSolution,
-        PointInUnmeasurableArea,
-        Measurable,
-        OutSideUnmeasurableArea
+        PointInUnmeasurableArea
     }
 }

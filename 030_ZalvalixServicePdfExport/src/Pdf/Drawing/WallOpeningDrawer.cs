@@ -282,12 +282,12 @@ namespace Zalvalix.Service.PdfExport.Pdf.Drawing
         }
 
         /// <summary>
-        /// Only the two Right… directions place the window on the positive side; every other value,
+        /// Only the two Outside… directions place the window on the positive side; every other value,
         /// including unset ones, gives −1.
         /// </summary>
         private double WindowSign(DoorOpeningDirectionType type)
         {
-            if (type == DoorOpeningDirectionType.RightLeft || type == DoorOpeningDirectionType.RightRight)
+            if (type == DoorOpeningDirectionType.OutsideLeft || type == DoorOpeningDirectionType.OutsideRight)
             {
                 return 1;
             }

@@ -137,7 +137,7 @@ namespace Zalvalix.Jarvis.Shared.Controls.Dialogs
         {
             var strDistance = NumberLocalization.ConvertAndFormat(e.DistanceInMeters, MeasureType.Meter, false);
 
-            SoundsUtility?.PlaySound(StringEnum.SoundsType.HitAndHold);
+            SoundsUtility?.PlaySound(StringEnum.SoundsType.MeasureTransfer);
 
             OnDistoDistanceReceived?.Invoke(this, strDistance);
         }

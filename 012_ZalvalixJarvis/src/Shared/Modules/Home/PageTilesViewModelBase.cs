@@ -195,7 +195,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.Home
 
     protected virtual void UpdateTiles()
     {
-      const FunctionalityEnum lockedItemProfessional = FunctionalityEnum.Professional_Add_On;
+      const FunctionalityEnum lockedItemProfessional = FunctionalityEnum.P2PMeasure;
 
       // EnabledPurchase is true when the add-on is missing, so true means the tile shows as
       // locked. All four paid tiles depend on the same single add-on.
@@ -309,7 +309,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.Home
       {
         Text               = TextLocalization.GetLocalizedText(GetTextIdOnSketchType(SketchType.Plan)),
         TextId             = GetTextIdOnSketchType(SketchType.Plan),
-        EnabledPurchase    = !inAppPurchaseHelper.IsItemPurchised(FunctionalityEnum.Professional_Add_On),
+        EnabledPurchase    = !inAppPurchaseHelper.IsItemPurchised(FunctionalityEnum.P2PMeasure),
         ModuleType         = typeof(ModuleJarvisSketchModel),
         PageType           = typeof(PageJarvisP2PModel),
         ImageResource      = GetImageResourceOnSketchType(SketchType.Plan),
@@ -322,7 +322,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.Home
       {
         Text               = TextLocalization.GetLocalizedText(GetTextIdOnSketchType(SketchType.Facade)),
         TextId             = GetTextIdOnSketchType(SketchType.Facade),
-        EnabledPurchase    = !inAppPurchaseHelper.IsItemPurchised(FunctionalityEnum.Professional_Add_On),
+        EnabledPurchase    = !inAppPurchaseHelper.IsItemPurchised(FunctionalityEnum.P2PMeasure),
         ModuleType         = typeof(ModuleJarvisSketchModel),
         PageType           = typeof(PageJarvisP2PModel),
         ImageResource      = GetImageResourceOnSketchType(SketchType.Facade),
@@ -348,7 +348,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.Home
       {
         Text               = TextLocalization.GetLocalizedText(GetTextIdOnSketchType(SketchType.Excavation)),
         TextId             = GetTextIdOnSketchType(SketchType.Excavation),
-        EnabledPurchase    = !inAppPurchaseHelper.IsItemPurchised(FunctionalityEnum.Professional_Add_On),
+        EnabledPurchase    = !inAppPurchaseHelper.IsItemPurchised(FunctionalityEnum.P2PMeasure),
         ModuleType         = typeof(ModuleJarvisSketchModel),
         PageType           = typeof(PageExcavationModel),
         ImageResource      = GetImageResourceOnSketchType(SketchType.Excavation),
@@ -361,7 +361,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.Home
       {
         Text               = TextLocalization.GetLocalizedText(GetTextIdOnSketchType(SketchType.P2P_Measure3D)),
         TextId             = GetTextIdOnSketchType(SketchType.P2P_Measure3D),
-        EnabledPurchase    = !inAppPurchaseHelper.IsItemPurchised(FunctionalityEnum.Professional_Add_On),
+        EnabledPurchase    = !inAppPurchaseHelper.IsItemPurchised(FunctionalityEnum.P2PMeasure),
         ModuleType         = typeof(ModuleJarvisSketchModel),
         PageType           = typeof(PageSketchP2PMeasure3DModel),
         ImageResource      = GetImageResourceOnSketchType(SketchType.P2P_Measure3D),

@@ -731,7 +731,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules
         /// </summary>
         private void OnDistanceReceived(object sender, DistanceEventArgs e)
         {
-            NotifyPlayInAppSound(SoundsType.DISTANCE_REFLECTED);
+            NotifyPlayInAppSound(SoundsType.MeasureTransfer);
             Model.AddMeasurement(e.DistanceInMeters);
             DistanceReceived?.Invoke(this, e.DistanceInMeters);
             if (_selectedLine != null)
@@ -1249,7 +1249,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules
         {
             // The purchase state is read once, when the toolbar is built. PurchasedItemsChanged
             // rebuilds the toolbar so that the captured value stays current.
-            var pdfPurchased = InAppPurchaseHelper.Instance().IsItemPurchised(FunctionalityEnum.PdfRasterizing);
+            var pdfPurchased = InAppPurchaseHelper.Instance().IsItemPurchised(FunctionalityEnum.JpgPdfExport);
 
             var pdfExportBasic = GetPdfExportBasicItem();
             var jpgExportItem = new ToolbarImageTextItemViewModel

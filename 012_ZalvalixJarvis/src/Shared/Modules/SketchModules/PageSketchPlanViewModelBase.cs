@@ -952,7 +952,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules
 
         private void OnDistanceReceived(object sender, DistanceEventArgs e)
         {
-            NotifyPlayInAppSound(SoundsType.LaserTrigger);
+            NotifyPlayInAppSound(SoundsType.MeasureTransfer);
 
             Model.AddMeasurement(e.DistanceInMeters);
             DistanceReceived?.Invoke(this, e.DistanceInMeters);

@@ -120,7 +120,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules
                 ActionContinueSmartRoomAftreWarning
             );
             NotifyInfoDialog(messageDialogViewModel);
-            NotifyPlayInAppSound(SoundsType.Failure);
+            NotifyPlayInAppSound(SoundsType.ErrorMessages);
         }
 
         private void ActionContinueSmartRoomAftreWarning()
@@ -205,7 +205,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules
             );
 
             NotifyShowDialog(dialogViewModel);
-            NotifyPlayInAppSound(SoundsType.Failure);
+            NotifyPlayInAppSound(SoundsType.ErrorMessages);
         }
 
         private void ActionDoneAfterClosingLineWarning()

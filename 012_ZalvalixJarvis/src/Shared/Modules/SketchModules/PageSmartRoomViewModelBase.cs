@@ -338,7 +338,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules
             );
 
             ShowMessageDialog(vm);
-            NotifyPlayInAppSound(SoundsType.Failure);
+            NotifyPlayInAppSound(SoundsType.ErrorMessages);
         }
 
         private void OnZalvalixBack(object sender, EventArgs e)
@@ -401,7 +401,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules
             {
                 // The count is read before the distance is added, so the 20th distance still plays
                 // success (count 19) and the 21st plays failure.
-                NotifyPlayInAppSound(Model.LineCount < MaxLineCount ? SoundsType.Success : SoundsType.Failure);
+                NotifyPlayInAppSound(Model.LineCount < MaxLineCount ? SoundsType.MeasureTransfer : SoundsType.ErrorMessages);
                 Model.AddMeasurment(e.DistanceInMeters);
             }
         }
@@ -416,7 +416,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules
             // OK re-runs the adapter check, so the prompt repeats until the adapter is gone;
             // cancel leaves the page.
             RequestShowYesNoDialog(title, desc, yes, no, SupportSmartRoomWithoutDistocom, GoToHomeScreen);
-            NotifyPlayInAppSound(SoundsType.Failure);
+            NotifyPlayInAppSound(SoundsType.ErrorMessages);
         }
 
         private void RequestShowYesNoDialog(string title, string msg, string yes, string no, Action yesAction, Action noAction)

@@ -194,7 +194,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.MyDevices.Info
             if (Entry != null && e.Device != null && Entry.SerialNumber == e.Device.Id)
             {
                 Entry.ConnectionState = e.IsConnected ? DeviceConnectionState.Connected : DeviceConnectionState.Disconnected;
-                NotifyPlayInAppSound(e.IsConnected ? SoundsType.Success : SoundsType.Remove);
+                NotifyPlayInAppSound(e.IsConnected ? SoundsType.DeviceConnectionStateChanged : SoundsType.DeviceDisconnectionStateChanged);
             }
 
             CheckForUpdatesStateChanged?.Invoke(this, CurrentDevice != null && CurrentDevice.IsConnected);
@@ -222,7 +222,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.MyDevices.Info
             {
                 MessageDialogViewModel = new MessageDialogViewModel(title, message, "my_devices.ok", true);
                 RequestMessageDialog(this, EventArgs.Empty);
-                NotifyPlayInAppSound(SoundsType.Warning);
+                NotifyPlayInAppSound(SoundsType.ErrorMessages);
             }
         }
     }

@@ -480,7 +480,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.MyDevices.Overview
                 // the affected one is marked.
                 SetAllDevicesToDiscunnect();
 
-                NotifyPlayInAppSound(isConnected ? SoundsType.Success : SoundsType.Remove);
+                NotifyPlayInAppSound(isConnected ? SoundsType.DeviceConnectionStateChanged : SoundsType.DeviceDisconnectionStateChanged);
 
                 deviceEntry.ConnectionState = isConnected ? DeviceConnectionState.Connected : DeviceConnectionState.Disconnected;
                 // This must run after ConnectionState is set, because the blacklist decision reads
@@ -723,7 +723,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.MyDevices.Overview
             {
                 MessageDialogViewModel = new MessageDialogViewModel(title, message, "my_devices.ok", true);
                 RequestMessageDialog(this, EventArgs.Empty);
-                NotifyPlayInAppSound(SoundsType.Warning);
+                NotifyPlayInAppSound(SoundsType.ErrorMessages);
             }
         }
 

@@ -1804,7 +1804,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.WorkManager.List
                         count.ToString() });
                     foreach (TagItem addedTag in addedTags)
                     {
-                        if (addedTag.Context == TagItemContext.Item)
+                        if (addedTag.Context == TagItemContext.Document)
                         {
                             // Added item tags needs to be updated for every tile
                             foreach (var listItem in items.Where(item => item.FileContent != DistoFileContents.Project)) // Exclude user projects
@@ -1940,7 +1940,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.WorkManager.List
             {
                 var tagItem = new TagItem
                 {
-                    Context = (type == WorkManagerListType.Project ? TagItemContext.Project : TagItemContext.Item),
+                    Context = (type == WorkManagerListType.Project ? TagItemContext.Project : TagItemContext.Document),
                     Tag = tagName,
                     IsSelected = true,
                     IsDifferent = false
