@@ -16,10 +16,6 @@ namespace Zalvalix.DataModel.Common.DistoFileModel
         /// Decription object is outside
         /// </summary>
         Outside,
-        BackgroundImage,
-        Line,
-        CENTER_LEFT,
-        InnerLeftSideFilled,
-        InnerRightSideFilled
+        CENTER_LEFT
     }
 }

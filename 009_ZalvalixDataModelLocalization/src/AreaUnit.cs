@@ -10,8 +10,6 @@ namespace Zalvalix.DataModel.Localization
 		SquareMeter,
 		SquareYard,
 		SquareFoot,
-		SquareInch,
-		InchSquaredPart,
-		FtSquaredPart
+		SquareInch
 	}
 }

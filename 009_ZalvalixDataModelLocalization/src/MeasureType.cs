@@ -12,7 +12,6 @@ namespace Zalvalix.DataModel.Localization
 		Angle,
 		Count,
 		Voltage,
-		Heading,
-		Meter
+		Heading
 	}
 }

@@ -263,13 +263,13 @@ namespace Zalvalix.Service.AppController.Modules.Settings
                     areaUnit = AreaUnit.SquareMillimeter;
                     break;
                 case LengthUnit.FeetAndInches:
-                    areaUnit = AreaUnit.InchSquaredPart;
+                    areaUnit = AreaUnit.SquareInch;
                     break;
                 case LengthUnit.Yard:
                 case LengthUnit.YardFoot1:
                 case LengthUnit.YardFeetInches:
                 case LengthUnit.Yard2:
-                    areaUnit = AreaUnit.FtSquaredPart;
+                    areaUnit = AreaUnit.SquareFoot;
                     break;
                 case LengthUnit.Foot:
                 case LengthUnit.FeetInchesDecimal:

@@ -83,7 +83,7 @@ namespace Zalvalix.Service.AppController.Modules.SketchAndDoc
                             PositionOnLine = 0.5,
                             Position = new Point2D(sketchLineCenterPoint.X, sketchLineCenterPoint.Y),
                             LineId = sketchLine.Id,
-                            Type = PlacePositionType.Line
+                            Type = PlacePositionType.Inside
                         };
                         placesToAdd.Add(newDocPlace);
                     }

@@ -13,8 +13,6 @@ namespace Zalvalix.Service.AppController.Modules.SketchAndDoc
         WallOpeningDistFromGround,
         WallOpeningStart,
         WallOpeningEnd,
-        WallOpeningLeftSelectionLine,
-        WallOpeningRightSelectionLine,
         Label,
         Text,
         Marker,

@@ -76,7 +76,7 @@ namespace Zalvalix.Service.AppController.Modules.SketchAndDoc
 
             // Selection line measurements do not open the dialog; every other wall opening
             // measurement does.
-            if (measurementType != EMeasurementType.WallOpeningLeftSelectionLine && measurementType != EMeasurementType.WallOpeningRightSelectionLine)
+            if (measurementType != EMeasurementType.WallOpeningStart && measurementType != EMeasurementType.WallOpeningEnd)
             {
                 NotifyShowWallOpeningDialog();
             }

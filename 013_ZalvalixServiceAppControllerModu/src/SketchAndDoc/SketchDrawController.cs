@@ -2025,7 +2025,7 @@ namespace Zalvalix.Service.AppController.Modules.SketchAndDoc
                                     PositionOnLine = 0.5,
                                     Position = new Point2D(lineCenterInMillimeter.X, lineCenterInMillimeter.Y),
                                     LineId = sketchLine.Id,
-                                    Type = PlacePositionType.BackgroundImage,
+                                    Type = PlacePositionType.Inside,
                                 };
                                 documentPlaceList.Add(defaultMeasure);
                             }
@@ -2198,8 +2198,8 @@ namespace Zalvalix.Service.AppController.Modules.SketchAndDoc
                 bool result = false;
                 switch (type)
                 {
-                    case EMeasurementType.WallOpeningLeftSelectionLine:
-                    case EMeasurementType.WallOpeningRightSelectionLine:
+                    case EMeasurementType.WallOpeningStart:
+                    case EMeasurementType.WallOpeningEnd:
                         result = sketchPolygonLineBuilder.SetLeftRightDistanceOrPosition(measurement);
                         break;
                     case EMeasurementType.WallOpeningWidth:
@@ -2289,8 +2289,8 @@ namespace Zalvalix.Service.AppController.Modules.SketchAndDoc
                 case EMeasurementType.PolygonLineMeasurement:
                     validator = NumericRangeValidator.GetLengthValidator(false, defaultValue, localization);
                     break;
-                case EMeasurementType.WallOpeningLeftSelectionLine:
-                case EMeasurementType.WallOpeningRightSelectionLine:
+                case EMeasurementType.WallOpeningStart:
+                case EMeasurementType.WallOpeningEnd:
                     validator = NumericRangeValidator.GetLengthValidator(true, defaultValue, localization);
                     break;
                 case EMeasurementType.WallOpeningWidth:
@@ -2321,8 +2321,8 @@ namespace Zalvalix.Service.AppController.Modules.SketchAndDoc
                 case EMeasurementType.WallOpeningWidth:
                 case EMeasurementType.WallOpeningHeight:
                 case EMeasurementType.WallOpeningDistFromGround:
-                case EMeasurementType.WallOpeningLeftSelectionLine:
-                case EMeasurementType.WallOpeningRightSelectionLine:
+                case EMeasurementType.WallOpeningStart:
+                case EMeasurementType.WallOpeningEnd:
                     defaultValue = GetWallopeningDefaultValue(type);
                     break;
                 default:
@@ -2348,9 +2348,9 @@ namespace Zalvalix.Service.AppController.Modules.SketchAndDoc
                         return wallOpeningBuilder.SketchWallOpening.Height;
                     case EMeasurementType.WallOpeningDistFromGround:
                         return wallOpeningBuilder.SketchWallOpening.DistanceFromGround;
-                    case EMeasurementType.WallOpeningRightSelectionLine:
+                    case EMeasurementType.WallOpeningEnd:
                         return wallOpeningBuilder.SketchWallOpening.DistanceFromEnd;
-                    case EMeasurementType.WallOpeningLeftSelectionLine:
+                    case EMeasurementType.WallOpeningStart:
                         return wallOpeningBuilder.SketchWallOpening.DistanceFromStart;
                     default:
                         throw new ArgumentOutOfRangeException();

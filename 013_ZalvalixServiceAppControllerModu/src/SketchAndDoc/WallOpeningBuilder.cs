@@ -32,7 +32,6 @@ namespace Zalvalix.Service.AppController.Modules.SketchAndDoc
             RightSelectionLine = 4,
 
             Idle = 5,
-            Rotated = 6,
         }
 
         // Private Fields
@@ -368,9 +367,9 @@ namespace Zalvalix.Service.AppController.Modules.SketchAndDoc
         }
 
         /// <summary>
-        /// Doors cycle Right, RightRotated, TopRotated, Left and back to Right; any
-        /// other value also resets to Right. Windows only toggle between Left and Right. Other
-        /// opening types keep their direction but still refresh.
+        /// Doors cycle InsideRight, InsideLeft, OutsideLeft, OutsideRight and back to InsideRight;
+        /// any other value also resets to InsideRight. Windows only toggle between InsideRight and
+        /// OutsideRight. Other opening types keep their direction but still refresh.
         /// </summary>
         internal void Rotate()
         {

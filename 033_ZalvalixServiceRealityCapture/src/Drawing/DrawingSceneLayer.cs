@@ -146,7 +146,7 @@ namespace Zalvalix.Service.RealityCapture.Drawing
         }
 
         /// <summary>
-        /// Only VisibilityStates.All shows the overlay; every other state hides it. Does nothing
+        /// Only VisibilityStates.Visible shows the overlay; every other state hides it. Does nothing
         /// while no overlay exists.
         /// </summary>
         public void SetUnmeasurableAreaVisibility(VisibilityStates states)
@@ -154,7 +154,7 @@ namespace Zalvalix.Service.RealityCapture.Drawing
             DrawingUnmeasurableSceneArea unmeasurableSceneArea = DrawingElements.GetElements<DrawingUnmeasurableSceneArea>().FirstOrDefault();
             if (unmeasurableSceneArea != null)
             {
-                if (states == VisibilityStates.All)
+                if (states == VisibilityStates.Visible)
                 {
                     UpdateVisibility(unmeasurableSceneArea, true);
                 }

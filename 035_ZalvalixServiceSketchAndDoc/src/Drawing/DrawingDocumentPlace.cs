@@ -95,7 +95,7 @@ namespace Zalvalix.Service.SketchAndDoc.Drawing
         {
             _sign = sign;
             if (Direction == EPolygonDirection.CounterClockwise) sign *= -1;
-            _type = sign == 1 ? PlacePositionType.InnerLeftSideFilled : PlacePositionType.InnerRightSideFilled;
+            _type = sign == 1 ? PlacePositionType.Inside : PlacePositionType.Outside;
         }
 
         /// <summary>
@@ -105,9 +105,9 @@ namespace Zalvalix.Service.SketchAndDoc.Drawing
         private void SetSign()
         {
             _sign = 0;
-            if (_type == PlacePositionType.InnerLeftSideFilled)
+            if (_type == PlacePositionType.Inside)
                 _sign = 1;
-            else if (_type == PlacePositionType.InnerRightSideFilled)
+            else if (_type == PlacePositionType.Outside)
                 _sign = -1;
             if (Direction == EPolygonDirection.CounterClockwise) _sign *= -1;
         }

@@ -6,7 +6,6 @@ namespace Telrenex.Api.Service.DataModel.Camera
     public enum EViewAreaFitMode
     {
         ShowEntireArea = 0,
-        FillScreen = 1,
-        Square = 2
+        FillScreen = 1
     }
 }

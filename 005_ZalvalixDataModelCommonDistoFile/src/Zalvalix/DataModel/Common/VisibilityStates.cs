@@ -12,7 +12,6 @@ namespace Zalvalix.DataModel.Common
         /// </summary>
         Inivisible = 4,
 
-        Collapsed = 8,
-        All
+        Collapsed = 8
     }
 }

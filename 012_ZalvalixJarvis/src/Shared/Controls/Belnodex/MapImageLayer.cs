@@ -130,7 +130,7 @@ namespace Zalvalix.Jarvis.Shared.Controls.Belnodex
             // layer width and height.
             Executor.Execute(() =>
             {
-                ((OrthogonalCameraModel) Camera).SetDisplayBoundingBox(new ViewArea(0, _layer.Width, 0, _layer.Height), EViewAreaFitMode.Square);
+                ((OrthogonalCameraModel) Camera).SetDisplayBoundingBox(new ViewArea(0, _layer.Width, 0, _layer.Height), EViewAreaFitMode.ShowEntireArea);
                 Camera.UpdateCamera();
             }, false);
         }

@@ -130,12 +130,12 @@ namespace Zalvalix.Jarvis.Shared.Controls.Dialogs
         }
 
         /// <summary>
-        /// The distance is formatted as meters with MeasureType.Meter, whatever unit this dialog
-        /// shows. The sound plays before listeners get the text.
+        /// The distance is formatted in the selected length unit (MeasureType.Length). The sound
+        /// plays before listeners get the text.
         /// </summary>
         void OnDistanceReceived(object? sender, DistanceEventArgs e)
         {
-            var strDistance = NumberLocalization.ConvertAndFormat(e.DistanceInMeters, MeasureType.Meter, false);
+            var strDistance = NumberLocalization.ConvertAndFormat(e.DistanceInMeters, MeasureType.Length, false);
 
             SoundsUtility?.PlaySound(StringEnum.SoundsType.MeasureTransfer);
 

@@ -1051,7 +1051,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules
 
         private void MeasureSelectionLine(WallOpeningBuilder builder)
         {
-            if (builder.State == WallOpeningBuilder.WallOpeningBuilderState.Rotated)
+            if (builder.State == WallOpeningBuilder.WallOpeningBuilderState.LeftSelectionLine)
             {
                 ShowMeasurementDialog(EMeasurementType.WallOpeningStart, false);
             }
