@@ -659,10 +659,10 @@ namespace Zalvalix.Service.JpegExport.Jpg
 
             SKPoint pC2 = new SKPoint(pCx, pCy);
 
-            // Both the default (InsideRight) and its manual reversal (OutsideRight) count as not
+            // InsideLeft and OutsideRight (the two the wall opening's offset flips) count as not
             // reversed. Every other direction draws the door swing mirrored.
             bool isOpeningNotReversed = doorDirection is DoorOpeningDirectionType.OutsideRight
-                || doorDirection is DoorOpeningDirectionType.InsideRight;
+                || doorDirection is DoorOpeningDirectionType.InsideLeft;
 
             // The drawer takes the points in the order A, C, B, not in the order of the vertex
             // array.
