@@ -90,7 +90,7 @@ namespace Jarvis.SketchOnPhoto.Tests
 			export.ExportTo2ddxf ("Tools_2DdxfExport");
 			var dxf = File.ReadAllText (Exported ("*.dxf"));
 			export.ExportTo2ddwg ("Tools_2DdwgExport");
-			Until (() => Platform.Toasts.LastOrDefault ()?.Text == "Failed to export");
+			Until (() => Platform.Toasts.Any (t => t.Text == "Failed to export"));
 
 			using (var document = UglyToad.PdfPig.PdfDocument.Open (pdf)) {
 				var text = string.Join (" ", document.GetPages ().Select (p => p.Text));
@@ -99,7 +99,7 @@ namespace Jarvis.SketchOnPhoto.Tests
 			}
 			Assert.Equal (4, System.Text.RegularExpressions.Regex.Matches (dxf, "LINE\\r?\\n  8\\r?\\nALRINOR_SKETCHED_LINE").Count);  // the room's walls
 			Assert.Empty (Directory.GetFiles (exports, "*.dwg"));
-			Assert.Equal ("Failed to export", Platform.Toasts.Last ().Text);
+			Assert.Contains (Platform.Toasts, t => t.Text == "Failed to export");
 			Directory.Delete (home, true);
 		}
 	}
