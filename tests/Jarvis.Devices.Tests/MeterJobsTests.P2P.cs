@@ -30,7 +30,7 @@ namespace Jarvis.Devices.Tests
 		{
 			var app = App.Start ();
 			if (!connected) {
-				((InAppBillingService) app.InAppBillingService).SetPurchaseForTest ("pro", new [] { (int) FunctionalityEnum.Professional_Add_On, (int) FunctionalityEnum.P2PMeasure }, 30);
+				((InAppBillingService) app.InAppBillingService).SetPurchaseForTest ("pro", new [] { (int) FunctionalityEnum.P2PMeasure }, 30);
 				Assert.Null (AndroidHost.Meter.Command ("on 5550001"));
 				Open (typeof (ModuleMyDevicesModel), typeof (Zalvalix.Jarvis.App.Droid.Modules.MyDevices.Overview.DevicesOverviewFragment));
 				App.Until (() => Tile () != null);

@@ -659,10 +659,10 @@ namespace Zalvalix.Service.JpegExport.Jpg
 
             SKPoint pC2 = new SKPoint(pCx, pCy);
 
-            // Both Default and the value set after a manual reversal count as not reversed. Every
-            // other direction draws the door swing mirrored.
-            bool isOpeningNotReversed = doorDirection is DoorOpeningDirectionType.DefaultButAfterManualDoorDirectionReversal
-                || doorDirection is DoorOpeningDirectionType.Default;
+            // InsideLeft and OutsideRight (the two the wall opening's offset flips) count as not
+            // reversed. Every other direction draws the door swing mirrored.
+            bool isOpeningNotReversed = doorDirection is DoorOpeningDirectionType.OutsideRight
+                || doorDirection is DoorOpeningDirectionType.InsideLeft;
 
             // The drawer takes the points in the order A, C, B, not in the order of the vertex
             // array.
