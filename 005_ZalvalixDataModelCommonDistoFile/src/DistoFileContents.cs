@@ -14,7 +14,6 @@ namespace Zalvalix.DataModel.Common.DistoFileModel
         Mix,
         TiledPicture,
         Photo,
-        Sketch,
         PlanAndSketchOnPhoto,
         DocumentOnlyManaged,
         Page,

@@ -374,10 +374,10 @@ namespace Zalvalix.Service.DistoFileManagement
                     _recentsPersistence.RemoveDocumentFromRecents(document);
                     recentsName = file.Name;
                     id = document.Id;
-                    if (document.Type == SketchType.P2P)
-                        type = WorkManagerListType.P2PMeasurement;
+                    if (document.Type == SketchType.Plan)
+                        type = WorkManagerListType.Plan;
                     else if (file.Content == DistoFileContents.Document || file.Content == DistoFileContents.Plan)
-                        type = WorkManagerListType.Document;
+                        type = WorkManagerListType.Plan;
                     else
                         throw new InvalidEnumArgumentException("Wrong content type");
                     break;

@@ -44,9 +44,9 @@ namespace Zalvalix.Service.P2P
         public P2PController(ISketchService sketchService)
         {
             SketchService = sketchService;
-            PolarConverter = new PolarToCartesianConverter(SketchType.P2P, null);
+            PolarConverter = new PolarToCartesianConverter(SketchType.Plan, null);
             CurrentP2PBuilder = CreateDefaultBuilder();
-            Sketch = new Sketch { SketchType = SketchType.P2P };
+            Sketch = new Sketch { SketchType = SketchType.Plan };
             _pointIndexAtSessionStart = 0;
             _polygonIndexAtSessionStart = 0;
             _onboardingState = P2POnboardingState.Finished;

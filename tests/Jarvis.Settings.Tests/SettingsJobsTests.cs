@@ -57,6 +57,18 @@ namespace Jarvis.Settings.Tests
 			Assert.EndsWith ("SettingsSoundsSwitch Switch checked", again.Split ('\n').Last (l => l.Contains ("SettingsSoundsSwitch")));
 		}
 
+		/// <summary>A new sketch on grid opens with its hint; with Settings → Onboarding "Sketch on grid" switched off the next
+		/// one opens without, also after a restart; switched on again, the next one opens with it.</summary>
+		[Fact]
+		public void GridHintFollowsItsOnboardingSwitch ()
+		{
+			const string Switch = "tap toolbar_first_section 1\ntap menuList 10\ntap settings_onboarding\ntap settingsOnboardingSketchPlanSettingsSwitch\n"
+				+ "tap tvTitle\ntap tvTitle\ntap recycler_view 1\nscreen\n";
+			var output = Run (FirstStart + "tap recycler_view 1\nscreen\ntap ButtonYes\n" + Switch) + Run ("tap ButtonNo\ntap recycler_view 1\nscreen\n" + Switch);
+			var hints = output.Split ("activity ").Skip (1).Select (screen => screen.Contains ("fragment OnboardingDialog"));
+			Assert.Equal (new [] { true, false, false, true }, hints);
+		}
+
 		/// <summary>Start and what's-new screens come on the first start only; the review prompt comes on the second,
 		/// and once cancelled it waits (a week) so the third start shows none. An unpaid user sees no subscription message.</summary>
 		[Fact]

@@ -10,7 +10,7 @@ namespace Jarvis.Sketch.Tests
 	/// <summary>The sketch plan drawn from the home screen's "Sketch on grid" tile, through the host as a user does it.</summary>
 	public class SketchTests
 	{
-		internal const string ToSketchPlan = "tap agreeBtn\ntap start_screen_skip_btn\ntap start_screen_skip_btn\ntap recycler_view 1\n";
+		internal const string ToSketchPlan = "tap agreeBtn\ntap start_screen_skip_btn\ntap start_screen_skip_btn\ntap recycler_view 1\ntap ButtonYes\n";
 		// a room: the area tool, one wall dragged and two corners tapped (area mode closes the outline), Area again is done
 		const string Room = "tap btnArea\ndrag sketchView 200 1200 700 1200\ntouch sketchView 700 1600\ntouch sketchView 200 1600\ntap btnArea\n";
 
@@ -55,6 +55,22 @@ namespace Jarvis.Sketch.Tests
 			Assert.Contains ("Kitchen</string>", xml);
 			Assert.Contains ("toast: Empty sketch", output);
 			Assert.Contains ("activity MyDevicesActivity", output);
+		}
+	
+		/// <summary>Tools → Move to project on a drawn plan asks first, titled as a plan; confirmed, with the project picked
+		/// and confirmed, the sketch's file is in the project's folder and the plan is shown again.</summary>
+		[Fact]
+		public void PlanMovedIntoAProjectFromItsTools ()
+		{
+			var home = Directory.CreateTempSubdirectory ("sketch").FullName;
+			var output = Run (home, "tap agreeBtn\ntap start_screen_skip_btn\ntap start_screen_skip_btn\ntap tvTitle\ntap menuList 5\ntap CategoryList 1\n"
+				+ "tap add_project_button\ntext EditTextInput Villa\ntap ButtonYes\nback\nback\nback\ntap recycler_view 1\ntap ButtonYes\ndrag sketchView 200 800 800 800\n"
+				+ "tap btnLine\ntap toolbar_third_section 2\ntap Jarvis_PopupMenu 6\nscreen\ntap ButtonYes\ntap rvProjects 0\ntap toolbar_third_section 0\nscreen\nquit\n");
+			var moved = Directory.GetFiles (home, "Document*.cmi", SearchOption.AllDirectories);
+			Directory.Delete (home, true);
+			Assert.Contains ("TextViewTitle TextView \"Title plan\"", output);
+			Assert.Equal ("Villa", Path.GetFileName (Path.GetDirectoryName (Assert.Single (moved))));
+			Assert.Contains ("fragment SketchOnPlanFragment", output.Split ("activity ") [^1]);
 		}
 	}
 }

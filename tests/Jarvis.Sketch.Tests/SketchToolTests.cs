@@ -32,7 +32,7 @@ namespace Jarvis.Sketch.Tests
 		[Fact]
 		public void LineLengthIsTypedInTheSettingsUnitAndZeroOrTextIsRefused ()
 		{
-			var xml = Saved ("tap agreeBtn\ntap start_screen_skip_btn\ntap start_screen_skip_btn\ntap tvTitle\ntap menuList 10\ntap settings_unit\ntap recyclerView 5\nback\nback\ntap recycler_view 1\n"
+			var xml = Saved ("tap agreeBtn\ntap start_screen_skip_btn\ntap start_screen_skip_btn\ntap tvTitle\ntap menuList 10\ntap settings_unit\ntap recyclerView 5\nback\nback\ntap recycler_view 1\ntap ButtonYes\n"
 				+ Line + Hit ("poly0_l0") + "tap btnEnterValue\ntext EditTextInput 0\nscreen\ntext EditTextInput abc\nscreen\ntext EditTextInput 10\nscreen\ntap ButtonYes\n", out var output);
 			Assert.Equal (2, Regex.Matches (output, "ButtonYes Button \"Add\" disabled").Count);
 			Assert.Contains ("TextViewUnit TextView \"ft\"", output);

@@ -74,7 +74,7 @@ namespace Jarvis.SketchOnPhoto.Tests
 				Until (() => app.AppController.ActiveModule.GetType () == module && Find (Resource.Id.recycler_view) is RecyclerView == (module == typeof (ModuleJarvisHomeModel)));
 			}
 			((RecyclerView) Find (Resource.Id.recycler_view)).GetChildAt (1).PerformClick ();
-			Until (() => Find (Resource.Id.sketchView) != null);
+			Tap (Resource.Id.ButtonYes);  // past the grid hint
 			Tap (Resource.Id.btnArea);  // a room: one wall dragged, two corners tapped, Area again is done
 			foreach (var (x1, y1, x2, y2) in new [] { (200, 1200, 700, 1200), (700, 1600, 700, 1600), (200, 1600, 200, 1600) })
 				Drag (Find (Resource.Id.sketchView), x1, y1, x2, y2);

@@ -76,7 +76,7 @@ namespace Jarvis.SketchOnPhoto.Tests
 				+ "tap toolbar_third_section 3\ntap Jarvis_PopupMenu 0\ntap toolbar_third_section 3\ntap Jarvis_PopupMenu 1\n";
 			Run (ToPhotoSource + "pick " + GalleryPhoto (2400, 1800) + "\ntap ItemListView 1\n"
 				+ Sketch ("2.35", "tap btnArea\ndrag sketchView 200 1000 600 1000\ntouch sketchView 600 1300\ntouch sketchView 200 1300\ntap btnArea\n")
-				+ "back\ntap recycler_view 1\n" + Sketch ("4.2", ""));
+				+ "back\ntap recycler_view 1\ntap ButtonYes\n" + Sketch ("4.2", ""));
 
 			var cmi = Directory.GetFiles (home, "*.cmi", SearchOption.AllDirectories).Order ().First ();
 			using var zip = ZipFile.OpenRead (cmi);
@@ -84,15 +84,48 @@ namespace Jarvis.SketchOnPhoto.Tests
 			using (var kept = SKBitmap.Decode (zip.Entries.Single (e => e.Name == "SketchFoto.jpg").Open ()))
 				Assert.True (kept.Width == 1200 && Math.Abs (kept.GetPixel (600, 450).Blue - SKColors.SkyBlue.Blue) < 8);
 			Assert.Contains ("<SketchLine Measurement=\"2.35\"", photo);
+			// the typed length leaves the line where it was dragged, in the photo's pixels (y upwards), not in metres
+			var line = Regex.Match (photo, "Measurement=\"2.35\".*?<StartPoint X=\"([^\"]+)\" Y=\"([^\"]+)\".*?<EndPoint X=\"([^\"]+)\"", RegexOptions.Singleline);
+			double At (int group) => double.Parse (line.Groups [group].Value, System.Globalization.CultureInfo.InvariantCulture);
+			var (middle, height) = ((At (1) + At (3)) / 2 / 1200, At (2) / 900);
+			Assert.True (At (3) - At (1) > 600 && middle is > 0.3 and < 0.7 && height is > 0.6 and < 1, line.Value);
 			Assert.Equal (2, Regex.Matches (photo, "<SketchPolygon>").Count);
 			var exports = Directory.GetFiles (Path.Combine (home, "sdcard", "Documents", "Alrinor", "DistoPlan", "Exports")).OrderBy (f => f).ToList ();
 			Assert.Equal (4, exports.Count);
 			foreach (var (pdf, length) in exports.Where (f => f.EndsWith (".pdf")).Zip (new [] { "2.350 m", "4.200 m" }))
 				using (var document = UglyToad.PdfPig.PdfDocument.Open (pdf))
 					Assert.Contains (length, string.Join (" ", document.GetPages ().Select (p => p.Text)));
+			// on the photo in both exports: the JPEG has the line's pixels there, the PDF its length's label over the photo
+			using (var jpeg = SKBitmap.Decode (exports [0]))
+				Assert.True (Math.Abs (jpeg.GetPixel ((int) (middle * 1200), (int) (900 - height * 900)).Red - SKColors.SkyBlue.Red) > 60);
+			using (var document = UglyToad.PdfPig.PdfDocument.Open (exports [1])) {
+				var page = document.GetPage (1);
+				var (image, label) = (page.GetImages ().Single ().Bounds, page.GetWords ().First (w => w.Text == "2.350").BoundingBox);
+				Assert.InRange ((label.Centroid.X - image.Left) / image.Width, middle - 0.1, middle + 0.1);
+				Assert.InRange ((label.Centroid.Y - image.Bottom) / image.Height, height - 0.1, height + 0.1);
+			}
 			foreach (var jpeg in exports.Where (f => f.EndsWith (".jpg")))
 				using (var bitmap = SKBitmap.Decode (jpeg))
 					Assert.True (bitmap.Pixels.Distinct ().Count () > 1);
+		}
+
+		/// <summary>A photo sketch moved into a project from its Tools: listed under the work manager's Sketch on photo and
+		/// opened from there in its editor, its file in the project's folder, counted in the project's details as a sketch on
+		/// photo, not as a plan.</summary>
+		[Fact]
+		public void PhotoSketchMovedIntoAProjectIsListedOpenedAndCounted ()
+		{
+			var output = Run ("tap agreeBtn\ntap start_screen_skip_btn\ntap start_screen_skip_btn\ntap tvTitle\ntap menuList 5\ntap CategoryList 1\ntap add_project_button\n"
+				+ "text EditTextInput Villa\ntap ButtonYes\nback\nback\nback\ntap recycler_view 0\ntap ButtonYes\npick " + GalleryPhoto () + "\ntap ItemListView 1\n"
+				+ "drag sketchView 200 800 800 800\ntap btnLine\ntap toolbar_third_section 2\ntap Jarvis_PopupMenu 6\ntap rvProjects 0\ntap toolbar_third_section 0\n"
+				+ "tap toolbar_first_section 0\ntap menuList 5\ntap CategoryList 2\nscreen\ntap rvProjects 0\nscreen\ntap toolbar_first_section 0\ntap menuList 5\nback\n"
+				+ "tap CategoryList 1\ntap toolbar_third_section 0\ntap Jarvis_PopupMenu 1\ntap toolbar_third_section 3\nscreen\n");
+			var screens = output.Split ("activity ");
+			var sketch = Directory.GetFiles (Path.Combine (home, "sdcard", "Documents", "Alrinor", "DistoPlan", "Data", "Villa"), "Document*.cmi").Single ();
+			Assert.Contains ("fragment WorkManagerSketchOnPhotoListFragment", screens [^3]);
+			Assert.Contains ("tvWorkManagerItemName TextView \"" + Path.GetFileNameWithoutExtension (sketch) + "\"", screens [^3]);
+			Assert.Contains ("fragment SketchOnPhotoFragment", screens [^2]);
+			Assert.Contains ("sketchPlansTextView CustomTextView \"0\"\n        sketchOnPhotoTextView CustomTextView \"1\"", screens [^1]);
 		}
 
 		/// <summary>A two-page PDF picked as the picture source asks for the page (page selector dialog); page 2, chosen
@@ -144,7 +177,7 @@ namespace Jarvis.SketchOnPhoto.Tests
 		[Fact]
 		public void EmptySketchIsNotExported ()
 		{
-			var output = Run ("tap agreeBtn\ntap start_screen_skip_btn\ntap start_screen_skip_btn\ntap recycler_view 1\ntap toolbar_first_section 0\n"
+			var output = Run ("tap agreeBtn\ntap start_screen_skip_btn\ntap start_screen_skip_btn\ntap recycler_view 1\ntap ButtonYes\ntap toolbar_first_section 0\n"
 				+ "tap toolbar_third_section 3\ntap Jarvis_PopupMenu 0\n");
 
 			Assert.Contains ("toast: Nothing to export", output);

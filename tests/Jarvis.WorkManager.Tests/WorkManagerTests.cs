@@ -12,7 +12,7 @@ namespace Jarvis.WorkManager.Tests
 		const string Start = "tap agreeBtn\ntap start_screen_skip_btn\ntap start_screen_skip_btn\n";
 		/// <summary>A sketch on grid with one drawn polyline, left through the side menu into the work manager (the sketch is stored
 		/// first: one more command lets the app settle).</summary>
-		const string DrawSketchAndOpenWorkManager = "tap recycler_view 1\ntap tvTitle\ntap btnLine\ntouch sketchView 100 100\ntouch sketchView 300 100\n"
+		const string DrawSketchAndOpenWorkManager = "tap recycler_view 1\ntap ButtonYes\ntap tvTitle\ntap btnLine\ntouch sketchView 100 100\ntouch sketchView 300 100\n"
 			+ "touch sketchView 300 300\ntap btnLine\ntap toolbar_first_section 0\ntap menuList 5\ntap ButtonYes\nscreen\n";
 		const string OpenWorkManager = "tap tvTitle\ntap menuList 5\n";
 
@@ -50,14 +50,16 @@ namespace Jarvis.WorkManager.Tests
 			Assert.Contains ("tvWorkManagerItemName TextView \"Villa\"", output.Split ("activity ") [^1]);
 		}
 
-		/// <summary>Selected with "Select all", a sketch is renamed (its file follows) and then deleted: it leaves the list, its file and the recents.</summary>
+		/// <summary>Selected with "Select all", a sketch is renamed (its file follows, it stays in the recents under the new name)
+		/// and then deleted: it leaves the list, its file and the recents.</summary>
 		[Fact]
 		public void SelectedSketchIsRenamedAndThenDeleted ()
 		{
 			var output = Run (DrawSketchAndOpenWorkManager + "tap CategoryList 3\ntap toolbar_third_section 0\ntap Jarvis_PopupMenu 1\nscreen\n"
-				+ "tap toolbar_third_section 2\ntext EditTextInput Kitchen\ntap ButtonYes\nscreen\n");
+				+ "tap toolbar_third_section 2\ntext EditTextInput Kitchen\ntap ButtonYes\nscreen\nback\nback\nscreen\n");
 			Assert.Contains ("cbWorkManagerItem CheckBox checked", output);
-			Assert.Contains ("tvWorkManagerItemName TextView \"Kitchen\"", output.Split ("activity ") [^1]);
+			Assert.Contains ("tvWorkManagerItemName TextView \"Kitchen\"", output.Split ("activity ") [^2]);
+			Assert.Contains ("rvRecents RecyclerView\n          #0 - WorkManagerItemView\n            tvWorkManagerItemName TextView \"Kitchen\"", output.Split ("activity ") [^1]);
 			Assert.Equal ("Kitchen.cmi", Path.GetFileName (Assert.Single (Directory.GetFiles (Data, "*.cmi"))));
 
 			output = Run ("tap ButtonNo\n" + OpenWorkManager + "tap CategoryList 3\ntap toolbar_third_section 0\ntap Jarvis_PopupMenu 1\n"
@@ -122,18 +124,19 @@ namespace Jarvis.WorkManager.Tests
 		}
 
 		/// <summary>"New sketch" inside a project: the sketch-on-grid tile opens the editor and the drawn sketch is stored in the
-		/// project and listed there; the measure-plan tile, locked as on home, opens the store.</summary>
+		/// project, listed there and opened from there in its editor; the measure-plan tile, locked as on home, opens the store.</summary>
 		[Fact]
 		public void NewSketchInsideAProjectIsStoredThereAndLockedTilesOpenTheStore ()
 		{
 			var output = Run (OpenWorkManager + "tap CategoryList 1\ntap add_project_button\ntext EditTextInput Villa\ntap ButtonYes\ntap new_sketch_button\n"
-				+ "tap recyclerView 1\ntap tvTitle\ntap btnLine\ntouch sketchView 100 100\ntouch sketchView 300 100\ntap btnLine\ntap toolbar_first_section 0\n"
-				+ "tap menuList 5\nscreen\ntap new_sketch_button\ntap recyclerView 2\nscreen\n");
+				+ "tap recyclerView 1\ntap ButtonYes\ntap tvTitle\ntap btnLine\ntouch sketchView 100 100\ntouch sketchView 300 100\ntap btnLine\ntap toolbar_first_section 0\n"
+				+ "tap menuList 5\nscreen\ntap rvProjects 0\nscreen\ntap toolbar_first_section 0\ntap menuList 5\ntap new_sketch_button\ntap recyclerView 2\nscreen\n");
 			var screens = output.Split ("activity ");
 			var sketch = Path.GetFileNameWithoutExtension (Assert.Single (Directory.GetFiles (Path.Combine (Data, "Villa"), "Document*.cmi")));
-			Assert.Contains ("fragment WorkManagerProjectFragment", screens [^2]);
-			Assert.Contains ("list_title TextView \"Villa\"", screens [^2]);  // the project's name, not "Projects"
-			Assert.Contains ("tvWorkManagerItemName TextView \"" + sketch + "\"", screens [^2]);
+			Assert.Contains ("fragment WorkManagerProjectFragment", screens [^3]);
+			Assert.Contains ("list_title TextView \"Villa\"", screens [^3]);  // the project's name, not "Projects"
+			Assert.Contains ("tvWorkManagerItemName TextView \"" + sketch + "\"", screens [^3]);
+			Assert.Contains ("fragment SketchOnPlanFragment", screens [^2]);
 			Assert.StartsWith ("InAppPurchaseActivity", screens [^1]);
 		}
 

@@ -221,7 +221,7 @@ namespace Zalvalix.Service.AppController.Modules.JarvisSketch
 
         public override void MoveActiveDocumentToProject(System.Action<WorkManagerListItem> action)
         {
-            WorkManagerListItem documentListItem = new WorkManagerDocumentListItem(_dataContext.File, _systemIo, WorkManagerListType.Project);
+            WorkManagerListItem documentListItem = new WorkManagerDocumentListItem(_dataContext.File, _systemIo, WorkManagerListType.SketchOnPhoto);
 
             action(documentListItem);
         }

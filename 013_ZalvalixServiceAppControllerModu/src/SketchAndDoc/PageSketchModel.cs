@@ -673,7 +673,7 @@ namespace Zalvalix.Service.AppController.Modules.SketchAndDoc
 
     public virtual void MoveActiveDocumentToProject(Action<WorkManagerListItem> action)
     {
-      var item = new WorkManagerDocumentListItem(_dataContext.File, _systemIo, WorkManagerListType.RecentItem);
+      var item = new WorkManagerDocumentListItem(_dataContext.File, _systemIo, WorkManagerListType.Sketch);
       action.Invoke(item);
     }
 

@@ -1256,7 +1256,7 @@ namespace Zalvalix.Service.AppController.Modules.SketchAndDoc
                 var measurementPositive = Math.Abs(measurement);
                 // Image-based and 3D-model sketches store the value as is. A scaled sketch fits
                 // this polygon, and an unscaled sketch rescales the whole sketch from this line.
-                if (_sketchService.ActiveSketch.SketchType == SketchType.ImageBased || _sketchService.ActiveSketch.SketchType == SketchType.Modell3d)
+                if (_sketchService.ActiveSketch.SketchType == SketchType.SketchOnPhoto || _sketchService.ActiveSketch.SketchType == SketchType.Modell3d)
                     line.Measurement = measurementPositive;
                 else if (_sketchService.IsScaled)
                     SetMeasurementToLine(polygon, line, measurementPositive);
@@ -2361,7 +2361,7 @@ namespace Zalvalix.Service.AppController.Modules.SketchAndDoc
 
         private SketchPolygonLineBuilder CreateSketchPolygonLineBuilder(DrawingSketchPolygon polygon, DrawingSketchLine line, ICoordinateConverter coordinateConverter)
         {
-            if (_sketchService.ActiveSketch.SketchType == SketchType.ImageBased)
+            if (_sketchService.ActiveSketch.SketchType == SketchType.SketchOnPhoto)
             {
                 return new SketchOnPhotoPolygonLineBuilder(polygon, line, coordinateConverter);
             }
@@ -2370,7 +2370,7 @@ namespace Zalvalix.Service.AppController.Modules.SketchAndDoc
 
         private SketchPolygonPointBuilder CreateSketchPolygonPointBuilder(DrawingSketchPolygon polygon, DrawingSketchPoint point, ISnapping snapping)
         {
-            if (_sketchService.ActiveSketch.SketchType == SketchType.ImageBased)
+            if (_sketchService.ActiveSketch.SketchType == SketchType.SketchOnPhoto)
             {
                 return new SketchOnPhotoPolygonPointBuilder(polygon, point, snapping);
             }

@@ -59,13 +59,13 @@ namespace Zalvalix.Service.AppController.Modules.WorkManager
             {
                 var document = projektDistoFile.Documents.First();
 
-                if (document.Sketch.SketchType.Equals(SketchType.SketchTakenOnPhoto))
+                if (document.Sketch.SketchType.Equals(SketchType.SketchOnPhoto))
                 {
                     // Skips an item already in the list for the same photo sketch, so the list
                     // changes only when a new item is added.
                     if (!WorkManagerList.Any(item => IsSameSketchOnPhoto(item, document)))
                     {
-                        this.WorkManagerList.Add(new WorkManagerDocumentListItem(projektDistoFile, this.SystemIo, WorkManagerListType.SketchOnPhotoList));
+                        this.WorkManagerList.Add(new WorkManagerDocumentListItem(projektDistoFile, this.SystemIo, WorkManagerListType.SketchOnPhoto));
                         NotifyListChanged();
                     }
                 }

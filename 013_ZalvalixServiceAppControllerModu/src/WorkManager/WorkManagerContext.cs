@@ -434,8 +434,8 @@ namespace Zalvalix.Service.AppController.Modules.WorkManager
                                 // A non-null Document is expected to carry a Sketch here.
                                 switch (document.Sketch.SketchType)
                                 {
-                                    case SketchType.SketchOnPhotoOnly:
-                                        // SketchOnPhotoOnly documents are counted separately
+                                    case SketchType.SketchOnPhoto:
+                                        // Sketch-on-photo documents are counted separately
                                         totalSketchOnPhoto++;
                                         break;
 

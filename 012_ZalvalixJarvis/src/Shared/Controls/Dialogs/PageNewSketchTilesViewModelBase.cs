@@ -38,10 +38,10 @@ namespace Zalvalix.Jarvis.Shared.Controls.Dialogs
         protected override void CreateAndSetupTiles()
         {
             base.CreateAndSetupTiles();
-            SketchOnPhotoTile.LoadPageAction = () => ActivateSketchPage(SketchType.PhotoMeasure, ActivateSketchArgs);
-            SketchPlanTile.LoadPageAction = () => ActivateSketchPage(SketchType.SketchPlan, ActivateSketchArgs);
-            MeasurePlanTile.LoadPageAction = () => ActivateSketchPage(SketchType.MeasurePlan, ActivateSketchArgs);
-            MeasureFacadeTile.LoadPageAction = () => ActivateSketchPage(SketchType.MeasureFacade, ActivateSketchArgs);
+            SketchOnPhotoTile.LoadPageAction = () => ActivateSketchPage(SketchType.SketchOnPhoto, ActivateSketchArgs);
+            SketchPlanTile.LoadPageAction = () => ActivateSketchPage(SketchType.SketchOnPlan, ActivateSketchArgs);
+            MeasurePlanTile.LoadPageAction = () => ActivateSketchPage(SketchType.Plan, ActivateSketchArgs);
+            MeasureFacadeTile.LoadPageAction = () => ActivateSketchPage(SketchType.Facade, ActivateSketchArgs);
             Measure3DTile.LoadPageAction = () => ActivateSketchPage(SketchType.Measure3D, ActivateSketchArgs);
             ExcavationTile.LoadPageAction = () => ActivateSketchPage(SketchType.Excavation, ActivateSketchArgs);
             SmartRoomTile.LoadPageAction = () => ActivateSketchPage(SketchType.SmartRoom, ActivateSketchArgs);

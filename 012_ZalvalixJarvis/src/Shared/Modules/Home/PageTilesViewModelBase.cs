@@ -222,7 +222,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.Home
           return "home.measure_facade";
         case SketchType.Plan:
           return "home.measure_plan";
-        case SketchType.P2P_Measure3D:
+        case SketchType.Measure3D:
           return "home.measure3d";
         case SketchType.SmartRoom:
           return "home.smart_room";
@@ -247,7 +247,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.Home
           return GetImageId("ic_measure_facade_large");
         case SketchType.Plan:
           return GetImageId("ic_measure_plan_large");
-        case SketchType.P2P_Measure3D:
+        case SketchType.Measure3D:
           return GetImageId("ic_measure_3d_large");
         case SketchType.SmartRoom:
           return GetImageId("ic_smart_room");
@@ -359,13 +359,13 @@ namespace Zalvalix.Jarvis.Shared.Modules.Home
 
       Measure3DTile = new HomeTile
       {
-        Text               = TextLocalization.GetLocalizedText(GetTextIdOnSketchType(SketchType.P2P_Measure3D)),
-        TextId             = GetTextIdOnSketchType(SketchType.P2P_Measure3D),
+        Text               = TextLocalization.GetLocalizedText(GetTextIdOnSketchType(SketchType.Measure3D)),
+        TextId             = GetTextIdOnSketchType(SketchType.Measure3D),
         EnabledPurchase    = !inAppPurchaseHelper.IsItemPurchised(FunctionalityEnum.Professional_Add_On),
         ModuleType         = typeof(ModuleJarvisSketchModel),
         PageType           = typeof(PageSketchP2PMeasure3DModel),
-        ImageResource      = GetImageResourceOnSketchType(SketchType.P2P_Measure3D),
-        LoadPageAction     = () => { ActiveModule.LoadNewSketchAndDoc(SketchType.P2P_Measure3D); },
+        ImageResource      = GetImageResourceOnSketchType(SketchType.Measure3D),
+        LoadPageAction     = () => { ActiveModule.LoadNewSketchAndDoc(SketchType.Measure3D); },
         Args               = new ActivateNewP2PArgs(),
         IsFreeItem         = false
       };

@@ -1067,7 +1067,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules
                 selected.Add(doc);
 
                 WorkManagerProjectsListArgs args =
-                    new WorkManagerProjectsListArgs(WorkManagerListType.Move, selected);
+                    new WorkManagerProjectsListArgs(WorkManagerListType.SketchOnPhotoPage, selected);
                 AppContext.TryActivateModulePage(typeof(ModuleJarvisWorkManagerModel),
                     typeof(PageWorkManagerProjectListModel), args);
             });

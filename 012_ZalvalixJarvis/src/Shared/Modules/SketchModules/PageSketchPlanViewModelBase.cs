@@ -229,7 +229,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules
                 return;
             }
 
-            if (ActiveModule.CurrentSketchType == SketchType.ANY)
+            if (ActiveModule.CurrentSketchType == SketchType.SketchOnPlan)
             {
                 CreateOnboardingsWithSteps(ConfigData.SketchPlanOnboardings);
             }
@@ -636,7 +636,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules
                 AppContext.TryActivatePage(typeof(PageSmartRoomModel),
                     new ActivateSmartRoomArgs(), true);
             }
-            else if (SketchType == SketchType.P2P || SketchType == SketchType.Facade)
+            else if (SketchType == SketchType.Plan || SketchType == SketchType.Facade)
             {
                 AppContext.TryActivatePage(typeof(PageJarvisP2PModel),
                     new ActivateNewP2PArgs(), true);
@@ -723,10 +723,10 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules
                     SketchType sketchType = Model.SketchService.ActiveSketch.SketchType;
                     // Point-to-point, facade and excavation sketches count as point-to-point for
                     // import only when they were not reopened.
-                    bool wasHandleAsP2P = (sketchType == SketchType.P2P || sketchType == SketchType.Facade
+                    bool wasHandleAsP2P = (sketchType == SketchType.Plan || sketchType == SketchType.Facade
                         || sketchType == SketchType.Excavation) && !Model.SketchService.ActiveSketch.IsReopened;
                  
-                    var args = new WorkManagerProjectsListArgs(WorkManagerListType.IMPORT_UNSUPPORTED_DOCUMENTS, importItems, wasHandleAsP2P);
+                    var args = new WorkManagerProjectsListArgs(WorkManagerListType.SketchPage, importItems, wasHandleAsP2P);
                     AppContext.TryActivateModulePage(typeof(ModuleJarvisWorkManagerModel),typeof(PageWorkManagerProjectListModel), args);
                 }
             });
@@ -1038,7 +1038,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules
             if (Model != null && sketch != null)
             {
                 var sketchType = sketch.SketchType;
-                visibilityP2P = (sketchType == SketchType.P2P || sketchType == SketchType.Facade || sketchType == SketchType.Excavation)
+                visibilityP2P = (sketchType == SketchType.Plan || sketchType == SketchType.Facade || sketchType == SketchType.Excavation)
                                 && (Model.CanEditP2pSketch || Model.RelocationPossible);
                 visibility3D = sketchType != SketchType.Facade;
 
@@ -1284,7 +1284,8 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules
                 case SketchType.Facade:
                     titleText = "sketch.measure.confirm_cancel.title_facade";
                     break;
-                case SketchType.P2P:
+                case SketchType.SketchOnPlan:
+                case SketchType.Plan:
                     titleText = "sketch.measure.confirm_cancel.title_plan";
                     break;
                 case SketchType.Excavation:
@@ -1486,7 +1487,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules
             bool isFacadeExport = SketchType == SketchType.Facade;
             bool is2DExport = !isAustraliaComplianceExport;
             bool is3DExport = !isAustraliaComplianceExport && !isFacadeExport;
-            bool isRowExport = SketchType == SketchType.P2P || isFacadeExport;
+            bool isRowExport = SketchType == SketchType.Plan || isFacadeExport;
 
             if (configData.IncludedExport.GetValueOrDefault("jpgExport", false))
             {

@@ -246,7 +246,7 @@ namespace Zalvalix.Jarvis.App.Droid.Base.Activities
                     {
                         LogFirebaseEvent("SideMenu_SketchOnPhoto");
                         ChangeModulePage(typeof(ModuleJarvisSketchModel), typeof(PageSketchOnPhotoModel),
-                            SketchType.Photo);
+                            SketchType.SketchOnPhoto);
                     }
                 });
             }
@@ -262,7 +262,7 @@ namespace Zalvalix.Jarvis.App.Droid.Base.Activities
                     {
                         LogFirebaseEvent("SideMenu_SketchPlan");
                         ChangeModulePage(typeof(ModuleJarvisSketchModel), typeof(PageSketchOnPlanModel),
-                            SketchType.Plan);
+                            SketchType.SketchOnPlan);
                     }
                 });
             }
@@ -492,8 +492,8 @@ namespace Zalvalix.Jarvis.App.Droid.Base.Activities
 
         /// <summary>
         /// True only when a sketch document is open in the sketch module and the switch moves
-        /// between sketch types that share a page. Example: from a smart room sketch (Sr) to Plan
-        /// always reloads. From Sp to Plan reloads only when PageSketchOnPlanModel is already
+        /// between sketch types that share a page. Example: from a smart room sketch (Sr) to SketchOnPlan
+        /// always reloads. From Sp to SketchOnPlan reloads only when PageSketchOnPlanModel is already
         /// active. Every other combination returns false.
         /// </summary>
         private bool HasToReload(JarvisModuleModel jarvisModule, SketchType sketchType)
@@ -501,7 +501,7 @@ namespace Zalvalix.Jarvis.App.Droid.Base.Activities
             if (jarvisModule.HasActiveDocument && jarvisModule is ModuleJarvisSketchModel)
             {
                 return (jarvisModule.CurrentSketchType == SketchType.SmartRoom
-                        && sketchType == SketchType.Plan)
+                        && sketchType == SketchType.SketchOnPlan)
                        || (jarvisModule.CurrentSketchType == SketchType.Sp
                            && sketchType == SketchType.P3d
                            && ActiveModule.ActivePage.GetType() != typeof(PageSketchOnPlanModel)
@@ -510,13 +510,13 @@ namespace Zalvalix.Jarvis.App.Droid.Base.Activities
                            && sketchType == SketchType.Sp
                            && ActiveModule.ActivePage.GetType() != typeof(PageSketchOnPlanModel))
                        || (jarvisModule.CurrentSketchType == SketchType.Sp
-                           && sketchType == SketchType.Plan
+                           && sketchType == SketchType.SketchOnPlan
                            && ActiveModule.ActivePage.GetType() == typeof(PageSketchOnPlanModel))
                        || (jarvisModule.CurrentSketchType == SketchType.P3d
-                           && sketchType == SketchType.Plan
+                           && sketchType == SketchType.SketchOnPlan
                            && ActiveModule.ActivePage.GetType() == typeof(PageSketchOnPlanModel))
-                       || (jarvisModule.CurrentSketchType == SketchType.P2P
-                           && sketchType == SketchType.Plan
+                       || (jarvisModule.CurrentSketchType == SketchType.Plan
+                           && sketchType == SketchType.SketchOnPlan
                            && ActiveModule.ActivePage.GetType() == typeof(PageSketchOnPlanModel));
             }
 

@@ -1621,9 +1621,10 @@ namespace Zalvalix.Jarvis.Shared.Modules.WorkManager.List
             switch (document.Sketch.SketchType)
             {
                 case SketchType.SketchOnPlan:
-                case SketchType.MeasurePlan:
-                case SketchType.MeasureFacade:
+                case SketchType.Plan:
+                case SketchType.Facade:
                 case SketchType.Excavation:
+                case SketchType.SmartRoom:
                 case SketchType.ImportedDrawing:
                     OpenSketchOnGrid(args);
                     break;

@@ -308,9 +308,10 @@ namespace Zalvalix.Jarvis.Shared.Modules.WorkManager.Overview
             switch (documentRef.Sketch.SketchType)
             {
                 case SketchType.SketchOnPlan:
-                case SketchType.MeasurePlan:
-                case SketchType.MeasureFacade:
+                case SketchType.Plan:
+                case SketchType.Facade:
                 case SketchType.Excavation:
+                case SketchType.SmartRoom:
                 case SketchType.ImportedDrawing:
                     OpenSketchOnGrid(args);
                     break;

@@ -52,6 +52,15 @@ namespace Zalvalix.Jarvis.App.Droid.Modules.SketchModules.SketchPlan
             ToggleDistButtonImage(ViewModel.HasConnectedDevice());
         }
 
+        /// <summary>
+        /// A new empty sketch shows the grid hints while they are switched on in the settings.
+        /// </summary>
+        public override void OnResume()
+        {
+            base.OnResume();
+            ViewModel.ShowOnboardings();
+        }
+
         protected override void SetupBinding()
         {
             base.SetupBinding();

@@ -220,13 +220,13 @@ namespace Zalvalix.Jarvis.Shared.Modules.WorkManager.List.Projects
                     var workManagerArgs = new WorkManagerProjectArgs(Model.PreviousProject, Model.CurrentType);
                     AppContext.TryActivatePage(typeof(PageWorkManagerProjectModel), workManagerArgs, true);
                     break;
-                case WorkManagerListType.PageScenes:
+                case WorkManagerListType.SketchPage:
                     AppContext.TryActivateModulePage(typeof(ModuleJarvisSketchModel), typeof(PageSketchOnPlanModel), ActivationArgs.Empty);
                     break;
                 case WorkManagerListType.SketchOnPhotoScenes:
                     AppContext.TryActivatePage(typeof(PageWorkManagerSketchOnPhotoListModel), ActivationArgs.Empty, true);
                     break;
-                case WorkManagerListType.Calculation:
+                case WorkManagerListType.SketchOnPhotoPage:
                     AppContext.TryActivateModulePage(typeof(ModuleJarvisSketchModel), typeof(PageSketchOnPhotoModel), ActivationArgs.Empty);
                     break;
             }
