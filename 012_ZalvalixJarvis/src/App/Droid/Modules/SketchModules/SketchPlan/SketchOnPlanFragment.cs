@@ -53,12 +53,15 @@ namespace Zalvalix.Jarvis.App.Droid.Modules.SketchModules.SketchPlan
         }
 
         /// <summary>
-        /// A new empty sketch shows the grid hints while they are switched on in the settings.
+        /// A new empty sketch (once its document is there) shows the grid hints while they are switched on in the settings.
         /// </summary>
         public override void OnResume()
         {
             base.OnResume();
-            ViewModel.ShowOnboardings();
+            if (ViewModel.Model.IsNewSketch && ViewModel.Model.SketchService.ActiveDocument != null)
+            {
+                ViewModel.ShowOnboardings();
+            }
         }
 
         protected override void SetupBinding()
