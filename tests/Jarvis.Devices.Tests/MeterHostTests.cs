@@ -92,7 +92,7 @@ namespace Jarvis.Devices.Tests
 		public void MetersDistanceBecomesTheSelectedSketchLinesLength ()
 		{
 			var home = Directory.CreateTempSubdirectory ("meter").FullName;
-			Run (home, FirstStart + AddMeter + "tap ButtonCancel\n" + Home + "tap recycler_view 1\ndrag sketchView 200 800 800 800\ntap btnLine\ntouch sketchView 500 800\n"
+			Run (home, FirstStart + AddMeter + "tap ButtonCancel\n" + Home + "tap recycler_view 1\ntap ButtonYes\ndrag sketchView 200 800 800 800\ntap btnLine\ntouch sketchView 500 800\n"
 				+ "callback sketchView {\"action\":\"elementClicked\",\"hit-records\":[{\"layer-id\":32,\"hits\":[{\"id\":\"poly0_l0\"}]}]}\nmeter distance 2.5\nquit\n");
 			var line = Cmi (home).Descendants ("SketchLine").Single ();
 			Directory.Delete (home, true);

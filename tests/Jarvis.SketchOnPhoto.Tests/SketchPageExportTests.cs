@@ -21,7 +21,7 @@ namespace Jarvis.SketchOnPhoto.Tests
 			}
 			const string Line = "drag sketchView 200 800 800 800\ntap btnLine\ntap toolbar_third_section 3\ntap Jarvis_PopupMenu ";
 			var output = HostProcess.Run (home, "drag scrollView 540 2000 540 200\ntap agreeBtn\ntap start_screen_skip_btn\ntap start_screen_skip_btn\ntap recycler_view 0\ntap ButtonYes\n"
-				+ "pick " + photo + "\ntap ItemListView 1\n" + Line + "0\nback\ntap recycler_view 1\n" + Line + "1\nquit\n", 180000, out _);
+				+ "pick " + photo + "\ntap ItemListView 1\n" + Line + "0\nback\ntap recycler_view 1\ntap ButtonYes\n" + Line + "1\nquit\n", 180000, out _);
 			var exports = Directory.GetFiles (Path.Combine (home, "sdcard", "Documents", "Alrinor", "DistoPlan", "Exports")).Select (Path.GetFileName).Order ().ToList ();
 			Directory.Delete (home, true);
 			Assert.Equal (new [] { ".jpg", ".pdf" }, exports.Select (Path.GetExtension));
@@ -36,7 +36,7 @@ namespace Jarvis.SketchOnPhoto.Tests
 		{
 			var home = Directory.CreateTempSubdirectory ("door").FullName;
 			const string Hit = "callback sketchView {\"action\":\"elementClicked\",\"hit-records\":[{\"layer-id\":32,\"hits\":[{\"id\":\"poly0_l0\"}]}]}\n";
-			HostProcess.Run (home, "drag scrollView 540 2000 540 200\ntap agreeBtn\ntap start_screen_skip_btn\ntap start_screen_skip_btn\ntap recycler_view 1\ndrag sketchView 200 800 800 800\ntap btnLine\n"
+			HostProcess.Run (home, "drag scrollView 540 2000 540 200\ntap agreeBtn\ntap start_screen_skip_btn\ntap start_screen_skip_btn\ntap recycler_view 1\ntap ButtonYes\ndrag sketchView 200 800 800 800\ntap btnLine\n"
 				+ "touch sketchView 500 800\n" + Hit + "tap btnAddOpening\ntouch sketchView 100 100\n" + Hit.Replace ("{\"layer-id\":32,\"hits\":[{\"id\":\"poly0_l0\"}]}", "")
 				+ "tap toolbar_third_section 3\ntap Jarvis_PopupMenu 0\nquit\n", 180000, out _);
 			using var jpeg = SKBitmap.Decode (Directory.GetFiles (home, "*_export.jpg", SearchOption.AllDirectories).Single ());

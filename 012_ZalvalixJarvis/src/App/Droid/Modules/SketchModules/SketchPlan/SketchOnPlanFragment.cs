@@ -52,6 +52,18 @@ namespace Zalvalix.Jarvis.App.Droid.Modules.SketchModules.SketchPlan
             ToggleDistButtonImage(ViewModel.HasConnectedDevice());
         }
 
+        /// <summary>
+        /// A new empty sketch (once its document is there) shows the grid hints while they are switched on in the settings.
+        /// </summary>
+        public override void OnResume()
+        {
+            base.OnResume();
+            if (ViewModel.Model.IsNewSketch && ViewModel.Model.SketchService.ActiveDocument != null)
+            {
+                ViewModel.ShowOnboardings();
+            }
+        }
+
         protected override void SetupBinding()
         {
             base.SetupBinding();
