@@ -66,7 +66,7 @@ namespace Jarvis.SketchOnPhoto.Tests
 
 		/// <summary>A large gallery photo is scaled down and kept with its pixels; a line dragged on it (and on a sketch plan)
 		/// gets a typed length through Enter; an area is drawn on the photo; both sketches export to JPEG and basic PDF: the
-		/// PDF's text holds the length, the JPEG is not blank.</summary>
+		/// PDF's text holds the length, the JPEG is not blank and labels the line with it.</summary>
 		[Fact]
 		public void LinesWithTypedLengthsAndAreaOnPhotoAndPlanExportToJpegAndBasicPdf ()
 		{
@@ -95,9 +95,15 @@ namespace Jarvis.SketchOnPhoto.Tests
 			foreach (var (pdf, length) in exports.Where (f => f.EndsWith (".pdf")).Zip (new [] { "2.350 m", "4.200 m" }))
 				using (var document = UglyToad.PdfPig.PdfDocument.Open (pdf))
 					Assert.Contains (length, string.Join (" ", document.GetPages ().Select (p => p.Text)));
-			// on the photo in both exports: the JPEG has the line's pixels there, the PDF its length's label over the photo
-			using (var jpeg = SKBitmap.Decode (exports [0]))
-				Assert.True (Math.Abs (jpeg.GetPixel ((int) (middle * 1200), (int) (900 - height * 900)).Red - SKColors.SkyBlue.Red) > 60);
+			// on the photo in both exports: the JPEG has the line's pixels there and its black label just above, whose digits
+			// stand taller than the unit's "m" (the dashes of "-.--- m" do not), the PDF its length's label over the photo
+			using (var jpeg = SKBitmap.Decode (exports [0])) {
+				var (x, y) = ((int) (middle * 1200), (int) (900 - height * 900));
+				Assert.True (Math.Abs (jpeg.GetPixel (x, y).Red - SKColors.SkyBlue.Red) > 60);
+				var tops = Enumerable.Range (x - 150, 300).Select (c => Enumerable.Range (y - 50, 42).Where (r => jpeg.GetPixel (c, r).Red < 90).DefaultIfEmpty (999).Min ()).ToArray ();
+				var unit = Array.FindLastIndex (tops, Array.FindLastIndex (tops, t => t < 999), t => t == 999);
+				Assert.True (tops.Take (unit).Min () < tops.Skip (unit).Min (), string.Join (",", tops));
+			}
 			using (var document = UglyToad.PdfPig.PdfDocument.Open (exports [1])) {
 				var page = document.GetPage (1);
 				var (image, label) = (page.GetImages ().Single ().Bounds, page.GetWords ().First (w => w.Text == "2.350").BoundingBox);

@@ -543,10 +543,10 @@ namespace Zalvalix.Service.JpegExport.Jpg
                 float angleDegrees = (angle * 180) / (float)Math.PI;
 
                 string percentageText;
-                // Polylines and ray paths show the raw stored measurement. Other sketch types go
+                // Photo sketches and ray paths show the raw stored measurement. Other sketch types go
                 // through MeasurementLabelHelper, which also uses the converter and the scaled
                 // flag.
-                if (sketchType is SketchType.Polyline || sketchType is SketchType.RayPath)
+                if (sketchType is SketchType.SketchOnPhoto || sketchType is SketchType.RayPath)
                 {
                     percentageText = _numberLocalization.GetText(line.Measurement, MeasureType.Length);
                 }
