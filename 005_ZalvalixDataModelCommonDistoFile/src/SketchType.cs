@@ -53,7 +53,6 @@ namespace Zalvalix.DataModel.Common.DistoFileModel
         PointAnnotation,
         PointFinder3D,
         Polygon,
-        Polyline,
         RayPath,
         RectangleProfile,
         ReferenceElevation,
