@@ -12,10 +12,10 @@ namespace Jarvis.Sketch.Tests
 	public class SketchToolTests
 	{
 		const string Line = "drag sketchView 200 800 800 800\ntap btnLine\n";
-		static string Hit (string id, int x = 500) => "touch sketchView " + x + " 800\ncallback sketchView {\"action\":\"elementClicked\",\"hit-records\":[{\"layer-id\":32,\"hits\":[" + (id == null ? "" : "{\"id\":\"" + id + "\"}") + "]}]}\n";
+		internal static string Hit (string id, int x = 500) => "touch sketchView " + x + " 800\ncallback sketchView {\"action\":\"elementClicked\",\"hit-records\":[{\"layer-id\":32,\"hits\":[" + (id == null ? "" : "{\"id\":\"" + id + "\"}") + "]}]}\n";
 
 		/// <summary>Runs the commands from the plan, leaves it for the 3D tab (which saves) and gives the saved DistoFile.xml.</summary>
-		static string Saved (string commands, out string output)
+		internal static string Saved (string commands, out string output)
 		{
 			var home = Directory.CreateTempSubdirectory ("sketch").FullName;
 			output = SketchTests.Run (home, commands + "tap measurementsPage\nquit\n");
