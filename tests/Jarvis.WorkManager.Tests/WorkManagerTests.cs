@@ -23,7 +23,8 @@ namespace Jarvis.WorkManager.Tests
 
 		string Run (string commands) => HostProcess.Run (home, Start + commands + "quit\n", 120000, out _);
 
-		/// <summary>A drawn sketch shows under "Recently opened" and in the Plans category; tapped there it opens in its editor.</summary>
+		/// <summary>A drawn sketch shows under "Recently opened" and in the Plans category; tapped there it opens in its editor. After a
+		/// restart, a sketch left to Home is added to the stored recents, which still hold the first.</summary>
 		[Fact]
 		public void DrawnSketchIsInRecentsAndPlansAndOpensInItsEditor ()
 		{
@@ -36,6 +37,12 @@ namespace Jarvis.WorkManager.Tests
 			Assert.Contains ("tvWorkManagerItemName TextView \"" + sketch + "\"", screens [^2]);
 			Assert.StartsWith ("JarvisSketchActivity", screens [^1]);
 			Assert.Contains ("fragment SketchOnPlanFragment", screens [^1]);
+
+			output = Run ("tap ButtonNo\n" + DrawSketchAndOpenWorkManager.Replace ("menuList 5", "menuList 0") + OpenWorkManager + "screen\n");
+			var second = Path.GetFileNameWithoutExtension (Directory.GetFiles (Data, "*.cmi").Single (f => !f.EndsWith (sketch + ".cmi")));
+			Assert.Contains ("rvRecents RecyclerView\n          #0 - WorkManagerItemView\n            tvWorkManagerItemName TextView \"" + second + "\"\n"
+				+ "          #1 - WorkManagerItemView\n            tvWorkManagerItemName TextView \"" + sketch + "\"", output.Split ("activity ") [^1]);
+			Assert.Contains (sketch, File.ReadAllText (Path.Combine (home, "Documents", "Recents.xml")));
 		}
 
 		/// <summary>The new-project dialog refuses an empty name (Create disabled); a typed name makes the project's folder and lists it.</summary>

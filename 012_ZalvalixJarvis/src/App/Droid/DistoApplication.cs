@@ -413,6 +413,7 @@ namespace Zalvalix.Jarvis.App.Droid
             var cmiPersistence = new CmiPersistence(SystemIo, (IFileCompression)FileCompression, dataContext, _settingsService, _bitmapUtility);
             cmiPersistence.CreateAlrinorDirectory();
             var recentsPersistence = new RecentsPersistence(SystemIo, cmiPersistence);
+            recentsPersistence.LoadRecents();
             var exportPersistence = new ExportPersistence(SystemIo);
             StorePersistence = new StorePersistence(SystemIo);
             var distoFileService = new DistoFileService(cmiPersistence, recentsPersistence, dataContext);
