@@ -26,6 +26,7 @@ namespace AndroidHost
 	{
 		static Manager manager;
 		static Meter current;
+		static readonly Dictionary<string, Meter> meters = new Dictionary<string, Meter> ();  // by serial: a meter switched on again is the same device
 
 		readonly string id;
 		bool connected;
@@ -54,7 +55,8 @@ namespace AndroidHost
 			switch (words.Length > 0 ? words [0] : "") {
 			case "on" when words.Length <= 2:
 				current?.Switch (false);
-				current = new Meter (words.Length == 2 ? words [1] : "1234567");
+				var serial = words.Length == 2 ? words [1] : "1234567";
+				current = meters.TryGetValue (serial, out var meter) ? meter : meters [serial] = new Meter (serial);
 				manager.Report ();
 				return null;
 			case "off" when words.Length == 1:
