@@ -66,7 +66,7 @@ namespace Zalvalix.Core.DistoMath
                         new Vector(_plane.GetPointProjection(_sensorLocation), _sensorLocation),
                         _plane.Normal));
                     if (Math.Abs(dir) > 0.00001) _plane.Normal *= dir;
-                    _plane.Distance *= dir;
+                    if (Math.Abs(dir) > 0.00001) _plane.Distance *= dir;
                 }
 
                 // projection pane horizontal
