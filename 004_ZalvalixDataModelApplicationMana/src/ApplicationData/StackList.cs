@@ -37,9 +37,8 @@ namespace Zalvalix.DataModel.ApplicationManagement.ApplicationData
         {
             TObject entry = _stack.Last();
 
-            // Remove deletes the first equal entry, so if an equal value appears earlier, that
-            // earlier copy is removed, not the top.
-            _stack.Remove(entry);
+            // Removing by index takes the top entry, even if an equal value appears earlier.
+            _stack.RemoveAt(_stack.Count - 1);
 
             return entry;
         }
