@@ -48,15 +48,15 @@ namespace Zalvalix.DataModel.ApplicationManagement.Infrastructure.Analytics.Dist
                 case ContainerType.FoldingDistance:
                     return GetDistanceRange(container.Results.Last().Value);
                 case ContainerType.SmartHorizontal:
-                    return GetSlopeRange(container.Results.Last().Value);
+                    return GetSlopeRange(slope);
                 default:
                     return GetDistanceRange(container.Items.Last().Distance);
             }
         }
 
         /// <summary>
-        /// Reads the same source as GetRange for each type, so the numeric value and its range
-        /// label describe the same measurement.
+        /// Reads the same source as GetRange for each type except SmartHorizontal, whose range
+        /// label is taken from the slope argument.
         /// </summary>
         protected double GetValue(ContainerType type, double slope, DistoItemContainer container)
         {
