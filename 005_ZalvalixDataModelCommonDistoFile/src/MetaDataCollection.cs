@@ -243,6 +243,11 @@ namespace Zalvalix.DataModel.Common.DistoFileModel
         private MetaDataItem ReadItem(XmlReader reader)
         {
             var key = reader[MetaDataCollection.KeyTag];
+            if (reader.IsEmptyElement)
+            {
+                return new MetaDataItem { Key = key, Value = string.Empty };
+            }
+
             // go to value.
             reader.Read();
             var value = reader.Value.Trim();
