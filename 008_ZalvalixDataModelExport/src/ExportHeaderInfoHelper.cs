@@ -56,9 +56,9 @@ namespace Zalvalix.DataModel.Export
       FileDetail result = GetProjectData(projectFile, metaData, tags);
 
       // Only overrides the location when data is present, so a location stored in the metadata
-      // stays otherwise. A null metaData makes result null here, so the assignment below needs
-      // metadata.
-      if (!locationData.IsEmpty)
+      // stays otherwise. A null metaData makes result null here, so the assignment below is
+      // skipped then.
+      if (result != null && !locationData.IsEmpty)
       {
         result.Location = new GeoLocation
         {
