@@ -21,12 +21,22 @@ namespace Zalvalix.DataModel.Export
       _abs = GetAbsoluteNonZeroValue(value);
       _subUnit = Divide(_abs);
       _subSubUnit = Divide(_subUnit);
+      if (Math.Round(_subSubUnit, 1) >= _factor)
+      {
+        _subSubUnit = 0d;
+        _subUnit = Floor(_subUnit) + 1d;
+        if (_subUnit >= _factor)
+        {
+          _subUnit = 0d;
+          _abs = Floor(_abs) + 1d;
+        }
+      }
     }
 
     public int Unit => Floor(_abs);
     public int Sub => Floor(_subUnit);
     /// <summary>
-    /// Rounding may give 60.0 seconds without carrying into minutes, e.g. 59.96 is printed as 60.0.
+    /// Rounded to one decimal; a value that would round up to a whole factor is carried into the sub-unit.
     /// </summary>
     public double SubSub => Math.Round(_subSubUnit, 1); 
     public bool Sign { get; }
