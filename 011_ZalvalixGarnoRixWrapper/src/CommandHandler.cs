@@ -1446,12 +1446,13 @@ namespace Zalvalix.GarnoRix.Wrapper
 		/// </summary>
 		private Timer StartTimeout(Action timeoutAction, string reason = "DEFAULT", int timeout = 10000)
 		{
-			Timer timeoutTimer = new Timer(
+			Timer timeoutTimer = null;
+			timeoutTimer = new Timer(
 				delegate
 				{
 					Logger.Debug($"StartTimeout timeout timer started since last async action. Timeout set to = {timeout}. Reason for timeout = {reason}");
 					timeoutAction?.Invoke();
-					Dispose();
+					timeoutTimer?.Dispose();
 				}, null, timeout, -1);
 
 			return timeoutTimer;
