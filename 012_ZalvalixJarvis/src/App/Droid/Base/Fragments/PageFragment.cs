@@ -13,9 +13,9 @@ namespace Zalvalix.Jarvis.App.Droid.Base.Fragments
     {
         protected ILogger Logger;
         /// <summary>
-        /// Static, so all page fragments share the last view model passed to SetViewModel.
+        /// Per instance, so each page fragment keeps the view model passed to its SetViewModel.
         /// </summary>
-        protected static PageViewModel Model;
+        protected PageViewModel Model;
 
         public PageFragment()
             : base()
@@ -24,10 +24,10 @@ namespace Zalvalix.Jarvis.App.Droid.Base.Fragments
         }
 
         /// <summary>
-        /// Every subclass returns the same value, since it names PageFragment and not the runtime
-        /// type.
+        /// Each subclass returns its own value, since it names the runtime type and not PageFragment
+        /// itself.
         /// </summary>
-        public string FragmentId => typeof(PageFragment).AssemblyQualifiedName;
+        public string FragmentId => GetType().AssemblyQualifiedName;
         protected DistoApplication AppContext => (DistoApplication)Application.Context;
         protected Activity ActiveActivity => AppContext.ActiveActivity;
 
