@@ -49,7 +49,7 @@ namespace Zalvalix.Jarvis.App.Droid.Base.ViewModels
 
         /// <summary>
         /// The action runs on a new background thread while an indeterminate dialog blocks the
-        /// active activity; the dialog is dismissed on the UI thread when the action returns.
+        /// active activity; the dialog is dismissed on the UI thread when the action ends.
         /// </summary>
         protected override void ShowProgressDialog(Action action, string message)
         {
@@ -57,8 +57,18 @@ namespace Zalvalix.Jarvis.App.Droid.Base.ViewModels
             ProgressDialog dialog = ProgressDialog.Show(activity, string.Empty, message, true);
             new Thread(() =>
             {
-                action();
-                activity.RunOnUiThread(() => dialog.Dismiss());
+                try
+                {
+                    action();
+                }
+                catch (Exception ex)
+                {
+                    Logger.Error("Progress dialog action failed", ex);
+                }
+                finally
+                {
+                    activity.RunOnUiThread(() => dialog.Dismiss());
+                }
 
             }).Start();
         }
