@@ -95,6 +95,7 @@ namespace Zalvalix.Jarvis.App.Droid.Controls.CustomViews.CustomActionButton
             {
                 return;
             }
+            ReleaseBinding();
             _viewModel = viewModel;
 
             _textView.Text = _viewModel.Text;
@@ -202,6 +203,16 @@ namespace Zalvalix.Jarvis.App.Droid.Controls.CustomViews.CustomActionButton
             base.OnDetachedFromWindow();
         }
 
+        protected override void OnAttachedToWindow()
+        {
+            base.OnAttachedToWindow();
+            if (_viewModel != null)
+            {
+                ReleaseBinding();
+                SetupBinding();
+            }
+        }
+
         private void OnEnabledChanged(object sender, EventArgs e)
         {
             // View model events may come from any thread, so view updates are posted to the UI
@@ -211,12 +222,12 @@ namespace Zalvalix.Jarvis.App.Droid.Controls.CustomViews.CustomActionButton
                 Enabled = _viewModel.Enabled;
                 if (!Enabled)
                 {
-                    _imageView.Drawable.SetColorFilter(new Android.Graphics.Color(AndroidX.Core.Content.ContextCompat.GetColor(Context, Resource.Color.lightGreyColorTransparent50)), PorterDuff.Mode.Multiply);
+                    _imageView.Drawable?.SetColorFilter(new Android.Graphics.Color(AndroidX.Core.Content.ContextCompat.GetColor(Context, Resource.Color.lightGreyColorTransparent50)), PorterDuff.Mode.Multiply);
                     _textView.SetTextColor(new Android.Graphics.Color(AndroidX.Core.Content.ContextCompat.GetColor(Context, Resource.Color.lightGreyColorTransparent50)));
                 }
                 else
                 {
-                    _imageView.Drawable.SetColorFilter(null);
+                    _imageView.Drawable?.SetColorFilter(null);
                     _textView.SetTextColor(new Android.Graphics.Color(AndroidX.Core.Content.ContextCompat.GetColor(Context, Resource.Color.mediumRobotoColor)));
                 }
             });
@@ -255,8 +266,7 @@ namespace Zalvalix.Jarvis.App.Droid.Controls.CustomViews.CustomActionButton
         }
 
         /// <summary>
-        /// Calling SetViewModel again adds the handlers again, because no earlier subscription is
-        /// removed first.
+        /// Callers remove any earlier subscription first, so handlers are attached only once.
         /// </summary>
         private void SetupBinding()
         {
