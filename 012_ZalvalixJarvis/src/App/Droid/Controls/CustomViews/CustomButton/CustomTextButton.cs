@@ -42,6 +42,7 @@ namespace Zalvalix.Jarvis.App.Droid.Controls.CustomViews.CustomButton
 
         public void SetViewModel(TextButtonViewModelBase viewModel)
         {
+            ReleaseBinding();
             _viewModel = viewModel;
             // Visibility is not applied here. It changes only on VisibilityChanged, so the
             // layout's value stands until then.
