@@ -80,10 +80,10 @@ public class CustomEditText : Android.Widget.EditText
         {
             case EditTextViewModelBase.EKeyboardType.Default:
                 // Default and Text configure the same input type.
-                SetRawInputType(InputTypes.TextVariationFilter);
+                SetRawInputType(InputTypes.ClassText | InputTypes.TextVariationFilter);
                 break;
             case EditTextViewModelBase.EKeyboardType.Text:
-                SetRawInputType(InputTypes.TextVariationFilter);
+                SetRawInputType(InputTypes.ClassText | InputTypes.TextVariationFilter);
                 break;
             case EditTextViewModelBase.EKeyboardType.Numeric:
                 SetRawInputType(InputTypes.ClassNumber | InputTypes.NumberFlagDecimal);
