@@ -83,11 +83,11 @@ namespace Zalvalix.Jarvis.App.Droid.Controls.CustomViews.HorizontalMeasurementVi
         private Zalvalix.DataModel.Localization.INumberLocalization _numberLocalization;
 
         /// <summary>
-        /// This overload leaves _measurementsList null and skips Init, so the child views are never
-        /// inflated.
+        /// This overload chains to the attribute constructor, so the list is created and the child
+        /// views are inflated.
         /// </summary>
         public HorizontalMeasureContainer(Context context)
-            : base(context, null)
+            : this(context, null)
         {
         }
 
@@ -398,6 +398,8 @@ namespace Zalvalix.Jarvis.App.Droid.Controls.CustomViews.HorizontalMeasurementVi
             IList<double> takenMeasurements)
         {
             _measurementsList.Clear();
+
+            ClearLastMeasurementView();
 
             this.visibleItemsCount = 0;
 
