@@ -43,9 +43,14 @@ namespace Zalvalix.Jarvis.App.Droid.Controls.CustomViews.HorizontalMeasurementVi
 			RecyclerView recyclerView = (RecyclerView)recycler;
 			var clickedView = recyclerView.FindChildViewUnder(e.GetX(), e.GetY());
 
-			// The reading is updated on every event that lands on an item, so a tap or drag uses
-			// the item under the latest touch point.
-			if (clickedView != null)
+			// The reading is taken on the down event from the item under it, so a tap or drag uses
+			// the item the gesture started on.
+			if (e.Action == MotionEventActions.Down)
+			{
+				measurement = double.NaN;
+			}
+
+			if (clickedView != null && e.Action == MotionEventActions.Down)
 			{
 				var viewHolder = recyclerView.GetChildViewHolder(clickedView) as MeasureContainerAdapter.MeasureContainerViewHolder;
 
@@ -60,6 +65,7 @@ namespace Zalvalix.Jarvis.App.Droid.Controls.CustomViews.HorizontalMeasurementVi
 				case MotionEventActions.Down:
 					startX = e.GetX();
 					startY = e.GetY();
+					currentDraggedView = null;
 
 					if (clickedView != null)
 					{
