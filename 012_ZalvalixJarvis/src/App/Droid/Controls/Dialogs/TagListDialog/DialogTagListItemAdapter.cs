@@ -33,9 +33,8 @@ namespace Zalvalix.Jarvis.App.Droid.Controls.Dialogs.TagListDialog
             if (holder is DialogTagListItemViewHolder viewHolder && position >= 0 && position < _tags.Count)
             {
                 viewHolder.SetViewModel(_tags[position]);
-                // Every bound row is shown as selected, regardless of the tag's own IsSelected
-                // value.
-                viewHolder.IsSelected = true;
+                // Every bound row shows the tag's own IsSelected value.
+                viewHolder.IsSelected = _tags[position].IsSelected;
             }
         }
 
