@@ -158,7 +158,21 @@ namespace Zalvalix.Jarvis.App.Droid.Controls.Progress
         protected override void OnDetachedFromWindow()
         {
             ReleaseBindings();
+            if (_progressContainerViewModel != null)
+            {
+                _progressContainerViewModel.ToolbarChanged -= OnToolbarChanged;
+            }
             base.OnDetachedFromWindow();
+        }
+
+        protected override void OnAttachedToWindow()
+        {
+            base.OnAttachedToWindow();
+            if (_progressContainerViewModel != null)
+            {
+                _progressContainerViewModel.ToolbarChanged -= OnToolbarChanged;
+                _progressContainerViewModel.ToolbarChanged += OnToolbarChanged;
+            }
         }
     }
 }
