@@ -56,7 +56,7 @@ namespace Zalvalix.Jarvis.App.Droid.Controls.Toolbar.ToolbarImageTextItem
 
         private void OnClick(object sender, System.EventArgs e)
         {
-            _viewModel?.Action();
+            _viewModel?.Action?.Invoke();
         }
 
         private void OnSelectedChanged(object sender, System.EventArgs e)
