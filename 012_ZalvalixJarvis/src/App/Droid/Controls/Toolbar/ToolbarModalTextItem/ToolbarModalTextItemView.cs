@@ -28,10 +28,10 @@ namespace Zalvalix.Jarvis.App.Droid.Controls.Toolbar.ToolbarModalTextItem
             _textView = FindViewById<CustomTextView>(Resource.Id.tv1);
             _textView.SetViewModel(viewModel.Text);
 
-            var numInDp = PixelHelper.PixelToDp(viewModel.PaddingStart, Context);
+            var numInPx = PixelHelper.DpToPixel(viewModel.PaddingStart, Context);
             // SetPadding replaces all four sides, so any top, end or bottom padding from the
             // layout is cleared to zero.
-            _textView.SetPadding(numInDp, 0, 0, 0);
+            _textView.SetPadding(numInPx, 0, 0, 0);
 
             SetupBinding();
             // This must follow SetupBinding, because adding a click listener makes the view
