@@ -206,6 +206,11 @@ namespace Zalvalix.Jarvis.App.Droid.Controls.Toolbar
 		{
 			ReleaseItemBinding();
 
+			if (_viewModel == null)
+			{
+				return;
+			}
+
 			_viewModel.ActiveToolbarChanged -= OnActiveToolbarChanged;
 			_viewModel.BlurChanged -= OnBlurChanged;
 		}
