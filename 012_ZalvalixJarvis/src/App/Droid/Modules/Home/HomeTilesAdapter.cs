@@ -78,7 +78,7 @@ namespace Zalvalix.Jarvis.App.Droid.Modules.Home
             }
 
             // Releasing both drawables when a tile leaves the window lets its bitmaps be freed;
-            // SetModel sets them again on the next bind.
+            // SetModel sets them again when the tile is attached again.
             ohvh.BannerImage?.SetImageDrawable(null);
 
             if (vh == null)
@@ -87,6 +87,21 @@ namespace Zalvalix.Jarvis.App.Droid.Modules.Home
             }
 
             vh.Image?.SetImageDrawable(null);
+        }
+
+        /// <summary>
+        /// Restores the tile content when a view is attached to the window again.
+        /// </summary>
+        public override void OnViewAttachedToWindow(Java.Lang.Object holder)
+        {
+            base.OnViewAttachedToWindow(holder);
+
+            var vh = holder as HomeTilesViewHolder;
+            var position = vh?.AdapterPosition ?? -1;
+            if ((vh != null) && (position >= 0) && (position < _items.Count))
+            {
+                vh.SetModel(_items[position]);
+            }
         }
 
         /// <summary>
