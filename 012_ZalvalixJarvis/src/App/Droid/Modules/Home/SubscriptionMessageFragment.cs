@@ -21,6 +21,7 @@ namespace Zalvalix.Jarvis.App.Droid.Modules.Home
         private TextView _message;
         private TextView _googlePlayUrl;
         private Button _okBtn;
+        private Android.Content.PM.ScreenOrientation _previousOrientation;
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Android.OS.Bundle savedInstanceState)
         {
@@ -31,12 +32,22 @@ namespace Zalvalix.Jarvis.App.Droid.Modules.Home
         {
             HideNavigation();
             // This screen is kept in portrait.
+            _previousOrientation = Activity.RequestedOrientation;
             Activity.RequestedOrientation = Android.Content.PM.ScreenOrientation.Portrait;
             _message = view.FindViewById<TextView>(Resource.Id.subscription_message_label);
             _googlePlayUrl = view.FindViewById<TextView>(Resource.Id.subscription_message_google_play_app_url);
             _okBtn = view.FindViewById<Button>(Resource.Id.ok_btn);
             _okBtn.Text = ViewModel.TextLocalization.GetLocalizedText("dialog.ok");
             _okBtn.SetOnClickListener(this);
+        }
+
+        public override void OnDestroyView()
+        {
+            if (Activity != null)
+            {
+                Activity.RequestedOrientation = _previousOrientation;
+            }
+            base.OnDestroyView();
         }
 
         public override void OnResume()
@@ -57,7 +68,7 @@ namespace Zalvalix.Jarvis.App.Droid.Modules.Home
             // No data leaves the message as it was.
             if (data == null) return;
 
-            Activity.RunOnUiThread(() =>
+            Activity?.RunOnUiThread(() =>
             {
                 // The old paused flag must be read before it is overwritten, so that a newly
                 // restored subscription can be told apart from a normal renewal.
