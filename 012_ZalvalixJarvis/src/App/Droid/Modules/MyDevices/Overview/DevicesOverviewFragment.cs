@@ -112,13 +112,11 @@ public class DevicesOverviewFragment : PageFragment<PageDevicesOverviewViewModel
 
     /// <summary>
     /// Runs after returning from the system Wi-Fi picker, so the pending add or connect is resolved
-    /// here before click handlers are re-attached.
+    /// here once handlers are re-attached.
     /// </summary>
     public override void OnResume()
     {
         base.OnResume();
-
-        ManageWifiService();
 
         _adapter!.OnAddClick += OnDeviceAddClick;
         _adapter.OnConnectionClick += OnDeviceConnectionClick;
@@ -129,6 +127,8 @@ public class DevicesOverviewFragment : PageFragment<PageDevicesOverviewViewModel
         ViewModel.ConnectingStart += OnConnectionStart;
         ViewModel.ConnectingFinish += OnConnectionFinish;
         ViewModel.TryConnectToLastUsedDeviceEvent += OnLastDeviceConnect;
+
+        ManageWifiService();
 
         // Recomputed on every resume because radios may have been toggled while the screen was
         // hidden.
@@ -458,7 +458,8 @@ public class DevicesOverviewFragment : PageFragment<PageDevicesOverviewViewModel
 
                 if (_wifiDeviceConnectClick)
                 {
-                    ViewModel.ManageDeviceConnection(_lastSelectedDevice);
+                    DeviceEntry device = _lastSelectedDevice;
+                    Task.Factory.StartNew(() => { ViewModel.ManageDeviceConnection(device); });
                 }
             }
             else
