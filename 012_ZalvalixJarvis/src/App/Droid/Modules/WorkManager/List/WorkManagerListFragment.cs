@@ -254,6 +254,7 @@ namespace Zalvalix.Jarvis.App.Droid.Modules.WorkManager.List
                     catch (Exception ex)
                     {
                         Logger.Error("Failed to update recycler view", ex);
+                        finished.Set();
                     }
                 });
                 finished.WaitOne();
