@@ -318,7 +318,7 @@ namespace Zalvalix.Jarvis.Shared.Base.ViewModels
                 }
                 else
                 {
-                    var versionText = reinstallInfo.Version != null ? reinstallInfo.Version : ftInfo.Version;
+                    var versionText = reinstallInfo.Version != null ? reinstallInfo.Version : ftInfo?.Version;
                     versionInfo = TextLocalization.GetLocalizedText("firmware.reinstall_or_repair_version", versionText);
                 }
 
