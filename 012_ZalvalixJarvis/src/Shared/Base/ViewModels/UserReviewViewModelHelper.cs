@@ -261,14 +261,14 @@ namespace Zalvalix.Jarvis.Shared.Base.ViewModels
         
         /// <summary>
         /// Returns true when this showing reaches the limit and turns reviews off. If the counter
-        /// setting is missing or unreadable, nothing is counted and the call returns false.
+        /// setting is missing or unreadable, counting starts from zero.
         /// </summary>
         private bool ChangeTimesReviewHasBeenShown()
         {
             var result = false;
             
             if (!int.TryParse(_settingsService.GetSettingValue("general.times_review_has_been_shown"), out var times))
-                return result;
+                times = 0;
             
             times += 1;
 
