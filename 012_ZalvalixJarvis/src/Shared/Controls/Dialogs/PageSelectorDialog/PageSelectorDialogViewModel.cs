@@ -153,8 +153,8 @@ namespace Zalvalix.Jarvis.Shared.Controls.Dialogs.PageSelectorDialog
         {
             if (_currentSelectedPageNumber < _numberOfPages)
             {
-                _isInRange = true;
                 _currentSelectedPageNumber++;
+                _isInRange = _currentSelectedPageNumber > 0 && _currentSelectedPageNumber <= _numberOfPages;
             }
         }
 
@@ -165,8 +165,8 @@ namespace Zalvalix.Jarvis.Shared.Controls.Dialogs.PageSelectorDialog
         {
             if (_currentSelectedPageNumber > 1)
             {
-                _isInRange = true;
                 _currentSelectedPageNumber--;
+                _isInRange = _currentSelectedPageNumber > 0 && _currentSelectedPageNumber <= _numberOfPages;
             }
         }
     }
