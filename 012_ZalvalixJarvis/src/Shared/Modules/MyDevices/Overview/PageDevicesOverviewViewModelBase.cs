@@ -378,8 +378,9 @@ namespace Zalvalix.Jarvis.Shared.Modules.MyDevices.Overview
 
         private void StartDeviceFoundTimer()
         {
-            // A new timer is created on every start. StopDeviceFoundTimer sets the field to null,
-            // so a timer that is replaced without being stopped keeps running.
+            // A new timer is created on every start. Any running timer is stopped first, so only
+            // one is active at a time.
+            StopDeviceFoundTimer();
             _noDeviceFoundTimer = new Timer(DeviceFoundTimerInterval);
             _noDeviceFoundTimer.Elapsed += CheckForFoundDevices;
             _noDeviceFoundTimer.Start();
