@@ -375,9 +375,11 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules.P2P
 
             Action okAction = () =>
             {
-                // Unlike the depth entry, the text is parsed as typed, with the current culture's
-                // number format.
-                Model.ExcavationController.SetSlopeDegrees(double.Parse(ediTextVm.Text));
+                // As in the depth entry, both "," and "." are mapped to the current culture's
+                // separator before the culture-aware double.Parse.
+                var decimalSeparator = CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator;
+                var valueText = ediTextVm.Text.Replace(",", decimalSeparator).Replace(".", decimalSeparator);
+                Model.ExcavationController.SetSlopeDegrees(double.Parse(valueText));
             };
 
             Action cancelAction = () =>
