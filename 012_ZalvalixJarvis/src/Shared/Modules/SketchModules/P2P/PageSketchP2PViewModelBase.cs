@@ -779,7 +779,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules.P2P
 
                     _btnDistViewModel.Visibility = BoolToVisibility(EvaluateDistBtnBoolVisibility());
                 }
-            );
+            ).ContinueWith(t => Logger.Fatal("Could not open new sketch!", t.Exception), TaskContinuationOptions.OnlyOnFaulted);
         }
 
         void OnP2PMeasurementReceived(object sender, EventArgs e)
