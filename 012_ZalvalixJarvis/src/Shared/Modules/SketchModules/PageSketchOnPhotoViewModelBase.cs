@@ -958,7 +958,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules
                     // The copy is keyed by the picked file name inside the cache directory. Any
                     // existing file with that name is deleted first, because OpenWrite does not
                     // truncate and a longer old file would leave trailing bytes.
-                    string localFilePath = Path.Combine(FileSystem.CacheDirectory, result.FileName);
+                    string localFilePath = Path.Combine(FileSystem.CacheDirectory, Path.GetFileName(result.FileName));
                     if (System.IO.File.Exists(localFilePath))
                     {
                         System.IO.File.Delete(localFilePath);
