@@ -262,11 +262,11 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules
         {
             Model.DeviceService.ConnectionStateChanged -= OnConnectionChanged;
             // The back event lives on the current device, so it can only be detached while a
-            // device exists; the error event is tied to the same check.
+            // device exists; the error event lives on the service and is always detached.
+            Model.DeviceService.ErrorHandled -= OnDeviceError;
             if (Model.DeviceService.CurrentDevice != null)
             {
                 Model.DeviceService.CurrentDevice.DistocomBackEvent -= OnZalvalixBack;
-                Model.DeviceService.ErrorHandled -= OnDeviceError;
             }
         }
 
