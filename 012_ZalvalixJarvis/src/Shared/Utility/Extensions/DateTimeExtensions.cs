@@ -14,10 +14,10 @@ public static class DateTimeExtensions
     public static long ToTimestamp(this DateTime date)
     {
         var origin = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
-        // The date is round-tripped through en-GB text, which drops the fractional seconds, and
-        // ToUniversalTime then treats Unspecified and Local kinds as local time. For example, 1
+        // ToUniversalTime treats Unspecified and Local kinds as local time and keeps Utc dates
+        // as they are. For example, 1
         // Jan 1970 01:00 local in a UTC+1 zone gives 0.
-        TimeSpan diff = DateTime.Parse(date.ToString(new CultureInfo("en-GB")), new CultureInfo("en-GB")).ToUniversalTime() - origin;
+        TimeSpan diff = date.ToUniversalTime() - origin;
         // The result is milliseconds since the Unix epoch, truncated toward zero, so any
         // sub-millisecond part is dropped.
         return (long)diff.TotalMilliseconds;
