@@ -99,8 +99,8 @@ namespace Zalvalix.Service.AppController.Modules.Export.ActionFactory
         private string ExportToJpgAction(IExportItem item)
         {
             var file = item.File;
-            // Sketch-on-photo and sketch-on-floor-plan both take the photo path here, but only for
-            // SketchPdf content.
+            // Sketch-on-photo and sketch-on-floor-plan both take the photo path, for SketchPdf
+            // and Sketch content alike.
             switch (file.Content)
             {
                 case DistoFileContents.SketchPdf:
@@ -133,9 +133,9 @@ namespace Zalvalix.Service.AppController.Modules.Export.ActionFactory
             {
                 case DistoFileContents.Plan:
                 case DistoFileContents.Document:
-                    // Unlike the item overload, only SketchOnPhoto takes the photo path here;
-                    // SketchOnFloorPlan falls through to the plain sketch export.
-                    if (file.Document.Sketch.SketchType == SketchType.SketchOnPhoto)
+                    // As in the item overload, SketchOnPhoto and SketchOnFloorPlan take the photo path here;
+                    // other sketch types fall through to the plain sketch export.
+                    if (file.Document.Sketch.SketchType == SketchType.SketchOnPhoto || file.Document.Sketch.SketchType == SketchType.SketchOnFloorPlan)
                     {
                         return ExportSketchOnPhotoToJpg(file);
                     }
