@@ -319,9 +319,8 @@ namespace Zalvalix.Service.AppController.Modules.JarvisSketch
 
             HasImageData = imageData != null && imageData.Length > 0;
 
-            // Only a change between having and not having an image marks it unsaved; replacing one
-            // image with another does not.
-            if (hasImageDataBefore != HasImageData)
+            // A new or replaced image marks it unsaved; removing the image clears the mark.
+            if (hasImageDataBefore != HasImageData || HasImageData)
             {
                 _hasUnsavedImage = HasImageData;
             }
