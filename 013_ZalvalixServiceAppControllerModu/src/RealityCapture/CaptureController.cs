@@ -434,7 +434,6 @@ namespace Zalvalix.Service.AppController.Modules.RealityCapture
         public void RemoveLast()
         {
             Remove(_captureResults.Count - 1);
-            _cameraParameters.Remove(_captureResults.Count - 1);
             SceneMetaData?.SetValue("CameraParameters", _cameraParameters.Serialize());
         }
 
@@ -560,7 +559,7 @@ namespace Zalvalix.Service.AppController.Modules.RealityCapture
             Logger.Info($"On error frame={frame} distostatus={distostatus}");
             // The Error event is raised even when no frame exists. A failed restart is only logged
             // so that the event still fires.
-            if (_captureResults.Count > 0)
+            if (_captureResults.Count > frame)
             {
                 _captureResults[frame].Error = distostatus;
                 try
