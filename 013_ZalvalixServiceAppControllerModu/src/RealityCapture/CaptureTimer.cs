@@ -56,11 +56,11 @@ namespace Zalvalix.Service.AppController.Modules.RealityCapture
 			}
 
 			/// <summary>
-			/// Releases waiters and zeroes the counters but does not disarm the timer, so a pending
-			/// callback can still fire afterwards.
+			/// Disarms the timer, releases waiters and zeroes the counters.
 			/// </summary>
 			public void Reset()
 			{
+				_timer.Change(System.Threading.Timeout.Infinite, System.Threading.Timeout.Infinite);
 				_timerElapsed.Set();
 				_remainingTime = 0;
 				_elapsedTime = 0;
