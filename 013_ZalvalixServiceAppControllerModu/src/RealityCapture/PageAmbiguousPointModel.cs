@@ -80,6 +80,10 @@ namespace Zalvalix.Service.AppController.Modules.RealityCapture
         public bool HandleConflict()
         {
             Controller.Done();
+            if (!_controller.AllConflictsSolved)
+            {
+                UpdateLayers();
+            }
             return _controller.AllConflictsSolved;
         }
 
