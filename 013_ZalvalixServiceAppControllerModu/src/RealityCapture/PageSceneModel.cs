@@ -68,8 +68,8 @@ namespace Zalvalix.Service.AppController.Modules.RealityCapture
         /// </summary>
         private readonly ManualResetEvent _actionInProgress = new ManualResetEvent(false);
         /// <summary>
-        /// Set by HandleComputationCompletion. It is never reset here, so after the first
-        /// completion CancelComputation's wait returns at once.
+        /// Set by HandleComputationCompletion. It is reset whenever a new token source is created,
+        /// so CancelComputation's wait lasts until the running computation completes.
         /// </summary>
         private readonly ManualResetEvent _computationCompleted = new ManualResetEvent(false);
         private bool _initialComputationDone;
@@ -273,6 +273,7 @@ namespace Zalvalix.Service.AppController.Modules.RealityCapture
 				// A fresh token source is needed because Compute reads it unconditionally. A null
 				// source at that point would throw.
 				_computationCancellationSource = new CancellationTokenSource();
+				_computationCompleted.Reset();
 				_viewReadyAction = Compute;
 
 				_drawController.UpdateAll();
@@ -359,6 +360,7 @@ namespace Zalvalix.Service.AppController.Modules.RealityCapture
 				_drawController.HandleStart(); // initialize dataset controller etc.
 
 			    _computationCancellationSource = new CancellationTokenSource();
+			    _computationCompleted.Reset();
 
 			    // The token source is created before the task starts, because Compute checks it
 			    // first.
@@ -893,12 +895,22 @@ namespace Zalvalix.Service.AppController.Modules.RealityCapture
 				_actionInProgress.Set();
 				Task.Factory.StartNew(() =>
 				{
-					Logger.Info("Execute viewReadyAction...");
+					try
+					{
+						Logger.Info("Execute viewReadyAction...");
 
-					_viewReadyAction();
+						var action = _viewReadyAction;
+						if (action != null)
+						{
+							action();
+						}
 
-					_viewReadyAction = null;
-					_actionInProgress.Reset();
+						_viewReadyAction = null;
+					}
+					finally
+					{
+						_actionInProgress.Reset();
+					}
 				});
 			}
 		}
