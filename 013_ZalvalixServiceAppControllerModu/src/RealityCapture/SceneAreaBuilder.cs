@@ -180,7 +180,7 @@ namespace Zalvalix.Service.AppController.Modules.RealityCapture
                 SetPointCalculator(sceneLine);
             }
 
-            SetState((AreaBuilderState)state);
+            SetState((AreaBuilderState)state == AreaBuilderState.NPointSelected ? AreaBuilderState.Selected : (AreaBuilderState)state);
             _stateManager.SetElementChanged();
             _stateManager.SetLayerChanged();
         }
@@ -529,12 +529,12 @@ namespace Zalvalix.Service.AppController.Modules.RealityCapture
         }
 
         /// <summary>
-        /// Only the base bindings are released here. Each vertex handler is then added again, so
-        /// calling this twice without a release subscribes a vertex twice.
+        /// Sets up the base bindings. Each vertex handler is removed before it is added again, so
+        /// a vertex is never subscribed twice.
         /// </summary>
         public override void SetupBinding()
         {
-            base.ReleaseBinding();
+            base.SetupBinding();
             foreach (var point in Vertices)
             {
                 SetupBinding(point);
@@ -545,6 +545,7 @@ namespace Zalvalix.Service.AppController.Modules.RealityCapture
         {
             if (point != null && point.Calculator != null)
             {
+                point.Calculator.CalculationChanged -= OnPointCalculationChanged;
                 point.Calculator.CalculationChanged += OnPointCalculationChanged;
             }
         }
