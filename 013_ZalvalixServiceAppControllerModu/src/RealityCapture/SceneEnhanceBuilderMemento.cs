@@ -22,19 +22,20 @@ namespace Zalvalix.Service.AppController.Modules.RealityCapture
 
         public override DrawingSceneBuilder RestoreBuilder()
         {
-            return new SceneEnhanceBuilder(P1, P2, P3, P4, State);
+            // The corner selected for dragging is not saved, so that state restores as Selected.
+            return new SceneEnhanceBuilder(P1, P2, P3, P4, State == (int) SceneEnhanceBuilder.EnhanceBuilderState.NPointSelected ? (int) SceneEnhanceBuilder.EnhanceBuilderState.Selected : State);
         }
 
         public override DrawingSceneBuilder RestoreBuilder(IScenePointCalulationService service, double zoom, bool perspectiveGridEnabled)
         {
-            // Only a memento saved in Selected rebuilds from the scene area, which restarts
-            // editing in Selected; otherwise the four corners and saved state are used.
-            if(EnhanceArea != null && State == (int) SceneEnhanceBuilder.EnhanceBuilderState.Selected)
+            // Only a memento saved in Selected, or with a corner selected, rebuilds from the scene
+            // area, which restarts editing in Selected; otherwise the four corners are used.
+            if(EnhanceArea != null && (State == (int) SceneEnhanceBuilder.EnhanceBuilderState.Selected || State == (int) SceneEnhanceBuilder.EnhanceBuilderState.NPointSelected))
             {
                 return new SceneEnhanceBuilder(EnhanceArea);
             }
 
-            return new SceneEnhanceBuilder(P1, P2, P3, P4, State);
+            return RestoreBuilder();
         }
     }
 
