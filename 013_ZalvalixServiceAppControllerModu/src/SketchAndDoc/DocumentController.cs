@@ -185,7 +185,7 @@ namespace Zalvalix.Service.AppController.Modules.SketchAndDoc
                                     sceneReference => sceneReference.SceneId.Equals(placeScene.SceneId));
                             if (reversedSceneReference != null)
                             {
-                                _sketchService.DetachSceneFromDocumentPlace(document.CurrentScene.DocumentPlace,
+                                _sketchService.DetachSceneFromDocumentPlace(reversedDocumentPlace,
                                     reversedSceneReference, false);
                             }
                             else
