@@ -284,7 +284,7 @@ namespace Zalvalix.Service.AppController.Modules.SketchAndDoc
 
             // Dragging starts only when the touch lands on the currently selected marker. Touching
             // a different marker does nothing here.
-            if (clickedPlaces.Any(p => p.Id == _place.Id) && IsSelected())
+            if (IsSelected() && clickedPlaces.Any(p => p.Id == _place.Id))
             {
                 SetState(DocumentPlaceBuilderState.Moving);
             }
@@ -371,7 +371,7 @@ namespace Zalvalix.Service.AppController.Modules.SketchAndDoc
 
         private void SetSelection(bool selected)
         {
-            foreach (DrawingElement element in Elements)
+            foreach (DrawingElement element in _elements)
             {
                 element.Selected = selected;
             }
