@@ -406,8 +406,11 @@ namespace Zalvalix.Service.AppController.Modules.SketchAndDoc
             if (!_hasUnsavedImage && !_sketchService.SketchModified)
                 return;
 
+            var shouldStorePreview = _shouldStorePreview;
+            _shouldStorePreview |= _sketchService.SketchModified;
             PersistSketch();
             StorePreview();
+            _shouldStorePreview = shouldStorePreview;
             // Cleared after the preview because StorePreview checks the modified flag.
             _sketchService.ResetSketchModified();
             SaveRecents();
