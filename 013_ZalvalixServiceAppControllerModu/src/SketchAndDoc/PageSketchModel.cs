@@ -394,8 +394,11 @@ namespace Zalvalix.Service.AppController.Modules.SketchAndDoc
       {
         var reference = (SketchRoomHeightReference)distoResponseArgs.ReferenceData;
 
-        var polygon = _dataContext.ActiveDocument.Sketch.Polygons[reference.PolygonIndex];
-        _sketchController.HandleRoomHeightMeasurement(polygon, distoResponseArgs.Result.Distance);
+        if (reference.PolygonIndex >= 0)
+        {
+          var polygon = _dataContext.ActiveDocument.Sketch.Polygons[reference.PolygonIndex];
+          _sketchController.HandleRoomHeightMeasurement(polygon, distoResponseArgs.Result.Distance);
+        }
       }
 
       NotifySketchLoaded();
