@@ -487,9 +487,6 @@ namespace Zalvalix.Service.AppController.Modules.SketchAndDoc
             _activeBuilder.Done();
             Done();
             var sketchPoint = converter.Convert(intersectionPoint);
-            // A corner computed this way is flagged as measured. Other code treats a measured
-            // point as blocking scaling, so this flag matters.
-            sketchPoint.IsMeasured = true;
             // The shared corner is moved by copying coordinates into the existing point objects of
             // both adjoining lines, which keeps the two lines joined at the same point.
             if (isStartPoint)
@@ -517,7 +514,22 @@ namespace Zalvalix.Service.AppController.Modules.SketchAndDoc
             nextLine.Measurement = nextLine.IsMeasured ? nextLine.GetProjectedLength(converter) : nextLine.Measurement;
             // The drawing line's measurement is refreshed from the sketch line at the same index,
             // because the corner move changed its projected length.
-            selectedLine.Measurement = sketchLine.IsMeasured ? sketchLine.GetProjectedLength(converter) : sketchLine.Measurement;
+            sketchLine.Measurement = sketchLine.IsMeasured ? sketchLine.GetProjectedLength(converter) : sketchLine.Measurement;
+            selectedLine.Measurement = sketchLine.Measurement;
+            // As on intersect, the moved corner counts as measured if either end of the saved line
+            // was measured. Other code treats a measured point as blocking scaling, so this flag
+            // matters.
+            var isCornerMeasured = sketchLine.StartPoint.IsMeasured || sketchLine.EndPoint.IsMeasured;
+            if (isStartPoint)
+            {
+                sketchLine.StartPoint.IsMeasured |= isCornerMeasured;
+                prevLine.EndPoint.IsMeasured |= isCornerMeasured;
+            }
+            else
+            {
+                sketchLine.EndPoint.IsMeasured |= isCornerMeasured;
+                nextLine.StartPoint.IsMeasured |= isCornerMeasured;
+            }
 
             _sketchService.ActiveSketch.AddUpdatePolygon(sketchPolygon);
             // The saved line is cleared only on success, which ends the hidden-corner mode.
