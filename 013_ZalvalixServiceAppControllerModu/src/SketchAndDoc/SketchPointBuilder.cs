@@ -99,6 +99,8 @@ namespace Zalvalix.Service.AppController.Modules.SketchAndDoc
             if (_stateManager.CurrentState == PointBuilderState.Selected)
             {
                 SetState(PointBuilderState.Complete);
+                _stateManager.SetElementChanged();
+                _stateManager.SetLayerChanged();
             }
         }
 
