@@ -280,7 +280,6 @@ namespace Zalvalix.Service.AppController.Modules.SketchAndDoc
 
         public override void Cancel()
         {
-            Elements.Clear();
             SetState(PolygonLineBuilderState.Idle);
             _stateManager.SetElementChanged();
             _stateManager.SetLayerChanged();
