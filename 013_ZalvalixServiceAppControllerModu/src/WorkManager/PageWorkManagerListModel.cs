@@ -436,7 +436,7 @@ namespace Zalvalix.Service.AppController.Modules.WorkManager {
                 var document = file.Documents.First();
 
                 if (document.Type == SketchType.SketchOnPhoto &&
-                    !WorkManagerList.Any((item => IsSameDocument(item, document)))) {
+                    !WorkManagerList.Any((item => IsSameSketchOnPhoto(item, document)))) {
                     WorkManagerList.Add(new WorkManagerDocumentListItem(file, SystemIo, WorkManagerListType.SketchOnPhoto));
                     NotifyListChanged();
                 }
