@@ -114,17 +114,20 @@ namespace Zalvalix.Service.Devices
 
         public void RemoveDevice(string deviceId)
         {
-            // If no id matches, i ends equal to Count and nothing is removed.
-            int i = 0;
-            foreach (IDevice device in Devices)
+            lock (_devices)
             {
-                if (device.Id.Equals(deviceId))
-                    break;
-                i++;
-            }
-            if (i < _devices.Count)
-            {
-                _devices.RemoveAt(i);
+                // If no id matches, i ends equal to Count and nothing is removed.
+                int i = 0;
+                foreach (IDevice device in _devices)
+                {
+                    if (device.Id.Equals(deviceId))
+                        break;
+                    i++;
+                }
+                if (i < _devices.Count)
+                {
+                    _devices.RemoveAt(i);
+                }
             }
         }
 
