@@ -156,8 +156,8 @@ namespace Zalvalix.Service.Devices
                 return;
 
             // Reloads from persistence, not from the cache. The stored copy is then replaced by
-            // deleting the entry and adding the given one. _savedDevices keeps the list loaded
-            // before that delete and add.
+            // deleting the entry and adding the given one. _savedDevices then takes the list
+            // returned by that add.
             var devices = _devicesPersistence.LoadDevices();
             var device = devices.FirstOrDefault((d) => d.SerialNumber.Equals(deviceEntry.SerialNumber));
             device = deviceEntry;
@@ -165,7 +165,7 @@ namespace Zalvalix.Service.Devices
             _savedDevices = devices;
 
             _devicesPersistence.DeleteDevice(device);
-            _devicesPersistence.AddDevice(device);
+            _savedDevices = _devicesPersistence.AddDevice(device);
         }
 
         public void SaveDevice(DeviceEntry deviceEntry)
@@ -293,9 +293,9 @@ namespace Zalvalix.Service.Devices
             {
                 try
                 {
-                    // Any failure here, such as a saved entry with no live Device, is logged and
+                    // Saved entries with no live Device are skipped. Any failure here is logged and
                     // ignored, so the event below is still raised.
-                    var element = _savedDevices.FirstOrDefault(element => element.Device.Id == _lastConnectedDevice.Id);
+                    var element = _savedDevices.FirstOrDefault(element => element.Device != null && element.Device.Id == _lastConnectedDevice.Id);
                     DeleteDevice(element);
                     _connectingDeviceSet.Remove(_lastConnectedDevice.Id);
                 }
