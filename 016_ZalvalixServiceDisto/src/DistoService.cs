@@ -330,8 +330,8 @@ namespace Zalvalix.Service.Disto
         }
 
         /// <summary>
-        /// The bound is checked against Measurements but the row is removed from the history list,
-        /// so the index is taken to refer to the saved history. An index at or past the end means
+        /// The bound is checked against Measurements and the row is removed from that same list,
+        /// so the index refers to the list currently in use. An index at or past the end means
         /// the row is the result still being built, which is dropped by starting a fresh Distance
         /// builder. A negative index is not checked.
         /// </summary>
@@ -339,7 +339,7 @@ namespace Zalvalix.Service.Disto
         {
             if (position < Measurements.Count)
             {
-                _dataContext.DistoItemContainers.RemoveAt(position);
+                Measurements.RemoveAt(position);
                 _persistence.SaveDataContext();
                 NotifyDataChanged();
             }
