@@ -100,6 +100,7 @@ namespace Zalvalix.Service.DistoCom {
 			_serviceProvider.AccessLevelChanged -= OnAccessLevelChanged;
 			_tcpServer.Stop();
 			_tcpServer = null;
+			State = DistoComServiceState.Stopped;
 		}
 
         /// <summary>

@@ -38,7 +38,7 @@ public class DistoComInterfaceTests
         service.Stop();
         Assert.False(server.Running);
         server.Provider.OnConnectionChanged(true);
-        Assert.Equal(DistoComServiceState.Disconnected, service.State);
+        Assert.Equal(DistoComServiceState.Stopped, service.State);
         Assert.Throws<InvalidOperationException>(() => service.Stop());
     }
 }
