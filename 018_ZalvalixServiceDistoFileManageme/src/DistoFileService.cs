@@ -440,9 +440,8 @@ namespace Zalvalix.Service.DistoFileManagement
         }
 
         /// <summary>
-        /// Only a tag store that is not yet initialized starts an init and blocks until it
-        /// finishes; a store that is already initializing is not waited for, and the action runs at
-        /// once.
+        /// A tag store that is not yet initialized starts an init and blocks until it finishes;
+        /// a store that is already initializing is waited for before the action runs.
         /// </summary>
         public void WaitForTagStoreInit(Action afterLoadAction)
         {
@@ -452,6 +451,10 @@ namespace Zalvalix.Service.DistoFileManagement
                 InitializeTagStore();
                 // Blocks the calling thread until the tag store signals that initialization has
                 // finished.
+                _tagStore.FinishedInitEvent.WaitOne();
+            }
+            else if (_tagStore.State == TagStoreState.Initiliazing)
+            {
                 _tagStore.FinishedInitEvent.WaitOne();
             }
 
