@@ -834,7 +834,7 @@ namespace Zalvalix.Service.DistoStereo
 				var startY = 0;
 				// The search covers the whole image from (0,0); the measured scene point is
 				// returned through the out parameter.
-				var width = _distoStereo.Info.ImageSize;
+				var width = _distoStereo.Info.ImageWidth;
 				var height = _distoStereo.Info.ImageHeight;
 				DateTime time = DateTime.Now;
 				bool snapped = _distoStereo.TryGetMeasurableSnappingPoint(point, startX, startY, width, height, out snappedPoint, out scenePoint);
