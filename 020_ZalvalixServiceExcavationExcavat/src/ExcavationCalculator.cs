@@ -199,9 +199,9 @@ namespace Zalvalix.Service.Excavation.ExcavationVolumeCalculator
                 return new World3DPoint(double.NaN, double.NaN, double.NaN);
             }
 
-            // The corner keeps the Z of the first line's start, which is the bottom Z of the
-            // edge's first vertex.
-            return new World3DPoint((B2 * C1 - B1 * C2) / denominator, (A1 * C2 - A2 * C1) / denominator, firstLineStart.Z);
+            // The corner keeps the Z of the first line's end, which is the bottom Z of the
+            // edge's second vertex.
+            return new World3DPoint((B2 * C1 - B1 * C2) / denominator, (A1 * C2 - A2 * C1) / denominator, firstLineEnd.Z);
         }
 
         /// <summary>
@@ -214,9 +214,26 @@ namespace Zalvalix.Service.Excavation.ExcavationVolumeCalculator
             foreach (SketchPolygon wall in wallPolygons)
             {
                 List<SketchPoint> wallPoints = wall.PolyLines.Select(l => l.StartPoint).ToList();
-                wallArea += Get3DPolygonArea(wallPoints.Count, wallPoints, new SketchPoint(0, 0, 0));
+                wallArea += Math.Abs(Get3DPolygonArea(wallPoints.Count, wallPoints, GetPolygonNormal(wallPoints)));
             }
             return wallArea;
+        }
+
+        /// <summary>
+        /// Gets normal vector of the polygon plane using Newell's method.
+        /// </summary>
+        private SketchPoint GetPolygonNormal(IList<SketchPoint> vertices)
+        {
+            double x = 0, y = 0, z = 0;
+            for (int i = 0; i < vertices.Count; i++)
+            {
+                SketchPoint a = vertices[i];
+                SketchPoint b = vertices[(i + 1) % vertices.Count];
+                x += (a.Y - b.Y) * (a.Z + b.Z);
+                y += (a.Z - b.Z) * (a.X + b.X);
+                z += (a.X - b.X) * (a.Y + b.Y);
+            }
+            return new SketchPoint(x, y, z);
         }
 
         /// <summary>
