@@ -97,9 +97,22 @@ namespace Zalvalix.Service.Http
                 Error error = new Error();
                 error.statusCode = httpResponseMessage.StatusCode;
                 
-                // Error bodies are read as a JSON string here but as an Error object in Execute,
-                // so the same reply can parse in one path and throw in the other.
-                var deserialisedError = await _contentConverter.DeserializeAsync<string>(httpResponseMessage.Content);
+                // Error bodies are read as a JSON string here, falling back to the raw text, but as
+                // an Error object in Execute.
+                string deserialisedError = null;
+                var parsed = false;
+                try
+                {
+                    deserialisedError = await _contentConverter.DeserializeAsync<string>(httpResponseMessage.Content);
+                    parsed = true;
+                }
+                catch (Exception)
+                {
+                }
+                if (!parsed)
+                {
+                    deserialisedError = await httpResponseMessage.Content.ReadAsStringAsync();
+                }
                 error.Message = deserialisedError;
                 
                 return new HttpResponse<T>(httpResponseMessage, default(T), error);
@@ -110,21 +123,32 @@ namespace Zalvalix.Service.Http
         {
             Task.Factory.StartNew(() =>
             {
-                // Blocks a thread-pool thread on the send; exceptions are lost with the task and
-                // the callback is not called.
-                using (var httpResponseMessage = ExecuteHttpRequestAsync(httpRequestMessage).Result)
+                // Blocks a thread-pool thread on the send; failures are passed to the callback as
+                // an error response.
+                HttpResponse<T> response;
+                try
                 {
-                    if (httpResponseMessage.IsSuccessStatusCode)
+                    using (var httpResponseMessage = ExecuteHttpRequestAsync(httpRequestMessage).Result)
                     {
-                        var deserialisedBody = _contentConverter.DeserializeAsync<T>(httpResponseMessage.Content).Result;
-                        callback?.Invoke(new HttpResponse<T>(httpResponseMessage, deserialisedBody ));
-                    }
-                    else
-                    {
-                        var deserialisedError = _contentConverter.DeserializeAsync<Error>(httpResponseMessage.Content).Result;
-                        callback?.Invoke(new HttpResponse<T>(httpResponseMessage, default(T), deserialisedError ));
+                        if (httpResponseMessage.IsSuccessStatusCode)
+                        {
+                            var deserialisedBody = _contentConverter.DeserializeAsync<T>(httpResponseMessage.Content).Result;
+                            response = new HttpResponse<T>(httpResponseMessage, deserialisedBody );
+                        }
+                        else
+                        {
+                            var deserialisedError = _contentConverter.DeserializeAsync<Error>(httpResponseMessage.Content).Result;
+                            response = new HttpResponse<T>(httpResponseMessage, default(T), deserialisedError );
+                        }
                     }
                 }
+                catch (Exception ex)
+                {
+                    Error error = new Error();
+                    error.Message = (ex.InnerException ?? ex).Message;
+                    response = new HttpResponse<T>(null, default(T), error);
+                }
+                callback?.Invoke(response);
             });
         }
 
