@@ -311,7 +311,7 @@ namespace Zalvalix.Service.Imu
 
             // Snaps the last end point onto the start to close the outline, then recomputes the
             // last measurement from the new length.
-            if (lastPointOnFirstPoint)
+            if (lastPointOnFirstPoint && sketchPolygon.PolyLines.Count > 0)
             {
                 var firstPoint = sketchPolygon.PolyLines[0].StartPoint;
                 sketchPolygon.PolyLines[sketchPolygon.PolyLines.Count - 1].EndPoint = firstPoint;
