@@ -187,8 +187,13 @@ namespace Zalvalix.Service.Imu
         {
             // Rotates by the gap to the nearest 45 degree step, e.g. 93 degrees to the previous
             // line is snapped to 90 with a -3 degree correction.
+            if (_prevousLine == null)
+            {
+                return;
+            }
             var angle = SnappedAngleToPrevious - AngleToPrevious;
-            AdjustAngle(angle);
+            _correction = Quaternion.GetRotatedZQuaternion(angle) * _correction;
+            UpdateLineVector();
         }
 
         /// <summary>
