@@ -21,6 +21,7 @@ namespace Zalvalix.Service.JarvisPersistence
         private readonly string _filePath;
         private readonly XmlSerializer _serializer;
         private readonly IList<DeviceEntry> _deviceEntries;
+        private bool _loadFailed;
 
         public DevicesPersistence(ISystemIo systemIo)
         {
@@ -42,6 +43,11 @@ namespace Zalvalix.Service.JarvisPersistence
                 return _deviceEntries;
             }
             
+            if (_loadFailed)
+            {
+                LoadDevices();
+            }
+
             try
             {
                 // The entry is added before writing, so if the write fails the memory list still
@@ -99,6 +105,11 @@ namespace Zalvalix.Service.JarvisPersistence
                 return _deviceEntries;
             }
             
+            if (_loadFailed)
+            {
+                LoadDevices();
+            }
+
             var index = 0;
             // Only the first entry with a matching serial number is removed; later duplicates
             // stay.
@@ -144,22 +155,24 @@ namespace Zalvalix.Service.JarvisPersistence
             {
                 try
                 {
-                    // Clearing before reading means a read or parse failure leaves the list empty
-                    // rather than keeping old entries.
-                    _deviceEntries.Clear();
+                    // The list is cleared only after a successful read, so a read or parse failure
+                    // keeps the current entries.
                     using (var file = _systemIo.OpenFile(_filePath))
                     {
                         deserializeObject = _serializer.Deserialize(file);
                     }
+                    _loadFailed = false;
                 }
                 catch (Exception e)
                 {
+                    _loadFailed = true;
                     Logger.Error("Failed to load devices", e);
                 }
             } 
 
             if (deserializeObject is List<DeviceEntry> devices)
             {
+                _deviceEntries.Clear();
                 foreach (var device in devices)
                 {
                     _deviceEntries.Add(device);
