@@ -60,14 +60,14 @@ namespace Zalvalix.Service.JpegExport.Jpg
             // private helpers read it.
             _coordinateConverter = sketch.GetCoordinateConverter();
 
-            SKBitmap bitmapImage = SKBitmap.Decode(image.Data);
+            using SKBitmap bitmapImage = SKBitmap.Decode(image.Data);
             int imageWidth = bitmapImage.Width;
             int imageHeight = bitmapImage.Height;
 
             int bottomBarHeight = CalculateBottomBarHeight(imageWidth);
             int fullImageHeight = imageHeight + bottomBarHeight;
 
-            SKSurface surface = SKSurface.Create(new SKImageInfo(imageWidth, fullImageHeight));
+            using SKSurface surface = SKSurface.Create(new SKImageInfo(imageWidth, fullImageHeight));
             SKCanvas canvas = surface.Canvas;
             SketchOnPhotoDrawer sketchOnPhotoDrawer = new SketchOnPhotoDrawer(canvas, bottomBarHeight, _exportConfig.PdfFontSize);
 
@@ -83,7 +83,7 @@ namespace Zalvalix.Service.JpegExport.Jpg
             Sketch sketch = document.Sketch;
             _coordinateConverter = sketch.GetCoordinateConverter();
 
-            SKBitmap tmpImage = SKBitmap.Decode(image.Data);
+            using SKBitmap tmpImage = SKBitmap.Decode(image.Data);
             // The encoded data is dropped once decoded, so this JpgImage can't be decoded again
             // afterwards. Its Width and Height are still read below.
             image.Data = null;
@@ -96,7 +96,7 @@ namespace Zalvalix.Service.JpegExport.Jpg
             int importPlanImageWidth = (int)(tmpImage.Width * scaleFactor);
             int importPlanImageHeight = (int)(tmpImage.Height * scaleFactor);
 
-            SKBitmap bitmapImage = new SKBitmap(new SKImageInfo(importPlanImageWidth, importPlanImageHeight));
+            using SKBitmap bitmapImage = new SKBitmap(new SKImageInfo(importPlanImageWidth, importPlanImageHeight));
             tmpImage.ScalePixels(bitmapImage, SKFilterQuality.High);
 
             // This value is the pixel width of the box and is passed below as the surface width.
@@ -109,7 +109,7 @@ namespace Zalvalix.Service.JpegExport.Jpg
             // surface height.
             exportWidth += bottomBarHeight;
 
-            SKSurface surface = SKSurface.Create(new SKImageInfo(exportHeight, exportWidth));
+            using SKSurface surface = SKSurface.Create(new SKImageInfo(exportHeight, exportWidth));
             SKCanvas canvas = surface.Canvas;
             canvas.Clear(SKColors.White);
             SketchOnPhotoDrawer sketchOnPhotoDrawer = new SketchOnPhotoDrawer(canvas, bottomBarHeight, _exportConfig.PdfFontSize);
@@ -166,14 +166,14 @@ namespace Zalvalix.Service.JpegExport.Jpg
             // Scenes have no Sketch, so the default converter is used here.
             _coordinateConverter = new DefaultCoordinateConverter();
 
-            SKBitmap bitmapImage = SKBitmap.Decode(image.Data);
+            using SKBitmap bitmapImage = SKBitmap.Decode(image.Data);
             int imageWidth = bitmapImage.Width;
             int imageHeight = bitmapImage.Height;
 
             int bottomBarHeight = CalculateBottomBarHeight(imageWidth);
             int fullImageHeight = imageHeight + bottomBarHeight;
 
-            SKSurface surface = SKSurface.Create(new SKImageInfo(imageWidth, fullImageHeight));
+            using SKSurface surface = SKSurface.Create(new SKImageInfo(imageWidth, fullImageHeight));
             SKCanvas canvas = surface.Canvas;
             canvas.DrawBitmap(bitmapImage, 0, 0);//draw bitmap first, as we are paying to base image box
 
@@ -225,11 +225,15 @@ namespace Zalvalix.Service.JpegExport.Jpg
 
             SketchPlanDrawer sketchPlanDrawer = new SketchPlanDrawer(canvas, bottomBarHeight, _exportConfig.PdfFontSize);
 
-            // Both operands are int, so the scale is a whole-number ratio: a 3000-pixel bitmap
-            // over a 1400-pixel sketch gives 2, and a sketch wider than the bitmap gives 0. The
-            // longer side picks which axis sets the scale, and only the height loses the bottom
-            // bar.
-            double scale = exportWidth > exportHeight ? (bitmapWidth / exportWidth) : ((bitmapHeight - bottomBarHeight) / exportHeight);
+            // A sketch with no extent has nothing to scale: the export fails and writes nothing.
+            if (exportWidth == 0 && exportHeight == 0)
+            {
+                throw new DivideByZeroException("The sketch has no extent to scale.");
+            }
+
+            // The scale is the smaller of the two axis ratios, so the sketch fits both the width
+            // and the height left above the bottom bar.
+            double scale = Math.Min((double)bitmapWidth / exportWidth, (double)(bitmapHeight - bottomBarHeight) / exportHeight);
 
             DrawSketchElements(sketchPlanDrawer, document, scale, bitmapWidth, bitmapHeight - bottomBarHeight, logger);
             sketchPlanDrawer.DrawBottomBar(exportValues, bottomBarHeight, bitmapWidth, bitmapHeight);
@@ -565,8 +569,7 @@ namespace Zalvalix.Service.JpegExport.Jpg
         private void DrawAreaAndCircumference(SketchDrawer sketchDrawer, Sketch sketch, SketchPolygon polygon, double moveX, double moveY, double scale, double offsetW, double offsetH)
         {
             SketchPoint middlePoint = JpgDrawingHelper.GetPolygonMiddlePoint(polygon);
-            // The middle point goes through the sketch's own converter before scaling, unlike
-            // DrawVolume, which uses the raw X and Y.
+            // The middle point goes through the sketch's own converter before scaling.
             World2DPoint tmpPoint = sketch.GetCoordinateConverter().Convert(middlePoint);
             float x = GetExportXCoordinate(tmpPoint.X, moveX, scale, offsetW);
             float y = GetExportYCoordinate(tmpPoint.Y, moveY, scale, offsetH);
@@ -584,8 +587,8 @@ namespace Zalvalix.Service.JpegExport.Jpg
             double volume = _calculatorFactory.CreateExcavationVolumeCalculator().GetVolume(excavation.GetOutlineVertices(), excavation.SlopeAngleDegrees,
                 double.NaN, excavation.BottomZ);
             SketchPoint middlePoint = JpgDrawingHelper.GetPolygonMiddlePoint(excavation.Outline);
-            float x = GetExportXCoordinate(middlePoint.X, moveX, scale, offsetW);
-            float y = GetExportYCoordinate(middlePoint.Y, moveY, scale, offsetH);
+            float x = GetExportXCoordinate(middlePoint, moveX, scale, offsetW);
+            float y = GetExportYCoordinate(middlePoint, moveY, scale, offsetH);
 
             string volumeString = _numberLocalization.GetText(volume, MeasureType.Volume);
             sketchDrawer.DrawAreaAndCircumference(volumeString, x, y);
