@@ -514,9 +514,8 @@ namespace Zalvalix.Service.P2P
                     if (!SketchService.ActiveSketch.Polygons.Any(sketchPolygon => sketchPolygon.Id.Equals(polygon.Id)))
                     {
                         // The polygon is rebuilt from copies of its line end points, so it gets a
-                        // new SketchPolygon instance. Any Id it carries comes from the
-                        // SketchPolygon constructor, not from the local polygon.
-                        var newSketchPolygon = new SketchPolygon();
+                        // new SketchPolygon instance. It keeps the Id of the local polygon.
+                        var newSketchPolygon = new SketchPolygon { Id = polygon.Id };
                         foreach (var line in polygon.PolyLines)
                         {
                             var sketchPoint1 = new SketchPoint(line.StartPoint.X, line.StartPoint.Y, line.StartPoint.Z) { IsMeasured = line.StartPoint.IsMeasured, SensorLocation = PolarConverter?.SensorLocation?.Id };
