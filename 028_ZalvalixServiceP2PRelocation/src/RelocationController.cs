@@ -313,6 +313,10 @@ namespace Zalvalix.Service.P2P.Relocation
             // point is selected.
             SketchPoint firstOrDefault = this._sketch.SecurePoints.FirstOrDefault(point => SketchPoint.IsSamePosition(point, this.SelectedPoint));
             int selectedPointIndex = this._sketch.SecurePoints .IndexOf(firstOrDefault);
+            while (selectedPointIndex < (this._sketch.SecurePoints ).Count - 1 && this.IsMeasured(this._sketch.SecurePoints[selectedPointIndex + 1]))
+            {
+                selectedPointIndex++;
+            }
             if (selectedPointIndex < (this._sketch.SecurePoints ).Count - 1)
             {
                 this.SelectSecurePoint(this._sketch.SecurePoints[selectedPointIndex + 1]);
