@@ -123,20 +123,23 @@ namespace Zalvalix.Service.P2P.Utils.Calculations
             {
                 return Tolerance_75m;
             }
-            // No band compares against Tolerance_75m here, so every value from 0.015 up to but not
-            // including 0.03 returns 0.03.
-            if (accuracy < Tolerance_100m)
+            if (accuracy < Tolerance_75m)
             {
                 return Tolerance_100m;
             }
-            if (accuracy < Tolerance_125m)
+            if (accuracy < Tolerance_100m)
             {
                 return Tolerance_125m;
             }
-            if (accuracy < Tolerance_140m)
+            if (accuracy < Tolerance_125m)
             {
                 return Tolerance_140m;
             }
+            if (accuracy < Tolerance_140m)
+            {
+                return Tolerance_150m;
+            }
+            // Values from 0.044 up to but not including 0.048 have no higher band and return 0.048.
             if (accuracy < Tolerance_150m)
             {
                 return Tolerance_150m;
