@@ -192,6 +192,10 @@ namespace Zalvalix.Service.P2P.Utils.Calculations
                     usedMeasurements = GetAllUsedButOne(idx, securePoints, sensorMeasurements, subset, snsSubset);
                     result = CalcMaxResidual(subset, snsSubset, tolerance,
                                                 out sensorLocation, out residual);
+                    if (result != StationingResult.OneSolution)
+                    {
+                        residual = double.MaxValue;
+                    }
                     // Using <= makes the last of equally good subsets win; if every subset reports
                     // double.MaxValue, minIdx becomes the last index rather than staying -1.
                     if (residual <= minResidual)
@@ -1936,12 +1940,10 @@ namespace Zalvalix.Service.P2P.Utils.Calculations
                             }
                             _SolvePosnByLSQ_dOrientCopy[i] = _SolvePosnByLSQ_dOrient[nPreferredAnsIndex, i];
                         }
-                        // The median reads nNoTiePoints values, not the number of stored
-                        // candidates, so unused slots at zero join the sort when fewer candidates
-                        // than tie points were stored.
-                        GM2_fs_mdian(_SolvePosnByLSQ_dOrientCopy, nNoTiePoints, ref Ori.dMeanValue);
-                        GM2_fs_mdian(GetVector(_SolvePosnByLSQ_dEastPoss, nPreferredAnsIndex), nNoTiePoints, ref dEastingProv);
-                        GM2_fs_mdian(GetVector(_SolvePosnByLSQ_dNorthPoss, nPreferredAnsIndex), nNoTiePoints, ref dNorthingProv);
+                        // The median reads exactly the candidates stored in the preferred class.
+                        GM2_fs_mdian(_SolvePosnByLSQ_dOrientCopy, _SolvePosnByLSQ_nNoPossSolutions[nPreferredAnsIndex], ref Ori.dMeanValue);
+                        GM2_fs_mdian(GetVector(_SolvePosnByLSQ_dEastPoss, nPreferredAnsIndex), _SolvePosnByLSQ_nNoPossSolutions[nPreferredAnsIndex], ref dEastingProv);
+                        GM2_fs_mdian(GetVector(_SolvePosnByLSQ_dNorthPoss, nPreferredAnsIndex), _SolvePosnByLSQ_nNoPossSolutions[nPreferredAnsIndex], ref dNorthingProv);
                     }
                     else
                     {
