@@ -12,7 +12,7 @@ namespace Zalvalix.Core.DistoMath.Tests
         {
             var polar = new SketchPoint(0, 3, 4).ToPolar();
             Assert.Equal(5, polar.Dist, 9);
-            Assert.Equal(Math.PI / 2, polar.Hz, 9);
+            Assert.Equal(0, polar.Hz, 9);
             Assert.Equal(Math.Acos(0.8), polar.V, 9);
         }
 

@@ -35,7 +35,7 @@ namespace Zalvalix.Service.P2P.Utils.Calculations
         /// </summary>
         /// <param name="sketchPoint"><see cref="SketchPoint"/> with Cartesian values</param>
         /// <returns>Horizontal angle in radians</returns>
-        private static double GetHorizontalAngle(SketchPoint sketchPoint) => Math.Atan2(sketchPoint.Y, sketchPoint.X);
+        private static double GetHorizontalAngle(SketchPoint sketchPoint) => Math.Atan2(sketchPoint.X, sketchPoint.Y);
 
         /// <summary>
         /// Calculates distance from Point (0,0,0)
