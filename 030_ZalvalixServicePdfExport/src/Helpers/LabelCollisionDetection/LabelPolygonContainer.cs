@@ -53,7 +53,7 @@ namespace Zalvalix.Service.PdfExport.Helpers.LabelCollisionDetection
 
         public override string ToString()
         {
-            return $"LabelName: {LabelName}, CollidingPolygons: {string.Join(", ", CollidingPolygons)}";
+            return $"LabelName: {LabelName}, CollidingPolygons: {string.Join(", ", CollidingPolygons.Select(p => p.LabelName))}";
         }
 
         public static LabelPolygonContainer Create(List<Point2D> vertices,
