@@ -548,7 +548,8 @@ namespace Zalvalix.Service.PdfExport.Helpers
         {
             double horizontalOffset;
             double verticalCenteringOffset;
-            horizontalOffset = PdfDrawingHelper.GetCenteringTextOffset(text, textMeter, out verticalCenteringOffset);
+            horizontalOffset = -0.5 * PdfDrawingHelper.GetTextWidth(text, textMeter, exportConfig.PdfFontSize, out var textHeight);
+            verticalCenteringOffset = 0.5 * textHeight;
 
             var pointedAngle = PdfDrawingHelper.GetTextAngle(startPoint, endPoint, direction, out var textAngleShifted);
             textAngleShifted = shouldFlipText ? !textAngleShifted : textAngleShifted;
@@ -770,13 +771,13 @@ namespace Zalvalix.Service.PdfExport.Helpers
                 }
 
                 // When no line could be measured, a rough estimate from the first line's character
-                // count is used instead. It comes out negative, like a centering offset.
+                // count is used instead. It is given as a negated half width, so it is turned back into a width.
                 if (maxWidth > 0.0)
                 {
                 return maxWidth;
                 }
 
-            return GetBackupOffset(textLines.FirstOrDefault(), fontSize);
+            return -2.0 * GetBackupOffset(textLines.FirstOrDefault(), fontSize);
         }
 
         internal static double GetBackupOffset(string text, double fontSize)
