@@ -43,7 +43,8 @@ namespace Zalvalix.Service.PdfExport.Helpers
 
         public static Image GetResourceImage(string resourceName, string imageName, ILogger logger)
         {
-            using (Stream ms = new MemoryStream(GetImageByResourceName(resourceName, logger)))
+            // The stream is not disposed here because the Image keeps reading from it.
+            Stream ms = new MemoryStream(GetImageByResourceName(resourceName, logger));
             {
                 Image image = new Image(imageName, ms);
                 return image;
