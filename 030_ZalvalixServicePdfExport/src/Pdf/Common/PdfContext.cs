@@ -27,6 +27,8 @@ namespace Zalvalix.Service.PdfExport.Pdf.Common
         private readonly Stream _output;
         private readonly ReportType _reportType;
         private readonly ILogger _logger;
+        private static readonly object BackupFontLock = new object();
+        private static bool _backupFontRegistered;
 
         public PdfContext(Stream output, ReportType reportType, ILogger logger)
         {
@@ -150,13 +152,21 @@ namespace Zalvalix.Service.PdfExport.Pdf.Common
             {
                 // The backup font is registered globally in EngineSettings, so every later
                 // document in the process uses it, not just this one.
-                using (var stream = File.Open(font, FileMode.Open))
+                lock (BackupFontLock)
                 {
-                    EngineSettings.RegisterUserFont(stream);
+                    if (_backupFontRegistered)
+                    {
+                        return;
+                    }
 
-                    // The mapping is appended on every construction. Creating many contexts adds
-                    // the same "kaiu" entry again each time.
-                    EngineSettings.UserFontMappings.Add(new KeyValuePair<string, string[]>("kaiu", new[] { "*" }));
+                    using (var stream = File.Open(font, FileMode.Open))
+                    {
+                        EngineSettings.RegisterUserFont(stream);
+
+                        // The mapping is appended once per process, together with the font.
+                        EngineSettings.UserFontMappings.Add(new KeyValuePair<string, string[]>("kaiu", new[] { "*" }));
+                        _backupFontRegistered = true;
+                    }
                 }
             }
             catch (Exception e)
