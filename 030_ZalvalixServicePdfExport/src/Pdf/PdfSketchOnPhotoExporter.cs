@@ -330,8 +330,14 @@ namespace Zalvalix.Service.PdfExport.Pdf
         private void AppendTextToPolygon(FixedContent imageContent,
             SketchPolygon polygon, EPolygonDirection direction)
         {
+            var centroidPoint = GetCentroid(polygon.GetVertices(_coordinateConverter));
+            if (centroidPoint == null)
+            {
+                return;
+            }
+
             var text = GetPolygonText(polygon, direction, _exportConfig);
-            var centroid = Convert(GetCentroid(polygon.GetVertices(_coordinateConverter)));
+            var centroid = Convert(centroidPoint);
             AddLineTextBackGround(centroid, centroid, text.Text, direction, imageContent, _exportConfig);
             imageContent.Content.AppendText(text);
         }
