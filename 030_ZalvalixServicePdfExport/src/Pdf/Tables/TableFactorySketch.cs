@@ -162,7 +162,7 @@ namespace Zalvalix.Service.PdfExport.Pdf.Tables
             // icon key lookup.
             SketchType = type == SketchType.Basic3D ? SketchType.Basic3D : SketchType.Basic;
 
-            Display3DInfo = SketchType != SketchType.Basic3D;
+            Display3DInfo = SketchType == SketchType.Basic3D;
 
             // When this key is empty, the wall-area header column shows no title.
             _headerWallAreaKey = Display3DInfo ? "export.pdf.wall_area" : EmptyString;
