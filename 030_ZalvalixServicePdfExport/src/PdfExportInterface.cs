@@ -286,10 +286,9 @@ namespace Zalvalix.Service.PdfExport
         }
         public void ExportSketchMeasure3DToPdf(ExportHeaderInfo headerInfo, DistoFile distoFile, JpgImage picture, Stream output, int startSceneIndex, int endSceneIndex, ExportConfig exportConfig)
         {
-            // The range is taken from the document, not from the arguments. Every scene number
-            // from 1 to Places.Count + 1 passes IsCurrentSceneAdded.
-            _startSceneIndex = 0;
-            _endSceneIndex = distoFile.Document.Places.Count;
+            // The range is taken from the arguments and stored for IsCurrentSceneAdded.
+            _startSceneIndex = startSceneIndex;
+            _endSceneIndex = endSceneIndex;
             const string logTag = "ExportSketchMeasure3D";
             TimeLogger.InitializeAndStart(logTag, _logger);
             try
