@@ -355,6 +355,7 @@ namespace Zalvalix.Service.Persistence
                 if (file.Name != fileName)
                 {
                     file.Name = fileName;
+                    file.LocalPath = cmiFilePath;
                     SaveDistoFile(file);
                 }
             }
@@ -591,10 +592,13 @@ namespace Zalvalix.Service.Persistence
             // The new .cmi always goes into the base folder, whichever folder held the stereo
             // data.
             var distoFilePath = _systemIo.CombinePath(BasePath, folderName + ".cmi");
-            CompressStereo(finalFilePath, distoFilePath);
+            if (!_fileCompression.CompressDirectory(finalFilePath, distoFilePath))
+            {
+                Logger.Error($"Failed to compress folder {finalFilePath} to {distoFilePath}, stereo data kept");
+                return;
+            }
 
-            // The renamed source folder is deleted even if compression reported failure, since the
-            // success result is only logged.
+            // The renamed source folder is deleted only after compression reported success.
             _systemIo.Delete(finalFilePath);
 
             //Add in cmi
@@ -1074,9 +1078,9 @@ namespace Zalvalix.Service.Persistence
             var destinationDirectoryPath = _systemIo.CombinePath(projectDirectory, documentDirectoryName);
             var destinationPath = _systemIo.CombinePath(destinationDirectoryPath, fileName);
 
-            // The old file list is taken before the folder is deleted; the enumeration is lazy, so
-            // ToArray further down runs after the delete.
-            var oldFileList = Directory.EnumerateFiles(documentDirectoryPath);
+            // The old file list is taken before the folder is deleted and materialized right away,
+            // so it still holds the old paths after the delete.
+            var oldFileList = Directory.EnumerateFiles(documentDirectoryPath).ToList();
             // It's not allowed to move the file as this triggers file watcher upon it and this messes things up.
             _systemIo.CopyFolder(documentDirectoryPath, destinationDirectoryPath);
 
