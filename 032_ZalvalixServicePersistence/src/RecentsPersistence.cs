@@ -437,7 +437,7 @@ namespace Zalvalix.Service.Persistence
                 {
                     _recents.ForEach(item =>
                     {
-                        if (item.DistoFile.LocalPath.StartsWith(_systemIo.GetDirectory(project.LocalPath)) &&
+                        if (item.DistoFile.LocalPath.StartsWith(_systemIo.GetDirectory(project.LocalPath).TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar) + Path.DirectorySeparatorChar) &&
                             item.DistoFile.Content != DistoFileContents.Project)
                         {
                             projectItems.Add(item.DistoFile);
