@@ -130,6 +130,11 @@ namespace Zalvalix.Service.SketchAndDoc.Drawing
             AddPoints(document.Sketch.Points);
             AddPolygons(document.Sketch.Polygons, isScaled);
             AddPlaces(document.Document.Places);
+
+            if (showSecurePoints)
+            {
+                AddSecurePoints(document.Sketch.SecurePoints);
+            }
             
             NotifyLayerChanged();
         }
