@@ -33,9 +33,9 @@ namespace Zalvalix.Service.SketchAndDoc.Helper
             double length = startVector.Length;
             List<World2DPoint> points = new List<World2DPoint>();
 
-            // Truncates toward zero, so a sweep smaller than segmentAngle gives zero sectors and
-            // the division below yields infinity or NaN.
-            int angleNumberOfSectors = (int)System.Math.Abs((radius) / segmentAngle);
+            // Truncates toward zero, but keeps at least one sector, so a sweep smaller than
+            // segmentAngle still gives both arc ends.
+            int angleNumberOfSectors = System.Math.Max(1, (int)System.Math.Abs((radius) / segmentAngle));
             double sector = (radius) / angleNumberOfSectors;
 
             // Inclusive bound gives sectors + 1 points, so both arc ends are included. With a
