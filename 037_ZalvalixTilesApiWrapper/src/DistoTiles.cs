@@ -104,8 +104,9 @@ namespace Zalvalix.Tiles.Api.Wrapper
         private uint GetImageSize(uint width, uint height, Format format)
         {
             uint size = 0;
-            // The native status is ignored, so if the call fails the returned size stays 0.
-            DistoTileWrapper.DistoStereoImageSize(width, height, format, ref size);
+            // A failing native status is raised as an exception instead of returning a size of 0.
+            CallWrapper(() => DistoTileWrapper.DistoStereoImageSize(width, height, format, ref size),
+                "Failed to get the stereo image size!");
             return size;
         }
 
