@@ -31,7 +31,7 @@ namespace Zalvalix.Utilities.Geometry
         /// Only real corners. Plain points on straight runs are left out.
         /// </summary>
         public List<WallVertexReference> CombinedWallPolygonEdgeVertices =>
-            _wallPolygonVertexMerger.CombinedWallVertexPointReferences.Where((point) => point.VertexType != EVertexType.NoEdge)
+            _wallPolygonVertexMerger.CombinedWallVertexPointReferences?.Where((point) => point.VertexType != EVertexType.NoEdge)
                 .ToList();
 
         public CombinedWallPolygon(SketchPolygon polygon, List<WallVertexReference> wallVertices, List<World2DPoint> wallSnappingPoints)
