@@ -43,11 +43,11 @@ namespace Zalvalix.Utilities.Geometry
                 if (polygon.HasLinkedLines)
                 {
                     var linesWithLink = polygon.PolyLines.Where(sketchLine => sketchLine.IsLinked).ToList();
-                    // Linked polygons already in another group are not checked here, so one
-                    // polygon can end up in two groups.
+                    // Linked polygons already in any group are skipped, so a polygon stays in
+                    // at most one group.
                     foreach (SketchPolygon linkedPolygon in sketchPolygons.Where(item => IsPolygonLinked(item, linesWithLink)).ToList())
                     {
-                        if(!_combinedWallPolygons[combinedPolygonIndex].IsPolygonAdded(linkedPolygon))
+                        if(IsCurrentPolygonNotAdded(linkedPolygon, out _))
                         {
                             _combinedWallPolygons[combinedPolygonIndex].AddPolygon(linkedPolygon);
                         }
