@@ -92,10 +92,6 @@ namespace Zalvalix.Utilities.Geometry
             var topPoint = Z > anotherPoint.Z ? this : anotherPoint;
             var bottomPoint = Z > anotherPoint.Z ? anotherPoint : this;
 
-            // Only the Y difference counts towards the run, because the bottom point takes the top
-            // point's X.
-            bottomPoint = new World3DPoint(topPoint.X, bottomPoint.Y, bottomPoint.Z);
-
             var pointWithHeightOfTheTopPoint = new World3DPoint(topPoint.X, topPoint.Y, bottomPoint.Z);
 
             // Rise is the Z difference, so a 3 rise over a 4 run gives asin(3/5), about 36.87
