@@ -24,9 +24,8 @@ namespace Zalvatia.Framework.Localization
                             string key = reader[0];
                             string val = reader[1];
 
-                            // Add throws on a repeated key, so one duplicate aborts the whole
-                            // read.
-                            textDictionary.Add(key, val);
+                            // A repeated key keeps the text of its last record.
+                            textDictionary[key] = val;
                         }
 
                         return textDictionary;
