@@ -19,6 +19,12 @@ namespace Zalvatia.Framework.Localization
         public static string Format(long value, int decimalShift)
         {
             string formattedValue = value.ToString(CultureInfo.InvariantCulture);
+            string sign = string.Empty;
+            if (value < 0)
+            {
+                sign = "-";
+                formattedValue = formattedValue.Substring(1);
+            }
 
             // Values with no more digits than the shift get a leading zero, e.g. Format(5, 3)
             // gives "0.005" and Format(12345, 2) gives "123.45".
@@ -31,7 +37,7 @@ namespace Zalvatia.Framework.Localization
                 formattedValue = formattedValue.Insert(formattedValue.Length - decimalShift, _decimalSeparator);
             }
 
-            return formattedValue;
+            return sign + formattedValue;
         }
 
         public static bool TryParse(string textValue, int decimalShift, out long value)
