@@ -156,7 +156,10 @@ namespace Zalvatia.Framework.StateMachine
         public void AttachClientSyncObject(SyncObject clientSyncObject)
         {
             // Clients added after completion are not signalled until the next SignalCompletion.
-            _attachedClientSyncObjects.Add(clientSyncObject);
+            lock (this)
+            {
+                _attachedClientSyncObjects.Add(clientSyncObject);
+            }
         }
 
         /// <summary>
