@@ -13,7 +13,7 @@ namespace Zalvatia.Framework.StateMachine
     /// </summary>
     class ThreadWorkImplementation : ThreadWork
     {
-        private bool _timerStopped;
+        private bool _timerStopped = true;
         private int _timerInterval;
         private readonly Timer _timer;
         private readonly AbstractStateMachineImplementation _context;
