@@ -180,6 +180,7 @@ namespace Telrenex.Api.AndroidWrapper.Controls
                     break;
                 case MotionEventActions.PointerDown:
                     _motionDetector.Clear();
+                    _isOnClick = false;
                     break;
 
                 case MotionEventActions.Move:
