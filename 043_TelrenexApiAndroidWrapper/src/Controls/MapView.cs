@@ -74,7 +74,10 @@ namespace Telrenex.Api.AndroidWrapper.Controls
 
         protected void AddCompositeId(int id)
         {
-            _compositeIds.Add(id);
+            lock (_compositeIds)
+            {
+                _compositeIds.Add(id);
+            }
         }
 
         protected virtual void SelectionUpdateAction(World2DPoint position)
@@ -95,11 +98,15 @@ namespace Telrenex.Api.AndroidWrapper.Controls
             {
                 try
                 {
-                    // Each composite renders on its own, so a failure on one id is logged and the
-                    // rest still render.
-                    foreach (var composite in _compositeIds)
-                        ExecuteExceptionAware(() => TelrenexService.Instance.Render(composite),
-                            string.Format("Failed to rendercmd composite id={0}", composite));
+                    lock (_compositeIds)
+                    {
+                        if (!_resumed) return;
+                        // Each composite renders on its own, so a failure on one id is logged and the
+                        // rest still render.
+                        foreach (var composite in _compositeIds)
+                            ExecuteExceptionAware(() => TelrenexService.Instance.Render(composite),
+                                string.Format("Failed to rendercmd composite id={0}", composite));
+                    }
                 }
                 catch (Exception)
                 {
@@ -184,20 +191,23 @@ namespace Telrenex.Api.AndroidWrapper.Controls
 
         private void DestroyTelrenex()
         {
-            try
+            lock (_compositeIds)
             {
-                ExecuteExceptionAware(() => TelrenexService.Instance.DestroyAllComposites(),
-                    "Failed to destroy all composites");
-            }
-            catch (Exception e)
-            {
-                Logger.Error("Failed to destroy composites", e);
-            }
+                try
+                {
+                    ExecuteExceptionAware(() => TelrenexService.Instance.DestroyAllComposites(),
+                        "Failed to destroy all composites");
+                }
+                catch (Exception e)
+                {
+                    Logger.Error("Failed to destroy composites", e);
+                }
 
-            // Ids are cleared even if the native destroy failed, so no render is issued for a dead
-            // composite.
-            _compositeIds.Clear();
-            ExecuteExceptionAware(() => TelrenexService.Instance.Destroy(), "Failed to destroy telrenex");
+                // Ids are cleared even if the native destroy failed, so no render is issued for a dead
+                // composite.
+                _compositeIds.Clear();
+                ExecuteExceptionAware(() => TelrenexService.Instance.Destroy(), "Failed to destroy telrenex");
+            }
         }
 
         public void OnDrawFrame(IGL10 gl)
@@ -213,9 +223,12 @@ namespace Telrenex.Api.AndroidWrapper.Controls
             if (!ContextValid) return;
             try
             {
-                foreach (var composite in _compositeIds)
-                    ExecuteExceptionAware(() => TelrenexService.Instance.SetCompositeWindow(composite, 0, 0, width, height),
-                        string.Format("Failed to set composite window id={0}, width={1}, height={2}", composite, width, height));
+                lock (_compositeIds)
+                {
+                    foreach (var composite in _compositeIds)
+                        ExecuteExceptionAware(() => TelrenexService.Instance.SetCompositeWindow(composite, 0, 0, width, height),
+                            string.Format("Failed to set composite window id={0}, width={1}, height={2}", composite, width, height));
+                }
             }
             catch (Exception)
             {
