@@ -80,6 +80,8 @@ namespace Telrenex.Api.AndroidWrapper
                     _ptr1Id = e.GetPointerId(e.ActionIndex);
                     break;
                 case MotionEventActions.PointerDown:
+                    if (_ptr2Id != InvalidPointerId)
+                        break;
                     _ptr2Id = e.GetPointerId(e.ActionIndex);
                     // Seeds the last midpoint at the moment the second finger lands, so the first
                     // move reports only the motion since then and not a jump from an old position.
@@ -146,9 +148,16 @@ namespace Telrenex.Api.AndroidWrapper
                     break;
 
                 case MotionEventActions.PointerUp:
-                    // Any PointerUp clears the second id, even when the finger lifted is the first
-                    // one, which stops drag reports until another finger lands.
-                    _ptr2Id = InvalidPointerId;
+                    // Lifting a tracked finger clears the second id, promoting it to first when the
+                    // first lifted, which stops drag reports until another finger lands.
+                    var upId = e.GetPointerId(e.ActionIndex);
+                    if (upId == _ptr1Id)
+                    {
+                        _ptr1Id = _ptr2Id;
+                        _ptr2Id = InvalidPointerId;
+                    }
+                    else if (upId == _ptr2Id)
+                        _ptr2Id = InvalidPointerId;
                     break;
 
                 case MotionEventActions.Cancel:
