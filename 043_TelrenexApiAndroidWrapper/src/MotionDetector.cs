@@ -152,8 +152,8 @@ namespace Telrenex.Api.AndroidWrapper
 
         /// <summary>
         /// Sums the deltas over the batch and picks the largest of spacing change, center movement
-        /// and angle change. Pixels are compared with radians, and sums are signed, so shrinking
-        /// spacing or moving left or up can never win.
+        /// and angle change. Pixels are compared with radians, using the size of each sum
+        /// regardless of its sign.
         /// </summary>
         private void DetectCurrentMovement()
         {
@@ -185,11 +185,11 @@ namespace Telrenex.Api.AndroidWrapper
             // later batch.
             if (_currentMovement != MotionMove)
             {
-                if ((distance > movementDelta.X) && (distance > movementDelta.Y) && (distance > angle))
+                if ((System.Math.Abs(distance) > System.Math.Abs(movementDelta.X)) && (System.Math.Abs(distance) > System.Math.Abs(movementDelta.Y)) && (System.Math.Abs(distance) > System.Math.Abs(angle)))
                 {
                     _currentMovement = MotionPinch;
                 }
-                else if (angle > movementDelta.X && angle > movementDelta.Y)
+                else if (System.Math.Abs(angle) > System.Math.Abs(movementDelta.X) && System.Math.Abs(angle) > System.Math.Abs(movementDelta.Y))
                 {
                     _currentMovement = MotionRotate;
                 }
