@@ -191,6 +191,7 @@ namespace Telrenex.Api.Service.DataModel.Camera
 
             SetPosition(x, y);
             _zoom = GetZoomLimit(w, h);
+            _worldDimension = GetWorldDimension(_zoom);
 
             CameraProjectionChanged = true;
         }
