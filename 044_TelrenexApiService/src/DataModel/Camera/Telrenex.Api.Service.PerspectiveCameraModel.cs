@@ -99,9 +99,8 @@ namespace Telrenex.Api.Service.DataModel.Camera
         public override void HandleTwoFingerDrag(double deltaX, double deltaY, World2DPoint pos)
         {
             Logger.Info($"On two finger drag dX={deltaX}, dY={deltaY}");
-            // This path only normalises and does not clamp, so pitch can leave the range that
-            // HandleMoveEvent keeps.
-            _pitch = Angle.NormalAbsolute(_pitch + deltaY * _rotationSpeed);
+            // Pitch is normalised and then clamped to the same range that HandleMoveEvent keeps.
+            _pitch = GetValidPitch(Angle.NormalRelative(_pitch + deltaY * _rotationSpeed));
             CameraViewChanged = true;
         }
 
