@@ -104,9 +104,10 @@ namespace Telrenex.Api.Service
             }
             catch (Exception e)
             {
-                // If a response fails, the finder stays busy, so later FindFeaturesAt calls are
-                // dropped until a complete response arrives.
+                // If a response fails, the finder is no longer busy, so later FindFeaturesAt calls
+                // can start a new query.
                 Logger.Error("Failed to execute click action", e);
+                _inProgress = false;
             }
         }
 
