@@ -122,7 +122,7 @@ namespace Telrenex.Api.Service
             {
                 Points = new[]
                 {
-                    new Map3DPoint(position.X, position.Y, 1.0)
+                    new Map3DPoint(position.X, position.Y, zOffset)
                 },
                 Name = "Circle",
                 Type = "circles",
@@ -196,7 +196,7 @@ namespace Telrenex.Api.Service
             {
                 Points = new[]
                 {
-                    new Map3DPoint(position.X, position.Y, 20.0)
+                    new Map3DPoint(position.X, position.Y, zOffset)
                 },
                 Text = text,
                 Name = "Text",
