@@ -8,8 +8,9 @@ namespace Telrenex.Api.ViewUtilities
 {
     public class Telrenex : ITelrenex
     {
-        private static readonly IList<ICallbackExecutor> CallbackExecutors;
-        private static readonly IList<ICustomDataCallback> CustomSourceCallbacks;
+        private static volatile IList<ICallbackExecutor> CallbackExecutors;
+        private static readonly object CallbackExecutorsLock = new object();
+        private static volatile IList<ICustomDataCallback> CustomSourceCallbacks;
         private static nint _customSourceCallbackPtr;
         private static nint _callbackExecutorPtr;
         private static readonly TelrenexCallbackListener CallbackListener;
@@ -262,22 +263,42 @@ namespace Telrenex.Api.ViewUtilities
 
         public void RegisterCallbackReceiver(ICallbackExecutor callbackExecutor)
         {
-            CallbackExecutors.Add(callbackExecutor);
+            lock (CallbackExecutorsLock)
+            {
+                var executors = new List<ICallbackExecutor>(CallbackExecutors);
+                executors.Add(callbackExecutor);
+                CallbackExecutors = executors;
+            }
         }
 
         public void UnRegisterCallbackReceiver(ICallbackExecutor callbackExecutor)
         {
-            CallbackExecutors.Remove(callbackExecutor);
+            lock (CallbackExecutorsLock)
+            {
+                var executors = new List<ICallbackExecutor>(CallbackExecutors);
+                executors.Remove(callbackExecutor);
+                CallbackExecutors = executors;
+            }
         }
 
         public void RegisterCustomSourceCallback(ICustomDataCallback customDataCallback)
         {
-            CustomSourceCallbacks.Add(customDataCallback);
+            lock (CallbackExecutorsLock)
+            {
+                var callbacks = new List<ICustomDataCallback>(CustomSourceCallbacks);
+                callbacks.Add(customDataCallback);
+                CustomSourceCallbacks = callbacks;
+            }
         }
 
         public void UnRegisterCustomSourceCallback(ICustomDataCallback customDataCallback)
         {
-            CustomSourceCallbacks.Remove(customDataCallback);
+            lock (CallbackExecutorsLock)
+            {
+                var callbacks = new List<ICustomDataCallback>(CustomSourceCallbacks);
+                callbacks.Remove(customDataCallback);
+                CustomSourceCallbacks = callbacks;
+            }
         }
 
         private static void GetStyleCallback(uint id, IntPtr jsonStyleOutputPtr)
