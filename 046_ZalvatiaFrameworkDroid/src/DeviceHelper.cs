@@ -26,7 +26,7 @@ namespace Zalvatia.Framework.Droid
             else
             {
                 PowerManager pmgr = (PowerManager)context.GetSystemService(Context.PowerService);
-                if ((int)Build.VERSION.SdkInt >= 16)
+                if ((int)Build.VERSION.SdkInt >= 20)
                 {
                     return !pmgr.IsInteractive;
                 }
