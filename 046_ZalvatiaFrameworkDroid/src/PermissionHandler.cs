@@ -45,7 +45,7 @@ namespace Zalvatia.Framework.Droid
 			}
 
 			// Releases the thread blocked in CheckAndRequestPermissions only when nothing was
-			// denied; otherwise the error dialog's buttons release it.
+			// denied; otherwise the error dialog releases it, by a button or when cancelled.
 			_permissionRequest?.Set();
 		}
 
@@ -97,7 +97,7 @@ namespace Zalvatia.Framework.Droid
 			alert.SetMessage(GetErrorMessage(missingPermissions));
 			alert.SetPositiveButton("Settings", (sender, args) => RetryPressed(sender));
 			alert.SetNegativeButton("Abort", (sender, args) => AbortPressed(sender));
-			alert.Show();
+			alert.Show().CancelEvent += (sender, args) => AbortPressed(sender);
 		}
 
 		private String GetErrorMessage(IList<String> missingPermissions)
