@@ -69,6 +69,7 @@ namespace Zalvatia.Framework.Droid.Wrappers
 				Uri photoURI = FileProvider.GetUriForFile(_context, _context.PackageName + ".html.fileprovider", file);
 
 				var intent = new Intent(Intent.ActionView, photoURI);
+				intent.AddFlags(ActivityFlags.NewTask | ActivityFlags.GrantReadUriPermission);
 				_context.StartActivity(intent);
 			}
 			catch (ActivityNotFoundException ex)
