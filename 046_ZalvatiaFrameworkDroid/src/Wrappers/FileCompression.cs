@@ -50,13 +50,13 @@ namespace Zalvatia.Framework.Droid.Wrappers
                     // disk do not linger in the archive.
                     if (archive.ContainsEntry(directoryName+"/"))
                     {
-                        DeleteDirectoryContent(directoryName, archive);
+                        DeleteDirectoryContent(directoryName + "/", archive);
                     }
                     archive.AddDirectory(directoryPath, directoryName);
                 }
                 else
                 {
-                    archive.AddFile(directoryPath);
+                    archive.UpdateFile(directoryPath);
                 }
                 SaveZipFile(archive);
             }
