@@ -36,7 +36,7 @@ namespace Zalvatia.Framework.Droid.Wrappers
 
 		public void Fatal(object message)
 		{
-			if (_logLevel > LogLevel.Debug)
+			if (_logLevel > LogLevel.Fatal)
 			{
 				return;
 			}
@@ -58,7 +58,7 @@ namespace Zalvatia.Framework.Droid.Wrappers
 
 		public void Fatal(object message, Exception exception)
 		{
-			if (_logLevel > LogLevel.Debug)
+			if (_logLevel > LogLevel.Fatal)
 			{
 				return;
 			}
