@@ -254,7 +254,7 @@ namespace Zalvatia.Framework.Droid.Wrappers
 			var directory = new System.IO.DirectoryInfo(basePath);
 			var planFilesInBasePath = directory.GetFiles(cmiFileSearchPattern);
 
-			var temp = planFilesInBasePath.ToList();
+			var temp = new List<System.IO.FileInfo>();
 			foreach (var file in directory.GetFiles(cmiFileSearchPattern))
 			{
 				temp.Add(file);
@@ -476,7 +476,7 @@ namespace Zalvatia.Framework.Droid.Wrappers
 				// Only names like "<filename>_<digits><extension>" match. A name that doesn't
 				// match parses as 0, and 0 never raises the counter, so "Plan_00.pdf" alone is
 				// ignored.
-				string currentFilePatternString = $@"(\.*)({filename}_)(\d+)(\{extension})";
+				string currentFilePatternString = $@"(\.*)({Regex.Escape(filename)}_)(\d+)({Regex.Escape(extension)})";
 				System.Text.RegularExpressions.Match match = Regex.Match(s, currentFilePatternString);
 
 				
@@ -852,22 +852,29 @@ namespace Zalvatia.Framework.Droid.Wrappers
 			// Runtime.Exec splits the command string on whitespace, so an argument that contains
 			// spaces becomes several arguments.
 			var process = Java.Lang.Runtime.GetRuntime().Exec(fullCommand, null, file);
-			process.WaitFor();
-
-			// A non-zero exit yields an empty string; standard output is read only on success.
-			if (process.ExitValue() != 0)
+			var errorTask = System.Threading.Tasks.Task.Run(() =>
 			{
-				using (System.IO.TextReader reader = new System.IO.StreamReader(process.ErrorStream))
+				using (System.IO.TextReader errorReader = new System.IO.StreamReader(process.ErrorStream))
 				{
-					string error = reader.ReadToEnd();
-					return string.Empty;
+					return errorReader.ReadToEnd();
 				}
-			}
-
+			});
+			string output;
 			using (System.IO.TextReader reader = new System.IO.StreamReader(process.InputStream))
 			{
-				return reader.ReadToEnd();
+				output = reader.ReadToEnd();
 			}
+			process.WaitFor();
+
+			// A non-zero exit yields an empty string; standard output is returned only on success.
+			if (process.ExitValue() != 0)
+			{
+				string error = errorTask.Result;
+				return string.Empty;
+			}
+
+			errorTask.Wait();
+			return output;
 		}
 
 		private void CreateNomediaFile()
