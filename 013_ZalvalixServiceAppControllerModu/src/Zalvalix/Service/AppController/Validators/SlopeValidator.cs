@@ -1,3 +1,5 @@
+using System.Globalization;
+
 namespace Zalvalix.Service.AppController.Validators
 {
     public class SlopeValidator : IValidator
@@ -20,9 +22,10 @@ namespace Zalvalix.Service.AppController.Validators
         public bool IsValidInput(string textInput)
         {
             double measurement = -1;
-            // The current culture is used here, unlike in NumericRangeValidator, so the decimal
-            // separator depends on the device settings.
-            if (double.TryParse(textInput, out measurement))
+            // Both "," and "." are mapped to the current culture's separator before the
+            // culture-aware parse, as the slope entry does when it reads the value.
+            var decimalSeparator = CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator;
+            if (double.TryParse(textInput?.Replace(",", decimalSeparator).Replace(".", decimalSeparator), out measurement))
             {
                 // The slope must be more than 0 and at most 90. For example, 0 is rejected and 90
                 // is accepted.
