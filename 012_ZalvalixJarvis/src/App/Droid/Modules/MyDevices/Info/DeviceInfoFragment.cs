@@ -105,9 +105,10 @@ namespace Zalvalix.Jarvis.App.Droid.Modules.MyDevices.Info
         {
             base.OnResume();
 
-            // unregister connectivity service first, in case this activity launches itself
-            ManageWifiService();
+            // The connectivity service is stopped once the handlers are attached, so a pending
+            // connect shows its progress and any failure message.
             RegisterEvents();
+            ManageWifiService();
             // Enables or disables the update item on every resume, based on whether the current
             // device is connected.
             OnCheckForUpdatesStateChanged(this, ViewModel.CurrentDevice != null && ViewModel.CurrentDevice.IsConnected);
