@@ -107,9 +107,7 @@ namespace Zalvalix.Service.AppController.Modules.SketchAndDoc
         {
             get
             {
-                // When idle or complete the builder returns a fresh empty collection, so Cancel's
-                // Elements.Clear() only clears the polygon's nested elements while a selection is
-                // active.
+                // When idle or complete the builder returns a fresh empty collection.
                 return (IsIdle || IsComplete) ? new ElementCollection() : _polygon.NestedElements;
             }
         }
@@ -335,7 +333,6 @@ namespace Zalvalix.Service.AppController.Modules.SketchAndDoc
 
         public override void Cancel()
         {
-            Elements.Clear();
             SetState(PolygonPointBuilderState.Idle);
             StateManager.SetElementChanged();
             StateManager.SetLayerChanged();
