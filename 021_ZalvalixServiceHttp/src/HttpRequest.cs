@@ -126,16 +126,26 @@ namespace Zalvalix.Service.Http
         }
 
         /// <summary>
-        /// Fire-and-forget: exceptions thrown on the worker task are not passed to the callback,
-        /// and the callback runs on a thread-pool thread.
+        /// Fire-and-forget: failures on the worker task are passed to the callback as an error
+        /// response, and the callback runs on a thread-pool thread.
         /// </summary>
         public void Execute<T>(Action<HttpResponse<T>> callback)
         {
             Task.Factory.StartNew(() =>
             {
                 // Let's execute the request in new thread.
-                ConstructHttpRequest().GetAwaiter().GetResult();
-                var response = _requestExecutor.ExecuteAsync<T>(_requestMessage).Result;
+                HttpResponse<T> response;
+                try
+                {
+                    ConstructHttpRequest().GetAwaiter().GetResult();
+                    response = _requestExecutor.ExecuteAsync<T>(_requestMessage).Result;
+                }
+                catch (Exception ex)
+                {
+                    Error error = new Error();
+                    error.Message = (ex.InnerException ?? ex).Message;
+                    response = new HttpResponse<T>(null, default(T), error);
+                }
                 
                 callback?.Invoke(response);
             });
