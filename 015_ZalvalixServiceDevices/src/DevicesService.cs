@@ -65,8 +65,14 @@ namespace Zalvalix.Service.Devices
             {
                 // Projects the controller's devices into entries each time; IsAdded is true when
                 // any saved entry has the same serial number. DeviceModel always starts at its
-                // default here.
-                return _availableDevicesController.Devices
+                // default here. The controller's list is copied under its lock, since the discovery
+                // timer adds and removes devices on a pool thread.
+                IDevice[] devices;
+                lock (_availableDevicesController.Devices)
+                {
+                    devices = _availableDevicesController.Devices.ToArray();
+                }
+                return devices
                     .Select(x => new DeviceEntry
                     {
                         Device = x,
