@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using Zalvalix.DataModel.ApplicationManagement.ApplicationData;
 using Zalvalix.DataModel.ApplicationManagement.Module.WorkManager;
 using Zalvalix.DataModel.ApplicationManagement.Settings;
 using Zalvalix.DataModel.Common.DistoFileModel;
@@ -88,6 +89,24 @@ public class DataModelRulesTests
         var zero = new UnitDivider(0, 60);
         Assert.Equal(0, zero.Sub);
         Assert.Equal(1.0, zero.SubSub, 1);
+    }
+
+    [Fact]
+    public void LocationJustBelowAWholeMinuteCarriesIntoTheMinutes()
+    {
+        Assert.Equal("N 10° 6'", new LocationPrinter(10.1, "N", "S").Print());
+    }
+
+    [Fact]
+    public void UndoAfterReturningToAnEarlierStateGoesBackStepByStep()
+    {
+        var history = new MementoHistory<string>();
+        foreach (var state in new[] { "A", "B", "A" })
+            history.StoreMemento(state);
+
+        Assert.Equal("A", history.UndoMemento());
+        Assert.Equal("B", history.UndoMemento());
+        Assert.Equal("A", history.UndoMemento());
     }
 
     [Fact]
