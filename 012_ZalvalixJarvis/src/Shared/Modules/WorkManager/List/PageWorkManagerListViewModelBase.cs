@@ -1489,10 +1489,11 @@ namespace Zalvalix.Jarvis.Shared.Modules.WorkManager.List
             foreach (WorkManagerListTile listTile in Items)
             {
                 // The project tile itself is skipped because it is already in tilesToDelete. The
-                // match is a plain string prefix check on the path.
+                // match is a prefix check on the project's directory plus a separator, so a sibling
+                // project whose name starts with the same letters does not match.
                 if (!listTile.Item.Id.Equals(projectTile.Item.Id))
                 {
-                    if (listTile.Item.LocalPath.StartsWith(Model.GetDirectoryPath(projectTile.Item)))
+                    if (listTile.Item.LocalPath.StartsWith(Model.GetDirectoryPath(projectTile.Item) + Path.DirectorySeparatorChar))
                     {
                         relatedTiles.Add(listTile);
                     }
