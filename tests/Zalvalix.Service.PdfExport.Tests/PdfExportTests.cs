@@ -91,6 +91,30 @@ namespace Zalvalix.Service.PdfExport.Tests
         }
 
         [Fact]
+        public void SketchOnPhotoWithAWallMeasuredThereAndBackIsExported()
+        {
+            // a closed polygon of one wall measured there and back: it has no area, so no centroid
+            var sketch = new Sketch { SketchType = SketchType.SketchOnPhoto };
+            var wall = new SketchPolygon();
+            wall.PolyLines.Add(new SketchLine(new SketchPoint(100, 150, 0), new SketchPoint(300, 150, 0)) { Measurement = 2 });
+            wall.PolyLines.Add(new SketchLine(new SketchPoint(300, 150, 0), new SketchPoint(100, 150, 0)) { Measurement = 2 });
+            sketch.AddUpdatePolygon(wall);
+            var file = new DistoFile();
+            file.Documents.Add(new Document { Sketch = sketch });
+            using var photo = new SkiaSharp.SKBitmap(400, 300);
+            var picture = new Zalvalix.DataModel.Disto.JpgImage { Width = 400, Height = 300, Data = photo.Encode(SkiaSharp.SKEncodedImageFormat.Jpeg, 90).ToArray() };
+            var output = new MemoryStream();
+
+            PdfExport().ExportSketchOnPhoto(file, picture, output);
+
+            using (var pdf = PdfDocument.Open(output.ToArray()))
+            {
+                string text = string.Join("\n", pdf.GetPages().Select(p => string.Join(" ", p.GetWords().Select(w => w.Text))));
+                Assert.Contains("2.00", text);
+            }
+        }
+
+        [Fact]
         public void ExportToAReadOnlyStreamFails()
         {
             var readOnly = new MemoryStream(new byte[16], false);
