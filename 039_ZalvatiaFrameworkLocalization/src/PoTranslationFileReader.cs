@@ -37,9 +37,9 @@ namespace Zalvatia.Framework.Localization
                         // The entry with an empty ID is the PO header, not a translation.
                         if (keyvalue.Key.ID != "")
                         {
-                            // Only the first translation form is kept; a repeated ID makes Add
-                            // throw.
-                            textDictionary.Add(keyvalue.Key.ID, keyvalue.Value[0]);
+                            // Only the first translation form is kept; a repeated ID keeps the
+                            // text of its last entry.
+                            textDictionary[keyvalue.Key.ID] = keyvalue.Value[0];
                         }
                     }
 
