@@ -83,6 +83,7 @@ namespace Zalvalix.Service.CadExport.DwgExport.DwgFactory
             foreach (var combinedWallPolygon in combinedWallPolygonContainer.CombinedWallPolygons)
             {
                 var vertices = combinedWallPolygon.CombinedWallPolygonEdgeVertices;
+                if (vertices == null) continue;
                 for (var i = 0; i < vertices.Count; i++)
                 {
                     var start = ConvertPoint(CoordinateConverter.Convert(vertices[i]));
