@@ -20,6 +20,7 @@ namespace Zalvalix.Service.JpegExport.Jpg
                 foreach (CombinedWallPolygon combinedWallPolygon in combinedWallPolygonContainer.CombinedWallPolygons)
                 {
                     List<WallVertexReference> vertices = combinedWallPolygon.CombinedWallPolygonVertices;
+                    if (vertices == null) continue;
                     for (int i = 0; i < vertices.Count; i++)
                     {
                         float x = GetExportXCoordinate(vertices[i].X, moveX, scale, offsetW);
