@@ -89,9 +89,9 @@ namespace Zalvalix.Service.SketchAndDoc
             var wallPolygonContainer = new CombinedWallPolygonContainer(sketch.Polygons);
             foreach (var combinedWallPolygon in wallPolygonContainer.CombinedWallPolygons)
             {
-                // A combined wall outline with two vertices or fewer cannot enclose a floor and is
-                // skipped.
-                if (combinedWallPolygon.CombinedWallPolygonEdgeVertices.Count <= 2) continue;
+                // A combined wall outline with two vertices or fewer, or none when its winding is
+                // unknown, cannot enclose a floor and is skipped.
+                if ((combinedWallPolygon.CombinedWallPolygonEdgeVertices?.Count ?? 0) <= 2) continue;
                 var newWallPolygon = new SketchPolygon();
                 var i = 0;
                 var refWallPolygon = combinedWallPolygon.GetAllBasePolygons()[0];
