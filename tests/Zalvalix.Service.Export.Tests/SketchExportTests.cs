@@ -79,6 +79,28 @@ namespace Zalvalix.Service.Export.Tests
         }
 
         [Fact]
+        public void RoomSketchWithAFlatRoomStillExportsToDxf()
+        {
+            string folder = Directory.CreateTempSubdirectory().FullName;
+            DistoFile file = TwoRooms();
+            Sketch sketch = file.Documents[0].Sketch;
+            sketch.SketchType = SketchType.Room;
+            // a closed room whose three corners lie on one line has no winding and no wall outline
+            var flat = new SketchPolygon();
+            var corners = new[] { new SketchPoint(10, 0, 0), new SketchPoint(12, 0, 0), new SketchPoint(14, 0, 0) };
+            for (int i = 0; i < 3; i++)
+            {
+                flat.PolyLines.Add(new SketchLine(corners[i], corners[(i + 1) % 3]));
+            }
+            sketch.AddUpdatePolygon(flat);
+            string path = Path.Combine(folder, "flat.dxf");
+
+            CadExport(folder).ExportSketchTo2DDxf(file, path);
+
+            Assert.Contains("ALRINOR_SKETCHED_LINE", File.ReadAllLines(path));
+        }
+
+        [Fact]
         public void JpegExportOfASketchIsNotBlank()
         {
             var export = new JpgExportInterface(Numbers, new ExportValues(), Fake<IExportBitmapUtility>.With(), Calculators, NullLogger.Instance);
