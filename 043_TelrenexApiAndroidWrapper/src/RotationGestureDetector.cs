@@ -70,6 +70,8 @@ namespace Telrenex.Api.AndroidWrapper
                     _ptr1Id = e.GetPointerId(e.ActionIndex);
                     break;
                 case MotionEventActions.PointerDown:
+                    if (_ptr2Id != InvalidPointerId)
+                        break;
                     _ptr2Id = e.GetPointerId(e.ActionIndex);
                     // The start positions are read once and never updated, so each move computes
                     // the total angle since the second finger landed.
@@ -115,9 +117,16 @@ namespace Telrenex.Api.AndroidWrapper
                     break;
 
                 case MotionEventActions.PointerUp:
-                    // Like the drag detector, any lift of a non-last finger clears the second id,
-                    // whichever finger it was.
-                    _ptr2Id = InvalidPointerId;
+                    // Like the drag detector, lifting a tracked finger clears the second id,
+                    // promoting it to first when the first lifted.
+                    var upId = e.GetPointerId(e.ActionIndex);
+                    if (upId == _ptr1Id)
+                    {
+                        _ptr1Id = _ptr2Id;
+                        _ptr2Id = InvalidPointerId;
+                    }
+                    else if (upId == _ptr2Id)
+                        _ptr2Id = InvalidPointerId;
                     break;
 
                 case MotionEventActions.Cancel:
