@@ -74,6 +74,17 @@ namespace Zalvatia.Framework.Droid.Tests
         }
 
         [Fact]
+        public void MostRecentPlanFilesListASketchInTheDataFolderOnce()
+        {
+            string dir = NewTempDir();
+            string room = Path.Combine(dir, "Room.cmi");
+            File.WriteAllText(room, "room");
+            var systemIo = new SystemIo(new Android.App.Application(), "App", null);
+
+            Assert.Equal(new[] { room }, systemIo.GetMostRecentPlanFiles(dir, "*.cmi", 0));
+        }
+
+        [Fact]
         public void SystemIoCreatesDataFolderAndFindsNextFreeNames()
         {
             AndroidStandIn.Platform.DataPath = NewTempDir();
