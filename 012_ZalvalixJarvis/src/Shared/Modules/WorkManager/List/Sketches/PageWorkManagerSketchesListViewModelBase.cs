@@ -28,6 +28,11 @@ namespace Zalvalix.Jarvis.Shared.Modules.WorkManager.List.Sketches
         }
 
         /// <summary>
+        /// This page lists plans, whichever list type the shared context holds while it loads.
+        /// </summary>
+        public override string Title => TextLocalization.GetLocalizedText("jarvis.work_manager.plans");
+
+        /// <summary>
         /// The toolbar follows the model's selection mode, so a page restored while selecting
         /// reopens with the selection toolbar instead of the default one.
         /// </summary>
