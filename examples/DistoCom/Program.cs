@@ -1,4 +1,4 @@
-// Example: plays the caller of 017's DistoComInterface. Its own ITcpServer listens on 127.0.0.1 (port from the first
+// Example: plays the caller of Zalvalix.Service.DistoCom's DistoComInterface. Its own ITcpServer listens on 127.0.0.1 (port from the first
 // argument, default any free port), serves one client at a time, tells the DistoComServiceProvider when the client
 // connects and leaves, and sets the provider's access level when the client sends a line naming an AccessLevel
 // (Default, Authorized). Each state change of the service is printed; a line "Stop" on standard input (or its end)

@@ -1,7 +1,7 @@
 // Stand-in for the laser distance meter the app measures with (a DISTO X4: a Yeti device on Bluetooth LE with a motion
-// sensor) and for the Java side of its SDK (ch.alrinor.sdk, bound by 010) that talks to it on a phone: the SDK's device
+// sensor) and for the Java side of its SDK (ch.alrinor.sdk, bound by CH.Alrinor.Sdk) that talks to it on a phone: the SDK's device
 // manager, the object DeviceManager.getInstance answers, which reports the meter to the search's found-device listener
-// while the meter is on and lists it as connected while it is; the meter as the SDK hands it to the wrapper (011): its
+// while the meter is on and lists it as connected while it is; the meter as the SDK hands it to the wrapper (Zalvalix.GarnoRix.Wrapper): its
 // id, name and model, its connection, its answers to the wrapper's commands (the motion sensor's start); and the data
 // packets it sends to the SDK's data listener as the user measures. The host's `meter` commands play the user's hand
 // on the meter (see Program.cs).

@@ -44,7 +44,7 @@ namespace AndroidHost
 {
 	public static class Program
 	{
-		/// <summary>The app's assembly (012): it holds the [Application] class and the MainLauncher activity.</summary>
+		/// <summary>The app's assembly (Zalvalix.Jarvis): it holds the [Application] class and the MainLauncher activity.</summary>
 		const string AppAssembly = "Zalvalix.Jarvis";
 		/// <summary>How long the host waits at most for the app to settle after a command.</summary>
 		const int SettleMillis = 10000;

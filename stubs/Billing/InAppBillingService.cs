@@ -1,4 +1,4 @@
-// Stand-in for Google Play Billing and the vendor's purchase server (the app's InAppBillingService behind 023's
+// Stand-in for Google Play Billing and the vendor's purchase server (the app's InAppBillingService behind Zalvalix.Service.InAppBilling's
 // IInAppBillingService), which are not rebuilt here. It answers as for a user who has bought nothing: the purchase
 // server is reachable and there is an account, but the store offers no package, a purchase is never made, nothing
 // is verified or restored, and the home data hold no items. Only a test's own call (SetPurchaseForTest, internal)

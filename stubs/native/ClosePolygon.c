@@ -1,6 +1,6 @@
 /*
  * Stand-in for libClosePolygon.so, the native polygon closer (Ceres based) that
- * 001_ZalvalixCeresWrapper calls through CeresSolverWrapper.ClosePolygonAnglesOpt.
+ * Zalvalix.Ceres.Wrapper calls through CeresSolverWrapper.ClosePolygonAnglesOpt.
  * The original library is not to be had; this one closes the polygon for real:
  * it finds the smallest angle corrections theta[i] (radians, counter-clockwise about Z)
  * in the least-squares sense, so that the rotated line vectors add up to zero. When the

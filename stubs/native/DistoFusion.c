@@ -1,6 +1,6 @@
 /*
  * Stand-in for libDistoFusion.so (DistoFusion.h, the DISTO core) as far as
- * 037_ZalvalixTilesApiWrapper calls it: DistoCoreInit, DistoStatusCode, DistoStatusDescription
+ * Zalvalix.Tiles.Api.Wrapper calls it: DistoCoreInit, DistoStatusCode, DistoStatusDescription
  * (DistoCoreWrapper) and the tile cache DistoTilesLoad/Get/Remove/RemoveAll, DistoStereoImageSize
  * (DistoTileWrapper). The original library is not to be had. This one keeps copies of the cached
  * images and cuts tiles from them: the region of interest of the image is scaled to the tile's

@@ -1,6 +1,6 @@
 /*
  * Stand-in for libImportExport.so, the ODA/Teigha based CAD import/export library that
- * 036_ZalvalixTeighaLibWrapper (TeighaLibWrapper.IE_*) calls for the CAD export of 014.
+ * Zalvalix.TeighaLib.Wrapper (TeighaLibWrapper.IE_*) calls for the CAD export of Zalvalix.Service.CadExport.
  * The original library is not to be had. This one keeps one drawing in memory (layers, blocks,
  * lines, polylines, arcs, texts, block references, a paper-space layout with its viewport) and
  * writes it as an ASCII DXF (AutoCAD R12 / AC1009; that format has no lineweights, so those are
@@ -28,7 +28,7 @@ typedef struct
     double X, Y, Z;
 } ExportPoint3D;
 
-/* Numbering of the wrapper's enums (014 TeighaLib). */
+/* Numbering of the wrapper's enums (Zalvalix.Service.CadExport). */
 enum { ColorByLayer = 10, ColorByBlock = 11 };
 enum { LinetypeContinuous, LinetypeDashed, LinetypeByLayer, LinetypeByBlock };
 enum { PlaneXY, PlaneXZ, PlaneYZ };

@@ -1,6 +1,6 @@
 /*
  * Stand-in for libmyVR.so, the native 3D/map rendering engine that
- * 045_TelrenexApiViewUtilities calls through TelrenexWrapper (the Belnodex* entry points and the
+ * Telrenex.Api.ViewUtilities calls through TelrenexWrapper (the Belnodex* entry points and the
  * render-thread pair). A renderer is not rebuilt: this plain stand-in accepts every call and draws
  * nothing. It keeps what the calls themselves set up: the composites (ids, windows), the registered
  * data sources, textures (buffer sizes per colour channel) and the callback channel, which has no
@@ -17,7 +17,7 @@
 #define MAX_COMPOSITES 64
 #define BELNODEX_STRING_LENGTH 2048
 
-/* ColorChannel of 044 */
+/* ColorChannel of Telrenex.Api.Service */
 enum { Rgb = 1, Argb = 2, Rgb16 = 10, Argb16 = 11, Alpha = 12, H8 = 13, H16 = 14, Hfloat = 15, Float64 = 16,
        GrayScale8 = 18, GrayScale16 = 19 };
 
@@ -56,7 +56,7 @@ static int DataSourceCount;
 static unsigned int RenderThreadContext;
 static Composite Composites[MAX_COMPOSITES];
 
-/* The AddCallback parameter block of 045 (TelrenexWrapper.BelnodexParameterAddCallback). */
+/* The AddCallback parameter block of Telrenex.Api.ViewUtilities (TelrenexWrapper.BelnodexParameterAddCallback). */
 typedef struct
 {
     int32_t CompositeId;

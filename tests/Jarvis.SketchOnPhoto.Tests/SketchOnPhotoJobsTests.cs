@@ -135,7 +135,7 @@ namespace Jarvis.SketchOnPhoto.Tests
 		}
 
 		/// <summary>A two-page PDF picked as the picture source asks for the page (page selector dialog); page 2, chosen
-		/// with the arrow, is rasterized (031) into the sketch's photo: black on its left half, upright at the code's size,
+		/// with the arrow, is rasterized (Zalvalix.Service.PdfRasterizing) into the sketch's photo: black on its left half, upright at the code's size,
 		/// kept in the .cmi.</summary>
 		[Fact]
 		public void PdfPageRasterizedAsThePhoto ()

@@ -4,7 +4,7 @@ namespace Mono.Android.Tests
 {
 	public class BindingTests
 	{
-		/// <summary>011 reads a device's connection type as the Java ordinal and 015 casts it to DeviceConnectionType
+		/// <summary>Zalvalix.GarnoRix.Wrapper reads a device's connection type as the Java ordinal and Zalvalix.Service.Devices casts it to DeviceConnectionType
 		/// (WiFiHotspot 0, WiFiAp 1, Bluetooth 2): the bound enum constants must be stable objects in that order.</summary>
 		[Fact]
 		public void JavaEnumConstantsAreStableAndKeepTheirOrder ()

@@ -8,8 +8,8 @@ using Zalvatia.Framework.Common.Wrappers;
 namespace Zalvalix.Service.Tests
 {
     /// <summary>
-    /// Test host for ISystemIo (the app's is 046 SystemIo on Android) and IFileCompression
-    /// (046 FileCompression): plain System.IO in a fresh temp folder, .cmi as a zip.
+    /// Test host for ISystemIo (the app's is Zalvatia.Framework.Droid SystemIo on Android) and IFileCompression
+    /// (Zalvatia.Framework.Droid FileCompression): plain System.IO in a fresh temp folder, .cmi as a zip.
     /// </summary>
     public class TestIo : DispatchProxy
     {

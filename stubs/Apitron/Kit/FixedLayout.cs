@@ -2,7 +2,7 @@
 // Boundary, BoundaryUnits (.FixedLayout), PageBoundary (.FixedLayout.PageProperties),
 // Content, ClippedContent, Path, TextObject, FillRule, LineCapStyle (.FixedLayout.Content),
 // ResourceManager (.FixedLayout.Resources), GraphicsState (.FixedLayout.Resources.GraphicsStates),
-// FixedContent, Image (.FixedLayout.Resources.XObjects): only the members 030 PdfExport calls.
+// FixedContent, Image (.FixedLayout.Resources.XObjects): only the members Zalvalix.Service.PdfExport calls.
 // Content is kept as a list of drawing operations in PDF user space (origin bottom left, y up)
 // and drawn onto PDFsharp pages with XGraphics when the document is written.
 using System;

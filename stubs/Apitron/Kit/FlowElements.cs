@@ -1,7 +1,7 @@
 // Stand-in for Apitron.PDF.Kit flow layout elements: Apitron.PDF.Kit.FlowLayout.Content (ContentElement,
 // Section, Grid, GridRow, TextBlock, Image, ContentReference, Br, Hr, PageBreak, PageCount),
 // Apitron.PDF.Kit.FlowLayout.Navigation (LinkUri) and Apitron.PDF.Kit.FlowLayout (PageContext):
-// only the members 030 PdfExport calls. Layout and drawing are in FlowLayout.cs.
+// only the members Zalvalix.Service.PdfExport calls. Layout and drawing are in FlowLayout.cs.
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Stand-in for Apitron.PDF.Kit.FlowDocument (members 030 PdfExport calls) and the flow
+// Stand-in for Apitron.PDF.Kit.FlowDocument (members Zalvalix.Service.PdfExport calls) and the flow
 // layout engine behind it: elements are laid out into blocks, the blocks are cut into pages,
 // page header and footer are laid out per page (page number and count known), and every page
 // is drawn with PDFsharp.

@@ -1,5 +1,5 @@
 // Stand-in for Apitron.PDF.Kit.Configuration.EngineSettings and
-// Apitron.PDF.Kit.FixedLayout.Resources.Fonts (Font, StandardFonts): only the members 030 PdfExport calls.
+// Apitron.PDF.Kit.FixedLayout.Resources.Fonts (Font, StandardFonts): only the members Zalvalix.Service.PdfExport calls.
 // Fonts are handed to PDFsharp through one IFontResolver that serves font files by path.
 using System;
 using System.Collections.Generic;

@@ -1,6 +1,6 @@
 // Stand-in for Apitron.PDF.Kit.Styles (Length, Thickness, Border, Color, RgbColors, Style, StyleManager),
 // Apitron.PDF.Kit.Styles.Appearance (Align, VerticalAlign) and Apitron.PDF.Kit.Styles.Text (Font):
-// only the members 030 PdfExport calls. Lengths are kept in points (1/72 inch).
+// only the members Zalvalix.Service.PdfExport calls. Lengths are kept in points (1/72 inch).
 using System.Collections.Generic;
 using Apitron.PDF.Kit.Styles.Appearance;
 using Apitron.PDF.Kit.Styles.Text;

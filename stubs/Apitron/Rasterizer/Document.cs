@@ -1,5 +1,5 @@
 // Stand-in for Apitron.PDF.Rasterizer (Document, PageCollection, Page) and
-// Apitron.PDF.Rasterizer.Configuration.RenderingSettings: only the members 031 PdfRasterizing calls.
+// Apitron.PDF.Rasterizer.Configuration.RenderingSettings: only the members Zalvalix.Service.PdfRasterizing calls.
 // Renders through PDFtoImage (PDFium) with SkiaSharp.
 using System;
 using System.Collections.Generic;

@@ -1,5 +1,5 @@
 // Stand-in for the Org.Apache.Http binding of Mono.Android (the legacy Apache HTTP client in android.jar): the
-// interfaces and the request base class that 010's Volley binding names. There is no Java side behind them.
+// interfaces and the request base class that CH.Alrinor.Sdk's Volley binding names. There is no Java side behind them.
 using System;
 using Android.Runtime;
 using Java.Interop;

@@ -1,5 +1,5 @@
 // Stand-in for System.Runtime.CompilerServices.IgnoresAccessChecksToAttribute, which the Android build generates
-// for the resource designer (043 Resources.Designer.cs carries it); a marker with the assembly name.
+// for the resource designer (Telrenex.Api.AndroidWrapper Resources.Designer.cs carries it); a marker with the assembly name.
 using System;
 
 namespace System.Runtime.CompilerServices

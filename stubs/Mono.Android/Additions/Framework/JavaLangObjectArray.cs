@@ -1,5 +1,5 @@
 // Stand-in for Java.Lang.Object.ToArray<T>() of Mono.Android: the elements of the Java array behind this peer's
-// handle (046 DeviceInfoHelper reads the camera capabilities this way), through the stand-in's JNIEnv array table.
+// handle (Zalvatia.Framework.Droid DeviceInfoHelper reads the camera capabilities this way), through the stand-in's JNIEnv array table.
 using Android.Runtime;
 
 namespace Java.Lang

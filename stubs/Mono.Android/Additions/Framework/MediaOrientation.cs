@@ -1,5 +1,5 @@
 // Stand-in for Android.Media.Orientation of Mono.Android: the EXIF orientation values (the enum form of
-// ExifInterface.Orientation* constants) that 046 BitmapUtil compares ExifInterface.TagOrientation with.
+// ExifInterface.Orientation* constants) that Zalvatia.Framework.Droid BitmapUtil compares ExifInterface.TagOrientation with.
 namespace Android.Media
 {
 	public enum Orientation
