@@ -55,7 +55,7 @@ namespace Zalvalix.DataModel.Common.DistoFileModel
 		{
 			// The value from CPolygon2D is cast straight to EPolygonDirection, so the two sets of
 			// values must stay aligned.
-			return (EPolygonDirection)CPolygon2D.GetPointsDirection(vertices);
+			return CPolygon2D.GetPointsDirection(vertices);
 		}
 
 		public Point2D[] GetVertices2D()

@@ -13,7 +13,7 @@ namespace Zalvalix.Service.Http
     public class HttpService: IHttpRequestExecutor, IDisposable
     {
         // Private constants
-        private const int TimeoutMillis = (int)30*1000;        //30s request timeout
+        private const int TimeoutMillis = 30 * 1000;        //30s request timeout
         private const string ApplicationJson = "application/json";
 
         // Private read only fields

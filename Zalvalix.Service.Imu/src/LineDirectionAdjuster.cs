@@ -103,10 +103,10 @@ namespace Zalvalix.Service.Imu
                         if (GetSign(sumPos, i) < 0)
                         {
                             signChangeCnt++;
-                            vectorsX[i] = -1 * (Vector2D)vectorsX[i];
+                            vectorsX[i] = -1 * vectorsX[i];
                         }
 
-                        vectorsCalc[i + 1] = vectorsCalc[i] + (Vector2D)vectorsX[i];
+                        vectorsCalc[i + 1] = vectorsCalc[i] + vectorsX[i];
                     }
 
                     // Consider the length of the loop of lines to find the closed loop
@@ -132,7 +132,7 @@ namespace Zalvalix.Service.Imu
                             // length of zero on one axis gives a division by zero.
                             Vector2D adjVect = new Vector2D(errorVector.X * Math.Abs(vectorsX[i].X) / overallLength.X, errorVector.Y * Math.Abs(vectorsX[i].Y) / overallLength.Y);
                             vectorsX[i] = vectorsX[i] + adjVect;
-                            vectorsCalc[i + 1] = vectorsCalc[i] + (Vector2D)vectorsX[i];
+                            vectorsCalc[i + 1] = vectorsCalc[i] + vectorsX[i];
                         }
 
                         // Check collison of lines

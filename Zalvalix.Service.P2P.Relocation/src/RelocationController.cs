@@ -178,7 +178,7 @@ namespace Zalvalix.Service.P2P.Relocation
                 // The starting tolerance comes from the average distance between the last stored
                 // sensor location and the measured points. SensorLocations must be non-empty, or
                 // Last throws.
-                double tolerance = AccuracyHelper.MapToAccuracy(AccuracyHelper.CalculateAverageDistanceToPoints(((IEnumerable<SensorLocation>) this._sketch.SensorLocations ).Last<SensorLocation>(), this._measuredSecurePoints));
+                double tolerance = AccuracyHelper.MapToAccuracy(AccuracyHelper.CalculateAverageDistanceToPoints(_sketch.SensorLocations.Last(), this._measuredSecurePoints));
                 StationingResult validateStationingResult = StationingResult.NoSolution;
                 SensorLocation validatedInitialSensorLocation = null;
                 bool[] measurementIndicesToRemove = null;
@@ -187,7 +187,7 @@ namespace Zalvalix.Service.P2P.Relocation
                     validateStationingResult = this._freeStation.ValidateStationing((
                         from point in this._measuredSecurePoints
                         select PointHelper.ToPoint3D(point)
-                        ).ToArray<Point3D>(), this._measuredPoints.ToArray(), tolerance, out validatedInitialSensorLocation, out measurementIndicesToRemove);
+                        ).ToArray(), this._measuredPoints.ToArray(), tolerance, out validatedInitialSensorLocation, out measurementIndicesToRemove);
                     // Uses the non-short-circuit &, so both sides are evaluated. The loop exits
                     // only on Success with a location.
                     if ((validateStationingResult == StationingResult.OneSolution) & (validatedInitialSensorLocation != null))
@@ -234,7 +234,7 @@ namespace Zalvalix.Service.P2P.Relocation
 
             // Uses the same tolerance basis as the validation in AddMeasuredSecurePoint, starting
             // again from the unwidened value.
-            double accuracy = AccuracyHelper.MapToAccuracy(AccuracyHelper.CalculateAverageDistanceToPoints(((IEnumerable<SensorLocation>) this._sketch.SensorLocations).Last<SensorLocation>(), this.MeasuredSecurePoints));
+            double accuracy = AccuracyHelper.MapToAccuracy(AccuracyHelper.CalculateAverageDistanceToPoints(_sketch.SensorLocations.Last(), this.MeasuredSecurePoints));
             StationingResult freeStationResult = StationingResult.NoSolution;
             SensorLocation sensorLocation = null;
             ResidualT[] dirResiduals = null;
@@ -249,7 +249,7 @@ namespace Zalvalix.Service.P2P.Relocation
                 freeStationResult = this._freeStation.CalcFreeStation((
                     from point in this._measuredSecurePoints
                     select PointHelper.ToPoint3D(point)
-                    ).ToArray<Point3D>(), this._measuredPoints.ToArray(), accuracy, out sensorLocation, out dirResiduals, out distResiduals, out heightResiduals);
+                    ).ToArray(), this._measuredPoints.ToArray(), accuracy, out sensorLocation, out dirResiduals, out distResiduals, out heightResiduals);
 
                 if (freeStationResult != StationingResult.OneSolution || sensorLocation == null)
                 {
@@ -382,8 +382,8 @@ namespace Zalvalix.Service.P2P.Relocation
         /// <param name="deltaH">             The delta h. <para/></param>
         private void CalculateDeltaToLastLocation(SensorLocation newSensorLocation, out double deltaP, out double deltaH)
         {
-            SensorLocation lastSensorLocation = ((IEnumerable<SensorLocation>)this._sketch.SensorLocations).Last<SensorLocation>();
-            Vector diff = new Vector((IPoint3D)lastSensorLocation.Location, (IPoint3D)newSensorLocation.Location);
+            SensorLocation lastSensorLocation = _sketch.SensorLocations.Last();
+            Vector diff = new Vector(lastSensorLocation.Location, newSensorLocation.Location);
             // The horizontal distance only uses the X and Y components. The height difference is
             // reported separately, positive when the new location is higher.
             deltaP = Math.Sqrt(diff.X * diff.X + diff.Y * diff.Y);

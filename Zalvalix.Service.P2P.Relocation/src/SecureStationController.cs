@@ -53,9 +53,9 @@ namespace Zalvalix.Service.P2P.Relocation
                 // stored points.
                 bool validPointCount = this.IsActive ? (from point in this._securePoints
                                                         where point.SensorLocation.Equals(this._polarToCartesianConverter?.SensorLocation?.Id)
-                                                        select point).Count<SketchPoint>() < 3 : (from point in this._sketch.SecurePoints
+                                                        select point).Count() < 3 : (from point in this._sketch.SecurePoints
                                                                                         where point.SensorLocation.Equals(this._polarToCartesianConverter?.SensorLocation?.Id)
-                                                                                        select point).Count<SketchPoint>() < 3;
+                                                                                        select point).Count() < 3;
                 return (this.IsSensorLocationAvailable && this.IsCoordinateSystemDefined) && validPointCount;
             }
         }
@@ -92,7 +92,7 @@ namespace Zalvalix.Service.P2P.Relocation
                 // AddSecurePoint are absent from these copies.
                 return (from point3D in this._securePoints
                         select new SketchPoint(point3D.X, point3D.Y, point3D.Z)
-                        ).ToList<SketchPoint>();
+                        ).ToList();
             }
         }
 

@@ -66,7 +66,7 @@ namespace Zalvalix.Tiles.Api.Wrapper
             /// </summary>
             public int GetDataSizeBytes(Format format)
             {
-                return (int)((long)(Width * Height) * GetBytesPerPixel(format));
+                return (int)(Width * Height * GetBytesPerPixel(format));
             }
 
             /// <summary>
@@ -75,7 +75,7 @@ namespace Zalvalix.Tiles.Api.Wrapper
             /// </summary>
             public int GetDataSizeInts(Format format)
             {
-                return (int)((long)(Width * Height) * GetBytesPerPixel(format) / 4L);
+                return (int)(Width * Height * GetBytesPerPixel(format) / 4L);
             }
         }
 

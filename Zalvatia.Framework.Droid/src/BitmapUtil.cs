@@ -187,8 +187,8 @@ namespace Zalvatia.Framework.Droid
             if (height > reqHeight || width > reqWidth)
             {
                 // Calculate ratios of height and width to requested height and width
-                int heightRatio = (int)Math.Round((double)height / (double)reqHeight);
-                int widthRatio = (int)Math.Round((double)width / (double)reqWidth);
+                int heightRatio = (int)Math.Round(height / (double)reqHeight);
+                int widthRatio = (int)Math.Round(width / (double)reqWidth);
                 inSampleSize = heightRatio < widthRatio ? heightRatio : widthRatio;
 
                 // least max compressed size is two times the requested size.

@@ -566,7 +566,7 @@ namespace Zalvatia.Framework.StateMachine
                     result = EAsyncThreadWakeUpReason.WakeUpCommandHigh;
                     DispatchCommand(ECommandPriority.High);
                     break;
-                case (int)WaitHandle.WaitTimeout:
+                case WaitHandle.WaitTimeout:
                     result = EAsyncThreadWakeUpReason.WakeUpTimeout;
                     break;
                 default:

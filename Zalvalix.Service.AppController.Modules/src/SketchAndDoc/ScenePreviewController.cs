@@ -69,7 +69,7 @@ namespace Zalvalix.Service.AppController.Modules.SketchAndDoc
             _clickTimer.Elapsed += OnTimerElapsed;
         }
 
-        public ScenePreviewController(DistoFileService fileService, DataContext dataContext, DocumentPlace place) : this((IDistoFileService)fileService, dataContext)
+        public ScenePreviewController(DistoFileService fileService, DataContext dataContext, DocumentPlace place) : this(fileService, dataContext)
         {
             Update(place);
         }

@@ -439,7 +439,7 @@ namespace Zalvalix.Service.AppController.Modules.SketchAndDoc
 
         private ISnapping GetSnapping()
         {
-            return _isSnappingEnabled ? (ISnapping)new SnappingCalculator(SnappingAngles, GetSketchPoints()) : new NoSnapping();
+            return _isSnappingEnabled ? new SnappingCalculator(SnappingAngles, GetSketchPoints()) : new NoSnapping();
         }
 
         private IList<World2DPoint> GetSketchPoints()
@@ -2008,7 +2008,7 @@ namespace Zalvalix.Service.AppController.Modules.SketchAndDoc
             }
 
             var documentPlaceList = new List<DocumentPlace>();
-            using (var enumerator = ((DrawingElement)polygon).NestedElements.GetElements<DrawingSketchLine>().GetEnumerator())
+            using (var enumerator = polygon.NestedElements.GetElements<DrawingSketchLine>().GetEnumerator())
             {
                 while (enumerator.MoveNext())
                 {

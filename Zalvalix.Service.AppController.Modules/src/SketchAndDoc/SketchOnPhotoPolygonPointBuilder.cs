@@ -29,7 +29,7 @@ namespace Zalvalix.Service.AppController.Modules.SketchAndDoc
         {
             // The snap is computed with a null reference point, so only the new position counts.
             // The crosshair always shows the snapped spot, even when snapping is not applied.
-            var snappedPosition = _snapping.SnapPosition((World2DPoint)null, newPosition);
+            var snappedPosition = _snapping.SnapPosition(null, newPosition);
             _snappingCrosshair.SetPosition(snappedPosition, null);
             if (applySnapping) newPosition = snappedPosition;
 
@@ -74,7 +74,7 @@ namespace Zalvalix.Service.AppController.Modules.SketchAndDoc
             }
 
             _selectedPoint.Position = newPosition;
-            ((BuilderStateManager)_stateManager).SetPositionChanged();
+            _stateManager.SetPositionChanged();
         }
     }
 }

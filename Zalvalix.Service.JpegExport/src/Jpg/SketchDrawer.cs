@@ -550,7 +550,7 @@ namespace Zalvalix.Service.JpegExport.Jpg
                     Style = SKPaintStyle.Fill,
                 };
 
-                canvas.DrawRect(new SKRect(0, (float)currentHeight, (float)currentWidth, 0), rectPaint);
+                canvas.DrawRect(new SKRect(0, currentHeight, currentWidth, 0), rectPaint);
 
                 var text = new SKPaint
                 {

@@ -1169,7 +1169,7 @@ namespace Zalvalix.Service.P2P.Utils.Calculations
                 // The robust variance is trusted only while redundancy remains after removing
                 // outliers and outliers are under 41% of the observations.
                 if ((nLargeOCs - nNoOutliers) > 0 &&
-                    (double)nNoOutliers / (double)(nNoHeightDiffObs) < 0.41)
+                    nNoOutliers / (double)(nNoHeightDiffObs) < 0.41)
                 {
                     dVarianceFactor = dUnitVarHeightOnly;
                 }
@@ -1911,7 +1911,7 @@ namespace Zalvalix.Service.P2P.Utils.Calculations
                     }
                     // Example: 3 entries in the minimal class against 5 in the most populated
                     // gives 0.6, so the minimal class is kept.
-                    if ((double)(_SolvePosnByLSQ_nNoPossSolutions[nMinNoLargeOCs]) /
+                    if (_SolvePosnByLSQ_nNoPossSolutions[nMinNoLargeOCs] /
                         (double)(_SolvePosnByLSQ_nNoPossSolutions[nPreferredAnsIndex]) >= 0.5)
                     {
                         nPreferredAnsIndex = nMinNoLargeOCs;
@@ -2158,7 +2158,7 @@ namespace Zalvalix.Service.P2P.Utils.Calculations
                 // The robust variance is used only when redundancy above nMinRedundancy remains
                 // after removing flagged observations, and those are under 41% of all.
                 if (nLargeOCs - nNoBadDists - nNoBadDirns >= nMinRedundancy &&
-                    (double)(nNoBadDists + nNoBadDirns) /
+                    (nNoBadDists + nNoBadDirns) /
                     (double)(nNoDistObs + nNoDirnObs) < 0.41)
                 {
                     dPosnUnitVar = dUnitVarS;

@@ -235,7 +235,7 @@ public class FirebaseUtil
             // The double cast succeeds only if PageJarvisP2PModel derives from PageSketchP2PModel;
             // otherwise it throws InvalidCastException. A P2P sketch that is neither MeasurePlan
             // nor MeasureFacade falls through to an empty string.
-            var SketchType = ((PageSketchP2PModel)((PageJarvisP2PModel)activePage)).P2PController.GetSketch().SketchType;
+            var SketchType = ((PageJarvisP2PModel)activePage).P2PController.GetSketch().SketchType;
             if (SketchType == SketchType.MeasurePlan)
                 return "MeasurePlan";
             if (SketchType == SketchType.MeasureFacade)

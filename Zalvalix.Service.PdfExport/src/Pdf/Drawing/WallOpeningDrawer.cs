@@ -234,8 +234,8 @@ namespace Zalvalix.Service.PdfExport.Pdf.Drawing
                 _context.TextMeter,
                 false);
 
-            ((ClippedContent)drawing.Content).AppendText(drawingText);
-            ((ClippedContent)drawing.Content).SaveGraphicsState();
+            drawing.Content.AppendText(drawingText);
+            drawing.Content.SaveGraphicsState();
         }
 
         private void GetMeasurementBar(Point2D startPoint, Point2D endPoint, double lineAngle, FixedContent drawing)
@@ -251,15 +251,15 @@ namespace Zalvalix.Service.PdfExport.Pdf.Drawing
             path.AppendLine(
                 endPoint.X,
                 endPoint.Y);
-            ((ClippedContent)drawing.Content).StrokePath(path);
+            drawing.Content.StrokePath(path);
 
             Apitron.PDF.Kit.FixedLayout.Content.Path barStart = new Apitron.PDF.Kit.FixedLayout.Content.Path(startPoint.X + (cosinus * barHeight), startPoint.Y - (sinus * barHeight));
             barStart.AppendLine(startPoint.X - (cosinus * barHeight), startPoint.Y + (sinus * barHeight));
-            ((ClippedContent)drawing.Content).StrokePath(barStart);
+            drawing.Content.StrokePath(barStart);
 
             Apitron.PDF.Kit.FixedLayout.Content.Path barEnd = new Apitron.PDF.Kit.FixedLayout.Content.Path(endPoint.X + (cosinus * barHeight), endPoint.Y - (sinus * barHeight));
             barEnd.AppendLine(endPoint.X - (cosinus * barHeight), endPoint.Y + (sinus * barHeight));
-            ((ClippedContent)drawing.Content).StrokePath(barEnd);
+            drawing.Content.StrokePath(barEnd);
 
             // The bar and its ticks are stroked first and checked afterwards; the order only
             // affects the flag, not what is drawn.

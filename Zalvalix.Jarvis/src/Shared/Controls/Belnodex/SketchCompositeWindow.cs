@@ -324,7 +324,7 @@ namespace Zalvalix.Jarvis.Shared.Controls.Belnodex
 		{
 			var position = Camera.GetPositionAtScreenPosition(screenPos);
 			CorrectPositionOnImage(position);
-			((DrawingLayer)_sketchCompositeViewModel.Controller.SketchDrawController.ActiveLayer).SetLabelLengthThreshold(OrthogonalCamera.Zoom);
+			_sketchCompositeViewModel.Controller.SketchDrawController.ActiveLayer.SetLabelLengthThreshold(OrthogonalCamera.Zoom);
 			_sketchCompositeViewModel.OnNoContact(position);
 		}
 
@@ -384,7 +384,7 @@ namespace Zalvalix.Jarvis.Shared.Controls.Belnodex
 			{
 				OrthogonalCamera.SetDisplayBoundingBox(viewArea, EViewAreaFitMode.ShowEntireArea);
 				Camera.UpdateCamera();
-				((DrawingLayer) _sketchCompositeViewModel.Controller.SketchDrawController.ActiveLayer).SetLabelLengthThreshold(
+				_sketchCompositeViewModel.Controller.SketchDrawController.ActiveLayer.SetLabelLengthThreshold(
 					OrthogonalCamera.Zoom);
 			}
 		}
@@ -410,7 +410,7 @@ namespace Zalvalix.Jarvis.Shared.Controls.Belnodex
 
 			OrthogonalCamera.SetDisplayBoundingBox(viewBounds, EViewAreaFitMode.ShowEntireArea);
 			Camera.UpdateCamera();
-			((DrawingLayer) _sketchCompositeViewModel.Controller.SketchDrawController.ActiveLayer).SetLabelLengthThreshold(
+			_sketchCompositeViewModel.Controller.SketchDrawController.ActiveLayer.SetLabelLengthThreshold(
 				OrthogonalCamera.Zoom);
 		}
 
@@ -502,7 +502,7 @@ namespace Zalvalix.Jarvis.Shared.Controls.Belnodex
 			}
 			
 			Camera.UpdateCamera();
-			((DrawingLayer) _sketchCompositeViewModel.Controller.SketchDrawController.ActiveLayer).SetLabelLengthThreshold(
+			_sketchCompositeViewModel.Controller.SketchDrawController.ActiveLayer.SetLabelLengthThreshold(
 				OrthogonalCamera.Zoom);
 		}
 

@@ -256,25 +256,25 @@ namespace Zalvalix.Jarvis.Shared.Controls.Belnodex
         {
             switch (colorId)
             {
-                case (int) SketchLineColor.Black:
+                case SketchLineColor.Black:
                     return ResProvider.BlackColor;
 
-                case (int) SketchLineColor.Grey:
+                case SketchLineColor.Grey:
                     return ResProvider._greyColor;
 
-                case (int) SketchLineColor.Orange:
+                case SketchLineColor.Orange:
                     return ResProvider._orangeColor;
 
-                case (int) SketchLineColor.Green:
+                case SketchLineColor.Green:
                     return ResProvider._greenColor;
 
-                case (int) SketchLineColor.Blue:
+                case SketchLineColor.Blue:
                     return ResProvider._blueColor;
 
-                case (int) SketchLineColor.Yellow:
+                case SketchLineColor.Yellow:
                     return ResProvider._yellowColor;
 
-                case (int) SketchLineColor.Red:
+                case SketchLineColor.Red:
                     return ResProvider._venetianRedColor;
 
                 default:
@@ -291,22 +291,22 @@ namespace Zalvalix.Jarvis.Shared.Controls.Belnodex
         {
             switch (lineThicknessId)
             {
-                case (int) SketchLineThickness.ThicknessLevel1:
+                case SketchLineThickness.ThicknessLevel1:
                     return (int) (4f * DisplayScaleFactor);
 
-                case (int) SketchLineThickness.ThicknessLevel2:
+                case SketchLineThickness.ThicknessLevel2:
                     return (int) (5f * DisplayScaleFactor);
 
-                case (int) SketchLineThickness.ThicknessLevel3:
+                case SketchLineThickness.ThicknessLevel3:
                     return (int) (6f * DisplayScaleFactor);
 
-                case (int) SketchLineThickness.ThicknessLevel4:
+                case SketchLineThickness.ThicknessLevel4:
                     return (int) (7f * DisplayScaleFactor);
 
-                case (int) SketchLineThickness.ThicknessLevel5:
+                case SketchLineThickness.ThicknessLevel5:
                     return (int) (8f * DisplayScaleFactor);
 
-                case (int) SketchLineThickness.ThicknessLevel6:
+                case SketchLineThickness.ThicknessLevel6:
                     return (int) (9f * DisplayScaleFactor);
 
                 default:

@@ -24,11 +24,11 @@ namespace Zalvalix.Jarvis.Shared.Controls.Dialogs
         /// Casts TextLocalization to IBasicTextLocalization, so the dialog base must supply that
         /// interface or this throws an invalid cast.
         /// </summary>
-        public string TitleText => ((IBasicTextLocalization)TextLocalization).GetLocalizedText(_titleTextId);
-        public string DescriptionText => ((IBasicTextLocalization)TextLocalization).GetLocalizedText(_descriptionTextId);
-        public string PositiveButtonText => ((IBasicTextLocalization)TextLocalization).GetLocalizedText(_positiveButtonTextId);
-        public string PostponeButtonText => ((IBasicTextLocalization)TextLocalization).GetLocalizedText(_postponeButtonTextId);
-        public string NegativeButtonText => ((IBasicTextLocalization)TextLocalization).GetLocalizedText(_negativeButtonTextId);
+        public string TitleText => TextLocalization.GetLocalizedText(_titleTextId);
+        public string DescriptionText => TextLocalization.GetLocalizedText(_descriptionTextId);
+        public string PositiveButtonText => TextLocalization.GetLocalizedText(_positiveButtonTextId);
+        public string PostponeButtonText => TextLocalization.GetLocalizedText(_postponeButtonTextId);
+        public string NegativeButtonText => TextLocalization.GetLocalizedText(_negativeButtonTextId);
 
         /// <summary>
         /// The dialog has no postpone option here: PostponeAction and its text id stay null.

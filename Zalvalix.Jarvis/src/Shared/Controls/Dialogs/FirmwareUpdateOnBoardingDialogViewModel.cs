@@ -93,7 +93,7 @@ namespace Zalvalix.Jarvis.Shared.Controls.Dialogs
             if (bytesSent == 0 || totalBytes == 0)
                 return;
 
-            float current = (float)bytesSent / (float)totalBytes;
+            float current = bytesSent / (float)totalBytes;
 
             UpdateProgressChangeF?.Invoke(this, current);     
         }

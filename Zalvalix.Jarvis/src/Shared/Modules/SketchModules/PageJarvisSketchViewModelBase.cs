@@ -211,7 +211,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules
             // Page navigation only happens when it declines.
             if (DrawController.HandleBackPress() == false)
             {
-                Type sourceModule = (Type)Model.BackModulePage.Module;
+                Type sourceModule = Model.BackModulePage.Module;
                 // Returning false lets the platform run its default back action, since the page
                 // was opened from home or the organiser.
                 if (sourceModule == typeof(ModuleJarvisHomeModel) ||
@@ -848,13 +848,13 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules
 
                     // The selected element is cast directly. A null selection reaches the point
                     // dialog, which handles it with a toast.
-                    DisplayPointPropertyDialog((DrawingSketchPoint)((DrawingBuilder)DrawController.ActiveBuilder)
+                    DisplayPointPropertyDialog((DrawingSketchPoint)DrawController.ActiveBuilder
                         .SelectedElement);
 
             }
             else if (DrawController.IsPolygonLineBuilderActive)
             {
-                    DisplayLinePropertyDialog((DrawingSketchLine)((DrawingBuilder)DrawController.ActiveBuilder)
+                    DisplayLinePropertyDialog((DrawingSketchLine)DrawController.ActiveBuilder
                         .SelectedElement);
             }
         }

@@ -1252,7 +1252,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules
         /// </summary>
         private void OpenSmartRoom()
         {
-            ((Android.App.Activity)((DistoApplication)Android.App.Application.Context).ActiveActivity)
+            ((DistoApplication)Android.App.Application.Context).ActiveActivity
             .RunOnUiThread(() =>
             {
                 AppContext.TryActivatePage(typeof(PageSmartRoomModel), new MenuActivationArgs(), true);

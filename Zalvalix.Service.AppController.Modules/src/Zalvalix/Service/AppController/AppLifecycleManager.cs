@@ -68,7 +68,7 @@ namespace Zalvalix.Service.AppController
             Logger.Info("ActivityResumed");
             // The resume runs on a task, so the caller does not wait for the lock or the
             // foreground handlers.
-            Task.Factory.StartNew((Action) HandleResume);
+            Task.Factory.StartNew(HandleResume);
         }
 
         private void HandleResume()

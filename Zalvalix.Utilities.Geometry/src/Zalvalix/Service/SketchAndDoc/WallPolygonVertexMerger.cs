@@ -113,7 +113,7 @@ namespace Zalvalix.Service.SketchAndDoc
                     // Find returns the first match, so two corners at the same position both map
                     // to one reference. If nothing matches, a null is added.
                     result.Add(polygon.Find((point) =>
-                        Point2D.AreSamePoints(((World2DPoint) point).ConvertToPoint2D(), helperPolygon.Vertices[i])));
+                        Point2D.AreSamePoints(point.ConvertToPoint2D(), helperPolygon.Vertices[i])));
                 }
             }
 
@@ -481,7 +481,7 @@ namespace Zalvalix.Service.SketchAndDoc
         {
             for (var i = 0; i < combinedPolygonVertices.Count; i++)
             {
-                if (Point2D.AreSamePoints(((World2DPoint)combinedPolygonVertices[i]).ConvertToPoint2D(), newPoint.ConvertToPoint2D()))
+                if (Point2D.AreSamePoints(combinedPolygonVertices[i].ConvertToPoint2D(), newPoint.ConvertToPoint2D()))
                 {
                     return true;
                 }

@@ -43,7 +43,7 @@ namespace Zalvalix.Jarvis.App.Droid.Controls.Belnodex
 
                 // ActiveBuilder is cast to DrawingBuilder; any other builder type throws here and
                 // ends in the catch below with style 2000.
-                var element = ((DrawingBuilder)ViewModel.ActiveBuilder).Elements?.GetElement(featureIdentifier);
+                var element = ViewModel.ActiveBuilder.Elements?.GetElement(featureIdentifier);
                 // Records whether the element came from the active builder; it is passed to
                 // GetStyleId alongside the element.
                 bool builderElement = true;
@@ -54,7 +54,7 @@ namespace Zalvalix.Jarvis.App.Droid.Controls.Belnodex
                 }
                 if (element == null)
                 {
-                    element = ((DrawingBuilder)ViewModel.ActiveBuilder).AdditionalElements.GetElement(featureIdentifier);
+                    element = ViewModel.ActiveBuilder.AdditionalElements.GetElement(featureIdentifier);
                     builderElement = false;
                 }
 

@@ -132,9 +132,9 @@ namespace Zalvalix.Jarvis.App.Droid.Controls.Belnodex
                 DrawingElement feature = null;
                 // ActiveBuilder is cast to DrawingBuilder directly. If the cast throws, it lands
                 // in the catch below, and the method returns 2000 with false.
-                if (((DrawingBuilder)ViewModel.ActiveBuilder).Elements != null)
+                if (ViewModel.ActiveBuilder.Elements != null)
                 {
-                    feature = ((DrawingBuilder)ViewModel.ActiveBuilder).Elements.GetElement(featureIdentifier);
+                    feature = ViewModel.ActiveBuilder.Elements.GetElement(featureIdentifier);
                 }
 
                 if (feature == null && ViewModel.SketchLayer != null)
@@ -144,7 +144,7 @@ namespace Zalvalix.Jarvis.App.Droid.Controls.Belnodex
 
                 if (feature == null)
                 {
-                    feature = ((DrawingBuilder)ViewModel.ActiveBuilder).AdditionalElements.GetElement(featureIdentifier);
+                    feature = ViewModel.ActiveBuilder.AdditionalElements.GetElement(featureIdentifier);
                 }
 
                 if (feature == null)

@@ -42,7 +42,7 @@ namespace Zalvalix.Jarvis.App.Droid.Controls.Dialogs
 
             // The description is treated as HTML, so markup in the localised text is rendered
             // rather than shown literally.
-            view.FindViewById<TextView>(Resource.Id.TextViewDescription).TextFormatted = (ICharSequence)BuildVersionUtil.GetTextFromHtml(ViewModel.DescriptionText, FromHtmlOptions.SeparatorLineBreakList);
+            view.FindViewById<TextView>(Resource.Id.TextViewDescription).TextFormatted = BuildVersionUtil.GetTextFromHtml(ViewModel.DescriptionText, FromHtmlOptions.SeparatorLineBreakList);
 
             _yesButton = view.FindViewById<Button>(Resource.Id.ButtonYes);
             _yesButton.Text = ViewModel.YesButtonText;

@@ -49,7 +49,7 @@ namespace Zalvalix.Jarvis.App.Droid.Modules.Home
 
             // Horizontal grids divide the width into columns, vertical ones the height into rows.
             // Example: a height of 1200 with 3 rows gives tiles 400 high, width -1.
-            if (((LinearLayoutManager)_layoutManager).Orientation == GridLayoutManager.Horizontal)
+            if (_layoutManager.Orientation == GridLayoutManager.Horizontal)
             {
                 _adapter.ItemWidth = width / rowOrColumnCount;
                 _adapter.ItemHeight = -1;

@@ -27,7 +27,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.Settings.Accessories
             Toolbar.SetViewModel(toolbarViewModel);
         }
 
-        public string DeviceAutoConnectString => ((IBasicTextLocalization)TextLocalization).GetLocalizedText("settings.auto_connect");
+        public string DeviceAutoConnectString => TextLocalization.GetLocalizedText("settings.auto_connect");
 
         /// <summary>
         /// Reads and writes go straight to the model, so a model must be set before the view binds

@@ -199,7 +199,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.Settings.SketchAndDocument
             _circumferenceShowLabelsSwitchViewModel.Value = Model.GetCircumferenceShowLabels();
             // The selected text size is a localization key, so the preview shows its translated
             // text rather than the raw value.
-            _fontSizePreviewViewModel.Text = ((IBasicTextLocalization)TextLocalization).GetLocalizedText(Model.GetSelectedTextSize());
+            _fontSizePreviewViewModel.Text = TextLocalization.GetLocalizedText(Model.GetSelectedTextSize());
         }
     }
 }

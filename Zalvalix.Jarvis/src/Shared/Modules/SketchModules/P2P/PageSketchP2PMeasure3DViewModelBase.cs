@@ -166,8 +166,8 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules.P2P
 
                 // Point and line buttons are hidden while securing or relocating a station, so the
                 // only action available is the secure-point one.
-                var visible = ((IRelocation)Model.P2PController).SecurePointFunctionSelected ||
-                              ((IRelocation)Model.P2PController).RelocationFunctionSelected;
+                var visible = Model.P2PController.SecurePointFunctionSelected ||
+                              Model.P2PController.RelocationFunctionSelected;
                 _btnPointViewModel.Visibility = BoolToVisibility(!visible);
                 _btnLineViewModel.Visibility = BoolToVisibility(!visible);
             }
@@ -263,22 +263,22 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules.P2P
             // nor the relocation function active. The secure-point button follows
             // SecurePointFunctionSelected alone.
             var defaultState = Model.CanEditSketch &&
-                               !((IRelocation)Model.P2PController).SecurePointFunctionSelected &&
-                               !((IRelocation)Model.P2PController).RelocationFunctionSelected;
+                               !Model.P2PController.SecurePointFunctionSelected &&
+                               !Model.P2PController.RelocationFunctionSelected;
             BtnPointViewModel.Visibility = BoolToVisibility(defaultState);
             BtnLineViewModel.Visibility = BoolToVisibility(defaultState);
             BtnAreaViewModel.Visibility = BoolToVisibility(defaultState);
             BtnDistViewModel.Visibility = BoolToVisibility(EvaluateDistBtnBoolVisibility());
             BtnSecurePointViewModel.Visibility =
-                BoolToVisibility(((IRelocation)Model.P2PController).SecurePointFunctionSelected);
+                BoolToVisibility(Model.P2PController.SecurePointFunctionSelected);
         }
 
         protected override void EvaluateToolbar()
         {
             // While securing or relocating, the toolbar is swapped for the relocation toolbar.
             // Undo there is only shown if one of those operations can be undone.
-            if (((IRelocation)Model.P2PController).SecurePointFunctionSelected ||
-                ((IRelocation)Model.P2PController).RelocationFunctionSelected)
+            if (Model.P2PController.SecurePointFunctionSelected ||
+                Model.P2PController.RelocationFunctionSelected)
             {
                 UndoToolbarButton.Visibility =
                     BoolToVisibility(Model.P2PController.CanUndoRelocation || Model.P2PController.CanUndoSecureStation);

@@ -104,7 +104,7 @@ namespace Zalvalix.Jarvis.App.Droid.Controls.CustomViews.CustomImageView
 
         private void OnVisibilityChanged(object sender, EventArgs e)
         {
-            ((Activity)((DistoApplication)Application.Context).ActiveActivity).RunOnUiThread(() =>
+            ((DistoApplication)Application.Context).ActiveActivity.RunOnUiThread(() =>
             {
                 Visibility = VisibilityHelper.EvaluateVisibility(_viewModel.Visibility);
             });

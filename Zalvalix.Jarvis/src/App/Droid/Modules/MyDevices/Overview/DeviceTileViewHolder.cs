@@ -41,7 +41,7 @@ public class DeviceTileViewHolder : RecyclerView.ViewHolder, View.IOnClickListen
 
     public DeviceTileViewHolder(View itemView) : base(itemView)
     {
-        TextLocalization = ((IDistoApplication)(IDistoJarvisApplication)Application.Context).TextLocalization;
+        TextLocalization = ((IDistoJarvisApplication)Application.Context).TextLocalization;
 
         _deviceNameTextView = itemView.FindViewById<TextView>(Resource.Id.device_name_txt);
         _deviceImageView = itemView.FindViewById<ImageView>(Resource.Id.device_image);

@@ -92,16 +92,16 @@ namespace Zalvalix.Jarvis.App.Droid.Modules.Settings.Draw
 				_settingsSketchLayout = (LinearLayout) view.FindViewById(Resource.Id.settingsDrawLayout);
 
 				_sketchPlanContainer = (LinearLayout) view.FindViewById(Resource.Id.settingsDrawSnappingContainer);
-				_sketchPlanDivider = (View) view.FindViewById(Resource.Id.settingsDrawSnappingDivider);
+				_sketchPlanDivider = view.FindViewById(Resource.Id.settingsDrawSnappingDivider);
 
 				_distanceShowLabelsContainer = (LinearLayout) view.FindViewById(Resource.Id.settingsDrawDistanceShowLabelsContainer);
-				_distanceShowLabelsDivider = (View)  view.FindViewById(Resource.Id.settingsDrawDistanceShowLabelsDivider);
+				_distanceShowLabelsDivider = view.FindViewById(Resource.Id.settingsDrawDistanceShowLabelsDivider);
 
 				_areaShowLabelsContainer = (LinearLayout) view.FindViewById(Resource.Id.settingsDrawAreaShowLabelsContainer);
-				_areaShowLabelsDivider = (View) view.FindViewById(Resource.Id.settingsDrawAreaShowLabelsDivider);
+				_areaShowLabelsDivider = view.FindViewById(Resource.Id.settingsDrawAreaShowLabelsDivider);
 
 				_circumferenceShowLabelsContainer = (LinearLayout) view.FindViewById(Resource.Id.settingsDrawCircumferenceShowLabelsContainer);
-				_circumferenceShowLabelsDivider = (View) view.FindViewById(Resource.Id.settingsDrawCircumferenceShowLabelsDivider);
+				_circumferenceShowLabelsDivider = view.FindViewById(Resource.Id.settingsDrawCircumferenceShowLabelsDivider);
 
 				_sketchPlanDivider.Visibility = ViewStates.Gone;
 				_distanceShowLabelsContainer.Visibility = ViewStates.Gone;
@@ -120,7 +120,7 @@ namespace Zalvalix.Jarvis.App.Droid.Modules.Settings.Draw
 			else
 			{
 				_sketchOnPhotoContainer = (LinearLayout) view.FindViewById(Resource.Id.settingsDrawSketchOnPhotoSnappingContainer);
-				_sketchOnPhotoDivider = (View) view.FindViewById(Resource.Id.settingsDrawSketchOnPhotoSnappingDivider);
+				_sketchOnPhotoDivider = view.FindViewById(Resource.Id.settingsDrawSketchOnPhotoSnappingDivider);
 
 				_sketchOnPhotoContainer.Visibility = ViewStates.Gone;
 				_sketchOnPhotoDivider.Visibility = ViewStates.Gone;
@@ -132,7 +132,7 @@ namespace Zalvalix.Jarvis.App.Droid.Modules.Settings.Draw
 			if (ViewModel.Model.ComingFromSketchOnPhoto)
 			{
 				_areaShowLabelsContainer = (LinearLayout) view.FindViewById(Resource.Id.settingsDrawAreaShowLabelsContainer);
-				_areaShowLabelsDivider = (View) view.FindViewById(Resource.Id.settingsDrawAreaShowLabelsDivider);
+				_areaShowLabelsDivider = view.FindViewById(Resource.Id.settingsDrawAreaShowLabelsDivider);
 
 				_areaShowLabelsContainer.Visibility = ViewStates.Gone;
 				_areaShowLabelsDivider.Visibility = ViewStates.Gone;

@@ -57,8 +57,8 @@ namespace Zalvalix.Jarvis.App.Droid.Modules.Settings.User
                 {
                     // Both casts assume ModalArgs is an ActivationArgs whose Sender carries a
                     // module and a page; any other value throws here when the button is pressed.
-                    AppContext.TryActivateModulePage(((DataModel.ApplicationManagement.ApplicationData.ActivationArgs)Model.ModalArgs)
-                        .Sender.Module.GetType(), ((DataModel.ApplicationManagement.ApplicationData.ActivationArgs)Model.ModalArgs)
+                    AppContext.TryActivateModulePage(Model.ModalArgs
+                        .Sender.Module.GetType(), Model.ModalArgs
                         .Sender.Page.GetType(), Model.ModalArgs);
 
                     // Hides the soft keyboard after navigating, since an edit field on this page

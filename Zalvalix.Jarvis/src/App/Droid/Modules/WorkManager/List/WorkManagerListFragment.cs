@@ -233,7 +233,7 @@ namespace Zalvalix.Jarvis.App.Droid.Modules.WorkManager.List
                         // The cast works because GridLayoutManager derives from
                         // LinearLayoutManager. The first visible position and its pixel offset are
                         // captured before the insert so the view can be restored afterwards.
-                        var previousFirstVisibleItem = ((LinearLayoutManager)_layoutManager).FindFirstVisibleItemPosition();
+                        var previousFirstVisibleItem = _layoutManager.FindFirstVisibleItemPosition();
                         var topView = _recyclerView.GetChildAt(0);
                         var topOffset = (topView == null)
                             ? 0
@@ -245,7 +245,7 @@ namespace Zalvalix.Jarvis.App.Droid.Modules.WorkManager.List
                         // to restore.
                         if (previousFirstVisibleItem != -1)
                         {
-                            ((LinearLayoutManager)_layoutManager)
+                            _layoutManager
                                 .ScrollToPositionWithOffset(previousFirstVisibleItem, topOffset);
                         }
 
