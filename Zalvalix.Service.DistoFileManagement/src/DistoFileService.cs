@@ -56,8 +56,7 @@ namespace Zalvalix.Service.DistoFileManagement
 
         public DistoFile ConvertToDocument(DistoFile file)
         {
-            DistoFile file1 = _cmiPersistence.ConvertToDocument(file);
-            return file1;
+            return _cmiPersistence.ConvertToDocument(file);
         }
 
         public void CopyUserDataToFile(DistoFile file)

@@ -13,26 +13,22 @@ namespace Zalvalix.Common.Droid.Helper
         /// </summary>
         public static int PixelToDp(int pixel, Context context)
         {
-            var newCalculatedValue = pixel;
             var displayMetrics = new DisplayMetrics();
             // Uses the application context, so the metrics come from the default display rather
             // than the calling activity's window.
             var windowManager = context.ApplicationContext.GetSystemService(Context.WindowService).JavaCast<IWindowManager>();
             windowManager.DefaultDisplay.GetMetrics(displayMetrics);
             var density = displayMetrics.Density;
-            newCalculatedValue = (int)(pixel / density);
-            return newCalculatedValue;
+            return (int)(pixel / density);
         }
         public static int DpToPixel(int dp, Context context)
         {
-            var newCalculatedValue = dp;
             var displayMetrics = new DisplayMetrics();
             var windowManager = context.ApplicationContext.GetSystemService(Context.WindowService).JavaCast<IWindowManager>();
             windowManager.DefaultDisplay.GetMetrics(displayMetrics);
             var density = displayMetrics.Density;
             // Truncates toward zero. Example: 10 dp at density 2.75 gives 27 px, not 28.
-            newCalculatedValue = (int)(dp * density);
-            return newCalculatedValue;
+            return (int)(dp * density);
         }
        
     }
