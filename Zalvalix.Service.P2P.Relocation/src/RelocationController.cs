@@ -51,9 +51,7 @@ namespace Zalvalix.Service.P2P.Relocation
         public bool RelocationPossible
         {
             get {
-                // Uses the literal 3 rather than MinSecurePointsForStationing, so changing the
-                // constant does not change this check.
-                return ((this._sketch.SecurePoints ).Count >= 3);
+                return ((this._sketch.SecurePoints ).Count >= MinSecurePointsForStationing);
             }
         }
     
@@ -84,7 +82,7 @@ namespace Zalvalix.Service.P2P.Relocation
         {
             get {
             
-                return this._measuredPoints.Count >= 3;
+                return this._measuredPoints.Count >= MinSecurePointsForStationing;
 
             }
         }
@@ -113,9 +111,9 @@ namespace Zalvalix.Service.P2P.Relocation
             // Reset runs before the count check, so a failed Start still clears any earlier
             // session and leaves the controller inactive.
             this.Reset();
-            if ((this._sketch.SecurePoints).Count < 3)
+            if ((this._sketch.SecurePoints).Count < MinSecurePointsForStationing)
             {
-                throw new NotEnoughSecurePointsException(3, (this._sketch.SecurePoints).Count);
+                throw new NotEnoughSecurePointsException(MinSecurePointsForStationing, (this._sketch.SecurePoints).Count);
             }
 
             this._isActive = true;
@@ -227,9 +225,9 @@ namespace Zalvalix.Service.P2P.Relocation
             {
                 throw new ControllerNotActiveException();
             }
-            if (this._measuredPoints.Count < 3)
+            if (this._measuredPoints.Count < MinSecurePointsForStationing)
             {
-                throw new NotEnoughSecurePointsException(3, this._measuredPoints.Count);
+                throw new NotEnoughSecurePointsException(MinSecurePointsForStationing, this._measuredPoints.Count);
             }
 
             // Uses the same tolerance basis as the validation in AddMeasuredSecurePoint, starting
@@ -266,7 +264,7 @@ namespace Zalvalix.Service.P2P.Relocation
 
                 // A successful attempt leaves the counter unchanged, and the while condition then
                 // ends the loop.
-                if (retryCounter <= 3)
+                if (retryCounter <= MaxTriesForAdaptAccuracy)
                 {
                     continue;
                 }

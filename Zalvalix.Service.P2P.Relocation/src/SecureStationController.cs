@@ -53,9 +53,9 @@ namespace Zalvalix.Service.P2P.Relocation
                 // stored points.
                 bool validPointCount = this.IsActive ? (from point in this._securePoints
                                                         where point.SensorLocation.Equals(this._polarToCartesianConverter?.SensorLocation?.Id)
-                                                        select point).Count() < 3 : (from point in this._sketch.SecurePoints
+                                                        select point).Count() < RequiredSecurePointCount : (from point in this._sketch.SecurePoints
                                                                                         where point.SensorLocation.Equals(this._polarToCartesianConverter?.SensorLocation?.Id)
-                                                                                        select point).Count() < 3;
+                                                                                        select point).Count() < RequiredSecurePointCount;
                 return (this.IsSensorLocationAvailable && this.IsCoordinateSystemDefined) && validPointCount;
             }
         }
@@ -81,7 +81,7 @@ namespace Zalvalix.Service.P2P.Relocation
             get {
                 // With the list always allocated, the null-conditional never gives null, and null
                 // >= 3 would be false anyway.
-                return this._securePoints?.Count >= 3;
+                return this._securePoints?.Count >= RequiredSecurePointCount;
             }
         }
 
@@ -164,7 +164,7 @@ namespace Zalvalix.Service.P2P.Relocation
             }
             if (!this.CanFinish)
             {
-                throw new NotEnoughSecurePointsException(3, this._securePoints.Count);
+                throw new NotEnoughSecurePointsException(RequiredSecurePointCount, this._securePoints.Count);
             }
             if (!this.IsCoordinateSystemDefined)
             {

@@ -883,8 +883,8 @@ namespace Zalvalix.Service.P2P.Utils.Calculations
             GM_MEAN_STDDEV Northing2 = default(GM_MEAN_STDDEV);
             GM_MEAN_STDDEV Ori2 = default(GM_MEAN_STDDEV);
             GM_MEAN_STDDEV Scale = default(GM_MEAN_STDDEV);
-            // Working arrays of 10 match the tie-point limit checked below.
-            const int nTargets = 10;
+            // The working arrays are sized to the tie-point limit checked below.
+            const int nTargets = GM2_fs_MaxNoTiePoints;
             ResidualT[] DirnResid = new ResidualT[nTargets];
             ResidualT[] DistResid = new ResidualT[nTargets];
             double dSigmaHTot;
@@ -896,7 +896,7 @@ namespace Zalvalix.Service.P2P.Utils.Calculations
             {
                 return EMAT_RcT.MAT_TooFewObservations;
             }
-            if (nNoTiePoints > 10) /* Too many tie points */
+            if (nNoTiePoints > GM2_fs_MaxNoTiePoints) /* Too many tie points */
             {
                 return EMAT_RcT.MAT_NoSolution;
             }
