@@ -15,12 +15,12 @@ namespace Zalvalix.Service.P2P
         public static MeasurePolarResult MeasurePolar(IDistoSensor distoSensor)
         {
            
-            var result1 = distoSensor.PerformP2PMeasurement();
+            var measurement = distoSensor.PerformP2PMeasurement();
             var result = new MeasurePolarResult()
                              {
-                                 Dist = result1.Distance,
-                                 Hz = result1.Angles.Hz,
-                                 V = result1.Angles.Ve
+                                 Dist = measurement.Distance,
+                                 Hz = measurement.Angles.Hz,
+                                 V = measurement.Angles.Ve
                              };
            
             return result;

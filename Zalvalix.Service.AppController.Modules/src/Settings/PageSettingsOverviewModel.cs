@@ -176,8 +176,8 @@ namespace Zalvalix.Service.AppController.Modules.Settings
         private string GetLanguageTextId(string key)
         {
             // A language key such as "en-US" becomes the text id "language.en_us".
-            string key2 = key.Replace("-", "_").ToLower();
-            return _textLocalization.GetLocalizedText("language." + key2);
+            string textIdKey = key.Replace("-", "_").ToLower();
+            return _textLocalization.GetLocalizedText("language." + textIdKey);
         }
 
         private string GetLocalizedUnitText(string unitKey)

@@ -187,7 +187,7 @@ namespace Zalvatia.Framework.Droid.Wrappers
 		{
 			var directory = new System.IO.DirectoryInfo(path);
 			var directories = directory.GetDirectories();
-			List<System.IO.FileInfo> temp = new List<System.IO.FileInfo>();
+			List<System.IO.FileInfo> foundFiles = new List<System.IO.FileInfo>();
 
 
 			//loop folders
@@ -198,13 +198,13 @@ namespace Zalvatia.Framework.Droid.Wrappers
 				{
 					foreach (System.IO.FileInfo file in dir.GetFiles(searchPattern))
 					{
-						temp.Add(file);
+						foundFiles.Add(file);
 					}
 				}
 			}
 
 			List<System.IO.FileInfo> orderedFiles =
-				temp.OrderByDescending(fi => fi.LastWriteTime).ToList();
+				foundFiles.OrderByDescending(fi => fi.LastWriteTime).ToList();
 
 			if (count <= 0)
 			{
@@ -252,12 +252,11 @@ namespace Zalvatia.Framework.Droid.Wrappers
 		public IList<string> GetMostRecentPlanFiles(string basePath, string cmiFileSearchPattern, int count)
 		{
 			var directory = new System.IO.DirectoryInfo(basePath);
-			var planFilesInBasePath = directory.GetFiles(cmiFileSearchPattern);
 
-			var temp = new List<System.IO.FileInfo>();
+			var foundFiles = new List<System.IO.FileInfo>();
 			foreach (var file in directory.GetFiles(cmiFileSearchPattern))
 			{
-				temp.Add(file);
+				foundFiles.Add(file);
 			}
 
 			//loop folders
@@ -268,24 +267,24 @@ namespace Zalvatia.Framework.Droid.Wrappers
 				{
 					foreach (System.IO.FileInfo file in files)
 					{
-						temp.Add(file);
+						foundFiles.Add(file);
 					}
 
-					foreach (System.IO.DirectoryInfo directory2 in dir.GetDirectories())
+					foreach (System.IO.DirectoryInfo subDirectory in dir.GetDirectories())
 					{
-						System.IO.FileInfo[] filesInSubFolder = directory2.GetFiles(cmiFileSearchPattern);
+						System.IO.FileInfo[] filesInSubFolder = subDirectory.GetFiles(cmiFileSearchPattern);
 						if (filesInSubFolder.Any(info => info.Name == "Plan.cmi"))
 						{
-							temp.Add(filesInSubFolder.First(info => info.Name == "Plan.cmi"));
+							foundFiles.Add(filesInSubFolder.First(info => info.Name == "Plan.cmi"));
 						}
 					}
 				}
 				else if (files.Any(info => info.Name == "Plan.cmi"))
 				{
-					temp.Add(files.First(info => info.Name == "Plan.cmi"));
+					foundFiles.Add(files.First(info => info.Name == "Plan.cmi"));
 				}
 			}
-			return OrderAndTrimFilePathList(count, temp);
+			return OrderAndTrimFilePathList(count, foundFiles);
 		}
 
 		
@@ -297,7 +296,7 @@ namespace Zalvatia.Framework.Droid.Wrappers
 		{
 			var directory = new System.IO.DirectoryInfo(path);
 		
-			var temp = directory.GetFiles(searchPattern).ToList();
+			var foundFiles = directory.GetFiles(searchPattern).ToList();
 
 			System.IO.DirectoryInfo[] directories = directory.GetDirectories();
 
@@ -306,7 +305,7 @@ namespace Zalvatia.Framework.Droid.Wrappers
 			{
 				foreach (var file in dir.GetFiles(searchPattern))
 				{
-					temp.Add(file);
+					foundFiles.Add(file);
 				}
 				
 				foreach (System.IO.DirectoryInfo dir2 in dir.GetDirectories())
@@ -316,13 +315,13 @@ namespace Zalvatia.Framework.Droid.Wrappers
 					{
 						foreach (System.IO.FileInfo file in files)
 						{
-							temp.Add(file);
+							foundFiles.Add(file);
 						}
 					}
 				}
 			}
 
-			return OrderAndTrimFilePathList(count, temp);
+			return OrderAndTrimFilePathList(count, foundFiles);
 		}
 
 		/// <inheritdoc />
@@ -335,8 +334,8 @@ namespace Zalvatia.Framework.Droid.Wrappers
 		public IList<string> GetMostRecentSingleCmiFiles(string path, string searchPattern, int count)
 		{
 			var directory = new System.IO.DirectoryInfo(path);
-			var temp = directory.GetFiles(searchPattern).ToList();
-			return OrderAndTrimFilePathList(count, temp);
+			var foundFiles = directory.GetFiles(searchPattern).ToList();
+			return OrderAndTrimFilePathList(count, foundFiles);
 		}
 
 		/// <summary>

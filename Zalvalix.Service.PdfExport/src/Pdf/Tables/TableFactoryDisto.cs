@@ -47,15 +47,15 @@ namespace Zalvalix.Service.PdfExport.Pdf.Tables
 			var p2PAreaMeasurements = items.Where(x => x.Type == ContainerType.P2PArea).ToList();
 			var distanceMeasurements = items.Where(x => x.Type == ContainerType.Distance).ToList();
 			var calculationMeasurements = items.Where(x => x.Type == ContainerType.CalculateDistance).ToList();
-			var calculationMeasurements2 = items.Where(x => x.Type == ContainerType.CalculateArea).ToList();
-			var calculationMeasurements3 = items.Where(x => x.Type == ContainerType.CalculatePitch).ToList();
-			var calculationMeasurements4 = items.Where(x => x.Type == ContainerType.CalculateHeight).ToList();
+			var areaCalculationMeasurements = items.Where(x => x.Type == ContainerType.CalculateArea).ToList();
+			var pitchCalculationMeasurements = items.Where(x => x.Type == ContainerType.CalculatePitch).ToList();
+			var heightCalculationMeasurements = items.Where(x => x.Type == ContainerType.CalculateHeight).ToList();
 
 			// Distance, area, pitch and height calculations are merged into one list in that
 			// order, so they share a single "calculations" separator and section.
-			calculationMeasurements.AddRange(calculationMeasurements2);
-			calculationMeasurements.AddRange(calculationMeasurements3);
-			calculationMeasurements.AddRange(calculationMeasurements4);
+			calculationMeasurements.AddRange(areaCalculationMeasurements);
+			calculationMeasurements.AddRange(pitchCalculationMeasurements);
+			calculationMeasurements.AddRange(heightCalculationMeasurements);
 
 			// This call order sets the section order in the PDF: P2P area, volume, P2P distance,
 			// area, distance, calculations. It differs from the order the lists are built above.

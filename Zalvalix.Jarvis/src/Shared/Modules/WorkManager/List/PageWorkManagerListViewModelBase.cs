@@ -1754,13 +1754,13 @@ namespace Zalvalix.Jarvis.Shared.Modules.WorkManager.List
         {
             // Only sketches and sketches on photo take part in item tags. Each contributes only
             // its first document.
-            List<DistoFile> items1 = items.Where(item => item.ListType == WorkManagerListType.Sketch || item.ListType == WorkManagerListType.SketchOnPhoto).Select(item => item.File).ToList();
-            List<Document> documents = items1.Select(file => file.Documents.First()).ToList();
+            List<DistoFile> sketchFiles = items.Where(item => item.ListType == WorkManagerListType.Sketch || item.ListType == WorkManagerListType.SketchOnPhoto).Select(item => item.File).ToList();
+            List<Document> documents = sketchFiles.Select(file => file.Documents.First()).ToList();
             List<Project> projects = items
                 .Where(item => item.ListType == WorkManagerListType.Project || item.File.Content == DistoFileContents.Project)
                 .Select(item => item.File).ToList()
                 .Select(file => file.Project).ToList();
-            List<WorkManagerListItem> projectRelatedItems = Model.GetRelatedDocumentProjects(items1);
+            List<WorkManagerListItem> projectRelatedItems = Model.GetRelatedDocumentProjects(sketchFiles);
             
             // We need to check, if the selected items differ from each other
             // Therefore we filter out the ones of duplicate ids
