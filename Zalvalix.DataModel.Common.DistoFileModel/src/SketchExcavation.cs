@@ -53,8 +53,6 @@ namespace Zalvalix.DataModel.Common.DistoFileModel
 
 		public EPolygonDirection GetOutLineDirection(Point2D[] vertices)
 		{
-			// The value from CPolygon2D is cast straight to EPolygonDirection, so the two sets of
-			// values must stay aligned.
 			return CPolygon2D.GetPointsDirection(vertices);
 		}
 

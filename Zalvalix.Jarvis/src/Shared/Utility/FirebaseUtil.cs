@@ -232,9 +232,8 @@ public class FirebaseUtil
             return "SketchPlan";
         if (pT == typeof(PageJarvisP2PModel))
         {
-            // The double cast succeeds only if PageJarvisP2PModel derives from PageSketchP2PModel;
-            // otherwise it throws InvalidCastException. A P2P sketch that is neither MeasurePlan
-            // nor MeasureFacade falls through to an empty string.
+            // A P2P sketch that is neither MeasurePlan nor MeasureFacade falls through to an empty
+            // string.
             var SketchType = ((PageJarvisP2PModel)activePage).P2PController.GetSketch().SketchType;
             if (SketchType == SketchType.MeasurePlan)
                 return "MeasurePlan";

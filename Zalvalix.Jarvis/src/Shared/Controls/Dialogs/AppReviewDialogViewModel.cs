@@ -20,10 +20,6 @@ namespace Zalvalix.Jarvis.Shared.Controls.Dialogs
         public Action PostponeAction { get; private set; }
         public Action NegativeAction { get; private set; }
 
-        /// <summary>
-        /// Casts TextLocalization to IBasicTextLocalization, so the dialog base must supply that
-        /// interface or this throws an invalid cast.
-        /// </summary>
         public string TitleText => TextLocalization.GetLocalizedText(_titleTextId);
         public string DescriptionText => TextLocalization.GetLocalizedText(_descriptionTextId);
         public string PositiveButtonText => TextLocalization.GetLocalizedText(_positiveButtonTextId);

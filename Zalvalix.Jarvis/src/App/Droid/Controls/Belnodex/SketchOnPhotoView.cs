@@ -41,8 +41,7 @@ namespace Zalvalix.Jarvis.App.Droid.Controls.Belnodex
                     return true;
                 }
 
-                // ActiveBuilder is cast to DrawingBuilder; any other builder type throws here and
-                // ends in the catch below with style 2000.
+                // A failure here ends in the catch below with style 2000.
                 var element = ViewModel.ActiveBuilder.Elements?.GetElement(featureIdentifier);
                 // Records whether the element came from the active builder; it is passed to
                 // GetStyleId alongside the element.

@@ -130,8 +130,7 @@ namespace Zalvalix.Jarvis.App.Droid.Controls.Belnodex
             try
             {
                 DrawingElement feature = null;
-                // ActiveBuilder is cast to DrawingBuilder directly. If the cast throws, it lands
-                // in the catch below, and the method returns 2000 with false.
+                // A failure here lands in the catch below, and the method returns 2000 with false.
                 if (ViewModel.ActiveBuilder.Elements != null)
                 {
                     feature = ViewModel.ActiveBuilder.Elements.GetElement(featureIdentifier);

@@ -55,8 +55,8 @@ namespace Zalvalix.Jarvis.App.Droid.Modules.Settings.User
             {
                 Action = () =>
                 {
-                    // Both casts assume ModalArgs is an ActivationArgs whose Sender carries a
-                    // module and a page; any other value throws here when the button is pressed.
+                    // ModalArgs' Sender must carry a module and a page; a missing one throws here
+                    // when the button is pressed.
                     AppContext.TryActivateModulePage(Model.ModalArgs
                         .Sender.Module.GetType(), Model.ModalArgs
                         .Sender.Page.GetType(), Model.ModalArgs);

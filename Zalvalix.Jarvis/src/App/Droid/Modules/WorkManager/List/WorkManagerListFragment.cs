@@ -230,9 +230,8 @@ namespace Zalvalix.Jarvis.App.Droid.Modules.WorkManager.List
                 {
                     try
                     {
-                        // The cast works because GridLayoutManager derives from
-                        // LinearLayoutManager. The first visible position and its pixel offset are
-                        // captured before the insert so the view can be restored afterwards.
+                        // The first visible position and its pixel offset are captured before the
+                        // insert so the view can be restored afterwards.
                         var previousFirstVisibleItem = _layoutManager.FindFirstVisibleItemPosition();
                         var topView = _recyclerView.GetChildAt(0);
                         var topOffset = (topView == null)
