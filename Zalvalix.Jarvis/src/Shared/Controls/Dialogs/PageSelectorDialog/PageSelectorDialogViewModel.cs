@@ -131,7 +131,7 @@ namespace Zalvalix.Jarvis.Shared.Controls.Dialogs.PageSelectorDialog
         {
             if (Int32.TryParse(_selectedPageNumberEditTextView.Text, out int result))
             {
-                if (result <= _numberOfPages && result > 0)
+                if (IsPageInRange(result))
                 {
                     _currentSelectedPageNumber = result;
                     _isInRange = true;
@@ -144,6 +144,8 @@ namespace Zalvalix.Jarvis.Shared.Controls.Dialogs.PageSelectorDialog
             }
         }
 
+        private bool IsPageInRange(int page) => page > 0 && page <= _numberOfPages;
+
         /// <summary>
         /// The arrows only move within 1..NumberOfPages. A stored out-of-range number such as 0 or
         /// 15 of 12 can still step back into range. The edit text is not updated here, so the view
@@ -154,7 +156,7 @@ namespace Zalvalix.Jarvis.Shared.Controls.Dialogs.PageSelectorDialog
             if (_currentSelectedPageNumber < _numberOfPages)
             {
                 _currentSelectedPageNumber++;
-                _isInRange = _currentSelectedPageNumber > 0 && _currentSelectedPageNumber <= _numberOfPages;
+                _isInRange = IsPageInRange(_currentSelectedPageNumber);
             }
         }
 
@@ -166,7 +168,7 @@ namespace Zalvalix.Jarvis.Shared.Controls.Dialogs.PageSelectorDialog
             if (_currentSelectedPageNumber > 1)
             {
                 _currentSelectedPageNumber--;
-                _isInRange = _currentSelectedPageNumber > 0 && _currentSelectedPageNumber <= _numberOfPages;
+                _isInRange = IsPageInRange(_currentSelectedPageNumber);
             }
         }
     }
