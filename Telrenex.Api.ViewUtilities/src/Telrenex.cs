@@ -9,7 +9,7 @@ namespace Telrenex.Api.ViewUtilities
     public class Telrenex : ITelrenex
     {
         private static volatile IList<ICallbackExecutor> CallbackExecutors;
-        private static readonly object CallbackExecutorsLock = new object();
+        private static readonly object CallbackListsLock = new object();
         private static volatile IList<ICustomDataCallback> CustomSourceCallbacks;
         private static nint _customSourceCallbackPtr;
         private static nint _callbackExecutorPtr;
@@ -263,7 +263,7 @@ namespace Telrenex.Api.ViewUtilities
 
         public void RegisterCallbackReceiver(ICallbackExecutor callbackExecutor)
         {
-            lock (CallbackExecutorsLock)
+            lock (CallbackListsLock)
             {
                 var executors = new List<ICallbackExecutor>(CallbackExecutors);
                 executors.Add(callbackExecutor);
@@ -273,7 +273,7 @@ namespace Telrenex.Api.ViewUtilities
 
         public void UnRegisterCallbackReceiver(ICallbackExecutor callbackExecutor)
         {
-            lock (CallbackExecutorsLock)
+            lock (CallbackListsLock)
             {
                 var executors = new List<ICallbackExecutor>(CallbackExecutors);
                 executors.Remove(callbackExecutor);
@@ -283,7 +283,7 @@ namespace Telrenex.Api.ViewUtilities
 
         public void RegisterCustomSourceCallback(ICustomDataCallback customDataCallback)
         {
-            lock (CallbackExecutorsLock)
+            lock (CallbackListsLock)
             {
                 var callbacks = new List<ICustomDataCallback>(CustomSourceCallbacks);
                 callbacks.Add(customDataCallback);
@@ -293,7 +293,7 @@ namespace Telrenex.Api.ViewUtilities
 
         public void UnRegisterCustomSourceCallback(ICustomDataCallback customDataCallback)
         {
-            lock (CallbackExecutorsLock)
+            lock (CallbackListsLock)
             {
                 var callbacks = new List<ICustomDataCallback>(CustomSourceCallbacks);
                 callbacks.Remove(customDataCallback);
