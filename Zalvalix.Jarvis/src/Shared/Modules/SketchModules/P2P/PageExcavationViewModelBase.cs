@@ -271,14 +271,9 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules.P2P
 
             Action okAction = () =>
             {
-                var decimalSeparator = CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator;
-                // Both "," and "." are mapped to the current culture's separator, so either key
-                // works. For example, "1.5" becomes "1,5" under a comma culture before the
-                // culture-aware double.Parse.
-                var valueText = editTextVm.Text.Replace(",", decimalSeparator).Replace(".", decimalSeparator);
                 // The parsed number is in the user's display length unit. It is converted to the
                 // internal unit before it reaches the controller.
-                var value = NumberLocalization.GetDelocalizedValue(double.Parse(valueText), MeasureType.Length);
+                var value = NumberLocalization.GetDelocalizedValue(ParseEnteredNumber(editTextVm.Text), MeasureType.Length);
                 // The depth is tied to the chosen point's position.
                 Model.ExcavationController.SetDepthForPoint(sketchPoint.Position, value);
             };
@@ -340,6 +335,15 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules.P2P
             ShowMessageDialog(viewModel);
         }
 
+        private static double ParseEnteredNumber(string text)
+        {
+            var decimalSeparator = CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator;
+            // Both "," and "." are mapped to the current culture's separator, so either key
+            // works. For example, "1.5" becomes "1,5" under a comma culture before the
+            // culture-aware double.Parse.
+            return double.Parse(text.Replace(",", decimalSeparator).Replace(".", decimalSeparator));
+        }
+
         private void GoToMeasureSlopeStep()
         {
             // Backing out of the slope step clears the depth, so the depth choice starts fresh.
@@ -375,11 +379,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules.P2P
 
             Action okAction = () =>
             {
-                // As in the depth entry, both "," and "." are mapped to the current culture's
-                // separator before the culture-aware double.Parse.
-                var decimalSeparator = CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator;
-                var valueText = ediTextVm.Text.Replace(",", decimalSeparator).Replace(".", decimalSeparator);
-                Model.ExcavationController.SetSlopeDegrees(double.Parse(valueText));
+                Model.ExcavationController.SetSlopeDegrees(ParseEnteredNumber(ediTextVm.Text));
             };
 
             Action cancelAction = () =>
