@@ -142,9 +142,7 @@ namespace Zalvalix.Service.Http
                 }
                 catch (Exception ex)
                 {
-                    Error error = new Error();
-                    error.Message = (ex.InnerException ?? ex).Message;
-                    response = new HttpResponse<T>(null, default(T), error);
+                    response = new HttpResponse<T>(ex);
                 }
                 
                 callback?.Invoke(response);

@@ -31,6 +31,14 @@ namespace Zalvalix.Service.Http
         {
             _error = error;
         }
+
+        /// <summary>
+        /// A request that failed before any reply: no message, and the failure's own message as the
+        /// error.
+        /// </summary>
+        public HttpResponse(System.Exception failure) : this(null, default(T), new Error { Message = (failure.InnerException ?? failure).Message })
+        {
+        }
         
         private string ContentAsString()
         {

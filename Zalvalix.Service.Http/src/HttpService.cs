@@ -99,17 +99,12 @@ namespace Zalvalix.Service.Http
                 
                 // Error bodies are read as a JSON string here, falling back to the raw text, but as
                 // an Error object in Execute.
-                string deserialisedError = null;
-                var parsed = false;
+                string deserialisedError;
                 try
                 {
                     deserialisedError = await _contentConverter.DeserializeAsync<string>(httpResponseMessage.Content);
-                    parsed = true;
                 }
                 catch (Exception)
-                {
-                }
-                if (!parsed)
                 {
                     deserialisedError = await httpResponseMessage.Content.ReadAsStringAsync();
                 }
@@ -144,9 +139,7 @@ namespace Zalvalix.Service.Http
                 }
                 catch (Exception ex)
                 {
-                    Error error = new Error();
-                    error.Message = (ex.InnerException ?? ex).Message;
-                    response = new HttpResponse<T>(null, default(T), error);
+                    response = new HttpResponse<T>(ex);
                 }
                 callback?.Invoke(response);
             });
