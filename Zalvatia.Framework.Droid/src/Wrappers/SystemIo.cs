@@ -253,11 +253,7 @@ namespace Zalvatia.Framework.Droid.Wrappers
 		{
 			var directory = new System.IO.DirectoryInfo(basePath);
 
-			var foundFiles = new List<System.IO.FileInfo>();
-			foreach (var file in directory.GetFiles(cmiFileSearchPattern))
-			{
-				foundFiles.Add(file);
-			}
+			var foundFiles = directory.GetFiles(cmiFileSearchPattern).ToList();
 
 			//loop folders
 			foreach (System.IO.DirectoryInfo dir in directory.GetDirectories())
