@@ -860,15 +860,14 @@ namespace Zalvatia.Framework.Droid.Wrappers
 				output = reader.ReadToEnd();
 			}
 			process.WaitFor();
+			errorTask.Wait();
 
 			// A non-zero exit yields an empty string; standard output is returned only on success.
 			if (process.ExitValue() != 0)
 			{
-				string error = errorTask.Result;
 				return string.Empty;
 			}
 
-			errorTask.Wait();
 			return output;
 		}
 

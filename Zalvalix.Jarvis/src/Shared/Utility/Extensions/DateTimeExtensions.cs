@@ -15,8 +15,7 @@ public static class DateTimeExtensions
     {
         var origin = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
         // ToUniversalTime treats Unspecified and Local kinds as local time and keeps Utc dates
-        // as they are. For example, 1
-        // Jan 1970 01:00 local in a UTC+1 zone gives 0.
+        // as they are. For example, 1 Jan 1970 01:00 local in a UTC+1 zone gives 0.
         TimeSpan diff = date.ToUniversalTime() - origin;
         // The result is milliseconds since the Unix epoch, truncated toward zero, so any
         // sub-millisecond part is dropped.
