@@ -90,14 +90,14 @@ namespace Zalvatia.Framework.Localization
             if (!_languageFiles.TryGetValue(language, out stream))
                 throw new ArgumentException("Language not registered", "language");
 
-            _currentLanguage = language;
-
             Func<Stream> englishStream = null;
             // English is required only when another language is chosen; choosing English itself
             // passes a null fallback stream.
             if (!EnglishLanguage.Equals(language) && !_languageFiles.TryGetValue(EnglishLanguage, out englishStream))
                 throw new ArgumentException("English Language not registered");
             _textDictionary = new TextDictionary(_translationFileReader, stream, englishStream);
+            // Set only once the texts are loaded, so a failed attempt can be retried.
+            _currentLanguage = language;
             OnLanguageChanged();
         }
 

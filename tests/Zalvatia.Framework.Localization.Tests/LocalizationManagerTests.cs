@@ -48,4 +48,19 @@ msgstr ""Empty in English""
         Assert.Equal("Empty in English", manager.GetLocalizedText("empty.key"));
         Assert.Equal("File open", manager.GetLocalizedText("menu.file_open"));
     }
+
+    [Fact]
+    public void LanguageThatFailedToLoadIsLoadedOnTheNextAttempt()
+    {
+        LocalizationManager.Create(new PoTranslationFileReader());
+        var manager = LocalizationManager.Instance;
+        manager.RegisterLanguage("de", () => Open(German));
+        Assert.Throws<System.ArgumentException>(() => manager.SetLanguage("de"));
+        Assert.Null(manager.GetLanguage());
+
+        manager.RegisterLanguage("en", () => Open(English));
+        manager.SetLanguage("de");
+        Assert.Equal("de", manager.GetLanguage());
+        Assert.Equal("Datei öffnen", manager.GetLocalizedText("file.open"));
+    }
 }
