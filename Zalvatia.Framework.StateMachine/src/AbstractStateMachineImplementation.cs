@@ -46,15 +46,15 @@ namespace Zalvatia.Framework.StateMachine
         }
 
         /// <summary>
-        /// States and actions are deleted before the thread is terminated, so a command still
-        /// running at this point may see them gone. After this call _thread is null, and any
-        /// further queue, timer or wait call throws NullReferenceException.
+        /// The thread is terminated before states and actions are deleted, so a command still
+        /// running at this point finishes with them in place. After this call _thread is null, and
+        /// any further queue, timer or wait call throws NullReferenceException.
         /// </summary>
         public virtual void ExitInstance()
         {
+            _thread.Terminate();
             DeleteStates();
             DeleteActions();
-            _thread.Terminate();
             _thread = null;
         }
 

@@ -80,11 +80,11 @@ namespace Zalvatia.Framework.StateMachine
 
         public virtual void ExitInstance()
         {
-            // States and actions are removed before the thread is terminated. After this call
+            // The thread is terminated before states and actions are removed. After this call
             // _thread is null, and any queue, timer or wait call throws NullReferenceException.
+            _thread.Terminate();
             DeleteStates();
             DeleteActions();
-            _thread.Terminate();
             _thread = null;
         }
 

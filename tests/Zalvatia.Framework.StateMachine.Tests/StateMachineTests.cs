@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Threading;
+using System.Threading.Tasks;
 using Zalvatia.Framework.StateMachine;
 using Zalvatia.Framework.StateMachine.Exceptions;
 using StateMachineTestModel;
@@ -11,6 +12,7 @@ namespace StateMachineTestModel
         public readonly List<string> Log = new List<string>();
         public readonly ManualResetEvent Gate = new ManualResetEvent(true);
         public readonly ManualResetEvent InStartup = new ManualResetEvent(false);
+        public State IdleAfterGate;
         public Machine(string id) : base(id) { Implementation = new Impl(this); }
         public AbstractStateMachineImplementation Impl => Implementation;
     }
@@ -26,7 +28,7 @@ namespace StateMachineTestModel
     {
         public override void Enter(StateMachine c) => ((Impl)c).M.Log.Add("enter Idle");
         public override void Exit(StateMachine c) => ((Impl)c).M.Log.Add("exit Idle");
-        public override void Startup(StateMachine c) { ((Impl)c).M.InStartup.Set(); ((Impl)c).M.Gate.WaitOne(); c.ChangeState<Running>(); }
+        public override void Startup(StateMachine c) { ((Impl)c).M.InStartup.Set(); ((Impl)c).M.Gate.WaitOne(); ((Impl)c).M.IdleAfterGate = c.GetState<Idle>(); c.ChangeState<Running>(); }
         public override void Start(StateMachine c) => ((Impl)c).M.Log.Add("start");
     }
 
@@ -77,5 +79,21 @@ public class StateMachineTests
         again.Synchronize(5000);
         Assert.Equal("start", m.Log[^1]);
         m.Dispose();
+    }
+
+    [Fact]
+    public void DisposeWaitsForTheRunningCommandBeforeDeletingStates()
+    {
+        var m = new Machine("sm-exit");
+        m.InitInstance();
+        var idle = m.Impl.CurrentState;
+        m.Gate.Reset();
+        m.Startup();
+        Assert.True(m.InStartup.WaitOne(5000));
+        var dispose = Task.Run(m.Dispose);
+        Thread.Sleep(200);
+        m.Gate.Set();
+        Assert.True(dispose.Wait(5000));
+        Assert.Same(idle, m.IdleAfterGate);
     }
 }
