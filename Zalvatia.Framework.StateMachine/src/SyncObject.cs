@@ -134,7 +134,14 @@ namespace Zalvatia.Framework.StateMachine
                 _manualResetEvent.Reset();
                 // Runs after the reset, so a pending exception is thrown and cleared while the
                 // object is already unsignalled.
-                HasException();
+                try
+                {
+                    HasException();
+                }
+                finally
+                {
+                    _exception = null;
+                }
             }
         }
 
@@ -142,12 +149,10 @@ namespace Zalvatia.Framework.StateMachine
         {
             lock (this)
             {
-                // The field is cleared before throwing, so only one waiter ever sees the
-                // exception.
+                // The field stays set until ResetCompletion, so every waiter sees the exception.
                 if (_exception != null)
                 {
                     Exception exception = _exception;
-                    _exception = null;
                     throw exception;
                 }
             }

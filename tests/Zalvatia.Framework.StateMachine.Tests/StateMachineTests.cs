@@ -96,4 +96,14 @@ public class StateMachineTests
         Assert.True(dispose.Wait(5000));
         Assert.Same(idle, m.IdleAfterGate);
     }
+
+    [Fact]
+    public void AttachedExceptionReachesEveryWaiter()
+    {
+        var sync = new SyncObject();
+        var waiters = new[] { Task.Run(() => sync.Synchronize(5000)), Task.Run(() => sync.Synchronize(5000)) };
+        sync.AttachException(new InvalidStateException("sm-waiters"));
+        foreach (var waiter in waiters)
+            Assert.Throws<InvalidStateException>(() => waiter.GetAwaiter().GetResult());
+    }
 }
