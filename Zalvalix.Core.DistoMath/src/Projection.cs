@@ -328,16 +328,31 @@ namespace Zalvalix.Core.DistoMath
         /// <returns></returns>
         public bool IsSame(Projection other)
         {
-            // Vectors and the sensor location are compared by reference and angles exactly, so
-            // projections count as the same only when they share those instances.
+            // Vectors, the sensor location and angles are compared by value exactly, so
+            // projections built from the same plane and sensor settings count as the same. The
+            // plane distance is compared too, since a ground view sets none of the vectors.
             return other != null &&
-            ReferenceEquals(_rotAxisToHorizon, other._rotAxisToHorizon)
+            IsSame(_rotAxisToHorizon, other._rotAxisToHorizon)
             && _rotAngleToHorizon == other._rotAngleToHorizon
             && _rotAngleToXAxis == other._rotAngleToXAxis
-            && ReferenceEquals(_translation, other._translation)
-            && ReferenceEquals(_gradient, other._gradient)
-            && ReferenceEquals(_horizontalCorrection, other._horizontalCorrection)
-            && ReferenceEquals(_sensorLocation, other._sensorLocation);
+            && IsSame(_translation, other._translation)
+            && IsSame(_gradient, other._gradient)
+            && _horizontalCorrection.X == other._horizontalCorrection.X
+            && _horizontalCorrection.Y == other._horizontalCorrection.Y
+            && _plane.Distance == other._plane.Distance
+            && IsSame(_sensorLocation, other._sensorLocation);
+        }
+
+        private static bool IsSame(Vector vector, Vector other)
+        {
+            return vector == null ? other == null : other != null
+                && vector.X == other.X && vector.Y == other.Y && vector.Z == other.Z;
+        }
+
+        private static bool IsSame(IPoint3D point, IPoint3D other)
+        {
+            return point == null ? other == null : other != null
+                && point.X == other.X && point.Y == other.Y && point.Z == other.Z;
         }
 
         public void SetOverviewMode(bool overview) {}

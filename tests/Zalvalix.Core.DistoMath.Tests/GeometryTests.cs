@@ -112,6 +112,20 @@ namespace Zalvalix.Core.DistoMath.Tests
         }
 
         [Fact]
+        public void ProjectionsFromTheSameSettingsAreTheSame()
+        {
+            Projection Wall(double y, double sensorX) =>
+                new Projection(new Plane(new Point3D(0, y, 0), new Vector(0, 1, 0.2)), new Point3D(sensorX, -5, 1));
+            Projection Floor(double z) => new Projection(new Plane(new Point3D(0, 0, z), new Vector(0, 0, 1)));
+
+            Assert.True(Wall(2, 1).IsSame(Wall(2, 1)));
+            Assert.False(Wall(2, 1).IsSame(Wall(3, 1)));
+            Assert.False(Wall(2, 1).IsSame(Wall(2, 4)));
+            Assert.True(Floor(0).IsSame(Projection.GroundProjection));
+            Assert.False(Floor(0).IsSame(Floor(3)));
+        }
+
+        [Fact]
         public void BoxesGrowWithTheirPointsAndPad()
         {
             var box = new Box2D();
