@@ -128,8 +128,8 @@ namespace Telrenex.Api.Service
             try
             {
                 // Single throws if the layer id is absent or appears more than once. Any failure,
-                // including empty or unparseable output, yields (0,0), which callers cannot tell
-                // apart from a real hit at the origin.
+                // including empty or unparseable output, yields a NaN point, which IsValid
+                // rejects, so callers can tell it apart from a real hit.
                 var result = SerializerHelper.DeserializeObject<DepthClick>(jsonOut);
 
                 var layerInfo = result.LayerClickInfo.Single(p => p.LayerId == layerId);
@@ -138,7 +138,7 @@ namespace Telrenex.Api.Service
             }
             catch (Exception)
             {
-                return new World2DPoint(0, 0);
+                return new World2DPoint(double.NaN, double.NaN);
             }
         }
 

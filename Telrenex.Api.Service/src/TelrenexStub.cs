@@ -60,7 +60,7 @@ namespace Telrenex.Api.Service
 
         public bool Execute(int compositeId, string json, bool stopAtFirstSuccess, out string jsonOut)
         {
-            // With empty output, GetPosition ends up in its (0,0) fallback.
+            // With empty output, GetPosition ends up in its invalid (NaN) fallback.
             jsonOut = String.Empty;
             return true;
         }
