@@ -40,6 +40,17 @@ namespace Jarvis.Settings.Tests
 			Assert.Contains ("<value>SquareMillimeter</value>", File.ReadAllText (Path.Combine (home, "Documents", "Settings.xml")));
 		}
 
+		/// <summary>A metric length unit picked in the unit list brings its own area unit: 0.1 cm gives cm², then 0.001 m gives m².</summary>
+		[Fact]
+		public void PickedMetricLengthUnitSetsItsOwnAreaUnit ()
+		{
+			var settings = Path.Combine (home, "Documents", "Settings.xml");
+			Run (FirstStart + "tap tvTitle\ntap menuList 10\ntap settings_unit\ntap recyclerView 2\nback\n");
+			Assert.Contains ("<id>unit.area</id>\n    <value>SquareCentimeter</value>", File.ReadAllText (settings));
+			Run (Menu + "tap menuList 10\ntap settings_unit\ntap recyclerView 0\nback\n");
+			Assert.Contains ("<id>unit.area</id>\n    <value>SquareMeter</value>", File.ReadAllText (settings));
+		}
+
 		[Fact]
 		public void SwitchesAreKeptAfterRestartAndResetAfterYes ()
 		{

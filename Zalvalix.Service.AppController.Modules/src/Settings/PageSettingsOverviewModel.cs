@@ -254,10 +254,10 @@ namespace Zalvalix.Service.AppController.Modules.Settings
             {
                 case LengthUnit.Centimeter:
                 case LengthUnit.Centimeter1:
-                    areaUnit = AreaUnit.SquareMeter;
+                    areaUnit = AreaUnit.SquareCentimeter;
                     break;
                 case LengthUnit.Meter:
-                    areaUnit = AreaUnit.SquareCentimeter;
+                    areaUnit = AreaUnit.SquareMeter;
                     break;
                 case LengthUnit.Millimeter:
                     areaUnit = AreaUnit.SquareMillimeter;
