@@ -3,7 +3,9 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using Zalvalix.DataModel.ApplicationManagement.ApplicationData;
+using Zalvalix.DataModel.ApplicationManagement.DistoCoreServices;
 using Zalvalix.DataModel.ApplicationManagement.Progress;
 using Zalvalix.DataModel.Common.DistoFileModel;
 using Zalvalix.DataModel.Common.Settings;
@@ -11,9 +13,12 @@ using Zalvalix.DataModel.Export;
 using Zalvalix.Service.AppController.Modules.Export;
 using Zalvalix.Service.AppController.Modules.Export.ActionFactory;
 using Zalvalix.Service.AppController.Modules.Export.Items;
+using Zalvalix.Service.AppController.Modules.RealityCapture;
 using Zalvalix.Service.AppController.Modules.WorkManager;
 using Zalvalix.Service.AppController.Validators;
 using Zalvalix.Service.Persistence;
+using Zalvalix.Service.RealityCapture;
+using Zalvalix.Service.RealityCapture.Drawing;
 using Zalvatia.Framework.Common.Wrappers;
 
 namespace Zalvalix.Service.AppController.Tests
@@ -98,6 +103,36 @@ namespace Zalvalix.Service.AppController.Tests
             Assert.True(File.Exists(path));
             Assert.Contains(exportCall, calls);
             Assert.Equal(openCall, calls.Last());
+        }
+
+        /// <summary>The first run takes 100 ms, the second 400 ms.</summary>
+        class SlowPointService : IScenePointCalulationService
+        {
+            int _calls;
+            public readonly ScenePoint[] Results = { new ScenePoint(), new ScenePoint() };
+            public ScenePoint CalculatePoint(PicturePoint point)
+            {
+                var call = Interlocked.Increment(ref _calls);
+                Thread.Sleep(call == 1 ? 100 : 400);
+                return Results[call - 1];
+            }
+            public SceneLine TryCalculateSceneLine(DrawingSceneLine line) => null;
+            public bool TryCalculateAreaLine(DrawingAreaLine line, DataModel.Common.DistoFileModel.ComputationResults.LineComputationResult computationResult) => false;
+            public SceneArea TryComputeSceneArea(DrawingSceneArea area) => null;
+            public Pose BasePose => null;
+            public bool IsComputationReady => true;
+        }
+
+        [Fact]
+        public void ScenePointCalculator_AWaiterGetsTheResultOfTheLatestRun()
+        {
+            var service = new SlowPointService();
+            var calculator = new ScenePointCalculator(service, false);
+            var point = new DrawingScenePoint();
+            calculator.Calculate(point);
+            calculator.Calculate(point);
+            calculator.WaitForCompletion();
+            Assert.Same(service.Results[1], point.ScenePoint);
         }
     }
 

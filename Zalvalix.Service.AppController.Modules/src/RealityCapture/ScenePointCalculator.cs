@@ -38,7 +38,9 @@ namespace Zalvalix.Service.AppController.Modules.RealityCapture
 
         public PicturePoint Calculate(DrawingScenePoint point)
         {
-            // Reset before the task starts, so a waiter blocks until this run ends.
+            // An earlier run is awaited first, so it cannot overwrite this run's result or signal
+            // its end. Reset before the task starts, so a waiter blocks until this run ends.
+            _isComplete.WaitOne();
             _isComplete.Reset();
             _state = EPointCalculation.Computing;
             // The picture point is returned at once. The scene point is written to the point
