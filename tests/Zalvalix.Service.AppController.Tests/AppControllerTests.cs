@@ -19,6 +19,7 @@ using Zalvalix.Service.AppController.Validators;
 using Zalvalix.Service.Persistence;
 using Zalvalix.Service.RealityCapture;
 using Zalvalix.Service.RealityCapture.Drawing;
+using Zalvalix.Utilities.Geometry;
 using Zalvatia.Framework.Common.Wrappers;
 
 namespace Zalvalix.Service.AppController.Tests
@@ -103,6 +104,19 @@ namespace Zalvalix.Service.AppController.Tests
             Assert.True(File.Exists(path));
             Assert.Contains(exportCall, calls);
             Assert.Equal(openCall, calls.Last());
+        }
+
+        [Fact]
+        public void EnhanceBuilder_NextShowsTheLeftCornerAgainAndHidesTheNewOne()
+        {
+            var builder = new SceneEnhanceBuilder(new World2DPoint(0, 0), new World2DPoint(400, 0), new World2DPoint(400, 400), new World2DPoint(0, 400));
+            void Commit() => builder.StateManager.CommitNextState(() => { }, () => { }, () => { }, () => { });
+            Commit();
+            builder.SingleTap(new[] { "TEMP_p1" }, null, null, SnappingType.No);
+            Commit();
+            builder.Next();
+            Commit();
+            Assert.Equal(new[] { true, false, true, true }, builder.Area.NestedElements.GetElements<DrawingScenePoint>().Select(p => p.IsVisible));
         }
 
         /// <summary>The first run takes 100 ms, the second 400 ms.</summary>

@@ -195,12 +195,13 @@ namespace Zalvalix.Service.AppController.Modules.RealityCapture
             {
                 var points = _area.NestedElements.GetElements<DrawingScenePoint>();
                 var selectedIndex = points.IndexOf(_selectedPoint);
+
+                // The corner left behind is shown again; SetState then hides the new _selectedPoint.
+                _selectedPoint.IsVisible = true;
+
                 // Wraps to the first corner after the last, e.g. with four corners index 3 goes to
                 // 0. An unknown selection gives index -1 and also lands on corner 0.
                 _selectedPoint = points[(selectedIndex + 1) % points.Count];
-
-                // The new corner is shown before SetState hides the current _selectedPoint again.
-                _selectedPoint.IsVisible = true;
 
                 SetState(EnhanceBuilderState.NPointSelected);
                 _stateManager.SetElementChanged();
