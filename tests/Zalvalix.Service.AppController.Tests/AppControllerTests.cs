@@ -148,6 +148,16 @@ namespace Zalvalix.Service.AppController.Tests
             calculator.WaitForCompletion();
             Assert.Same(service.Results[1], point.ScenePoint);
         }
+
+        [Fact]
+        public void CaptureReview_StoreAndStartNewTellsTheUserWhenStoringFails()
+        {
+            var review = new PageCaptureReviewModel(null, null, null, new ProgressContainerModel(), null, null);
+            UserInfoEventArgs told = null;
+            review.UserInfoOccured += (sender, e) => told = e;
+            review.StoreAndStartNew(new byte[0], null);
+            Assert.Equal("reality_capture.failed_to_start_new", told?.Key);
+        }
     }
 
     /// <summary>

@@ -342,7 +342,7 @@ namespace Zalvalix.Service.AppController.Modules.RealityCapture
                 Logger.Info("--__--Capture Timing New--__-- before store and start new " + DateTime.Now.TimeOfDay.TotalMilliseconds + "");
 
                 // An empty thumbnail leaves any existing Thumbnail metadata in place. A null
-                // thumbnail throws here and is logged below.
+                // thumbnail throws here and is logged and reported to the user below.
                 if (thumbnail.Any())
                 {
                     var savedThumbnail = Convert.ToBase64String(thumbnail);
@@ -358,6 +358,7 @@ namespace Zalvalix.Service.AppController.Modules.RealityCapture
             catch (Exception e)
             {
                 Logger.Error("Failed to start new data set", e);
+                NotifyLocalizedUserInfo("reality_capture.failed_to_start_new");
             }
             finally
             {
