@@ -28,7 +28,9 @@ namespace Zalvalix.Service.SketchAndDoc
             else if (Math.Abs(boundingBox.Width) < Tolerance && boundingBox.Depth > 0 || Math.Abs(boundingBox.Depth) < Tolerance && boundingBox.Width > 0)
             {
                 var dim = Math.Max(boundingBox.Width, boundingBox.Depth);
-                boundingBox = Box3D.Create(dim, dim, boundingBox.Height);
+                var center = boundingBox.Center;
+                boundingBox.AddPoint(new Point3D(center.X - dim / 2, center.Y - dim / 2, boundingBox.MinZ));
+                boundingBox.AddPoint(new Point3D(center.X + dim / 2, center.Y + dim / 2, boundingBox.MinZ));
             }
 
             var meshWidth = GetMeshWidth(boundingBox);

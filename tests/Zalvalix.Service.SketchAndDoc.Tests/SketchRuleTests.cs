@@ -82,5 +82,20 @@ namespace Zalvalix.Service.SketchAndDoc.Tests
             Assert.Throws<NotEnoughSecurePointsException>(() => relocation.Start(sketch.SecurePoints.First()));
             Assert.False(relocation.IsActive);
         }
+
+        [Fact]
+        public void GroundGridOfASingleWallLiesUnderTheWallOnItsLowestPoint()
+        {
+            // a wall 4 long along Y at x = 10, from z = 1 to z = 3
+            var wall = new Sketch3D(SketchType.Measure3D);
+            foreach (var (y, z) in new[] { (2.0, 1.0), (6.0, 1.0), (6.0, 3.0), (2.0, 3.0) })
+            {
+                wall.Points.Add(new SketchPoint(10, y, z));
+            }
+
+            SketchLine centre = GroundGridFactory.GenerateGrid(wall)[0];
+
+            Assert.Equal((10.0, 4.0, 1.0), (centre.StartPoint.X, (centre.StartPoint.Y + centre.EndPoint.Y) / 2, centre.StartPoint.Z));
+        }
     }
 }
