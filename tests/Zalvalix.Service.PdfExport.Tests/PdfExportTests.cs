@@ -3,10 +3,12 @@ using System.IO;
 using System.Linq;
 using Microsoft.Extensions.Logging.Abstractions;
 using UglyToad.PdfPig;
+using Zalvalix.Core.DistoMath;
 using Zalvalix.DataModel.Common.DistoFileModel;
 using Zalvalix.DataModel.Export;
 using Zalvalix.DataModel.Localization;
 using Zalvalix.Service.Export.Tests;
+using Zalvalix.Service.PdfExport.Helpers.LabelCollisionDetection;
 using Zalvalix.Service.PdfRasterizing;
 using Zalvalix.Service.SketchAndDoc;
 using Zalvalix.Utilities.Geometry.CoordinateConverters;
@@ -119,6 +121,21 @@ namespace Zalvalix.Service.PdfExport.Tests
         {
             var readOnly = new MemoryStream(new byte[16], false);
             Assert.Throws<InvalidOperationException>(() => PdfExport().ExportSketch(TwoRooms(), readOnly));
+        }
+
+        [Fact]
+        public void LabelThatOnlyClearsItsNeighbourBackwardsSlidesBackAlongItsLine()
+        {
+            // a label from x 40 to 60 on a line from x 0 to 100; the other label covers x 45 and
+            // beyond, so only a slide of 16 towards the line's start clears it
+            LabelPolygonContainer Box(string name, double x1, double x2, double y1, double y2) => LabelPolygonContainer.Create(
+                new[] { new Point2D(x1, y1), new Point2D(x2, y1), new Point2D(x2, y2), new Point2D(x1, y2) }.ToList(),
+                name, new Point2D(0, 0), new Point2D(100, 0), 0, false);
+            var moving = Box("a", 40, 60, 0, 10);
+            var other = Box("b", 45, 200, -100, 100);
+
+            Assert.True(new LabelCollisionResolver().ResolveCollision(moving, other, new[] { moving, other }.ToList()));
+            Assert.Equal((24.0, 44.0), (moving.Vertices.Min(v => v.X), moving.Vertices.Max(v => v.X)));
         }
     }
 }

@@ -39,8 +39,8 @@ namespace Zalvalix.Service.PdfExport.Helpers.LabelCollisionDetection
                 .Where(p => p.LabelName != movingLabelPolygonContainer.LabelName).ToList();
             bool collision = false;
             double displacementMagnitudeStep = 1;
-            // Tries offsets of ±1 up to ±35 along the line, in steps of 1. Displacements add up,
-            // since each try moves the label from where the last one left it.
+            // Tries offsets of ±1 up to ±35 along the line, in steps of 1. Each try moves the
+            // label from its original position.
             for (int i = 0; i < 35; i++)
             {
                 if (TryResolveCollisionWithDisplacement(movingLabelPolygonContainer,
@@ -91,7 +91,7 @@ namespace Zalvalix.Service.PdfExport.Helpers.LabelCollisionDetection
         /// </summary>
         public void RevertLabelPolygonToOriginal(LabelPolygonContainer labelPolygonContainer)
         {
-            labelPolygonContainer.UpdateVertices(_movingLabelOriginalVertices);
+            labelPolygonContainer.UpdateVertices(_movingLabelOriginalVertices.Select(v => v.Clone()).ToList());
             labelPolygonContainer.EvaluateBoundingBox();
 
             labelPolygonContainer.ReferencedSceneLineStartPoint.X = _originalStartPoint.X;
@@ -187,12 +187,14 @@ namespace Zalvalix.Service.PdfExport.Helpers.LabelCollisionDetection
             return false;
         }
         /// <summary>
-        /// Moves the label only if at least one moved vertex stays within the original line's
-        /// extent along its dominant axis. Returns true only when the move clears the target.
+        /// Puts the label back to its original position, then moves it only if at least one moved
+        /// vertex stays within the original line's extent along its dominant axis. Returns true
+        /// only when the move clears the target.
         /// </summary>
         private bool TryResolveCollisionWithDisplacement(LabelPolygonContainer movingLabelPolygonContainer,
             LabelPolygonContainer targetLabelPolygonContainer, double displacementMagnitude)
         {
+            RevertLabelPolygonToOriginal(movingLabelPolygonContainer);
             Point2D displacementVector = CalculateDisplacement(
                 movingLabelPolygonContainer.ReferencedSceneLineStartPoint,
                 movingLabelPolygonContainer.ReferencedSceneLineEndPoint,
