@@ -1,5 +1,8 @@
+using System.Linq;
 using Zalvalix.DataModel.Common.DistoFileModel;
 using Zalvalix.Service.RealityCapture;
+using Zalvalix.Service.RealityCapture.Drawing;
+using Zalvalix.Utilities.Geometry;
 
 namespace Zalvalix.Parts.Tests
 {
@@ -19,6 +22,18 @@ namespace Zalvalix.Parts.Tests
             Assert.Equal((120.0, 200.0, 1, StereoViewPoint.Right), (back.X, back.Y, back.PictureIndex, back.ViewPoint));
             Assert.NotSame(picture.MatchingPoints, back.MatchingPoints);
             Assert.Same(picture.MatchingPoints[0], Assert.Single(back.MatchingPoints));
+        }
+
+        [Fact]
+        public void AddedPointsSetTheLineStartThenReplaceItsEnd()
+        {
+            var line = new DrawingSceneLine();
+            line.AddPoint(new World2DPoint(1, 2), SnappingType.No);
+            line.AddPoint(new World2DPoint(3, 4), SnappingType.No);
+            line.AddPoint(new World2DPoint(5, 6), SnappingType.No);
+
+            Assert.Equal((1.0, 2.0, 5.0, 6.0), (line.StartPoint.Position.X, line.StartPoint.Position.Y, line.EndPoint.Position.X, line.EndPoint.Position.Y));
+            Assert.Equal(new[] { line.StartPoint, line.EndPoint }, line.NestedElements.OfType<DrawingScenePoint>());
         }
     }
 }

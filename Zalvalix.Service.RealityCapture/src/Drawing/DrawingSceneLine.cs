@@ -125,18 +125,19 @@ namespace Zalvalix.Service.RealityCapture.Drawing
         }
 
         /// <summary>
-        /// The first call sets the start point only when there are no nested elements; any later
-        /// call replaces the end point and adds another element.
+        /// Sets the start point while it is not among the nested elements yet; any later call
+        /// replaces the end point, in the nested elements too.
         /// </summary>
         public void AddPoint(World2DPoint position, SnappingType snappingType)
         {
-            if (NestedElements.Count == 0)
+            if (!NestedElements.Contains(_startPoint))
             {
                 _startPoint = new DrawingScenePoint(GetNextPointId(), position, snappingType);
                 NestedElements.Add(_startPoint);
             }
             else
             {
+                NestedElements.Remove(_endPoint);
                 _endPoint = new DrawingScenePoint(GetNextPointId(), position, snappingType);
                 NestedElements.Add(_endPoint);
             }
