@@ -600,8 +600,8 @@ namespace Zalvalix.Service.JpegExport.Jpg
             double circumference = calculator.GetCircumferenceForSketchOnPhoto(polygon);
 
             SketchPoint middlePoint = JpgDrawingHelper.GetPolygonMiddlePoint(polygon);
-            float x = GetExportXCoordinate(middlePoint.X, moveX, scale);
-            float y = GetExportYCoordinate(middlePoint.Y, moveY, scale);
+            float x = GetExportXCoordinate(middlePoint, moveX, scale);
+            float y = GetExportYCoordinate(middlePoint, moveY, scale);
 
             string text = string.Empty;
             // A NaN circumference, or labels turned off in the config, still draws an empty string
