@@ -91,8 +91,9 @@ namespace Zalvalix.Service.RealityCapture.Drawing
 
         /// <summary>
         /// Replaces all content with one six-vertex L-shaped polygon covering the image outside the
-        /// measurable rectangle from the origin to the corner point. Example: a corner of (600,
-        /// 400) on an 800x600 image gives (0,0), (600,0), (600,400), (800,400), (800,600), (0,600).
+        /// measurable rectangle, whose bottom-left corner is the corner point (picture Y points
+        /// down). Example: a corner of (600, 400) on an 800x600 image gives (0,0), (600,0),
+        /// (600,400), (800,400), (800,600), (0,600).
         /// </summary>
         public void SetMeasureableAreaCornerPoint(PicturePoint measurableAreaCornerPoint, int width, int height)
         {
