@@ -1,10 +1,13 @@
 using System.Collections.Generic;
 using System.Linq;
+using Android.Widget;
 using AndroidStandIn;
 using AndroidX.RecyclerView.Widget;
 using Zalvalix.DataModel.Common.DistoFileModel;
 using Zalvalix.Jarvis.App.Droid;
 using Zalvalix.Jarvis.App.Droid.Controls.Dialogs.TagListDialog;
+using Zalvalix.Jarvis.App.Droid.Controls.SideMenu;
+using Zalvalix.Jarvis.Shared.Controls.SideMenu;
 
 namespace Zalvalix.Jarvis.Tests
 {
@@ -27,6 +30,19 @@ namespace Zalvalix.Jarvis.Tests
 			list.GetChildAt (1).PerformClick ();
 			Assert.True (tags [1].IsSelected);
 			Assert.Equal (new [] { true, true }, Shown ());
+		}
+
+		/// <summary>A side menu row that the list takes back for the same entry runs the entry once per tap.</summary>
+		[Fact]
+		public void RecycledMenuRowRunsItsEntryOnce ()
+		{
+			App.Start ();
+			int runs = 0;
+			var adapter = new MenuItemAdapter (new List<MenuItem> { new MenuItem { TextId = "Home", Action = () => runs++ } });
+			var list = new ListView (Platform.CurrentActivity) { Adapter = adapter };
+			adapter.NotifyDataSetChanged ();
+			list.PerformItemClick (list.GetChildAt (0), 0, 0);
+			Assert.Equal (1, runs);
 		}
 	}
 }

@@ -85,18 +85,18 @@ namespace Zalvalix.Jarvis.App.Droid.Controls.SideMenu
                 // checked before use.
                 holder.ImageBanner = convertView.FindViewById<ImageView>(Resource.Id.im_bookmark);
                 convertView.Tag = holder;
+                // The handler is added once per row and reads holder.Item when it runs, so a
+                // recycled row invokes the action of the entry it currently shows.
+                convertView.Click += (sender, args) =>
+                 {
+                     holder.Item.Action?.Invoke();
+                 };
             }
             else
             {
                 holder = (MenuItemViewHolder)convertView.Tag;
             }
             holder.Item = item;
-            // The handler reads holder.Item when it runs, so a recycled row invokes the action of
-            // the entry it currently shows.
-            convertView.Click += (sender, args) =>
-             {
-                 holder.Item.Action?.Invoke();
-             };
 
             // A null text or an ImageId of 0 leaves the row's current content in place, which may
             // still be from the entry it was recycled from.
