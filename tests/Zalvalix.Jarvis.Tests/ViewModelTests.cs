@@ -1,5 +1,8 @@
+using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Android.Views;
 using Android.Widget;
 using AndroidStandIn;
@@ -20,6 +23,18 @@ using Zalvalix.Service.AppController.Modules.Home;
 using Zalvalix.Service.AppController.Modules.Settings;
 using Zalvalix.Service.AppController.Modules.WorkManager;
 using Zalvalix.Service.InAppBilling;
+using Zalvalix.Jarvis.Shared.Controls.Belnodex;
+using Zalvalix.Service.AppController.Modules.SketchAndDoc;
+using Zalvalix.Service.P2P;
+using Zalvalix.Service.SketchAndDoc.Drawing;
+using Zalvalix.DataModel.ApplicationManagement.Module.SketchAndDoc;
+using Zalvalix.DataModel.Common.DistoFileModel;
+using Zalvalix.Jarvis.App.Droid.Controls.Belnodex;
+using Zalvalix.Utilities.Geometry;
+using Telrenex.Api.Service;
+using Telrenex.Api.Service.DataModel;
+using Telrenex.Api.Service.DataModel.Camera;
+using Telrenex.Api.Service.DataModel.Query;
 
 namespace Zalvalix.Jarvis.Tests
 {
@@ -90,6 +105,57 @@ namespace Zalvalix.Jarvis.Tests
 			App.Until (() => App.Page () is SettingsOverviewFragment);
 			Assert.Equal (other, selection.SelectedIndex);
 			Assert.NotEqual (before, ((TextView) App.Find (Resource.Id.settings_unit_preview)).Text);
+		}
+
+		/// <summary>A sketch or point-to-point sketch zoomed in is captured fitted, and afterwards the renderer is given
+		/// the zoomed view again.</summary>
+		[Fact]
+		public void SketchesShowTheirViewAgainAfterACapture ()
+		{
+			App.Start ();
+			Defaults.Given [typeof (Sketch)] = new Sketch ();
+			Defaults.Given [typeof (ViewArea)] = new ViewArea (0, 20, 0, 20);
+			Defaults.Given [typeof (DrawingSketchLayer)] = new DrawingSketchLayer ();
+			Defaults.Given [typeof (ISketchDrawController)] = DispatchProxy.Create<ISketchDrawController, Defaults> ();
+			var renderer = new Renderer ();
+			var mapHandler = new MapHandler ();
+			var sketch = new SketchCompositeWindow (1, new World2DPoint (), 100, 100, renderer);
+			sketch.SetViewModel (new SketchCompositeViewModel (mapHandler, new DrawingSketchLayer (), DispatchProxy.Create<ISketchService, Defaults> (),
+				DispatchProxy.Create<ISketchController, Defaults> (), new ViewArea (0, 100, 0, 100)));
+			AssertViewKeptAfterCapture (sketch, sketch.OnDoubleTap, mapHandler, renderer);
+			var p2p = new SketchP2PCompositeWindow (1, new World2DPoint (), 100, 100, renderer);
+			p2p.SetViewModel (new SketchP2PCompositeViewModel (new DrawingSketchLayer (), new ViewArea (0, 100, 0, 100),
+				new SketchP2PViewModel (), mapHandler, DispatchProxy.Create<IP2PController, Defaults> ()));
+			AssertViewKeptAfterCapture (p2p, p2p.OnDoubleTap, mapHandler, renderer);
+		}
+
+		static void AssertViewKeptAfterCapture (CompositeWindow window, Action<World2DPoint> doubleTap, MapHandler mapHandler, Renderer renderer)
+		{
+			window.OnSizeChanged (100, 100);
+			window.OnResume ();
+			doubleTap (new World2DPoint (50, 50));
+			doubleTap (new World2DPoint (50, 50));
+			var zoomed = renderer.Camera.Last ();
+			mapHandler.SnapshotHandler.TakeMapSnapShot (data => { }, 0);
+			Assert.Equal (zoomed, renderer.Camera.Last ());
+		}
+
+		class Renderer : ICommandExecutor
+		{
+			public readonly List<string> Camera = new List<string> ();
+			public void ExecuteCompositeCommand (QueryBase query, int compositeId, bool configuration) => Camera.Add (query.ToJson ());
+			public void ExecuteLayerCommand (LayerCommand cmd, int compositeId, bool configuration) { }
+			public void ExecuteCreateLayerCommand (Layer layer, int compositeId, bool configuration) { }
+			public void ExecuteJsonCommand (string json, int compositeId, bool configuration) { }
+			public void Execute (Action action, bool configuration) => action ();
+		}
+
+		/// <summary>Answers each call with the value given for its type, else the type's default.</summary>
+		public class Defaults : DispatchProxy
+		{
+			public static readonly Dictionary<Type, object> Given = new Dictionary<Type, object> ();
+			protected override object Invoke (MethodInfo method, object [] args) => Given.TryGetValue (method.ReturnType, out var given) ? given
+				: method.ReturnType.IsValueType && method.ReturnType != typeof (void) ? Activator.CreateInstance (method.ReturnType) : null;
 		}
 	}
 }

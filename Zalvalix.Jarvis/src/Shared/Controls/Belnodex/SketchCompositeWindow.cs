@@ -575,6 +575,9 @@ namespace Zalvalix.Jarvis.Shared.Controls.Belnodex
 		{
 			var viewArea = _sketchCompositeViewModel.ViewArea;
 			OrthogonalCamera.SetDisplayBoundingBox(viewArea, EViewAreaFitMode.ShowEntireArea);
+			Camera.UpdateCamera();
+			_sketchCompositeViewModel.Controller.SketchDrawController.ActiveLayer.SetLabelLengthThreshold(
+				OrthogonalCamera.Zoom);
 		}
 		
 		private void SetupBinding()

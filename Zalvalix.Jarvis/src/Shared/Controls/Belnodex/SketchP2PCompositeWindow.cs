@@ -93,6 +93,8 @@ namespace Zalvalix.Jarvis.Shared.Controls.Belnodex
         {
             var viewArea = _sketchP2PCompositeViewModel.ViewArea;
             OrthogonalCamera.SetDisplayBoundingBox(viewArea, EViewAreaFitMode.ShowEntireArea);
+            Camera.UpdateCamera();
+            _sketchLayer.GetLayer().SetLabelLengthThreshold(OrthogonalCamera.Zoom);
         }
         
         public override void AddCallback(string json)
