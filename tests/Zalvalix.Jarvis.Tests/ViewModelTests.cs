@@ -25,6 +25,11 @@ using Zalvalix.Service.AppController.Modules.WorkManager;
 using Zalvalix.Service.InAppBilling;
 using Zalvalix.Jarvis.Shared.Controls.Belnodex;
 using Zalvalix.Service.AppController.Modules.SketchAndDoc;
+using Zalvalix.Service.AppController.Modules.JarvisSketch;
+using Zalvalix.Jarvis.Shared.Controls.Dialogs;
+using Zalvalix.Jarvis.Shared.Controls.Dialogs.SmartRoom;
+using Zalvalix.Jarvis.Shared.Modules.SketchModules;
+using Zalvalix.DataModel.Common;
 using Zalvalix.Service.P2P;
 using Zalvalix.Service.SketchAndDoc.Drawing;
 using Zalvalix.DataModel.ApplicationManagement.Module.SketchAndDoc;
@@ -127,6 +132,33 @@ namespace Zalvalix.Jarvis.Tests
 			p2p.SetViewModel (new SketchP2PCompositeViewModel (new DrawingSketchLayer (), new ViewArea (0, 100, 0, 100),
 				new SketchP2PViewModel (), mapHandler, DispatchProxy.Create<IP2PController, Defaults> ()));
 			AssertViewKeptAfterCapture (p2p, p2p.OnDoubleTap, mapHandler, renderer);
+		}
+
+		/// <summary>A smart room measurement dialog the app context brought back (the page did not create it) is hidden by
+		/// the display warning, which is then shown.</summary>
+		[Fact]
+		public void SmartRoomWarningsHideARestoredMeasurementDialog ()
+		{
+			var app = App.Start ();
+			var model = (PageSmartRoomModel) app.AppController.GetModule (typeof (ModuleJarvisSketchModel)).GetPage (typeof (PageSmartRoomModel));
+			var shown = new List<object> ();
+			foreach (var warning in new [] { "ShowDisplayOrientationWarning" }) {
+				var page = new PageSmartRoomViewModelBase ();
+				page.SetModel (model);
+				page.SetupBinding ();
+				page.ShowInfoDialog += (s, dialog) => shown.Add (dialog);
+				page.ShowYesNoDialog += (s, dialog) => shown.Add (dialog);
+				var restored = new SmartRoomDialogViewModel ("cancel", "finish", model.GetDialogModel (), () => { }, () => { }, m => { }) { Visibility = VisibilityStates.Visible };
+				app.DialogViewModels ["sketch.smart_room_dialog"] = restored;
+				try {
+					((EventHandler) typeof (PageSketchSmartRoomModel).GetField (warning, BindingFlags.Instance | BindingFlags.NonPublic).GetValue (model)) (model, EventArgs.Empty);
+				} finally {
+					app.DialogViewModels.Remove ("sketch.smart_room_dialog");
+					page.ReleaseBinding ();
+				}
+				Assert.Equal (VisibilityStates.Collapsed, restored.Visibility);
+			}
+			Assert.Collection (shown, d => Assert.IsType<MessageDialogViewModel> (d));
 		}
 
 		static void AssertViewKeptAfterCapture (CompositeWindow window, Action<World2DPoint> doubleTap, MapHandler mapHandler, Renderer renderer)

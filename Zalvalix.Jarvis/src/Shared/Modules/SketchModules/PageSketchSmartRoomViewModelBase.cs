@@ -111,7 +111,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules
         private void OnShowDisplayOrientationWarning(object sender, EventArgs e)
         {
             // Hides the measurement dialog so the warning is the only visible dialog.
-            _dialogViewModel.Visibility = VisibilityStates.Collapsed;
+            SmartRoomDialogViewModel.Visibility = VisibilityStates.Collapsed;
 
             MessageDialogViewModel messageDialogViewModel = new MessageDialogViewModel(
                 "sketch.smart_room.orientation_warning_dialog.title",
