@@ -135,14 +135,14 @@ namespace Zalvalix.Jarvis.Tests
 		}
 
 		/// <summary>A smart room measurement dialog the app context brought back (the page did not create it) is hidden by
-		/// the display warning, which is then shown.</summary>
+		/// the display and closing distance warnings, which are then shown.</summary>
 		[Fact]
 		public void SmartRoomWarningsHideARestoredMeasurementDialog ()
 		{
 			var app = App.Start ();
 			var model = (PageSmartRoomModel) app.AppController.GetModule (typeof (ModuleJarvisSketchModel)).GetPage (typeof (PageSmartRoomModel));
 			var shown = new List<object> ();
-			foreach (var warning in new [] { "ShowDisplayOrientationWarning" }) {
+			foreach (var warning in new [] { "ShowDisplayOrientationWarning", "ShowBigClosingDistance" }) {
 				var page = new PageSmartRoomViewModelBase ();
 				page.SetModel (model);
 				page.SetupBinding ();
@@ -158,7 +158,7 @@ namespace Zalvalix.Jarvis.Tests
 				}
 				Assert.Equal (VisibilityStates.Collapsed, restored.Visibility);
 			}
-			Assert.Collection (shown, d => Assert.IsType<MessageDialogViewModel> (d));
+			Assert.Collection (shown, d => Assert.IsType<MessageDialogViewModel> (d), d => Assert.IsType<YesNoDialogViewModel> (d));
 		}
 
 		static void AssertViewKeptAfterCapture (CompositeWindow window, Action<World2DPoint> doubleTap, MapHandler mapHandler, Renderer renderer)

@@ -194,7 +194,7 @@ namespace Zalvalix.Jarvis.Shared.Modules.SketchModules
         {
             // The closing-distance dialog replaces the measurement dialog; cancelling it brings
             // the same instance back.
-            _dialogViewModel.Visibility = VisibilityStates.Collapsed;
+            SmartRoomDialogViewModel.Visibility = VisibilityStates.Collapsed;
             YesNoDialogViewModel dialogViewModel = new YesNoDialogViewModel(
                 ActionCancelAfterClosingLineWarning,
                 ActionDoneAfterClosingLineWarning,
