@@ -46,11 +46,10 @@ namespace Zalvalix.Service.DistoFileManagement
         public DistoFile CreateProject(string name)
         {
             var distoFile = _cmiPersistence.CreateProject(name);
-            SaveDistoFile(distoFile);
+            _cmiPersistence.SaveDistoFile(distoFile);
 
-            // The project is reloaded from its local path so the caller gets the saved state;
-            // because save errors are swallowed, this load may run against a file that was never
-            // written.
+            // The project is reloaded from its local path so the caller gets the saved state; a
+            // failed save throws to the caller before this load.
             return LoadDistoFile(distoFile.LocalPath);
         }
 
@@ -278,8 +277,8 @@ namespace Zalvalix.Service.DistoFileManagement
 
         /// <summary>
         /// Throws InvalidDataException for an empty or unchanged name so TryRenameItem can turn it
-        /// into a false result; the InvalidEnumArgumentException for content None is not caught
-        /// there and reaches the caller.
+        /// into a false result; the InvalidEnumArgumentException for content None and a failed
+        /// save are not caught there and reach the caller.
         /// </summary>
         private string RenameItem(DistoFile file, string name)
         {
@@ -339,7 +338,7 @@ namespace Zalvalix.Service.DistoFileManagement
                             // not the raw user input.
                             hasSceneReference.CmiFileName = GetItemName(newLocalPath);
                             document.Document.AddUpdatePlace(place);
-                            SaveDistoFile(document);
+                            _cmiPersistence.SaveDistoFile(document);
                         }
                     }
                 }
@@ -393,7 +392,7 @@ namespace Zalvalix.Service.DistoFileManagement
                     return string.Empty;
             }
 
-            SaveDistoFile(file);
+            _cmiPersistence.SaveDistoFile(file);
 
             var recentsItem = new RecentsItem{
                 DistoFile = file,

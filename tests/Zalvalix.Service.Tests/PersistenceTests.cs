@@ -54,6 +54,15 @@ namespace Zalvalix.Service.Tests
         }
 
         [Fact]
+        public void ProjectFileThatCannotBeWrittenFailsTheCreateInsteadOfLoadingNothing()
+        {
+            var service = new DistoFileService(_cmi, new RecentsPersistence(_io, _cmi), new DataContext());
+            Directory.CreateDirectory(Path.Combine(_root, "Site A"));
+            using (File.Open(Path.Combine(_root, "Site A", "Project.cmi"), FileMode.Create, FileAccess.ReadWrite, FileShare.None))
+                Assert.Throws<IOException>(() => service.CreateProject("Site A"));
+        }
+
+        [Fact]
         public void RecentsKeepSixNewestFirstAcrossRestartAndDropFilesThatAreGone()
         {
             var recents = new RecentsPersistence(_io, _cmi);
