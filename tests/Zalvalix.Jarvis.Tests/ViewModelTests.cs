@@ -78,21 +78,23 @@ namespace Zalvalix.Jarvis.Tests
 			App.Until (() => App.Page () is WorkManagerProjectFragment);
 			Assert.Single (Folders ("Garden"));
 
-			PageViewFactory.GetPageViewModel<PageWorkManagerProjectViewModelBase> ().Toolbar.GetRightItems (EToolbarLocation.Top)
-				.SelectMany (i => i.SubItems).OfType<ToolbarImageTextItemViewModel> ().Single (i => i.Text.TextId == "work_manager.rename_project").Action ();
-			EnterName ("Backyard");
+			RenameProject ("Backyard");
 			Assert.Empty (Folders ("Garden"));
 			Assert.Single (Folders ("Backyard"));
 
 			// A project file that is locked, so the rename can't save it, makes the rename tell the user.
 			var toasts = Platform.Toasts.Count;
-			using (File.Open (Path.Combine (Folders ("Backyard").Single (), "Project.cmi"), FileMode.Open, FileAccess.Read, FileShare.None)) {
-				PageViewFactory.GetPageViewModel<PageWorkManagerProjectViewModelBase> ().Toolbar.GetRightItems (EToolbarLocation.Top)
-					.SelectMany (i => i.SubItems).OfType<ToolbarImageTextItemViewModel> ().Single (i => i.Text.TextId == "work_manager.rename_project").Action ();
-				EnterName ("Lawn");
-			}
+			using (File.Open (Path.Combine (Folders ("Backyard").Single (), "Project.cmi"), FileMode.Open, FileAccess.Read, FileShare.None))
+				RenameProject ("Lawn");
 			App.Until (() => Platform.Toasts.Count > toasts);
 			Assert.True (Platform.Toasts.Count > toasts);
+		}
+
+		static void RenameProject (string name)
+		{
+			PageViewFactory.GetPageViewModel<PageWorkManagerProjectViewModelBase> ().Toolbar.GetRightItems (EToolbarLocation.Top)
+				.SelectMany (i => i.SubItems).OfType<ToolbarImageTextItemViewModel> ().Single (i => i.Text.TextId == "work_manager.rename_project").Action ();
+			EnterName (name);
 		}
 
 		static void EnterName (string name)
