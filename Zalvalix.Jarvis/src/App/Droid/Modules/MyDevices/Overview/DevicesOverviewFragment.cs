@@ -122,6 +122,9 @@ public class DevicesOverviewFragment : PageFragment<PageDevicesOverviewViewModel
         _adapter.OnConnectionClick += OnDeviceConnectionClick;
 
         ViewModel.DevicesChanged += OnDevicesChanged;
+        // The view model has already resumed and started searching: its list, and a search result
+        // that came before this handler, are taken here.
+        _adapter.UpdateList(ViewModel.DeviceTiles);
         ViewModel.RequestWarrantyDialog += OnWarrantyDialogRequested;
         ViewModel.RequestMessageDialog += OnMessageDialogRequested;
         ViewModel.ConnectingStart += OnConnectionStart;
